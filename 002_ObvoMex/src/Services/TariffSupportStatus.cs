@@ -1,0 +1,17 @@
+using System.Reactive;
+using System.Reactive.Linq;
+using BelviNia.Model;
+using ObvoMex.Model;
+
+namespace ObvoMex.Services
+{
+    /// <summary>
+    /// Support status of a tariff for the current version.
+    /// </summary>
+    public enum TariffSupportStatus
+    {
+        SupportedInCurrentVersion,
+        SupportedInFutureVersion,
+        NotSupported
+    }
+}

@@ -1,0 +1,22 @@
+using RalbeTro.Utils;
+using BelviNia.Model.Results;
+using System.Windows.Controls;
+using BelviNia.Parameters;
+
+namespace RalbeTro.Controls.Reporting.SectionDesign.Common
+{
+    /// <summary>
+    /// Interaction logic for TimeSeriesPlotDesignerView.xaml
+    /// </summary>
+    public partial class TimeSeriesPlotDesignerView : UserControl
+    {
+        /// <summary>
+        /// Hosts an HourlyView bound to TimeSeriesViewModel; the chart images for the report are
+        /// taken from this view.
+        /// </summary>
+        public TimeSeriesPlotDesignerView()
+        {
+            InitializeComponent();
+        }
+    }
+}

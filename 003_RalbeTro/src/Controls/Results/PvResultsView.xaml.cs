@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace RalbeTro.Controls.Results
+{
+    public partial class PvResultsView : UserControl
+    {
+        /// <summary>
+        /// Layout and bindings live in the XAML; there is no code-behind logic.
+        /// </summary>
+        public PvResultsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Diagnostics.CodeAnalysis;
+using RalbeTro.Command;
+using BelviNia.Model;
+
+namespace RalbeTro.Controls.Results.SummaryTab
+{
+    /// <summary>
+    /// Summary view model with no data source and an empty name, used when the current selection
+    /// cannot be summarised.
+    /// </summary>
+    public class InvalidSelectionViewModel : ResultsSummaryViewModel
+    {
+        public InvalidSelectionViewModel()
+            : base(null, "")
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using RalbeTro.ViewModel.StartViewPro;
+using RalbeTro.ViewModel;
+
+namespace RalbeTro.Controls.Results.SummaryTab
+{
+    /// <summary>
+    /// Interaction logic for NoResultsView.xaml
+    /// </summary>
+    public partial class ProNoResultsView : UserControl
+    {
+        public ProNoResultsView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

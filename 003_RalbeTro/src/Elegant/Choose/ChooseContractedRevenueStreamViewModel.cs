@@ -1,0 +1,15 @@
+using System.Web;
+using BelviNia.Model.RevenueStreams.Contracted;
+using BelviNia.Model.RevenueStreams.ResponseTimes;
+
+namespace RalbeTro.Elegant.Choose
+{
+  class ChooseContractedRevenueStreamViewModel : ChooseComponentViewModel<ContractedRevenueStream>
+  {
+    public ChooseContractedRevenueStreamViewModel() : base()
+    {
+      // Starts with a SolarStoragePpa as the default contracted revenue stream.
+      Component = new SolarStoragePpa();
+    }
+  }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+using System.Windows.Navigation;
+using BelviNia.Services;
+
+namespace RalbeTro.Elegant.Components
+{
+    public partial class ControllerPropertiesView : UserControl
+    {
+        public ControllerPropertiesView()
+        {
+            InitializeComponent();
+        }
+
+        private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
+        {
+            // The link is opened through AdService with the "controller" tag.
+            AdService.HyperlinkRedirect(e.Uri.AbsoluteUri, "controller");
+            // Marking the event as handled stops WPF's default navigation.
+            e.Handled = true;
+        }
+    }
+}

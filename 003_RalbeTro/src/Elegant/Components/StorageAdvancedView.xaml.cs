@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace RalbeTro.Elegant.Components
+{
+    public partial class StorageAdvancedView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only; the layout and bindings live in the XAML.
+        /// </summary>
+        public StorageAdvancedView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+
+namespace RalbeTro.Utils
+{
+    public partial class ElectrolyzerScheduleView : UserControl
+    {
+
+        /// <summary>
+        /// Layout is entirely defined by the hosted WeeklyScheduleView in the XAML.
+        /// </summary>
+        public ElectrolyzerScheduleView()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

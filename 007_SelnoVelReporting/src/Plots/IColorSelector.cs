@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Windows.Media;
+using BelviNia.Model.Results;
+
+namespace SelnoVel.Reporting.Plots
+{
+    /// <summary>
+    /// Assigns a plotting colour to each result category.
+    /// </summary>
+    public interface IColorSelector
+    {
+        IDictionary<ResultCategory, Color> SelectColors(IEnumerable<ResultCategory> categories);
+    }
+}

@@ -1,0 +1,11 @@
+namespace SelnoVel.Reporting.Plots
+{
+	/// <summary>
+	/// Chooses how the optimal system type plot is drawn: flat colours or a colour gradient.
+	/// </summary>
+	public enum OptimalSystemTypePlotDrawingMode
+	{
+		Simple,
+		Gradient
+	}
+}
