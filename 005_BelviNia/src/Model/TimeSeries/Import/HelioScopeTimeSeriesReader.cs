@@ -18,6 +18,7 @@ namespace BelviNia.Model.TimeSeries.Import
             var result = new List<Decimal>();
             using (var reader = new CsvReader(new StreamReader(csv, Encoding.UTF8)))
             {
+                if (reader.Read()) reader.ReadHeader();
                 while (reader.Read())
                 {
                     var value = default(Decimal);
