@@ -169,9 +169,9 @@ namespace BelviNia.Model
 					results = null;
 					calculatedProblem = null;
 				}
-				else if (fileName.ToLower().EndsWith(".homer") && (StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Micro) ||
-				         fileName.ToLower().EndsWith(".hgrid") && StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Grid ||
-				         fileName.ToLower().EndsWith(".dcr") && StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Grid || fileName.ToLower().EndsWith(".hfront") && StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Front)
+				else if (fileName.ToLower().EndsWith(".homer") && (StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Pro) ||
+				         fileName.ToLower().EndsWith(".hgrid") && StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Grid ||
+				         fileName.ToLower().EndsWith(".dcr") && StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Grid || fileName.ToLower().EndsWith(".hfront") && StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Front)
 				{
 					HomerZip.ReadZip(fileName, out problem, out calculatedProblem, out results, cancellationToken: cancellationToken,
 						progress: progress, extension: extension);
@@ -1269,7 +1269,7 @@ namespace BelviNia.Model
 					}
 					if (engineResult.Success)
 					{
-						engineResult = Engine.RunEngine(subdirectory, problemFileName, Engine.EngineRun.TimeSeries, false, null, p.CancellationToken);
+						engineResult = Engine.RunEngine(subdirectory, problemFileName, Engine.EngineRun.TimeSeries, false, null, p.CancellationToken, null);
 					}
 					if (engineResult.Success)
 					{
@@ -1323,7 +1323,7 @@ namespace BelviNia.Model
 						}
 						if (engineResult.Success)
 						{
-							engineResult = Engine.RunEngine(subdirectory, problemFileName, Engine.EngineRun.TimeSeries, false, null, p.CancellationToken);
+							engineResult = Engine.RunEngine(subdirectory, problemFileName, Engine.EngineRun.TimeSeries, false, null, p.CancellationToken, null);
 						}
 						if (engineResult.Success)
 						{
@@ -1607,7 +1607,7 @@ namespace BelviNia.Model
 			public void Cleanup()
 			{
 				// Kept artifacts leave both the time series and the directories in place.
-				if (StaticHomerBase.PreserveArtifacts) return;
+				if (StaticBrinotiaBase.PreserveArtifacts) return;
 
 				// Time series are disposed before their directories are deleted, since they read
 				// from files inside them.

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using BelviNia.Model.HOMER2XML;
+using BelviNia.Model.BRINOTIA2XML;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
 using Newtonsoft.Json;
@@ -397,7 +398,7 @@ namespace BelviNia.Model
         /// <summary>
         /// When unlimited, int.MaxValue means no case is ever dropped from the overall list.
         /// </summary>
-        private int OverallListSize => IsLimited ? StaticHomerBase.OverallListSize : int.MaxValue;
+        private int OverallListSize => IsLimited ? StaticBrinotiaBase.OverallListSize : int.MaxValue;
 
 
         public void AddOptimizationCase(OptimizationCase optimizationCase)

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
-using Homer;
+using static BelviNia.Model.Homer;
 using BelviNia.Model.Results;
 using BelviNia.Serialization;
 using BelviNia.Serialization.Homer2Xml;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using BelviNia.Model.HOMER2XML;
+using BelviNia.Model.BRINOTIA2XML;
 using BelviNia.Utils;
 
 namespace BelviNia.Model
@@ -56,7 +57,7 @@ namespace BelviNia.Model
                                                  Errors = r.SolutionReport.Errors.TranslateStrings(true),
                                                  Optimization = new OptimizationReport(r.optimization_report),
                                                  EngineVersion = r.version,
-                                                 ProductVersion = StaticHomerBase.Version
+                                                 ProductVersion = StaticBrinotiaBase.Version
                 };
                 // A version mismatch only adds an error and a trace line. The parsed results are
                 // still returned.

@@ -1,3 +1,4 @@
+using BelviNia.Serialization.Homer2Xml;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,6 +17,7 @@ using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Components.Utility;
 using BelviNia.Model.Grids;
 using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 using BelviNia.Model.Incentives;
 using BelviNia.Model.LoadBuilder;
 using BelviNia.Model.LoadFancy;
@@ -28,7 +30,7 @@ using BelviNia.Model.RevenueStreams.Energy;
 using BelviNia.Model.RevenueStreams.Regulation;
 using BelviNia.Model.Resources;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.ResultCategory;
+using static BelviNia.Model.Results.ResultCategory;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Serialization.Brinotia2Xml;
 using BelviNia.Utils;
@@ -356,7 +358,7 @@ namespace BelviNia.Model
 
 
 
-        public void Save(string filename, Brinotia2XmlWriterContext context)
+        public void Save(string filename, Homer2XmlWriterContext context)
         {
             Trace.WriteLine("Writing problem to: " + filename);
             using (var fileWriter = new StreamWriter(filename))
@@ -365,7 +367,7 @@ namespace BelviNia.Model
             }
         }
 
-        public void Save(TextWriter writer, Brinotia2XmlWriterContext context)
+        public void Save(TextWriter writer, Homer2XmlWriterContext context)
         {
             try
             {
@@ -390,7 +392,7 @@ namespace BelviNia.Model
             }
         }
 
-        private homerml Sync(Brinotia2XmlWriterContext context)
+        private homerml Sync(Homer2XmlWriterContext context)
         {
             // The invariant culture keeps number and date formatting independent of the user's
             // locale.
@@ -522,7 +524,7 @@ namespace BelviNia.Model
 
                 if (Customs.Count > 0)
                 {
-                    result.custom = new brinotia2custom[Customs.Count];
+                    result.custom = new homer2custom[Customs.Count];
                     for (var i = 0; i < Customs.Count; i++)
                     {
                         result.custom[i] = Brinotia2XmlWriter.Sync(Customs[i], context, i + 1);
@@ -531,7 +533,7 @@ namespace BelviNia.Model
 
                 if (ThermalLoadControllers.Count > 0)
                 {
-                    result.thermal_load_controller = new brinotia2tlc[ThermalLoadControllers.Count];
+                    result.thermal_load_controller = new homer2tlc[ThermalLoadControllers.Count];
                     for (var i = 0; i < ThermalLoadControllers.Count; i++)
                     {
                         result.thermal_load_controller[i] = Brinotia2XmlWriter.Sync(ThermalLoadControllers[i], context, i + 1);
@@ -639,7 +641,7 @@ namespace BelviNia.Model
                     }
                 }
 
-                var evChargers = new List<brinotia2evCharger>();
+                var evChargers = new List<homer2evCharger>();
                 for (var i = 0; i < EvChargers.Count; i++)
                 {
                     var charger = EvChargers[i];
@@ -724,7 +726,7 @@ namespace BelviNia.Model
                 var customResources = CustomResources.Where(c => Brinotia2XmlWriter.Sync(c, (string)null) != null).ToList();
                 if (customResources.Count > 0)
                 {
-                    result.custom_resource = new brinotia2custom_resource[customResources.Count];
+                    result.custom_resource = new homer2custom_resource[customResources.Count];
                     for (int i = 0; i < customResources.Count; ++i)
                     {
                         // The key index is the position in the filtered list, not in

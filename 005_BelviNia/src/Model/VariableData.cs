@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 
 using System.Reactive.Linq;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model
 {

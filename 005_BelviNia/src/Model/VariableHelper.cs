@@ -391,10 +391,10 @@ namespace BelviNia.Model
         private void SetOldOptimizationVariablesOptimizerToggle(IList<VariableData> variables)
         {
             var optimizationVariables = variables.Where(x => x.Kind == DecisionKind.Optimization).ToList();
-            var map = new Dictionary<string, Component>();
+            var map = new Dictionary<string, Components.Component>();
             foreach (var i in Enumerable.Range(0, Problem.WindTurbines.Count))
             {
-                map[$"{nameof(Problem.WindTurbines)}[{i}].{nameof(Problem.WindTurbines.First().QuantityOptimization)}"] = Problem.WindTurbines[i];
+                map[$"{nameof(Problem.WindTurbines)}[{i}].{nameof(WindTurbine.QuantityOptimization)}"] = Problem.WindTurbines[i];
             }
             if (Problem.Converter != null)
             {
@@ -424,7 +424,7 @@ namespace BelviNia.Model
                     continue;
                 }
                 var optimizer = problem.WindTurbines[i].Optimizer;
-                var id = $"{nameof(problem.WindTurbines)}[{i}].{nameof(Problem.WindTurbines.First().QuantityOptimization)}";
+                var id = $"{nameof(problem.WindTurbines)}[{i}].{nameof(WindTurbine.QuantityOptimization)}";
                 var idOld = $"WindTurbine_{i}_QuantityOptimization";
                 // Turbine quantity is integer-valued; converter capacity below is not.
                 var item = new SpecialOptimizationVariables.JonOptimizer(optimizer.LowerBound, optimizer.UpperBound, true, n);
@@ -451,8 +451,8 @@ namespace BelviNia.Model
                     continue;
                 }
                 _ = problem.Generators[i].AlwaysIncluded;
-                var id = $"{nameof(problem.Generators)}[{i}].{nameof(Problem.Generators.First().CapacityOptimization)}";
-                var idOld = $"Generator_{i}_{nameof(Problem.Generators.First().CapacityOptimization)}";
+                var id = $"{nameof(problem.Generators)}[{i}].{nameof(Generator.CapacityOptimization)}";
+                var idOld = $"Generator_{i}_{nameof(Generator.CapacityOptimization)}";
                 var item = new SpecialOptimizationVariables.AutoSizeGeneratorCapacity(problem.Generators[i]);
                 yield return new VariableData(id, idOld, problem.Generators[i], item, lastGroup++, DecisionKind.Optimization, "Capacity", "kW", isContinuous: true);
             }
@@ -471,8 +471,8 @@ namespace BelviNia.Model
                     continue;
                 }
                 _ = problem.Generators[i].AlwaysIncluded;
-                var id = $"{nameof(problem.Generators)}[{i}].{nameof(Problem.Generators.First().CapacityOptimization)}";
-                var idOld = $"Generator_{i}_{nameof(Problem.Generators.First().CapacityOptimization)}";
+                var id = $"{nameof(problem.Generators)}[{i}].{nameof(Generator.CapacityOptimization)}";
+                var idOld = $"Generator_{i}_{nameof(Generator.CapacityOptimization)}";
                 var item = new SpecialOptimizationVariables.FixedSizeGeneratorCapacity(problem.Generators[i]);
                 yield return new VariableData(id, idOld, problem.Generators[i], item, lastGroup++, DecisionKind.Optimization, "Capacity", "kW", isNumeric: true, isContinuous: true, isAuto: true);
             }
@@ -491,14 +491,14 @@ namespace BelviNia.Model
                 // settings.
                 var currency = CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol;
                 {
-                    var id = $"{nameof(Problem.FuelResources)}[{i}].{nameof(Problem.FuelResources.First().FuelCostSensitivity)}";
+                    var id = $"{nameof(Problem.FuelResources)}[{i}].{nameof(Fuel.FuelCostSensitivity)}";
                     if (VariablesByName.TryGetValue(id, out var variableData))
                     {
                         variableData.Unit = currency + "/" + fuel.Units;
                     }
                 }
                 {
-                    var id = $"{nameof(Problem.FuelResources)}[{i}].{nameof(Problem.FuelResources.First().QuantityAvailableSensitivity)}";
+                    var id = $"{nameof(Problem.FuelResources)}[{i}].{nameof(Fuel.QuantityAvailableSensitivity)}";
                     if (VariablesByName.TryGetValue(id, out var variableData))
                     {
                         variableData.Unit = fuel.Units + "/yr";
@@ -515,7 +515,7 @@ namespace BelviNia.Model
                         continue;
                     }
                     {
-                        var id = $"{nameof(Problem.LoadFancy)}[{i}].{nameof(Problem.LoadFancy.First().ScaledAnnualAverageSensitivity)}";
+                        var id = $"{nameof(Problem.LoadFancy)}[{i}].{nameof(LoadBase.ScaledAnnualAverageSensitivity)}";
                         if (VariablesByName.TryGetValue(id, out var variableData))
                         {
                             variableData.Unit = "kg/day";
@@ -528,7 +528,7 @@ namespace BelviNia.Model
         /// <summary>
         /// Writes through to the component's optimizer switch.
         /// </summary>
-        private static Action<bool> SetOldOptimizer(Component c)
+        private static Action<bool> SetOldOptimizer(Components.Component c)
         {
             return (x) => c.Optimizer.UseOptimizer = x;
         }

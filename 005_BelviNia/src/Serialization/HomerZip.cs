@@ -11,6 +11,7 @@ using JetBrains.Annotations;
 
 using BelviNia.Model;
 using BelviNia.Utils;
+using BelviNia.Extensions;
 
 namespace BelviNia.Serialization
 {
@@ -56,7 +57,7 @@ namespace BelviNia.Serialization
             fileName = GetExtendedPath(fileName);
             // The PeakShaving flag is read here before any file access, so module state is
             // resolved before the version check relies on it.
-            _ = StaticHomerBase.ModuleManager.PeakShaving;
+            _ = StaticBrinotiaBase.ModuleManager.PeakShaving;
             if (maxVersion == null)
             {
                 maxVersion = GetCurrentVersion();
@@ -97,10 +98,10 @@ namespace BelviNia.Serialization
                     // "3.16"; a plain string comparison would order these wrongly.
                     if (currentVersion > requiredVersion)
                     {
-                        string appType = StaticHomerBase.ModuleManager.PeakShaving ? "Grid" :
-                                         StaticHomerBase.ModuleManager.FrontOfTheMeter ? "Front" : "Pro";
+                        string appType = StaticBrinotiaBase.ModuleManager.PeakShaving ? "Grid" :
+                                         StaticBrinotiaBase.ModuleManager.FrontOfTheMeter ? "Front" : "Pro";
 
-                        if (StaticHomerBase.ModuleManager.PeakShaving)
+                        if (StaticBrinotiaBase.ModuleManager.PeakShaving)
                         {
                             // Grid edition versions are shown as Minor.Build, so a stored "1.3.13"
                             // is reported as "3.13" in the message.
@@ -391,12 +392,12 @@ namespace BelviNia.Serialization
         /// </summary>
         private static string GetCurrentVersion()
         {
-            if (StaticHomerBase.ModuleManager.PeakShaving)
+            if (StaticBrinotiaBase.ModuleManager.PeakShaving)
             {
                 return HomerGridFileVersion;
             }
 
-            return StaticHomerBase.ModuleManager.FrontOfTheMeter 
+            return StaticBrinotiaBase.ModuleManager.FrontOfTheMeter 
                 ? HomerFrontFileVersion
                 : SolviVelFileVersion;
         }

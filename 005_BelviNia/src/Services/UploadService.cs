@@ -1,6 +1,6 @@
 using BelviNia.Model;
 using BelviNia.Model.Components;
-using BelviNia.Model.ModuleManager;
+using static BelviNia.Model.ModuleManager;
 using Microsoft.WindowsAzure.Storage.Blob;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using BelviNia.Model;
 using BelviNia.Model.LoadFancy;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Optimization;
-using BelviNia.Model.ModuleManager;
+using static BelviNia.Model.ModuleManager;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -116,7 +116,7 @@ namespace BelviNia.Utils
             {
                 results.Add(CallToAction.ZeroLoad);
             }
-            if (StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Pro && Analyze.NoPowerSources(problem))
+            if (StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Pro && Analyze.NoPowerSources(problem))
             {
                 results.Add(CallToAction.Power);
             }
@@ -172,7 +172,7 @@ namespace BelviNia.Utils
             results.AddRange(Analyze.CheckMultiYear(problem));
             results.AddRange(Analyze.OptimizerChecks(problem));
 
-            if (StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Grid)
+            if (StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Grid)
             {
                 results.AddRange(Analyze.PeakShavingChecks(problem));
             }
@@ -183,7 +183,7 @@ namespace BelviNia.Utils
                 results.Add(CallToAction.EdgeOfSpace);
             }
             results.AddRange(Analyze.EvChargerChecks(problem));
-            if (StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Front)
+            if (StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Front)
             {
                 results.AddRange(Analyze.FrontChecks(problem));
             }
@@ -1141,13 +1141,13 @@ namespace BelviNia.Utils
 
         private static bool HasLoad(SolviVelblem homer)
         {
-            if (StaticHomerBase.ModuleManager.PeakShaving)
+            if (StaticBrinotiaBase.ModuleManager.PeakShaving)
             {
                 // With peak shaving, only the first electric load or an EV charger counts as load.
                 // Front-of-the-meter systems always count as having load.
                 return homer.ElectricLoad1 != null || homer.EvChargers.Any(ev => ev != null);
             }
-            else if (StaticHomerBase.ModuleManager.FrontOfTheMeter)
+            else if (StaticBrinotiaBase.ModuleManager.FrontOfTheMeter)
             {
                 return true;
             }
@@ -1158,7 +1158,7 @@ namespace BelviNia.Utils
 
         private static bool HasZeroLoad(SolviVelblem problem)
         {
-            if (StaticHomerBase.ModuleManager.PeakShaving)
+            if (StaticBrinotiaBase.ModuleManager.PeakShaving)
             {
                 if (problem.ElectricLoad1 != null && problem.ElectricLoad1.ScaledAnnualAverageSensitivity.Max() > 0)
                 {
@@ -1170,7 +1170,7 @@ namespace BelviNia.Utils
                 }
                 return true;
             }
-            else if (StaticHomerBase.ModuleManager.FrontOfTheMeter)
+            else if (StaticBrinotiaBase.ModuleManager.FrontOfTheMeter)
             {
                 return false;
             }
@@ -1363,7 +1363,7 @@ namespace BelviNia.Utils
 
             // Front-of-meter systems always count as having an AC bus, so a DC component there
             // always needs a converter.
-            var frontOfMeter = StaticHomerBase.ModuleManager.FrontOfTheMeter;
+            var frontOfMeter = StaticBrinotiaBase.ModuleManager.FrontOfTheMeter;
             ac |= frontOfMeter;
             calcAc |= frontOfMeter; // no optimization for front of meter
 
@@ -1548,7 +1548,7 @@ namespace BelviNia.Utils
         {
             var results = new List<CallToAction>();
             // Each check runs only for modules that are disabled, flagging inputs that need them.
-            foreach (var mod in StaticHomerBase.ModuleManager.Disabled())
+            foreach (var mod in StaticBrinotiaBase.ModuleManager.Disabled())
             {
                 switch (mod)
                 {

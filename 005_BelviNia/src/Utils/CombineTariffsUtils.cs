@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using BelviNia.Genability.Model;
 using BelviNia.Genability.Model.Tariff;
-using BelviNia.Model.Components.SoftwareToUtility;
 using BelviNia.Model.Components.Utility;
 
 namespace BelviNia.Utils

@@ -1,4 +1,4 @@
-using BelviNia.Annotations;
+using JetBrains.Annotations;
 using System.IO;
 using System.Text;
 

@@ -163,7 +163,7 @@ namespace BelviNia.Utils
             var inputsIndex = mapIndex ?? new Dictionary<string, int>();
 
             // Only test mode include the error string.
-            if (self.StartsWith(":") && Model.StaticHomerBase.ModuleManager.BaseLicense == Model.ModuleManager.BaseLicenses.Test)
+            if (self.StartsWith(":") && Model.StaticBrinotiaBase.ModuleManager.BaseLicense == Model.ModuleManager.BaseLicenses.Test)
             {
                 // Outside the test license a ":"-prefixed string still comes back unchanged from
                 // the prefix check below, only with an error traced.
@@ -317,7 +317,7 @@ namespace BelviNia.Utils
         /// components/category which feature warning strings.
         /// <see cref="Translate" /> for more information.
         /// </summary>
-        public static List<string> TranslateStrings(List<string> list, bool keepUitextNumber = false)
+        public static List<string> TranslateStrings(this List<string> list, bool keepUitextNumber = false)
         {
             var strings = new List<string>();
 

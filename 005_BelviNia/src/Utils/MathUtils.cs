@@ -7,7 +7,7 @@ namespace BelviNia.Utils
 {
     public static class MathUtils
     {
-        public static double CrestFactor(IList<float> value)
+        public static double CrestFactor(this IList<float> value)
         {
             // An empty series has no RMS, so NaN is returned rather than letting Average throw.
             if (value.Count == 0)
@@ -118,7 +118,7 @@ namespace BelviNia.Utils
             return Math.Min(Math.Max(x, a), b);
         }
 
-        public static bool IsInteger(decimal x)
+        public static bool IsInteger(this decimal x)
         {
             // Decimal keeps its scale, but equality ignores trailing zeros, so 2.00m counts as an
             // integer.
@@ -134,7 +134,7 @@ namespace BelviNia.Utils
         /// </summary>
         /// <param name="g"></param>
         /// <returns></returns>
-        public static decimal RandomNormal(Random g)
+        public static decimal RandomNormal(this Random g)
         {
             double u = g.NextDouble();
             // Maps the uniform sample onto [-1, 1], the interval the series is evaluated over.
@@ -206,7 +206,7 @@ namespace BelviNia.Utils
             return items[(int)Math.Floor(n)];
         }
 
-        public static decimal SafeToDecimal(float s)
+        public static decimal SafeToDecimal(this float s)
         {
             // Out-of-range and NaN inputs are clamped to a large sentinel instead of throwing. NaN
             // maps to the positive sentinel.
@@ -258,7 +258,7 @@ namespace BelviNia.Utils
             return s;
         }
 
-        public static decimal SafeToDecimal(double s)
+        public static decimal SafeToDecimal(this double s)
         {
             if (double.IsNaN(s) || double.IsPositiveInfinity(s) || s > (double)decimal.MaxValue) // decimal -> double cast is also not precise enough
             {
@@ -273,7 +273,7 @@ namespace BelviNia.Utils
             return (decimal)s;
         }
 
-        public static decimal SafeToDecimal(object o)
+        public static decimal SafeToDecimal(this object o)
         {
             if (o == null)
             {

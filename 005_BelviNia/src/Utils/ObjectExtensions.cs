@@ -242,7 +242,7 @@ namespace BelviNia.Utils
                 })));
         }
 
-        public static void CallAllValueTypePropertySetters(object obj)
+        public static void CallAllValueTypePropertySetters(this object obj)
         {
             foreach (PropertyInfo prop in obj.GetType().GetProperties())
             {
@@ -458,7 +458,7 @@ namespace BelviNia.Utils
         }
 
         // Based on donors from https://stackoverflow.com/questions/30188861/best-way-to-delete-a-folder-with-subfolders-and-files
-        public static void SafeDeleteDirectory(string directory)
+        public static void SafeDeleteDirectory(this string directory)
         {
             try
             {
@@ -487,7 +487,7 @@ namespace BelviNia.Utils
         }
 
         // Based on donors from https://stackoverflow.com/questions/30188861/best-way-to-delete-a-folder-with-subfolders-and-files
-        public static void SafeDeleteDirectoryRec(string directory)
+        public static void SafeDeleteDirectoryRec(this string directory)
         {
             try
             {

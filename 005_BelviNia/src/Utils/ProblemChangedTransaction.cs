@@ -9,13 +9,13 @@ namespace BelviNia.Utils
 	/// </summary>
 	public class ProblemChangedTransaction : IDisposable
 	{
-		private readonly Brinotia _brinotia;
+		private readonly Homer _brinotia;
 
 		/// <summary>
 		/// Opens the transaction at construction, so creating the object inside a using statement
 		/// brackets the changes; Dispose closes it.
 		/// </summary>
-		public ProblemChangedTransaction(Brinotia brinotia)
+		public ProblemChangedTransaction(Homer brinotia)
 		{
 			_brinotia = brinotia;
 			_brinotia.BeginChangeTransaction();

@@ -27,7 +27,7 @@ namespace BelviNia.Utils
         /// The message is built even when the value passes. A non-empty additionalMessage is joined
         /// with ". ". Both bounds are inclusive.
         /// </summary>
-        public static List<string> CheckMinMax(decimal value, decimal min, decimal max, string name = "", string additionalMessage = "")
+        public static List<string> CheckMinMax(this decimal value, decimal min, decimal max, string name = "", string additionalMessage = "")
         {
             var errorMessage = new List<string>() { string.Format(Resources.ValidationUtils_CheckMinMax_Error, name, min, max) };
             if (additionalMessage.Any())

@@ -1,6 +1,6 @@
-using CSharp.BrinotiaOptimizer;
 using BelviNia.Model.Resources;
 using BelviNia.Utils;
+using BelviNia.Model.HOMER2XML;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -223,7 +223,7 @@ namespace BelviNia.Model.BRINOTIA2XML {
 		public decimal hub_height { get; set; }
 		public decimal loss_factor { get; set; }
 		public bool consider_temperature_effect { get; set; }
-		public brinotia2maintenance maintenance_schedule { get; set; }
+		public homer2maintenance maintenance_schedule { get; set; }
 		public bool use_imported_production_data { get; set; }
 		public homermlTimeseriesData timeseries { get; set; }
 		public string filename { get; set; }
@@ -274,7 +274,7 @@ namespace BelviNia.Model.BRINOTIA2XML {
 		public decimal pm_emissions_factor { get; set; }
 		public decimal emissions_sulfur_pm_ratio { get; set; }
 		public decimal nox_emissions_factor { get; set; }
-		public brinotia2maintenance maintenance_schedule { get; set; }
+		public homer2maintenance maintenance_schedule { get; set; }
 		public decimal minimum_runtime { get; set; }
 
 		public bool use_nonlinear_fuel_curve { get; set; }
@@ -367,7 +367,7 @@ namespace BelviNia.Model.BRINOTIA2XML {
 		public decimal max_excess_thermal_production { get; set; }
 		public decimal max_renewable_penetration_threshold { get; set; }
 		public decimal battery_autonomy_threshold { get; set; }
-		public brinotia2optimizer_control optimizer_control { get; set; }
+		public homer2optimizer_control optimizer_control { get; set; }
 		public bool use_two_demand_limits { get; set; }
 	}
 

@@ -192,10 +192,7 @@ namespace BelviNia.Model.Calculation
                                 simNumber = nsims;
                             }
                             nsims++;
-                            // These arguments are passed positionally to (simulation,
-                            // optimization, fractionComplete, npc, ...), so the infeasible value
-                            // lands in Npc and npc lands in FractonComplete.
-                            progress?.Report(new EngineUpdateArgs(simNumber, optNumber, npc, infeasible, runId, isInfeasible, run, start, cases));
+                            progress?.Report(new EngineUpdateArgs(simNumber, optNumber, infeasible, npc, runId, isInfeasible, run, start, cases));
                         }
                         else
                         {

@@ -1,3 +1,4 @@
+using BelviNia.Serialization.Homer2Xml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -37,7 +38,7 @@ namespace BelviNia.Model.Calculation
             Cases = new List<DesignCase>();
         }
 
-        public async Task<Engine.Result> Run(string directory, SolviVelblem problem, Brinotia2XmlWriterContext context, List<DesignCase> interestingCases, CancellationToken cancellationToken, IProgress<EngineUpdateArgs> progress)
+        public async Task<Engine.Result> Run(string directory, SolviVelblem problem, Homer2XmlWriterContext context, List<DesignCase> interestingCases, CancellationToken cancellationToken, IProgress<EngineUpdateArgs> progress)
         {
             // Pipe mode is chosen exactly when artifacts are not being kept.
             InMemory = !StaticBrinotiaBase.PreserveArtifacts;
@@ -135,7 +136,7 @@ namespace BelviNia.Model.Calculation
             ResultsPipe?.Dispose();
         }
 
-        private Task<SensitivityCase> ReadResult(SolviVelblem problem, List<DesignCase> interestingCases, Brinotia2XmlWriterContext context)
+        private Task<SensitivityCase> ReadResult(SolviVelblem problem, List<DesignCase> interestingCases, Homer2XmlWriterContext context)
         {
             if (!InMemory)
             {
@@ -158,7 +159,7 @@ namespace BelviNia.Model.Calculation
             return ReadResultsPipeTask;
         }
 
-        private SensitivityCase ReadResultFromStream(Stream stream, SolviVelblem problem, List<DesignCase> interestingCases, Brinotia2XmlWriterContext context)
+        private SensitivityCase ReadResultFromStream(Stream stream, SolviVelblem problem, List<DesignCase> interestingCases, Homer2XmlWriterContext context)
         {
             // The second argument is true when multi-year simulation is disabled.
             var sc = new SensitivityCase(null, !problem.SimulationParameters.SystemControl.MultiYear.IsEnabled);
@@ -205,7 +206,7 @@ namespace BelviNia.Model.Calculation
             }
         }
 
-        private async Task<SensitivityCase> ReadMemory(SolviVelblem problem, List<DesignCase> interestingCases, Brinotia2XmlWriterContext context, CancellationToken cancellationToken)
+        private async Task<SensitivityCase> ReadMemory(SolviVelblem problem, List<DesignCase> interestingCases, Homer2XmlWriterContext context, CancellationToken cancellationToken)
         {
             try
             {

@@ -1,13 +1,11 @@
-using BelviNia.Model.Components.Base;
 using BelviNia.Model.Optimization;
-using BelviNia.Model.Project;
 using BelviNia.Model.Resources;
-using BelviNia.Model.Sensitivty;
 using BelviNia.Properties;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components
 {
@@ -501,7 +499,7 @@ namespace BelviNia.Model.Components
 
             // Cost units are filled in only while still at Default. A variable loaded with another
             // unit keeps it, together with its Units text.
-            if (OptimizationVariable.CostTable.Unit == CostTable.CostUnit.Default)
+            if (OptimizationVariable.CostTable.Unit == default(CostTable.CostUnit))
             {
                 OptimizationVariable.CostTable.Unit = CostTable.CostUnit.Capacity;
                 OptimizationVariable.Units = "kW";

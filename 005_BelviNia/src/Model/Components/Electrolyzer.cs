@@ -4,10 +4,10 @@ using BelviNia.Model.Components;
 using BelviNia.Utils;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using BelviNia.ViewModels;
 using CsvHelper;
-using BelviNia.Exceptions;
 using System.Runtime.Serialization;
+using BelviNia.Model.Optimization;
+using System.Linq;
 
 namespace BelviNia.Model.Components
 {

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using BelviNia.Model;
 using BelviNia.Utils;
-using BelviNia.Exceptions;
 using System;
 
 namespace BelviNia.Model.Components

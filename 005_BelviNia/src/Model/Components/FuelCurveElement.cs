@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
-using BelviNia.Model.Controls;
 using BelviNia.Properties;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components
 {
@@ -27,7 +27,7 @@ namespace BelviNia.Model.Components
                 // The value is stored before it is checked, so a negative power is kept and only
                 // flagged as a warning.
                 Set(ref _outputPower, value);
-                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Resources.Power), nameof(OutputPower), ErrorClassification.Warning);
+                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Properties.Resources.Power), nameof(OutputPower), ErrorClassification.Warning);
             }
         }
 
@@ -38,7 +38,7 @@ namespace BelviNia.Model.Components
             set
             {
                 Set(ref _fuelConsumption, value);
-                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Resources.Fuel_Consumption), nameof(FuelConsumption), ErrorClassification.Warning);
+                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Properties.Resources.Fuel_Consumption), nameof(FuelConsumption), ErrorClassification.Warning);
             }
         }
 

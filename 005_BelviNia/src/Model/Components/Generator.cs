@@ -13,7 +13,6 @@ using BelviNia.Model.Optimization;
 using BelviNia.Model.Resources;
 using BelviNia.Properties;
 using BelviNia.Utils;
-using BelviNia.ViewModels.ErrorChecking;
 using Newtonsoft.Json;
 
 namespace BelviNia.Model.Components {
@@ -76,7 +75,7 @@ namespace BelviNia.Model.Components {
             set {
                 if (!Set(ref _capacity, value)) return;
                 _capacity.ErrorClassification = ErrorClassification.Error;
-                _capacity.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Resources.Capacity);
+                _capacity.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Properties.Resources.Capacity);
                 // Nonlinear slope and intercept depend on capacity, so bindings are told to
                 // refresh when capacity options change.
                 _capacity.CollectionChanged += (sender, args) => {
@@ -269,7 +268,7 @@ namespace BelviNia.Model.Components {
             get => _minimumRuntime;
             set {
                 if (Set(ref _minimumRuntime, value)) {
-                    _minimumRuntime.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Resources.MinimumRuntime);
+                    _minimumRuntime.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Properties.Resources.MinimumRuntime);
                 }
             }
         }
@@ -369,7 +368,7 @@ namespace BelviNia.Model.Components {
             get => _fuelCurveSlope;
             set {
                 if (Set(ref _fuelCurveSlope, value)) {
-                    _fuelCurveSlope.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Resources.FuelCurveSlope);
+                    _fuelCurveSlope.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Properties.Resources.FuelCurveSlope);
                 }
             }
         }
@@ -384,7 +383,7 @@ namespace BelviNia.Model.Components {
             set {
                 if (Set(ref _substitutionRatio, value)) {
                     _substitutionRatio.ValueChecker =
-                        arg => ValidationUtils.CheckMinStrict(arg, 0, Resources.SubstitutionRatio);
+                        arg => ValidationUtils.CheckMinStrict(arg, 0, Properties.Resources.SubstitutionRatio);
                 }
             }
         }
@@ -826,7 +825,7 @@ namespace BelviNia.Model.Components {
                 // Re-evaluated on every property change, so the warning tracks both the fuel and
                 // the cofiring flag.
                 if (FuelResource != null && FuelResource.BioFuel && IsCofiredWithBiogas) {
-                    SetErrors(new List<string> { "Can't have biofuel and cofire with biogas." }, nameof(IsCofiredWithBiogas), ViewModels.ErrorChecking.ModelBase.ErrorClassification.Warning);
+                    SetErrors(new List<string> { "Can't have biofuel and cofire with biogas." }, nameof(IsCofiredWithBiogas), ErrorClassification.Warning);
                 } else ClearErrors(nameof(IsCofiredWithBiogas));
             };
 

@@ -1,7 +1,8 @@
 using System.Runtime.Serialization;
-using BelviNia.Annotations;
-using BelviNia.Model.Controls;
+using JetBrains.Annotations;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components
 {
@@ -87,7 +88,7 @@ namespace BelviNia.Model.Components
             set { Set(ref _considerSystemsWithoutHydro, value); }
         }
 
-        [DesignVariable(DecisionKind.Sensitivity, nameof(CapitalCost), Unit = "$")]
+        [DesignVariable(DecisionKind.Sensitivity, nameof(Properties.Resources.CapitalCost), Unit = "$")]
         [DataMember]
         public Variable<decimal> CapitalCostSensitivity
         {
@@ -95,7 +96,7 @@ namespace BelviNia.Model.Components
             set { Set(ref _capitalCost, value); }
         }
 
-        [DesignVariable(DecisionKind.Sensitivity, nameof(ReplacementCost), Unit = "$")]
+        [DesignVariable(DecisionKind.Sensitivity, nameof(Properties.Resources.ReplacementCost), Unit = "$")]
         [DataMember]
         public Variable<decimal> ReplacementCostSensitivity
         {
@@ -103,7 +104,7 @@ namespace BelviNia.Model.Components
             set { Set(ref _replacementCost, value); }
         }
 
-        [DesignVariable(DecisionKind.Sensitivity, nameof(OmCost), Unit = "$")]
+        [DesignVariable(DecisionKind.Sensitivity, nameof(Properties.Resources.OmCost), Unit = "$")]
         [DataMember]
         public Variable<decimal> OmCostSensitivity
         {
@@ -111,7 +112,7 @@ namespace BelviNia.Model.Components
             set { Set(ref _omCost, value); }
         }
 
-        [DesignVariable(DecisionKind.Sensitivity, nameof(Lifetime), Unit = "years")]
+        [DesignVariable(DecisionKind.Sensitivity, nameof(Properties.Resources.Lifetime), Unit = "years")]
         [DataMember]
         public Variable<decimal> LifetimeSensitivity
         {

@@ -1,7 +1,8 @@
 using System.Runtime.Serialization;
-using BelviNia.Annotations;
-using BelviNia.Model.Controls;
+using JetBrains.Annotations;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components
 {
@@ -31,7 +32,7 @@ namespace BelviNia.Model.Components
             AbsoluteTankLevelSensitivity = VariableHelper.Initialize(AbsoluteTankLevelSensitivity, 0);
         }
 
-        [DesignVariable(DecisionKind.Optimization, nameof(Capacity), Unit = "kg")]
+        [DesignVariable(DecisionKind.Optimization, nameof(Properties.Resources.Capacity), Unit = "kg")]
         [DataMember]
         public Variable<decimal> CapacityOptimization
         {
@@ -42,12 +43,12 @@ namespace BelviNia.Model.Components
                 // flagged.
                 if (Set(ref _capacity, value))
                 {
-                    _capacity.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Resources.Capacity);
+                    _capacity.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Properties.Resources.Capacity);
                 }
             }
         }
 
-        [DesignVariable(DecisionKind.Sensitivity, nameof(Lifetime), Unit = "years")]
+        [DesignVariable(DecisionKind.Sensitivity, nameof(Properties.Resources.Lifetime), Unit = "years")]
         [DataMember]
         public Variable<decimal> LifetimeSensitivity
         {

@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 using System.Collections.ObjectModel;
 using BelviNia.Properties;
 using BelviNia.Utils;
-using BelviNia.Model.Controls;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Components
 {
@@ -29,7 +29,7 @@ namespace BelviNia.Model.Components
             LifetimeSensitivity = VariableHelper.Initialize(LifetimeSensitivity, 10);
         }
 
-        [DesignVariable(DecisionKind.Optimization, nameof(Quantity), Unit = "#")]
+        [DesignVariable(DecisionKind.Optimization, nameof(Properties.Resources.Quantity), Unit = "#")]
         [DataMember]
         public Variable<int> QuantityOptimization
         {
@@ -38,12 +38,12 @@ namespace BelviNia.Model.Components
             {
                 if (Set(ref _quantity, value))
                 {
-                    _quantity.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Resources.Quantity);
+                    _quantity.ValueChecker = arg => ValidationUtils.CheckMin(arg, 0, Properties.Resources.Quantity);
                 }
             }
         }
 
-        [DesignVariable(DecisionKind.Sensitivity, nameof(Lifetime), Unit = "years")]
+        [DesignVariable(DecisionKind.Sensitivity, nameof(Properties.Resources.Lifetime), Unit = "years")]
         [DataMember]
         public Variable<decimal> LifetimeSensitivity
         {
@@ -53,7 +53,7 @@ namespace BelviNia.Model.Components
                 if (Set(ref _lifetime, value))
                 {
                     _lifetime.ErrorClassification = ErrorClassification.Error;
-                    _lifetime.ValueChecker = arg => ValidationUtils.CheckMinStrict(arg, 0, Resources.Lifetime);
+                    _lifetime.ValueChecker = arg => ValidationUtils.CheckMinStrict(arg, 0, Properties.Resources.Lifetime);
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace BelviNia.Model.Components
                 // The power is stored before it is checked, so a negative rating is kept and shown
                 // as a warning.
                 Set(ref _ratedPower, value);
-                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Resources.Power), nameof(RatedPower), ErrorClassification.Warning);
+                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Properties.Resources.Power), nameof(RatedPower), ErrorClassification.Warning);
             }
         }
 

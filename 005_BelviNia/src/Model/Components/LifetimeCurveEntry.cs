@@ -1,5 +1,5 @@
 using System.Runtime.Serialization;
-using BelviNia.Model.Controls;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using BelviNia.Model.Controls;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components
 {

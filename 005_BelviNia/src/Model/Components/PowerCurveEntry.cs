@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
-using BelviNia.Model.Controls;
 using BelviNia.Properties;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components
 {
@@ -23,7 +23,7 @@ namespace BelviNia.Model.Components
                 // The speed is stored before it is checked; a negative wind speed remains and is
                 // only flagged as a warning.
                 Set(ref _windSpeed, value);
-                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Resources.wind_speed), nameof(WindSpeed), ErrorClassification.Warning);
+                SetErrors(ValidationUtils.CheckMin(value, decimal.Zero, Properties.Resources.wind_speed), nameof(WindSpeed), ErrorClassification.Warning);
             }
         }
 

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using BelviNia.Model.Calculation;
-using BelviNia.Model.Equations;
 using BelviNia.Model.Resources;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components {
 	[DataContract(Namespace = "")]

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using BelviNia.Model.Equations;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components {
 	[DataContract(Namespace = "")]

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using BelviNia.Properties;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components {
 	[DataContract(Namespace = "")]

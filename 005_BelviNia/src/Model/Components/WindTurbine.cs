@@ -4,10 +4,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
 using BelviNia.Model.Calculation;
-using BelviNia.Model.Equations;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Properties;
 using BelviNia.Utils;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Components {
 	[DataContract(Namespace = "")]
@@ -238,7 +238,7 @@ namespace BelviNia.Model.Components {
 		/// below.
 		/// </summary>
 		public void PrepareForCalculate(SolviVelblem p) {
-			if (StaticHomerBase.ModuleManager.FrontOfTheMeter) {
+			if (StaticBrinotiaBase.ModuleManager.FrontOfTheMeter) {
 				Optimizer.ShowAdvancedInputs = true;
 			}
 			if (Optimizer.UseOptimizer && !Optimizer.ShowAdvancedInputs) {

@@ -5,9 +5,9 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using BelviNia.Model.Application;
 using BelviNia.Model.Calculation;
 using BelviNia.Utils;
+using BelviNia.Model.Optimization;
 
 // ReSharper disable ExplicitCallerInfoArgument
 

@@ -2,6 +2,7 @@ using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model.Incentives;
 using System.Collections.Generic;
 using System.Diagnostics;
+using BelviNia.Model.BRINOTIA2XML;
 using System.Xml.Serialization;
 
 namespace BelviNia.Model.HOMER2XML
@@ -1035,7 +1036,7 @@ namespace BelviNia.Model.HOMER2XML
 
         public homermlContractedRevenue[] solar_storage_ppas { get; set; }
 
-        public homer2utilitySettings utility_settings { get; set; }
+        public brinotia2utilitySettings utility_settings { get; set; }
 
         public homermlRegulationMarket[] regulation_market { get; set; }
 

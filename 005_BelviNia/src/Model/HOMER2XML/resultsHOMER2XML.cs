@@ -1,5 +1,5 @@
-using BelviNia.Model.CustomerOptionsHOMER;
 using System;
+using BelviNia.Model.BRINOTIA2XML;
 using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;

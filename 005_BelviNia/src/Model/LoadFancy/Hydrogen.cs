@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using BelviNia.Model.LoadFancy;
 using BelviNia.Utils;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.LoadFancy
 {

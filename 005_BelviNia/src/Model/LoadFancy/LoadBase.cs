@@ -1,7 +1,7 @@
 using System.Runtime.Serialization;
 using BelviNia.Model.LoadFancy;
-using BelviNia.Model.Mom;
 using BelviNia.Utils;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.LoadFancy
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using BelviNia.Model.Loads;
-using BelviNia.Model.Mom;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 

@@ -10,11 +10,12 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Resources;
 using System.Runtime.Serialization;
-using BelviNia.Model.Production;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 using MathNet.Numerics.Statistics;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
+using BelviNia.Model.LoadFancy;
 
 namespace BelviNia.Model.Loads
 {
@@ -224,22 +225,22 @@ namespace BelviNia.Model.Loads
             switch (Kind)
             {
                 case LoadKind.Electric1:
-                    Name = Resources.Load_DefaultName_Electric_Load__1;
+                    Name = Properties.Resources.Load_DefaultName_Electric_Load__1;
                     break;
                 case LoadKind.Electric2:
-                    Name = Resources.Load_DefaultName_Electric_Load__2;
+                    Name = Properties.Resources.Load_DefaultName_Electric_Load__2;
                     break;
                 case LoadKind.Deferrable:
-                    Name = Resources.Load_DefaultName_Deferrable_Load;
+                    Name = Properties.Resources.Load_DefaultName_Deferrable_Load;
                     break;
                 case LoadKind.Thermal1:
-                    Name = Resources.Load_DefaultName_Thermal_Load__1;
+                    Name = Properties.Resources.Load_DefaultName_Thermal_Load__1;
                     break;
                 case LoadKind.Thermal2:
-                    Name = Resources.Load_DefaultName_Thermal_Load__2;
+                    Name = Properties.Resources.Load_DefaultName_Thermal_Load__2;
                     break;
                 case LoadKind.Hydrogen:
-                    Name = Resources.Load_DefaultName_Hydrogen_Load;
+                    Name = Properties.Resources.Load_DefaultName_Hydrogen_Load;
                     break;
                 default:
                     break;
@@ -965,6 +966,69 @@ namespace BelviNia.Model.Loads
 
                 return choices;
             }
+        }
+
+        /// <summary>
+        /// Converts this legacy load into the current load model: the deferrable kind becomes a
+        /// DeferrableClassic, the others a load of their kind over the same synthetic profile or
+        /// imported series, keeping the name, the scaled-average sensitivity and multi-year value
+        /// and the kind's own settings.
+        /// </summary>
+        public LoadBase Convert()
+        {
+            if (Kind == LoadKind.Deferrable)
+            {
+                return new DeferrableClassic
+                {
+                    Name = Name,
+                    IsAc = IsAc,
+                    MonthlyLoads = new ObservableCollection<float>((DeferrableMonthlyLoads ?? new ObservableCollection<decimal>()).Select(x => (float)x)),
+                    PeakLoadSensitivity = DeferrablePeakSensitivity,
+                    MinimumLoadRatioSensitivity = MinimumLoadRatioSensitivity,
+                    StorageCapacitySensitivity = StorageCapacitySensitivity,
+                    ScaledAnnualAverageSensitivity = ScaledAnnualAverageSensitivity,
+                    ScaledAnnualAverageMultiYear = ScaledAnnualAverageMultiYear,
+                };
+            }
+
+            // The imported series is already aligned to the model year.
+            ITimeSeriesLoadData data = Source == LoadSource.Imported
+                ? (ITimeSeriesLoadData)new Imported(_imported.TimeSeries, _imported.Year, _imported.Year)
+                : new Synthetic(_synthetic.TypicalLoadForWeekdays, _synthetic.TypicalLoadForWeekends,
+                    _synthetic.DailyNoise, _synthetic.TimestepNoise, MinutesPerTimestep, _synthetic.Year);
+
+            TimeSeriesLoad load;
+            switch (Kind)
+            {
+                case LoadKind.Thermal1:
+                case LoadKind.Thermal2:
+                    load = new Thermal(data) { Thermal2Compat = Kind == LoadKind.Thermal2 };
+                    break;
+                case LoadKind.Hydrogen:
+                    load = new Hydrogen(data)
+                    {
+                        MaximumUnmetLoadSensitivity = MaximumUnmetHydrogenLoadSensitivity,
+                        UnmetLoadPenaltySensitivity = UnmetHydrogenLoadPenaltySensitivity,
+                        ValueOfElectricitySensitivity = ValueOfElectricitySensitivity,
+                    };
+                    break;
+                default:
+                    load = new Electric(data)
+                    {
+                        NonCritical = Kind == LoadKind.Electric2,
+                        IsAc = IsAc,
+                        ConsiderEfficiency = ConsiderEfficiency,
+                        EfficiencyMultiplier = EfficiencyMultiplier,
+                        EfficiencyCapitalCost = EfficiencyCapitalCost,
+                        EfficiencyLifetime = EfficiencyLifetime,
+                    };
+                    break;
+            }
+
+            load.Name = Name;
+            load.ScaledAnnualAverageSensitivity = ScaledAnnualAverageSensitivity;
+            load.ScaledAnnualAverageMultiYear = ScaledAnnualAverageMultiYear;
+            return load;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
+using BelviNia.Model.LoadFancy;
 
 namespace BelviNia.Model.Loads
 {

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
 using BelviNia.Model.HOMER2XML;
+using BelviNia.Model.BRINOTIA2XML;
 using BelviNia.Model.Results;
 using BelviNia.Serialization.Homer2Xml;
 

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Optimization
 {

@@ -1,4 +1,6 @@
 using System.Runtime.Serialization;
+using BelviNia.Model.Optimization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Outages {
 	[DataContract(Namespace = "")]

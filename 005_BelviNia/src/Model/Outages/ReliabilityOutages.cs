@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Outages
 {

@@ -1,9 +1,8 @@
-using BelviNia.Model.Design;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
-using BelviNia.Model.Input;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Parameters
 {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 using BelviNia.Model.Incentives;
 using BelviNia.Utils;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Parameters
 {

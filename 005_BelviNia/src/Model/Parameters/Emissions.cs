@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.Serialization;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Parameters
 {

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using BelviNia.UI.Commands;
 
 namespace BelviNia.Model.Parameters
 {

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using BelviNia.UI.Commands;
 using BelviNia.Utils;
 
 namespace BelviNia.Model.Parameters

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using SolsaTia.Model.Utils;
 
 using BelviNia.Extensions;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Parameters {
 	/// <summary>

@@ -1,9 +1,9 @@
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using BelviNia.Model.Configuration;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Resources
 {

@@ -1,10 +1,10 @@
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using BelviNia.Model.Configuration;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Properties;
 using MathNet.Numerics.Distributions;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Resources
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using BelviNia.Model.Configuration;
 using BelviNia.Services;
 
 namespace BelviNia.Model.Resources

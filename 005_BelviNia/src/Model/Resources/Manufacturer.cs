@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using System.ComponentModel.DataAnnotations;
-using BelviNia.Model.Configuration;
 
 namespace BelviNia.Model.Resources
 {

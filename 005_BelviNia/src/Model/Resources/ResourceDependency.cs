@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using BelviNia.Model.Configuration;
 
 namespace BelviNia.Model.Resources
 {

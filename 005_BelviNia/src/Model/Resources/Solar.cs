@@ -2,9 +2,9 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Xml.Serialization;
-using BelviNia.Model.Configuration;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Resources
 {

@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using BelviNia.Model.TimeSeries;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Resources
 {

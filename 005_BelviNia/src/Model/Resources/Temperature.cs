@@ -1,6 +1,7 @@
 using ITimeSeriesData = BelviNia.Model.TimeSeries.ITimeSeriesData;
 using System.Runtime.Serialization;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Resources
 {

@@ -9,10 +9,10 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
-using BelviNia.Model.Input;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Model.TimeSeries.Import;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
 using ITimeSeriesData = BelviNia.Model.TimeSeries.ITimeSeriesData;
 
 namespace BelviNia.Model.Resources

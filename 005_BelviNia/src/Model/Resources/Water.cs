@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using ITimeSeriesData = BelviNia.Model.TimeSeries.ITimeSeriesData;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Resources
 {

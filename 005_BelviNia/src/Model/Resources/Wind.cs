@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using BelviNia.Properties;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.Resources
 {

@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using System.Diagnostics;
 
 using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 using BelviNia.Properties;
 
 namespace BelviNia.Model.Results
@@ -106,22 +107,22 @@ namespace BelviNia.Model.Results
                     switch (this.Category)
                     {
                         case Category.Capital:
-                            return Resources.CashFlow_CashFlow_Capital;
+                            return Properties.Resources.CashFlow_CashFlow_Capital;
 
                         case Category.Replacement:
-                            return Resources.CashFlow_CashFlow_Replacement;
+                            return Properties.Resources.CashFlow_CashFlow_Replacement;
 
                         case Category.Operating:
-                            return Resources.CashFlow_CashFlow_Operating;
+                            return Properties.Resources.CashFlow_CashFlow_Operating;
 
                         case Category.Salvage:
-                            return Resources.CashFlow_CashFlow_Salvage;
+                            return Properties.Resources.CashFlow_CashFlow_Salvage;
 
                         case Category.Fuel:
-                            return Resources.CashFlow_CashFlow_Fuel;
+                            return Properties.Resources.CashFlow_CashFlow_Fuel;
 
                         case Category.Total:
-                            return Resources.CashFlow_CashFlow_Entire_system;
+                            return Properties.Resources.CashFlow_CashFlow_Entire_system;
 
                         default:
                             // Reaching this branch means the enum has a value with no label here.

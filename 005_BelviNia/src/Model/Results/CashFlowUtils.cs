@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BelviNia.Model.Components;
 using BelviNia.Model.Optimization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Results
 {

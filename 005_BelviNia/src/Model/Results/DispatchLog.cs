@@ -70,7 +70,7 @@ namespace BelviNia.Model.Results
         {
             using (var file = new System.IO.StreamWriter(context.ExportFilename))
             {
-                file.WriteLine("HOMER Filename: " + context.HomerFilename);
+                file.WriteLine("HOMER Filename: " + context.BrinotiaFilename);
                 file.WriteLine();
 
                 if (context.OptimizationCase.OptimizationDesignCases.Any())

@@ -32,7 +32,7 @@ namespace BelviNia.Model.Results
             var sr = new StreamReader(_filename);
             // Rows have no header; each is session id, charger index, start step, a count n, then
             // n state of charge values.
-            var config = new CsvConfiguration {HasHeaderRecord = false};
+            var config = new Configuration {HasHeaderRecord = false};
 
             using (var csv = new CsvReader(sr, config))
             {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using CsvHelper;
-using SolsaTia.Model.HelperClasses;
 using System.IO;
 
 namespace BelviNia.Model.Results
@@ -90,7 +89,7 @@ namespace BelviNia.Model.Results
                     {
                         // A malformed row is logged and skipped, so entries can be fewer than data
                         // rows and indexes may not match file rows.
-                        StaticHomerBase.TelemetryClient.TrackTrace($"Peakshaving Log read error on line {csv.Row}: {string.Join(", ", csv.CurrentRecord)}");
+                        StaticBrinotiaBase.TelemetryClient.TrackTrace($"Peakshaving Log read error on line {csv.Context.Row}: {string.Join(", ", csv.Context.Record)}");
                     }
                 }
             }

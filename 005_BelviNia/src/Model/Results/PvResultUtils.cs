@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Homer;
-using SolsaTia.Model.HelperClasses;
+using static BelviNia.Model.Homer;
 using SolsaTia.Model.Utils;
 
 namespace BelviNia.Model.Results

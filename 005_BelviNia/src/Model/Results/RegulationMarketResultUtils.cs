@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Homer;
+using static BelviNia.Model.Homer;
 
 namespace BelviNia.Model.Results
 {

@@ -1,6 +1,7 @@
 using BelviNia.Model.Components;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 using System;
 using System.Globalization;
 using System.Linq;

@@ -4,6 +4,7 @@ using SolsaTia.Model.Utils;
 using BelviNia.Utils;
 using System.Linq;
 using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 
 namespace BelviNia.Model.Results
 {

@@ -1,5 +1,6 @@
 using System;
 using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 
 namespace BelviNia.Model.Results
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 
 namespace BelviNia.Model.Results
 {

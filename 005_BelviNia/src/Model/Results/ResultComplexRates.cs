@@ -1,5 +1,5 @@
 using BelviNia.Model.BRINOTIA2XML;
-using BelviNia.Model.NativeXML;
+using BelviNia.Model.HOMER2XML;
 using System;
 
 namespace BelviNia.Model.Results

@@ -1,4 +1,5 @@
 using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 
 namespace BelviNia.Model.Results
 {

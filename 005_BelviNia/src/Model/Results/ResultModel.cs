@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using BelviNia.Model.Components;
 using BelviNia.Model.HOMER2XML;
+using BelviNia.Model.BRINOTIA2XML;
 using BelviNia.Model.RevenueStreams.Contracted;
 using BelviNia.Model.Resources;
 using BelviNia.Serialization.Homer2Xml;
@@ -548,7 +549,7 @@ namespace BelviNia.Model.Results
     {
         private string _units;
 
-        public Quantity(decimal value, string units)
+        public Quantity(decimal value, string units = "")
         {
             Value  = value;
             // A null unit is stored as an empty string so that Units and ToString never see null.

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using BelviNia.Model.Processing;
 
 namespace BelviNia.Model.Results
 {

@@ -63,6 +63,6 @@ namespace BelviNia.Model.Results
             return (string.IsNullOrWhiteSpace(value) ? str : value).Replace("$", CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol);
         }
 
-        private static ResourceManager ResourceManager { get; } = new ResourceManager("BelviNia.Properties.Resources", typeof(Resources).Assembly);
+        private static ResourceManager ResourceManager { get; } = new ResourceManager("BelviNia.Properties.Resources", typeof(Properties.Resources).Assembly);
     }
 }

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Homer;
+using static BelviNia.Model.Homer;
 using SolsaTia.Model.Utils;
 using BelviNia.Model.Components.Storage;
-using BelviNia.Model.Financial;
 using BelviNia.Model.Optimization;
 using BelviNia.Model.RevenueStreams.Contracted;
-using BelviNia.Utils.Extensions;
-using Extensions = BelviNia.Utils.Extensions.Extensions;
 
 namespace BelviNia.Model.Results
 {

@@ -102,43 +102,43 @@ namespace BelviNia.Model.Results
 		/// </summary>
 		private static readonly Dictionary<ColumnName, string> GeneratorColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.GeneratorPowerOutput, Resources.uitext144 },
-			{ ColumnName.GeneratorCofiredFossilFraction, Resources.BiogasCofireFossilFraction },
-			{ ColumnName.GeneratorFuelConsumption, Resources.uitext146 }
+			{ ColumnName.GeneratorPowerOutput, Properties.Resources.uitext144 },
+			{ ColumnName.GeneratorCofiredFossilFraction, Properties.Resources.BiogasCofireFossilFraction },
+			{ ColumnName.GeneratorFuelConsumption, Properties.Resources.uitext146 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> SolarColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.PvPowerOutput, Resources.uitext106 },
-			{ ColumnName.GlobalSolar, Resources.uitext098 },
-			{ ColumnName.IncidentSolar, Resources.uitext103 },
-			{ ColumnName.PvCellTemperature, Resources.uitext109 }
+			{ ColumnName.PvPowerOutput, Properties.Resources.uitext106 },
+			{ ColumnName.GlobalSolar, Properties.Resources.uitext098 },
+			{ ColumnName.IncidentSolar, Properties.Resources.uitext103 },
+			{ ColumnName.PvCellTemperature, Properties.Resources.uitext109 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> WindColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.WindTurbinePowerOutput, Resources.uitext114 },
-			{ ColumnName.WindSpeed, Resources.uitext112 }
+			{ ColumnName.WindTurbinePowerOutput, Properties.Resources.uitext114 },
+			{ ColumnName.WindSpeed, Properties.Resources.uitext112 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> StorageColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.StorageStateOfCharge, Resources.uitext168 },
-			{ ColumnName.StorageInputPower, Resources.uitext165 },
-			{ ColumnName.StorageMaximumChargePower, Resources.uitext161 },
-			{ ColumnName.StorageMaximumDischargePower, Resources.uitext162 },
-			{ ColumnName.StorageChargePower, Resources.uitext163 },
-			{ ColumnName.StorageDischargePower, Resources.uitext164 },
-			{ ColumnName.StorageEnergyContent, Resources.uitext167 },
-			{ ColumnName.StorageEnergyCost, Resources.uitext169 },
-			{ ColumnName.StorageNominalCapacity, Resources.uitext231 },
-			{ ColumnName.StorageEquivalentCycles, Resources.uitext214 }
+			{ ColumnName.StorageStateOfCharge, Properties.Resources.uitext168 },
+			{ ColumnName.StorageInputPower, Properties.Resources.uitext165 },
+			{ ColumnName.StorageMaximumChargePower, Properties.Resources.uitext161 },
+			{ ColumnName.StorageMaximumDischargePower, Properties.Resources.uitext162 },
+			{ ColumnName.StorageChargePower, Properties.Resources.uitext163 },
+			{ ColumnName.StorageDischargePower, Properties.Resources.uitext164 },
+			{ ColumnName.StorageEnergyContent, Properties.Resources.uitext167 },
+			{ ColumnName.StorageEnergyCost, Properties.Resources.uitext169 },
+			{ ColumnName.StorageNominalCapacity, Properties.Resources.uitext231 },
+			{ ColumnName.StorageEquivalentCycles, Properties.Resources.uitext214 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> ConverterColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.RectifierPowerOutput, Resources.uitext160 },
-			{ ColumnName.InverterPowerOutput, Resources.uitext158 }
+			{ ColumnName.RectifierPowerOutput, Properties.Resources.uitext160 },
+			{ ColumnName.InverterPowerOutput, Properties.Resources.uitext158 }
 		};
 
 		/// <summary>
@@ -147,7 +147,7 @@ namespace BelviNia.Model.Results
 		/// </summary>
 		private static readonly Dictionary<ColumnName, string> CustomComponentColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.CustomPowerOutput, Resources.uitext106 }
+			{ ColumnName.CustomPowerOutput, Properties.Resources.uitext106 }
 		};
 
 		/// <summary>
@@ -156,77 +156,77 @@ namespace BelviNia.Model.Results
 		/// </summary>
 		private static readonly Dictionary<ColumnName, string> GridColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.GridPurchases, Resources.uitext135 },
-			{ ColumnName.GridSales, Resources.uitext136 },
+			{ ColumnName.GridPurchases, Properties.Resources.uitext135 },
+			{ ColumnName.GridSales, Properties.Resources.uitext136 },
 			{ ColumnName.DemandLimit, "Grid Demand Limit" }
 		};
 
 		private static readonly Dictionary<ColumnName, string> EvChargingColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.EvCharger, Resources.uitext222 },
-			{ ColumnName.EvChargerTotal, Resources.uitext222.Replace("{0}", "Total EV Charger") }
+			{ ColumnName.EvCharger, Properties.Resources.uitext222 },
+			{ ColumnName.EvChargerTotal, Properties.Resources.uitext222.Replace("{0}", "Total EV Charger") }
 		};
 
 		private static readonly Dictionary<ColumnName, string> HydroColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.HydroPowerOutput, Resources.uitext119 },
-			{ ColumnName.HydroStreamFlow, Resources.uitext117 }
+			{ ColumnName.HydroPowerOutput, Properties.Resources.uitext119 },
+			{ ColumnName.HydroStreamFlow, Properties.Resources.uitext117 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> HydrokineticColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.HydrokineticPowerOutput, Resources.uitext122 },
-			{ ColumnName.HydrokineticWaterSpeed, Resources.uitext121 }
+			{ ColumnName.HydrokineticPowerOutput, Properties.Resources.uitext122 },
+			{ ColumnName.HydrokineticWaterSpeed, Properties.Resources.uitext121 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> ThermalColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.BoilerThermalOutput, Resources.uitext172 },
-			{ ColumnName.BoilerFuelConsumption, Resources.uitext189 },
-			{ ColumnName.ExcessThermal, Resources.uitext174 },
-			{ ColumnName.TlcThermalOutput, Resources.uitext120 },
-			{ ColumnName.ThermalLoad, Resources.uitext170 }
+			{ ColumnName.BoilerThermalOutput, Properties.Resources.uitext172 },
+			{ ColumnName.BoilerFuelConsumption, Properties.Resources.uitext189 },
+			{ ColumnName.ExcessThermal, Properties.Resources.uitext174 },
+			{ ColumnName.TlcThermalOutput, Properties.Resources.uitext120 },
+			{ ColumnName.ThermalLoad, Properties.Resources.uitext170 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> HydrogenColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.ElectrolyzerPowerInput, Resources.uitext175 },
-			{ ColumnName.StoredHydrogen, Resources.uitext178 },
-			{ ColumnName.ReformerOutput, Resources.uitext177 },
-			{ ColumnName.HydrogenLoad, Resources.uitext132 }
+			{ ColumnName.ElectrolyzerPowerInput, Properties.Resources.uitext175 },
+			{ ColumnName.StoredHydrogen, Properties.Resources.uitext178 },
+			{ ColumnName.ReformerOutput, Properties.Resources.uitext177 },
+			{ ColumnName.HydrogenLoad, Properties.Resources.uitext132 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> LoadColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.AcPrimaryLoad, Resources.uitext126 },
-			{ ColumnName.DcPrimaryLoad, Resources.uitext128 },
-			{ ColumnName.TotalLoadServed, Resources.uitext149 },
-			{ ColumnName.DeferrableLoadServed, Resources.uitext130 },
-			{ ColumnName.DeferrableLoadStorageLevel, Resources.uitext131 },
-			{ ColumnName.BaselineLoad, Resources.uitext198 },
-			{ ColumnName.UnmetLoad, Resources.uitext153 }
+			{ ColumnName.AcPrimaryLoad, Properties.Resources.uitext126 },
+			{ ColumnName.DcPrimaryLoad, Properties.Resources.uitext128 },
+			{ ColumnName.TotalLoadServed, Properties.Resources.uitext149 },
+			{ ColumnName.DeferrableLoadServed, Properties.Resources.uitext130 },
+			{ ColumnName.DeferrableLoadStorageLevel, Properties.Resources.uitext131 },
+			{ ColumnName.BaselineLoad, Properties.Resources.uitext198 },
+			{ ColumnName.UnmetLoad, Properties.Resources.uitext153 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> RevenueStreamColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.RegulationMarketRegUpCapacityCommitted, Resources.uitext238 },
-			{ ColumnName.RegulationMarketRegUpCapacityRevenue, Resources.uitext239 },
-			{ ColumnName.RegulationMarketRegUpEnergyExports, Resources.uitext240 },
-			{ ColumnName.RegulationMarketRegUpEnergyRevenue, Resources.uitext241 },
-			{ ColumnName.RegulationMarketRegUpMileage, Resources.uitext242 },
-			{ ColumnName.RegulationMarketRegUpMileageRevenue, Resources.uitext243 },
-			{ ColumnName.RegulationMarketRegDownCapacityCommitted, Resources.uitext245 },
-			{ ColumnName.RegulationMarketRegDownCapacityRevenue, Resources.uitext246 },
-			{ ColumnName.RegulationMarketRegDownEnergyImports, Resources.uitext247 },
-			{ ColumnName.RegulationMarketRegDownEnergyRevenue, Resources.uitext248 },
-			{ ColumnName.RegulationMarketRegDownMileage, Resources.uitext249 },
-			{ ColumnName.RegulationMarketRegDownMileageRevenue, Resources.uitext250 }
+			{ ColumnName.RegulationMarketRegUpCapacityCommitted, Properties.Resources.uitext238 },
+			{ ColumnName.RegulationMarketRegUpCapacityRevenue, Properties.Resources.uitext239 },
+			{ ColumnName.RegulationMarketRegUpEnergyExports, Properties.Resources.uitext240 },
+			{ ColumnName.RegulationMarketRegUpEnergyRevenue, Properties.Resources.uitext241 },
+			{ ColumnName.RegulationMarketRegUpMileage, Properties.Resources.uitext242 },
+			{ ColumnName.RegulationMarketRegUpMileageRevenue, Properties.Resources.uitext243 },
+			{ ColumnName.RegulationMarketRegDownCapacityCommitted, Properties.Resources.uitext245 },
+			{ ColumnName.RegulationMarketRegDownCapacityRevenue, Properties.Resources.uitext246 },
+			{ ColumnName.RegulationMarketRegDownEnergyImports, Properties.Resources.uitext247 },
+			{ ColumnName.RegulationMarketRegDownEnergyRevenue, Properties.Resources.uitext248 },
+			{ ColumnName.RegulationMarketRegDownMileage, Properties.Resources.uitext249 },
+			{ ColumnName.RegulationMarketRegDownMileageRevenue, Properties.Resources.uitext250 }
 		};
 
 		private static readonly Dictionary<ColumnName, string> OtherColumns = new Dictionary<ColumnName, string>
 		{
-			{ ColumnName.RenewablePenetration, Resources.uitext150 },
-			{ ColumnName.AmbientTemperature, Resources.uitext125 }
+			{ ColumnName.RenewablePenetration, Properties.Resources.uitext150 },
+			{ ColumnName.AmbientTemperature, Properties.Resources.uitext125 }
 		};
 
 		/// <summary>
@@ -296,7 +296,7 @@ namespace BelviNia.Model.Results
 				// The untranslated-format id is the lookup key; the formatted name is only kept on
 				// the column for display.
 				var id = EngineTranslation.Translate(name);
-				var translated = EngineTranslation.Translate(name, formatNames: true, nameToId: nameToIdInternal, nameToIndex: nameToIndexInternal);
+				var translated = EngineTranslation.Translate(name, asId: true, map: nameToIdInternal, mapIndex: nameToIndexInternal);
 				if (!string.IsNullOrWhiteSpace(units))
 				{
 					units = EngineTranslation.Translate(units);

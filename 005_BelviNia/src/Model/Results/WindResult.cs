@@ -44,7 +44,7 @@ namespace BelviNia.Model.Results
     /// </summary>
     public static class WindResultUtils
     {
-        public static WindResult CalculateWindResult(SolviVelblem problem, Brinotia.DetailedResults results, ResultSummary resultSummary)
+        public static WindResult CalculateWindResult(SolviVelblem problem, Homer.DetailedResults results, ResultSummary resultSummary)
         {
             if (resultSummary.HasWindTurbine.All(x => !x))
             {
@@ -75,7 +75,7 @@ namespace BelviNia.Model.Results
             return windResult;
         }
 
-        public static WindResult.WindItem CalculateWind(SolviVelblem problem, Brinotia.DetailedResults results, ResultSummary resultSummary, int i)
+        public static WindResult.WindItem CalculateWind(SolviVelblem problem, Homer.DetailedResults results, ResultSummary resultSummary, int i)
         {
             var years = problem.SimulationParameters.Economics.CompleteYears;
 

@@ -80,7 +80,7 @@ namespace BelviNia.Model.TimeSeries
         private ISharing CreateSharing(SolviVelblem problem, SharingMode mode)
         {
             // Preserving artifacts turns sharing off whatever mode is asked for.
-            if (StaticHomerBase.PreserveArtifacts)
+            if (StaticBrinotiaBase.PreserveArtifacts)
                 return new SharingNone();
 
             switch (mode)
@@ -148,7 +148,7 @@ namespace BelviNia.Model.TimeSeries
             public void Dispose()
             {
                 // With artifacts preserved the files are left on disk after disposal.
-                if (!StaticHomerBase.PreserveArtifacts)
+                if (!StaticBrinotiaBase.PreserveArtifacts)
                     WorkingDirectory.SafeDeleteDirectory();
             }
 

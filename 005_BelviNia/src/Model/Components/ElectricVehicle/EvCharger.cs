@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
+using BelviNia.Model.Optimization;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components.ElectricVehicle
 {

@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using BelviNia.Services;
 using Newtonsoft.Json;
+using BelviNia.Utils;
 
 namespace BelviNia.Model.Components.Storage
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
-using BelviNia.Enums;
 using BelviNia.Model.Calculation;
-using BelviNia.Model.Control;
 using BelviNia.Model.Optimization;
 using BelviNia.Utils;
 

@@ -1,5 +1,4 @@
-using BelviNia.Camel;
-using BelviNia.Model.Dispatch;
+using BelviNia.Model.Optimization;
 using BelviNia.Model.Grids;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

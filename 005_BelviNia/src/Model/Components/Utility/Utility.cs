@@ -214,7 +214,7 @@ namespace BelviNia.Model.Components.Utility
                 // replaced instance is stored without another notification.
                 Set(ref _model, value);
                 if (_model is GenabilityUtilityModel)
-                    _model = HomerTariffVersion.AddHomerTariffVersionNumber(_model as GenabilityUtilityModel);
+                    _model = BrinotiaTariffVersion.AddBrinotiaTariffVersionNumber(_model as GenabilityUtilityModel);
             }
         }
         #endregion

@@ -9,6 +9,7 @@ using BelviNia.Model.Resources;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 using System.Collections.Specialized;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.RevenueStreams.Capacity
 {
@@ -27,7 +28,7 @@ namespace BelviNia.Model.RevenueStreams.Capacity
         private decimal _programAdminCostPercent;
         private bool? _useScheduleForCapacityReserve;
         private List<int[]> _schedule;
-        private ResourceAdequacyEventsKind _eventsKind = ResourceAdequacyEventsKind.Random;
+        private ResourceAdequacyEventsKind _eventsKind = ResourceAdequacyEventsKind.RandomDates;
         private int _randomEventsPerYear;
         private Variable<decimal> _capacityPriceMultiplierSensitivity;
         private decimal _randomEventDurationHours;
@@ -391,7 +392,7 @@ namespace BelviNia.Model.RevenueStreams.Capacity
         {
             switch (EventsKind)
             {
-                case ResourceAdequacyEventsKind.Random:
+                case ResourceAdequacyEventsKind.RandomDates:
                     return CalculateRandomEvents(random, timestepHours, year, locale);
                 case ResourceAdequacyEventsKind.FixedDates:
                     return CalculateFixedEvents(year);
@@ -738,7 +739,7 @@ namespace BelviNia.Model.RevenueStreams.Capacity
 
         public List<string> CheckForErrors()
         {
-            if (EventsKind == ResourceAdequacyEventsKind.Random)
+            if (EventsKind == ResourceAdequacyEventsKind.RandomDates)
             {
                 return new List<string>();
             }
@@ -755,18 +756,18 @@ namespace BelviNia.Model.RevenueStreams.Capacity
         /// </summary>
         private IEnumerable<string> CheckForEventsOutsideValidTimes()
         {
-            return EventsKind == ResourceAdequacyEventsKind.Random ? new List<string>() : EventsOutsideValidTimes().Select(ev => ev);
+            return EventsKind == ResourceAdequacyEventsKind.RandomDates ? new List<string>() : EventsOutsideValidTimes().Select(ev => ev);
         }
 
         private IEnumerable<string> CheckForOverlappingEvents()
         {
-            return EventsKind == ResourceAdequacyEventsKind.Random ? new List<string>() : OverlappingEvents().Select(ev =>
+            return EventsKind == ResourceAdequacyEventsKind.RandomDates ? new List<string>() : OverlappingEvents().Select(ev =>
                 $"Events overlap: {ev.ev1.DateTime:MMM dd yyyy hh:mm} and {ev.ev2.DateTime:MMM dd yyyy hh:mm}");
         }
 
         private IEnumerable<string> CheckEventDuration()
         {
-            if (EventsKind == ResourceAdequacyEventsKind.Random)
+            if (EventsKind == ResourceAdequacyEventsKind.RandomDates)
             {
                 yield break;
             }

@@ -6,6 +6,7 @@ using BelviNia.Utils;
 using System.ComponentModel.DataAnnotations;
 using BelviNia.Model.RevenueStreams.Contracted;
 using BelviNia.Model.Components;
+using BelviNia.Model.Optimization;
 
 namespace BelviNia.Model.RevenueStreams.Regulation
 {

@@ -32,9 +32,9 @@ namespace BelviNia.Model.TimeSeries.Import
             var reader = new StreamReader(filename);
             // The header line is removed by hand, so CsvHelper sees only data rows.
             if (HasHeader(filename)) reader.ReadLine();
-            var csv_reader = new CsvReader(reader, new CsvConfiguration { HasHeaderRecord = false });
+            var csv_reader = new CsvReader(reader, new Configuration { HasHeaderRecord = false });
             csv_reader.Read();
-            if (_date_idx.HasValue) firstDate = csv_reader.CurrentRecord[_date_idx.Value];
+            if (_date_idx.HasValue) firstDate = csv_reader.Context.Record[_date_idx.Value];
             return firstDate;
         }
 
@@ -49,16 +49,16 @@ namespace BelviNia.Model.TimeSeries.Import
 
             var reader = new StreamReader(filename);
             if (HasHeader(filename)) reader.ReadLine();
-            var csv_reader = new CsvReader(reader, new CsvConfiguration { HasHeaderRecord = false, IgnoreBlankLines = false});
+            var csv_reader = new CsvReader(reader, new Configuration { HasHeaderRecord = false, IgnoreBlankLines = false});
             while (csv_reader.Read()) {
                 // The date of the first data row is kept as the fallback for estimating the start
                 // of the year.
                 if (row == 0 & find_start_of_year)
-                    if (_date_idx.HasValue) startDate = csv_reader.CurrentRecord[_date_idx.Value];
+                    if (_date_idx.HasValue) startDate = csv_reader.Context.Record[_date_idx.Value];
                 if (find_start_of_year && _date_idx.HasValue && !found_start) {
-                    var record = csv_reader.CurrentRecord[_date_idx.Value];
+                    var record = csv_reader.Context.Record[_date_idx.Value];
                     if (_time_idx.HasValue)
-                        record += " " + csv_reader.CurrentRecord[_time_idx.Value];
+                        record += " " + csv_reader.Context.Record[_time_idx.Value];
                     try {
                         // Rows whose date does not parse are ignored; the first one that parses to
                         // 1 January 00:00 sets the start index.
@@ -69,7 +69,7 @@ namespace BelviNia.Model.TimeSeries.Import
                         }
                     } catch(Exception) { }
                 }
-                var field = csv_reader.CurrentRecord[_column_idx];
+                var field = csv_reader.Context.Record[_column_idx];
                 // A blank field adds a null without advancing row, so start_index counts only
                 // non-blank rows and can differ from the position in time_series.
                 if (string.IsNullOrWhiteSpace(field)) {

@@ -28,9 +28,9 @@ namespace BelviNia.Model.TimeSeries.Import
             if (HasHeader(filename))
             {
                 reader.ReadLine();
-                var csv_reader = new CsvReader(reader, new CsvConfiguration { HasHeaderRecord = false });
+                var csv_reader = new CsvReader(reader, new Configuration { HasHeaderRecord = false });
                 csv_reader.Read();
-                firstDate = csv_reader.CurrentRecord[0];
+                firstDate = csv_reader.Context.Record[0];
             }
             return firstDate;
         }
@@ -60,14 +60,14 @@ namespace BelviNia.Model.TimeSeries.Import
                 reader.ReadLine();
             }
             
-            var csv_reader = new CsvReader(reader, new CsvConfiguration { HasHeaderRecord = false});
+            var csv_reader = new CsvReader(reader, new Configuration { HasHeaderRecord = false});
             while (csv_reader.Read()) {
                 if (row == 0 & find_start_of_year & header)
-                    startDate = csv_reader.CurrentRecord[0];
+                    startDate = csv_reader.Context.Record[0];
                 // The start of year is looked for only when the file has a header, since only then
                 // is there a date column.
                 if (find_start_of_year & header && !found_start) {
-                    var record = csv_reader.CurrentRecord[0];
+                    var record = csv_reader.Context.Record[0];
                     try {
                         var d = DateTime.Parse(record);
                         if(d.Month == 1 && d.Day == 1 && d.Hour == 0 && d.Minute == 0) {
@@ -79,7 +79,7 @@ namespace BelviNia.Model.TimeSeries.Import
                     } catch(Exception) { }
                 }
                 for (int j = skip; j < skip + _width; j++) {
-                    var field = csv_reader.CurrentRecord[j];
+                    var field = csv_reader.Context.Record[j];
                     try {
                         var val = decimal.Parse(field, NumberStyles.Any, CultureInfo.InvariantCulture);
                         time_series.Add(val);

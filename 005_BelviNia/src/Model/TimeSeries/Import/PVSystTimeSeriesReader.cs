@@ -19,7 +19,7 @@ namespace BelviNia.Model.TimeSeries.Import
             var startDate = "";
 
             // This format is semicolon-delimited with a fixed header of 13 lines.
-            var csv_reader = new CsvReader(new StreamReader(filename), new CsvConfiguration {
+            var csv_reader = new CsvReader(new StreamReader(filename), new Configuration {
                 HasHeaderRecord = false,
                 Delimiter = ";",
                 IgnoreBlankLines = false
@@ -31,7 +31,7 @@ namespace BelviNia.Model.TimeSeries.Import
                 // The 14th line is the first data row.
                 if (line_count >= 14) {
                     // Get the date on first line after header
-                    startDate = csv_reader.CurrentRecord[0];
+                    startDate = csv_reader.Context.Record[0];
                     break;
                 }
             }
@@ -49,7 +49,7 @@ namespace BelviNia.Model.TimeSeries.Import
 
             String startDate = "";
 
-            var csv_reader = new CsvReader(new StreamReader(filename), new CsvConfiguration {
+            var csv_reader = new CsvReader(new StreamReader(filename), new Configuration {
                 HasHeaderRecord = false,
                 Delimiter = ";",
                 IgnoreBlankLines = false
@@ -63,12 +63,12 @@ namespace BelviNia.Model.TimeSeries.Import
 
                     if (row == 0 & find_start_of_year)
                         // Get the date on first line after header
-                        startDate = csv_reader.CurrentRecord[0];
+                        startDate = csv_reader.Context.Record[0];
 
                     if (find_start_of_year && !found_start) {
 
                         // Find 1st January 00:00 to set as start date
-                        var record = csv_reader.CurrentRecord[0];
+                        var record = csv_reader.Context.Record[0];
                         
                         try {
                             var d = DateTime.Parse(record);
@@ -81,7 +81,7 @@ namespace BelviNia.Model.TimeSeries.Import
 
                     // Column 0 holds the timestamp and column 1 the value; a value that does not
                     // parse is stored as null so positions stay aligned with the dates.
-                    var field = csv_reader.CurrentRecord[1]; // Pick second column
+                    var field = csv_reader.Context.Record[1]; // Pick second column
                     
                     try {
                         var val = decimal.Parse(field, NumberStyles.Any, CultureInfo.InvariantCulture);

@@ -220,7 +220,7 @@ namespace BelviNia.Model.TimeSeries.Import
 
 			StreamReader sr = new StreamReader(filename);
 			var sr2 = new StreamReader(filename);
-			var reader = new CsvParser(sr2, new CsvConfiguration { HasHeaderRecord = false });
+			var reader = new CsvParser(sr2, new Configuration { HasHeaderRecord = false });
 			var row1 = reader.Read();
 
 			foreach (var item in row1)
@@ -240,7 +240,7 @@ namespace BelviNia.Model.TimeSeries.Import
 			int result = 0;
 
 			var sr = new StreamReader(filename);
-			var reader = new CsvParser(sr, new CsvConfiguration { HasHeaderRecord = false });
+			var reader = new CsvParser(sr, new Configuration { HasHeaderRecord = false });
 			var row1 = reader.Read();
 
 			// Empty cells are not counted, so trailing delimiters do not change which reader is
@@ -261,7 +261,7 @@ namespace BelviNia.Model.TimeSeries.Import
 		{
 			StreamReader sr = new StreamReader(filename);
 			var sr2 = new StreamReader(filename);
-			var csr = new CsvParser(sr2, new CsvConfiguration { HasHeaderRecord = false });
+			var csr = new CsvParser(sr2, new Configuration { HasHeaderRecord = false });
 			var row1 = csr.Read();
 
 			var first = row1[0];

@@ -1,0 +1,9 @@
+namespace BelviNia.Model
+{
+    public enum HomerStatusLevel
+    {
+        Notice,
+        Warning,
+        Success,
+    }
+}

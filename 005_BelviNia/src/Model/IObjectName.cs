@@ -1,0 +1,10 @@
+namespace BelviNia.Model
+{
+    /// <summary>
+    /// A model object known by a user-visible name; libraries store and look up items by it.
+    /// </summary>
+    public interface IObjectName
+    {
+        string Name { get; set; }
+    }
+}
