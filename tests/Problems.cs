@@ -1,22 +1,30 @@
+using System.Linq;
 using BelviNia.Model;
 
 namespace Tests
 {
     /// <summary>
     /// Problems the tests start from. The programs take their simulation parameters from the component
-    /// library; here the economics' sensitivity values are set by hand.
+    /// library; here each sensitivity of the parameters that a new problem leaves empty gets one value.
     /// </summary>
     internal static class Problems
     {
         public static SolviVelblem Empty()
         {
             var problem = new SolviVelblem();
-            var economics = problem.SimulationParameters.Economics;
-            economics.InterestRateSensitivity.Add(8m);
-            economics.ProjectLifetimeSensitivity.Add(25m);
-            economics.CapacityShortagePenaltySensitivity.Add(0m);
-            economics.SystemFixedCapitalCostSensitivity.Add(0m);
-            economics.SystemFixedOmCostSensitivity.Add(0m);
+            var parameters = problem.SimulationParameters;
+            foreach (var part in new object[] { parameters.Economics, parameters.Emissions, parameters.Constraints, parameters.SystemControl })
+            {
+                foreach (var property in part.GetType().GetProperties().Where(p => p.PropertyType == typeof(Variable<decimal>) && p.CanRead))
+                {
+                    if (property.GetValue(part) is Variable<decimal> variable && variable.Count == 0)
+                    {
+                        variable.Add(0m);
+                    }
+                }
+            }
+            parameters.Economics.InterestRateSensitivity[0] = 8m;
+            parameters.Economics.ProjectLifetimeSensitivity[0] = 25m;
             return problem;
         }
     }

@@ -207,7 +207,7 @@ namespace SelnoVel.Reporting {
           where TReport : ReportTemplate
           where TLayout : ReportTemplate {
             if(string.IsNullOrWhiteSpace(reportTitle)) {
-                 reportTitle = Resources.ReportingService_GenerateInputsReport_Inputs;
+                 reportTitle = Resources.ReportingService_GenerateDetailsReport_Details;
             }
             dynamic values = new ExpandoObject();
             values.Name = reportName;
@@ -301,22 +301,22 @@ namespace SelnoVel.Reporting {
             TimeSeriesData timeSeriesData) {
             var d = timeSeriesData;
             if(optimizationCase.Result.Hydrokinetic != null) {
-                yield return d.GetTimeSeriesColumn(optimizationCase.Result.Hydrokinetic.Name, TimeSeriesData.ColumnName.HydrokineticEnergy);
+                yield return d.GetTimeSeriesColumn(optimizationCase.Result.Hydrokinetic.Name, TimeSeriesData.ColumnName.HydrokineticPowerOutput);
             }
             // These four columns are always requested, while the optional hydrokinetic column
             // comes first only when the result has one.
-            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.NetLoad);
-            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.RenewableFraction);
-            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.Gensets);
-            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.Bus);
+            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.TotalLoadServed);
+            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.RenewablePenetration);
+            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GeneratorPowerOutput);
+            yield return d.GetTimeSeriesColumn(TimeSeriesData.ColumnName.AcPrimaryLoad);
             foreach(var x in optimizationCase.Result.Generators.Where(x => x != null)) {
-                yield return d.GetTimeSeriesColumn(x.Name, TimeSeriesData.ColumnName.GeneratorElectricalProduction);
+                yield return d.GetTimeSeriesColumn(x.Name, TimeSeriesData.ColumnName.GeneratorPowerOutput);
             }
             foreach(var x in optimizationCase.Result.Pvs.Where(x => x != null)) {
-                yield return d.GetTimeSeriesColumn(x.Name, TimeSeriesData.ColumnName.PvElectricalProduction);
+                yield return d.GetTimeSeriesColumn(x.Name, TimeSeriesData.ColumnName.PvPowerOutput);
             }
             foreach(var x in optimizationCase.Result.WindTurbines.Where(x => x != null)) {
-                yield return d.GetTimeSeriesColumn(x.Name, TimeSeriesData.ColumnName.WindTurbineElectricalProduction);
+                yield return d.GetTimeSeriesColumn(x.Name, TimeSeriesData.ColumnName.WindTurbinePowerOutput);
             }
             foreach(var x in optimizationCase.Result.Storage.Where(x => x != null)) {
                 yield return d.GetTimeSeriesColumn(x.Name, TimeSeriesData.ColumnName.StorageStateOfCharge);

@@ -4,8 +4,6 @@ namespace SelnoVel.Reporting.PeakShaving
 
     using SolsaTia.Model.Utils;
 
-    using BelviNia.Extensions.DynamicApplication;
-    using BelviNia.Extensions.EmergyAndLocalization;
     using BelviNia.Model;
     using BelviNia.Model.Components.Utility;
 

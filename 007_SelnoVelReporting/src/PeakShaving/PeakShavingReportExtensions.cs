@@ -24,7 +24,7 @@ namespace SelnoVel.Reporting.PeakShaving
     /// </summary>
     public static class PeakShavingReportExtensions
     {
-        public static void GeneratePeakShavingReport<TReport, TLayout>(this ReportingService self, Brinotia brinotia,
+        public static void GeneratePeakShavingReport<TReport, TLayout>(this ReportingService self, Homer brinotia,
             SensitivityCase optimization, OptimizationCase baseOptimizationCase, string reportDirectory, string reportName, string title)
             where TReport : ReportTemplate where TLayout : ReportTemplate
         {
@@ -33,7 +33,7 @@ namespace SelnoVel.Reporting.PeakShaving
             try
             {
                 var problem = brinotia.CalculatedProblem;
-                var loadProfile = baseOptimizationCase.GetTimeSeries(problem);
+                var loadProfile = baseOptimizationCase.GetTimeSeries(problem, null);
                 // Thermal loads flagged Thermal2Compat do not count as a thermal load for this
                 // report.
                 var hasThermal = problem.LoadFancy.FirstOrDefault(x => x is Thermal && !((Thermal)x).Thermal2Compat) != null;
@@ -55,7 +55,7 @@ namespace SelnoVel.Reporting.PeakShaving
                 if (hasThermal)
                 {
                     context.ThermalLoadStatistics =
-                        MonthlyStatistics.ComputeMonthlyStatistics(loadProfile.GetTimeSeriesColumn(TimeSeriesData.ColumnName.THERMALLOAD).Values, problem.SimulationParameters.SystemControl.Year);
+                        MonthlyStatistics.ComputeMonthlyStatistics(loadProfile.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ThermalLoad).Values, problem.SimulationParameters.SystemControl.Year);
                 }
 
                 var reportDataDir = ReportingService.GetReportDataDirectory(reportDirectory, reportName);
@@ -87,7 +87,7 @@ namespace SelnoVel.Reporting.PeakShaving
 
                 // Annual
                 var loadElec = MonthlyStatistics.GetLoadIncludingEvs(loadProfile).Select(x => (float) x).ToArray();
-                var loadTh = loadProfile.GetTimeSeriesColumn(TimeSeriesData.ColumnName.THERMALLOAD)?.Values.Select(x => (float) x).ToArray();
+                var loadTh = loadProfile.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ThermalLoad)?.Values.Select(x => (float) x).ToArray();
 
                 csvs["Savings"] = BuildAnnualSavingsOverviewTable(context.Systems);
                 csvs["Cost"] = BuildCostOverviewTable(context.Systems);
@@ -155,8 +155,8 @@ namespace SelnoVel.Reporting.PeakShaving
 
         private static string BuildBaseCaseGridPurchases(BelviNia.Model.SolviVelblem problem, OptimizationCase baseCase, int day)
         {
-            var ts = baseCase.GetTimeSeries(problem);
-            var gridPurchases = ts?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GRIDPOWERPURCHASED);
+            var ts = baseCase.GetTimeSeries(problem, null);
+            var gridPurchases = ts?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPurchases);
             if (gridPurchases == null)
             {
                 // With no grid-purchase column the baseline is null, and appending null below adds
@@ -186,8 +186,8 @@ namespace SelnoVel.Reporting.PeakShaving
         
         private static string BuildTimeSeriesSummary(BelviNia.Model.SolviVelblem problem, OptimizationCase optimizationCase, OptimizationCase baseCase, string baselineGridPurchases, int day)
         {
-            var result = optimizationCase.GetResultModel(problem);
-            var timeSeries = optimizationCase.GetTimeSeries(problem);
+            var result = optimizationCase.GetResultModel(problem, null);
+            var timeSeries = optimizationCase.GetTimeSeries(problem, null);
             if (result.ComplexGrid == null || timeSeries == null)
             {
                 // Returns null when the result has no complex grid or no time series, so that
@@ -195,15 +195,15 @@ namespace SelnoVel.Reporting.PeakShaving
                 return null;
             }
             var pvTotal = optimizationCase.ResultSummary.HasPV.Any(x => x) ? SumColumns(
-                problem.Pvs.Select(pv => timeSeries.GetTimeSeriesColumn(pv.Name, TimeSeriesData.ColumnName.PV))) : null;
+                problem.Pvs.Select(pv => timeSeries.GetTimeSeriesColumn(pv.Name, TimeSeriesData.ColumnName.PvPowerOutput))) : null;
             var windTotal = optimizationCase.ResultSummary.HasWindTurbine.Any(x => x) ? SumColumns(
-                problem.WindTurbines.Select(wt => timeSeries.GetTimeSeriesColumn(wt.Name, TimeSeriesData.ColumnName.WIND))) : null;
-            var gridMax = timeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GRIDPOWERPURCHASED);
+                problem.WindTurbines.Select(wt => timeSeries.GetTimeSeriesColumn(wt.Name, TimeSeriesData.ColumnName.WindTurbinePowerOutput))) : null;
+            var gridMax = timeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPurchases);
             // Only the first storage flagged in HasStorage is plotted.
             var stg = optimizationCase.ResultSummary.HasStorage.ToList().FindIndex(hs => hs);
-            var storageCharge = stg >= 0 ? timeSeries.GetTimeSeriesColumn(problem.Storage[stg].Name, TimeSeriesData.ColumnName.SOC) : null;
+            var storageCharge = stg >= 0 ? timeSeries.GetTimeSeriesColumn(problem.Storage[stg].Name, TimeSeriesData.ColumnName.StorageStateOfCharge) : null;
             var gnTotal = optimizationCase.ResultSummary.HasGenerator.Any(x => x) ? SumColumns(
-                problem.Generators.Select(gn => timeSeries.GetTimeSeriesColumn(gn.Name, TimeSeriesData.ColumnName.GENERATOR))) : null;
+                problem.Generators.Select(gn => timeSeries.GetTimeSeriesColumn(gn.Name, TimeSeriesData.ColumnName.GeneratorPowerOutput))) : null;
             
             var hrsInTimestep = timeSeries.NumberOfTimesteps / 365;
 
@@ -234,7 +234,7 @@ namespace SelnoVel.Reporting.PeakShaving
             }
 
             var sb = new StringBuilder();
-            sb.AppendLine("Hour,Category,Value\n");
+            sb.AppendLine("Hour,Category,Value");
             foreach (var tuple in tuples)
             {
                 sb.AppendLine($"{tuple.Item1},{tuple.Item2},{tuple.Item3}");
@@ -319,7 +319,7 @@ namespace SelnoVel.Reporting.PeakShaving
         
         private static List<UtilityCostSummaryItem> BuildGridCostSummary(BelviNia.Model.SolviVelblem problem, OptimizationCase oc)
         {
-            var result = oc.GetResultModel(problem);
+            var result = oc.GetResultModel(problem, null);
             if (result.ComplexGrid == null)
             {
                 return null;
@@ -540,7 +540,7 @@ namespace SelnoVel.Reporting.PeakShaving
                             select p).ToList();
 
             var sb = new StringBuilder();
-            sb.AppendLine("Hour,Value\n");
+            sb.AppendLine("Hour,Value");
             foreach (var tuple in weekdays)
             {
                 sb.AppendLine($"{tuple.Item1},{tuple.Item2}");
@@ -640,7 +640,7 @@ namespace SelnoVel.Reporting.PeakShaving
         private static IEnumerable<object> GetCashFlowTable(BelviNia.Model.SolviVelblem problem, OptimizationCase optimizationCase)
         {
             // Nominal cash flow values are used.
-            var cashFlow = optimizationCase.GetCashFlow(problem).Nominal;
+            var cashFlow = optimizationCase.GetCashFlow(problem, null).Nominal;
             
             foreach (var item in cashFlow)
             {

@@ -4,12 +4,7 @@ namespace SelnoVel.Reporting.PeakShaving
 
     using SolsaTia.Model.Utils;
 
-    using BelviNia.Extensions.DynamicApplication;
-    using BelviNia.Extensions.EmergyAndLocalization;
-    using BelviNia.Helpers;
     using BelviNia.Model;
-    using BelviNia.Model.Components.LoadController;
-    using BelviNia.Model.Components.PV;
 
     using Path = System.IO.Path;
 

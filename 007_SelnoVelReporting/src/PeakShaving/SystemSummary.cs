@@ -8,7 +8,6 @@ namespace SelnoVel.Reporting.PeakShaving
     using SolsaTia.Model.Utils;
 
     using BelviNia.Model;
-    using BelviNia.Model.Components.LoadController;
     using BelviNia.Model.Components.Storage;
     using BelviNia.Model.Results;
 
@@ -64,7 +63,7 @@ namespace SelnoVel.Reporting.PeakShaving
         {
             // Builds the full time series only to take the grid purchase and sale columns for
             // monthly statistics.
-            var ttsd = system.GetTimeSeries(problem); // inefficient, but eh.
+            var ttsd = system.GetTimeSeries(problem, null); // inefficient, but eh.
             this.GridPurchasesMonthlyStatistics = MonthlyStatistics.ComputeMonthlyStatistics(ttsd.GetTimeSeriesColumn(BelviNia.Model.Results.TimeSeriesData.ColumnName.GridPurchases));
             this.GridSalesMonthlyStatistics = MonthlyStatistics.ComputeMonthlyStatistics(ttsd.GetTimeSeriesColumn(BelviNia.Model.Results.TimeSeriesData.ColumnName.GridSales));
             // Uses only the first project-lifetime sensitivity value, with any fraction dropped by

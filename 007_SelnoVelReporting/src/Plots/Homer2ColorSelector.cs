@@ -33,63 +33,63 @@ namespace SelnoVel.Reporting.Plots {
 
             // The grid branch ignores how many Enabled fields are set; only the non-grid branch
             // splits by that count.
-            if (category.HasAny(ResultCategory.Field.GridAllowed))
-                if (category.HasAny(ResultCategory.Field.Enabled)) {
-                    if (category.HasAny(ResultCategory.Field.SolarAllowed)) {
-                        if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+            if (category.HasAny(ResultCategory.Field.Grid))
+                if (category.HasAny(ResultCategory.Field.Generator)) {
+                    if (category.HasAny(ResultCategory.Field.Pv)) {
+                        if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                             baseColor = Color.FromRgb(131, 182, 173);
                         } else baseColor = Color.FromRgb(000, 137, 127);
-                    } else if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                    } else if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                         baseColor = Color.FromRgb(236, 164, 154);
                     } else baseColor = Color.FromRgb(168, 127, 077);
-                } else if (category.HasAny(ResultCategory.Field.SolarAllowed)) {
-                    if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                } else if (category.HasAny(ResultCategory.Field.Pv)) {
+                    if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                         baseColor = Color.FromRgb(157, 164, 38);
                     } else baseColor = Color.FromRgb(137, 173, 165);
-                } else if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                } else if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                     baseColor = Color.FromRgb(228, 186, 45);
                 } else baseColor = Color.FromRgb(18, 161, 179);
             else {
-                if (category.HasAny(ResultCategory.Field.Enabled)) {
+                if (category.HasAny(ResultCategory.Field.Generator)) {
                     // More than two, exactly two, and one Enabled field each get their own
                     // palette.
-                    if (category.Count(ResultCategory.Field.Enabled) > 2) {
-                        if (category.HasAny(ResultCategory.Field.SolarAllowed)) {
-                            if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                    if (category.Count(ResultCategory.Field.Generator) > 2) {
+                        if (category.HasAny(ResultCategory.Field.Pv)) {
+                            if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                                 baseColor = Color.FromRgb(000, 130, 153);
                             } else baseColor = Color.FromRgb(182, 126, 059);
-                        } else if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                        } else if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                             baseColor = Color.FromRgb(223, 161, 183);
                         } else baseColor = Color.FromRgb(144, 062, 071);
-                    } else if (category.Count(ResultCategory.Field.Enabled) == 2) {
-                        if (category.HasAny(ResultCategory.Field.SolarAllowed)) {
-                            if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                    } else if (category.Count(ResultCategory.Field.Generator) == 2) {
+                        if (category.HasAny(ResultCategory.Field.Pv)) {
+                            if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                                 baseColor = Color.FromRgb(071, 139, 149);
                             } else baseColor = Color.FromRgb(226, 181, 091);
-                        } else if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                        } else if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                             baseColor = Color.FromRgb(235, 133, 090);
                         } else baseColor = Color.FromRgb(064, 069, 103);
                     } else {
-                        if (category.HasAny(ResultCategory.Field.SolarAllowed)) {
-                            if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                        if (category.HasAny(ResultCategory.Field.Pv)) {
+                            if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                                 baseColor = Color.FromRgb(056, 147, 065);
                             } else baseColor = Color.FromRgb(000, 119, 157);
-                        } else if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                        } else if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                             baseColor = Color.FromRgb(198, 067, 056);
                         } else baseColor = Color.FromRgb(000, 000, 000);
                     }
-                } else if (category.HasAny(ResultCategory.Field.SolarAllowed)) {
-                    if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                } else if (category.HasAny(ResultCategory.Field.Pv)) {
+                    if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                         baseColor = Color.FromRgb(111, 155, 197);
                     } else baseColor = Color.FromRgb(128, 204, 051);
-                } else if (category.HasAny(ResultCategory.Field.WindAllowed)) {
+                } else if (category.HasAny(ResultCategory.Field.WindTurbine)) {
                     baseColor = Color.FromRgb(250, 193, 039);
                 } else baseColor = Color.FromRgb(245, 235, 225);
             }
 
             // Primary categories keep their hue but lose a quarter of their saturation, e.g.
             // saturation 0.8 becomes 0.6.
-            if (category.HasAny(ResultCategory.Field.Primary)) {
+            if (category.HasAny(ResultCategory.Field.Storage)) {
                 var hslColor = HslColor.FromRgb(baseColor);
                 hslColor.S = hslColor.S * 0.75f;
                 baseColor = hslColor.ToRgb();

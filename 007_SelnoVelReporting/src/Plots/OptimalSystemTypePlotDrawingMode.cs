@@ -6,6 +6,8 @@ namespace SelnoVel.Reporting.Plots
 	public enum OptimalSystemTypePlotDrawingMode
 	{
 		Simple,
-		Gradient
+		Gradient,
+		/// <summary>Flat colours with the borders between system types drawn in black.</summary>
+		OSTAnnotation
 	}
 }

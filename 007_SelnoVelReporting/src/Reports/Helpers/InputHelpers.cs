@@ -1286,7 +1286,7 @@ namespace SelnoVel.Reporting.Reports.Helpers
                     // gets the same key and the same element id.
                     WriteTo(__razor_helper_writer, ResourceChart(Resources.InputHelpers_cshtml_Inputs_Solar, Resources.InputHelpers_cshtml_Inputs_Solar, Resources.InputHelpers_cshtml_Inputs_Daily_Radiation__kWh_m2_d_, parameters));
 
-                    WriteLiteralTo(__razor_helper_writer, ";\r\n            </fieldset>\r\n");
+                    WriteLiteralTo(__razor_helper_writer, "\r\n            </fieldset>\r\n");
                 }
 
                 WriteLiteralTo(__razor_helper_writer, "\r\n");
@@ -1330,7 +1330,7 @@ namespace SelnoVel.Reporting.Reports.Helpers
                     // source, so all wind resources share one chart id.
                     WriteTo(__razor_helper_writer, ResourceChart(Resources.InputHelpers_cshtml_Inputs_Wind, Resources.InputHelpers_cshtml_Inputs_Wind, Resources.InputHelpers_cshtml_Inputs_Wind_Speed__m_s_, parameters));
 
-                    WriteLiteralTo(__razor_helper_writer, ";\r\n            </fieldset>\r\n");
+                    WriteLiteralTo(__razor_helper_writer, "\r\n            </fieldset>\r\n");
                 }
 
                 WriteLiteralTo(__razor_helper_writer, "\r\n");

@@ -8,7 +8,6 @@ namespace SelnoVel.Reporting.Reports.Helpers {
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using System.Web.WebPages.Html;
     
     #line 1 "ResultHelpers.cshtml"
     using BelviNia.Model.Results;
@@ -23,7 +22,6 @@ namespace SelnoVel.Reporting.Reports.Helpers {
     #line hidden
     
     #line 3 "ResultHelpers.cshtml"
-    using System.Web;
 
     #line default
     #line hidden
@@ -61,7 +59,6 @@ namespace SelnoVel.Reporting.Reports.Helpers {
     
     #line default
     #line hidden
-    using System.Dynamic;
 
     /// <summary>Results Helpers Class.</summary>
     public partial class ResultHelpers : ReportHelper
@@ -310,7 +307,9 @@ WriteLiteralTo(__razor_helper_writer, "    <table");
 
 WriteLiteralTo(__razor_helper_writer, " class=\"table table-bordered table-condensed\"");
 
-WriteLiteralTo(__razor_helper_writer, ">\r\n        <thead>\r\n            <tr>\r\n                <th>Resources.ReportingService_GenerateInputsReport_Month</th>\r\n                <th>");
+WriteLiteralTo(__razor_helper_writer, ">\r\n        <thead>\r\n            <tr>\r\n                <th>");
+WriteTo(__razor_helper_writer, Resources.ReportingService_GenerateInputsReport_Month);
+WriteLiteralTo(__razor_helper_writer, "</th>\r\n                <th>");
 
 WriteTo(__razor_helper_writer, consumedUnits);
 

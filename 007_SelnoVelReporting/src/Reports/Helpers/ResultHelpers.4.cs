@@ -4,15 +4,11 @@ namespace SelnoVel.Reporting.Reports.Helpers
 	using System.IO;
 	using System.Threading;
 	using System.Web;
-	using System.Web.Helpers;
 	using System.Web.UI;
 	using System.Web.WebPages;
-	using System.Web.WebPages.Html;
-	using BelviNia.Controller;
 	using BelviNia.Model;
 	using BelviNia.Model.Results;
 	using SelnoVel.Properties;
-	using SelnoVel.Reports.Templates;
 	
 	#line 1 "ResultHelpers.cshtml"
 	

@@ -19,7 +19,6 @@ namespace SelnoVel.Reporting.Reports.Helpers
      using System.Web.WebPages;
     
     #line 8 "..\..\..\Reporting\Reports\Helpers\ResultHelpers.cshtml"
-     using BelviNia.Extensions.ModelExtensions;
     
     #line 9 "..\..\..\Reporting\Reports\Helpers\ResultHelpers.cshtml"
      using BelviNia.Model;

@@ -7,10 +7,7 @@ namespace SelnoVel.Reporting.Reports.Helpers
     using System.Web.WebPages;
     using BelviNia.Model;
     using BelviNia.Model.Loads;
-    using BelviNia.Model.Miscellaneous;
-    using BelviNia.Model.Renewables;
     using BelviNia.Model.Results;
-    using BelviNia.Model.Sources;
 
     public partial class ResultHelpers : ReportHelper
     {

@@ -9,12 +9,10 @@ namespace SelnoVel.Reporting.Reports.Helpers
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using Homer.Utility;
     using SelnoVel.Properties;
-    using SelnoVel.Reporting.Reports.Shared;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
-    public class ResultHelpers : ReportHelper
+    public partial class ResultHelpers : ReportHelper
     {
         public static System.Web.WebPages.HelperResult QuantityHeader()
         {

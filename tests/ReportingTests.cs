@@ -1,0 +1,48 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using BelviNia.Model;
+using BelviNia.Model.Resources;
+using SelnoVel.Reporting;
+using SelnoVel.Reporting.Reports;
+using Xunit;
+
+namespace Tests
+{
+    public class ReportingTests
+    {
+        [Fact]
+        public void InputsOverviewReportHoldsTheModelsFigures()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            try
+            {
+                var homer = new Homer { Problem = Problems.Empty() };
+                homer.Problem.SimulationParameters.Economics.ProjectLifetimeSensitivity[0] = 17m;
+                homer.Problem.SolarResources.Add(new Solar { MonthlyAverage = new ObservableCollection<decimal>(Enumerable.Range(1, 12).Select(m => m + 0.5m)) });
+
+                new ReportingService().GenerateInputsOverviewReport<InputsOverview, DefaultLayout>(homer, directory, "Inputs", "Input Summary");
+
+                var html = File.ReadAllText(ReportingService.GetReportPath(directory, "Inputs"));
+                Assert.Contains("Input Summary", html);
+                Assert.Contains("17 ", html);
+                Assert.Contains("Dec,12.5", html);
+            }
+            finally
+            {
+                if (Directory.Exists(directory)) Directory.Delete(directory, true);
+            }
+        }
+
+        [Fact]
+        public void ResourceTablesListEachMonthOnce()
+        {
+            var solar = new Solar { MonthlyAverage = new ObservableCollection<decimal>(Enumerable.Range(1, 12).Select(m => (decimal)m)) };
+            var rows = ReportingServiceExtensions.BuildSolarTable(solar).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(13, rows.Length);
+            Assert.Equal("Jan,1", rows[1]);
+            Assert.Equal("Dec,12", rows[12]);
+        }
+    }
+}
