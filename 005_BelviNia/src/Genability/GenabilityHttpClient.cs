@@ -17,7 +17,7 @@ namespace BelviNia.Genability
     /// </summary>
     public class GenabilityHttpClient : HttpClient
     {
-        private static string DefaultBaseAddress { get; } = @"https://api.genability.com/";
+        public static string DefaultBaseAddress { get; set; } = @"https://api.genability.com/";
         private static string DefaultKey { get; } = Convert.ToBase64String(
                 Encoding.ASCII.GetBytes("YOUR_APP_ID:YOUR_APP_KEY"));
 
