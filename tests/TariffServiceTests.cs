@@ -67,6 +67,20 @@ namespace Tests
         }
 
         [Fact]
+        public async Task VariableRatesOfAYearWithoutLookupsFallBackToTheLastYearWithThem()
+        {
+            var service = new GenabilityService();
+            var tariff = await service.RetrieveTariff(5001, July2023);
+
+            // The fuel adjustment is published up to the end of 2023.
+            var lookups = (await service.GetVariableRates(tariff, 2025)).Single().Lookups;
+
+            Assert.Equal(12, lookups.Count);
+            Assert.Equal(new DateTime(2023, 1, 1), lookups.First().FromDateTime);
+            Assert.Equal(new DateTime(2024, 1, 1), lookups.Last().ToDateTime);
+        }
+
+        [Fact]
         public async Task AMonthOfUsageIsPricedWithTheTariffRates()
         {
             var service = new GenabilityService();
