@@ -128,7 +128,7 @@ namespace BelviNia.Services
             {
                 // Other links open through the redirect endpoint, with the target and context in
                 // the query, so the click is recorded before the browser reaches the target.
-                Process.Start(new ProcessStartInfo("https://users.vendor.example/api/v1/redirects?" + await formUrlEncodedContent.ReadAsStringAsync()));
+                Process.Start(new ProcessStartInfo(VendorAddress + "/api/v1/redirects?" + await formUrlEncodedContent.ReadAsStringAsync()));
 
             }
             catch (Exception e)

@@ -12,7 +12,8 @@ namespace BelviNia.Services
 {
     public class FridgeService : Service
     {
-        private const string Url = "http://www.vendor.example/fridge.asp/resource/solar";
+        public static string BaseAddress = "http://www.vendor.example";
+        private static string Url => BaseAddress + "/fridge.asp/resource/solar";
 
         public async Task<SolarResult> DownloadSolarData(BelviNia.Model.Resources.Locale locale)
         {

@@ -11,6 +11,7 @@ namespace BelviNia.Services
     public class GeocodingService : Service
     {
         private string _key = "YOUR_GEOCODING_API_KEY";
+        public static string BaseAddress = "https://maps.googleapis.com";
 
         /// <summary>
         /// Forward geocoding: turns an address into coordinates taken from the first result only.
@@ -19,7 +20,7 @@ namespace BelviNia.Services
         {
             try
             {
-                var url = $"https://maps.googleapis.com/maps/api/geocode/json?address={WebUtility.UrlEncode(address)}&key={_key}";
+                var url = BaseAddress + $"/maps/api/geocode/json?address={WebUtility.UrlEncode(address)}&key={_key}";
                 dynamic json;
 
                 // The invariant culture is kept around the parse so numbers in the response are
@@ -64,7 +65,7 @@ namespace BelviNia.Services
             {
                 // Coordinates are written with the invariant culture so the latlng pair always
                 // uses a dot decimal separator.
-                var url = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + WebUtility.UrlEncode(locale.Latitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "," +
+                var url = BaseAddress + "/maps/api/geocode/json?latlng=" + WebUtility.UrlEncode(locale.Latitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "," +
                           WebUtility.UrlEncode(locale.Longitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "&key=" + _key;
                 dynamic json = JObject.Parse(await _client.GetStringAsync(url));
                 string status = json.status;
@@ -93,7 +94,7 @@ namespace BelviNia.Services
 
             try
             {
-                var url = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + WebUtility.UrlEncode(locale.Latitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "," +
+                var url = BaseAddress + "/maps/api/geocode/json?latlng=" + WebUtility.UrlEncode(locale.Latitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "," +
                           WebUtility.UrlEncode(locale.Longitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "&key=" + _key;
                 dynamic json = JObject.Parse(await _client.GetStringAsync(url));
                 string status = json.status;
@@ -130,7 +131,7 @@ namespace BelviNia.Services
 
             try
             {
-                var url = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + WebUtility.UrlEncode(locale.Latitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "," +
+                var url = BaseAddress + "/maps/api/geocode/json?latlng=" + WebUtility.UrlEncode(locale.Latitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "," +
                           WebUtility.UrlEncode(locale.Longitude.GetInDegrees().ToString(System.Globalization.CultureInfo.InvariantCulture)) + "&key=" + _key;
                 dynamic json = JObject.Parse(await _client.GetStringAsync(url));
                 string status = json.status;
@@ -188,7 +189,7 @@ namespace BelviNia.Services
                 // the location pair.
                 using (new InvariantCulture())
                 {
-                    var url = "https://maps.googleapis.com/maps/api/place/autocomplete/json?key=" + _key;
+                    var url = BaseAddress + "/maps/api/place/autocomplete/json?key=" + _key;
                     url += "&input=" + WebUtility.UrlEncode(input);
                     url += "&types=geocode";
                     url += "&language=en";

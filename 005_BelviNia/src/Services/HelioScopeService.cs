@@ -14,6 +14,7 @@ namespace BelviNia.Services
     public class HelioScopeService
     {
         private readonly HttpClient _client;
+        public static string BaseAddress = "https://app.helioscope.com";
 
         public HelioScopeService()
         {
@@ -29,7 +30,7 @@ namespace BelviNia.Services
         {
             try
             {
-                var url = "https://app.helioscope.com/api/users/login";
+                var url = BaseAddress + "/api/users/login";
                 var data = new StringContent(new JObject { ["email"] = username, ["password"] = password }.ToString(),
                     Encoding.UTF8, "application/json");
                 var response = await _client.PostAsync(url, data);
@@ -50,7 +51,7 @@ namespace BelviNia.Services
         {
             try
             {
-                var url = "https://app.helioscope.com/api/projects/";
+                var url = BaseAddress + "/api/projects/";
                 using (new InvariantCulture())
                 {
                     var jArray = JArray.Parse(await _client.GetStringAsync(url));
@@ -68,7 +69,7 @@ namespace BelviNia.Services
         {
             try
             {
-                var url = $"https://app.helioscope.com/api/simulations/?project_id={project.Id}";
+                var url = BaseAddress + $"/api/simulations/?project_id={project.Id}";
                 using (new InvariantCulture())
                 {
                     var jArray = JArray.Parse(await _client.GetStringAsync(url))
@@ -88,7 +89,7 @@ namespace BelviNia.Services
         {
             try
             {
-                var url = $"https://app.helioscope.com/api/designs/{designId}";
+                var url = BaseAddress + $"/api/designs/{designId}";
                 using (new InvariantCulture())
                 {
                     var o = JObject.Parse(await _client.GetStringAsync(url));
@@ -107,7 +108,7 @@ namespace BelviNia.Services
         {
             try
             {
-                var url = $"https://app.helioscope.com/api/simulations/{simulation.Id}/hourly";
+                var url = BaseAddress + $"/api/simulations/{simulation.Id}/hourly";
                 using (new InvariantCulture())
                 {
                     var zipFile = new System.IO.Compression.ZipArchive(await _client.GetStreamAsync(url));

@@ -12,6 +12,8 @@ namespace BelviNia.Services
 
         public static HttpClientHandler ProxyClientHandler;
 
+        public static string VendorAddress = "https://users.vendor.example";
+
         public static void InitializeProxy(string address, string port, string userName, string password)
         {
             ProxyClientHandler = new HttpClientHandler

@@ -15,6 +15,7 @@ namespace BelviNia.Services
     /// </summary>
     public class TimeZoneService : Service
     {
+        public static string BaseAddress = "http://api.geonames.org";
 
         #region RestChartrgeID Api
         /// <summary>
@@ -26,7 +27,7 @@ namespace BelviNia.Services
         {
             var latString = locale.Latitude.GetInDegrees().ToString("F", CultureInfo.InvariantCulture);
             var lonString = locale.Longitude.GetInDegrees().ToString("F", CultureInfo.InvariantCulture);                 
-            var url = $"http://api.geonames.org/timezone?lat={latString}&lng={lonString}&username=GEONAMES_USERNAME";
+            var url = BaseAddress + $"/timezone?lat={latString}&lng={lonString}&username=GEONAMES_USERNAME";
             var document = XDocument.Parse(await _client.GetStringAsync(url));
             int offset;
             if (document.XPathSelectElements("/geonames/status").Any())

@@ -24,11 +24,12 @@ namespace BelviNia.Services
     /// </summary>
     public class UploadService : Service
     {
-        private static readonly Uri _modelUri =
-            new Uri("https://storage.vendor.example/modelpro?sv=2013-08-15&sr=c&si=pro&sig=MODEL_SAS_SIGNATURE_PLACEHOLDER");
+        public static string StorageAddress = "https://storage.vendor.example";
+        private static Uri _modelUri =>
+            new Uri(StorageAddress + "/modelpro?sv=2013-08-15&sr=c&si=pro&sig=MODEL_SAS_SIGNATURE_PLACEHOLDER");
 
-        private static readonly Uri _errorUri =
-            new Uri("https://storage.vendor.example/procrash?sv=2013-08-15&sr=c&si=pro&sig=CRASH_SAS_SIGNATURE_PLACEHOLDER");
+        private static Uri _errorUri =>
+            new Uri(StorageAddress + "/procrash?sv=2013-08-15&sr=c&si=pro&sig=CRASH_SAS_SIGNATURE_PLACEHOLDER");
         private static CloudBlobContainer _models;
         private static CloudBlobContainer _errors;
 
@@ -210,8 +211,8 @@ namespace BelviNia.Services
 
         private static async Task PingWebsite(string name)
         {
-            const string url =
-                "https://users.vendor.example/api/v1/calculations";
+            var url =
+                VendorAddress + "/api/v1/calculations";
             var data = new Dictionary<string, string>
             {
                 {"user_id", StaticBrinotiaBase.Username},

@@ -8,7 +8,7 @@ namespace BelviNia.Services
 {
     public class ValidationService : Service
     {
-        private const string Url = "https://users.vendor.example/validate_user";
+        private static string Url => VendorAddress + "/validate_user";
 
         /// <summary>
         /// The result of the most recent request to the service.

@@ -12,8 +12,8 @@ namespace BelviNia.Services
     /// </summary>
     public class VersionService : Service
     {
-        private readonly string _solviVelVersion = "https://users.vendor.example/latest_pro_version.text";
-        private readonly string _brinotiaGridVersion = "https://users.vendor.example/grid/latest_version.text";
+        private readonly string _solviVelVersion = VendorAddress + "/latest_pro_version.text";
+        private readonly string _brinotiaGridVersion = VendorAddress + "/grid/latest_version.text";
 
         /// <summary>
         /// Get the version (high version, 3.8) of the Pro or Grid version

@@ -9,7 +9,7 @@ namespace BelviNia.Services
 {
     public class WebLicenseService : Service
     {
-        private const string _licenseUrl = "https://users.vendor.example/licenses/deliver_license.text";
+        private static string _licenseUrl => VendorAddress + "/licenses/deliver_license.text";
        
         public string ErrorMessage { get; private set; }
 
