@@ -5,7 +5,6 @@ using BelviNia.Model.Components.Storage;
 using BelviNia.Model.LoadFancy;
 using BelviNia.Model.Optimization;
 using BelviNia.Model.Parameters;
-using BelviNia.Model.Structs;
 using BelviNia.Utils;
 using System.Threading.Tasks;
 
@@ -21,9 +20,9 @@ namespace Wizards
             ConverterCost = 300m;
         }
 
-        public override async Task<Brinotia> SetupProblemAsync()
+        public override async Task<Homer> SetupProblemAsync()
         {
-            Brinotia brinotia = new Brinotia
+            Homer brinotia = new Homer
             {
                 Problem = new SolviVelblem
                     {
@@ -103,7 +102,7 @@ namespace Wizards
 
             // constraints
             problem.SimulationParameters.Constraints.MaximumAnnualCapacityShortageSensitivity[0] =
-                (UseGeneratorChoice == UseGeneratorChoices.No || UseGeneratorChoice == UseGeneratorChoices.Maybe) ?
+                (UseGeneratorChoice == UseGeneratorChoices.None || UseGeneratorChoice == UseGeneratorChoices.Maybe) ?
                     5 : 0;
 
             // Load must be set up before the wind turbine, battery and converter, because their
@@ -165,7 +164,7 @@ namespace Wizards
                     break;
                 case GridSalesChoices.AnnualNet:
                     grid.NetMetering = true;
-                    grid.NetMeteringPeriod = BelviNia.Model.Grids.MeteringPeriod.Annually;
+                    grid.NetMeteringPeriod = BelviNia.Model.Grids.MeteringPeriod.Annual;
                     break;
                 case GridSalesChoices.FeedInTariff:
                     grid.NetMetering = false;
@@ -177,7 +176,7 @@ namespace Wizards
 
         private void SetupGenerator(SolviVelblem problem)
         {
-            if (UseGeneratorChoice == UseGeneratorChoices.No) return;
+            if (UseGeneratorChoice == UseGeneratorChoices.None) return;
             var generator = Library.CreateByName<Generator>("Autosize Genset");
             generator.AlwaysIncluded = false;
             generator.FuelResource = Library.CreateByName<BelviNia.Model.Resources.Fuel>(generator.ResourceName);
@@ -215,7 +214,7 @@ namespace Wizards
             pv.OptimizationVariable.CostTable.Costs.Clear();
             // A single cost row covers PV sizing, with the same value used for capital and
             // replacement cost.
-            pv.OptimizationVariable.CostTable.Costs.Add(new BelviNia.Model.Cost(PvCost, 10, 1, PvCost));
+            pv.OptimizationVariable.CostTable.Costs.Add(new BelviNia.Model.Optimization.Cost(PvCost, 10, 1, PvCost));
             pv.DcMatchToPv = true;
             pv.UseDefaultAzimuth = true;
             pv.UseDefaultSlope = true;
@@ -242,7 +241,7 @@ namespace Wizards
             {
                 UseOptimizer = true,
                 LowerBound = 0,
-                UpperBound = Math.Ceiling(problem.TotalAverageLoad()/windTurbine.Capacity) * 3
+                UpperBound = Math.Ceiling(OptimizerUtils.TotalAverageLoad(problem)/windTurbine.Capacity) * 3
             };
 
             problem.Add(windTurbine);
@@ -259,7 +258,7 @@ namespace Wizards
 
             var optimizationVariable = battery.OptimizationVariables[0];
             optimizationVariable.CostTable.Costs.Clear();
-            optimizationVariable.CostTable.Costs.Add(new BelviNia.Model.Cost
+            optimizationVariable.CostTable.Costs.Add(new BelviNia.Model.Optimization.Cost
             {
                 Quantity = 1.0m,
                 Initial = BatteryCost,
@@ -269,7 +268,7 @@ namespace Wizards
             optimizationVariable.Optimizer = new Optimizer<int>
             {
                 LowerBound = 0,
-                UpperBound = (int)(Math.Ceiling(problem.TotalAverageLoad()/(battery.Model.NominalCapacityKwh))*10)
+                UpperBound = (int)(Math.Ceiling(OptimizerUtils.TotalAverageLoad(problem)/(battery.Model.NominalCapacityKwh))*10)
             };
             optimizationVariable.UseOptimizer = true;
 
@@ -283,14 +282,14 @@ namespace Wizards
             //converter
             var converter = Library.CreateByName<Converter>("");
             converter.CostMatrix.Clear();
-            converter.CostMatrix.Add(new BelviNia.Model.Cost(ConverterCost, 0, 1, ConverterCost));
+            converter.CostMatrix.Add(new BelviNia.Model.Optimization.Cost(ConverterCost, 0, 1, ConverterCost));
             converter.CapacityOptimization.Clear();
             converter.CapacityOptimization.Add(0m);
             converter.Optimizer = new BelviNia.Model.Components.Optimizer()
             {
                 UseOptimizer = true,
                 LowerBound = 0m,
-                UpperBound = Math.Ceiling(problem.TotalPeakLoad()) * 3
+                UpperBound = Math.Ceiling(OptimizerUtils.TotalPeakLoad(problem)) * 3
             };
             problem.Add(converter);
         }

@@ -165,7 +165,7 @@ namespace Wizards
         public string YSensitivityId()
         {
             // Without a generator there is no fuel cost, PV capital cost is used unless wind is present
-            if (UseGeneratorChoice == UseGeneratorChoices.No)
+            if (UseGeneratorChoice == UseGeneratorChoices.None)
             {
                 // Without a generator there is no fuel range. The PV capital multiplier range is
                 // only built when there is also no wind, which matches the condition in SetupPv.
@@ -254,8 +254,8 @@ namespace Wizards
             // sensitivity item is kept.
             // Do not allow quick start to creat a model that is 4 dimensional. In this scenario, use genset 
             // sensitivity instead when available, wind otherwise.
-            if ((UseSensitivity && UseGeneratorChoice != UseGeneratorChoices.No && !UseWindTurbine)
-                || (UseSensitivity && UseGeneratorChoice == UseGeneratorChoices.No ))
+            if ((UseSensitivity && UseGeneratorChoice != UseGeneratorChoices.None && !UseWindTurbine)
+                || (UseSensitivity && UseGeneratorChoice == UseGeneratorChoices.None ))
             {
                 // This condition holds when there is a generator but no wind, or when there is no
                 // generator at all. In both cases the discount rate is one of the two sensitivity
@@ -290,7 +290,7 @@ namespace Wizards
             // Capacity shortage is a key constraint
             // - without a generator or when it is optional, allow a tolerance of 2%
             // - else should in principle always be met
-            problem.SimulationParameters.Constraints.MaximumAnnualCapacityShortageSensitivity[0] = UseGeneratorChoice == UseGeneratorChoices.No || UseGeneratorChoice == UseGeneratorChoices.Maybe ? 2.0M : 0.0M;
+            problem.SimulationParameters.Constraints.MaximumAnnualCapacityShortageSensitivity[0] = UseGeneratorChoice == UseGeneratorChoices.None || UseGeneratorChoice == UseGeneratorChoices.Maybe ? 2.0M : 0.0M;
 
             // Allow a first guess for what "optimal" is
             problem.SimulationParameters.SystemControl.Optimizer.MaximumSimulations = 500;
@@ -391,7 +391,7 @@ namespace Wizards
                     break;
                 case GridSalesChoices.AnnualNet:
                     grid.NetMetering = true;
-                    grid.NetMeteringPeriod = MeteringPeriod.Annually;
+                    grid.NetMeteringPeriod = MeteringPeriod.Annual;
                     break;
                 case GridSalesChoices.FeedInTariff:
                     grid.NetMetering = false;
@@ -423,7 +423,7 @@ namespace Wizards
         private void SetupGenerator(SolviVelblem problem)
         {
             // If genset is not used, don't add it to the model
-            if (UseGeneratorChoice == UseGeneratorChoices.No) return;
+            if (UseGeneratorChoice == UseGeneratorChoices.None) return;
 
             // Setup the generator
             var genericGensetName = String.IsNullOrEmpty(SelectedGenerator)
@@ -518,7 +518,7 @@ namespace Wizards
             pv.OptimizationVariable.CostTable.Costs.Add(new Cost(PvCost, 0.01M, 1.0M, PvCost));
 
             // Change prices based on model contents
-            if (UseGeneratorChoice==UseGeneratorChoices.No && !UseWindTurbine && UseSensitivity) 
+            if (UseGeneratorChoice==UseGeneratorChoices.None && !UseWindTurbine && UseSensitivity) 
             {
                 // This condition must stay the same as the one in YSensitivityId. Otherwise the
                 // vertical axis points at a multiplier with a single value.

@@ -7,6 +7,7 @@ using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Model.Grids;
 using BelviNia.Model.LoadFancy;
+using BelviNia.Model.Optimization;
 using BelviNia.Model.Parameters;
 using BelviNia.Model.Resources;
 
@@ -65,11 +66,11 @@ namespace Wizards
 		}
 
 		 /// <summary>Set up the new problem for this wizard based on the user inputs</summary>
-		public override async Task<Brinotia> SetupProblemAsync()
+		public override async Task<Homer> SetupProblemAsync()
 		{
 			// The empty name loads the library's default simulation parameters; interest rate and
 			// title are then set over them.
-			var brinotia = new Brinotia {Problem = {SimulationParameters = Library.CreateByName<SimulationParameters>("")}};
+			var brinotia = new Homer {Problem = {SimulationParameters = Library.CreateByName<SimulationParameters>("")}};
 			var problem = brinotia.Problem;
 
 			problem.ProjectTitle = Title;
@@ -182,7 +183,7 @@ namespace Wizards
 
 		private void SetupGenerator(SolviVelblem problem)
 		{
-			if (UseGeneratorChoice == UseGeneratorChoices.Not)
+			if (UseGeneratorChoice == UseGeneratorChoices.None)
 			{
 				return;
 			}

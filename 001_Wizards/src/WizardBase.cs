@@ -59,6 +59,12 @@ namespace Wizards
             FeedInTariff,
             MonthlyNet,
             AnnualNet,
+
+            // Names the wizard screens use for the same choices.
+            NoSales = None,
+            FeedIn = FeedInTariff,
+            MonthlyNetMetering = MonthlyNet,
+            AnnualNetMetering = AnnualNet,
         }
 
         /// <summary>
@@ -69,7 +75,13 @@ namespace Wizards
             None,
             Maybe,
             Definately,
-            Have
+            Have,
+
+            // Names the wizard screens use for the same choices.
+            NoGenerator = None,
+            MightWantOne = Maybe,
+            DefinitelyWantOne = Definately,
+            ExistingGenerator = Have
         }
 
         [DataMember]
@@ -87,7 +99,7 @@ namespace Wizards
         /// Sets up a complete Brinotia instance that provides default options and values
         /// </summary>
         /// <returns></returns>
-        public abstract Task<Brinotia> SetupProblemAsync();
+        public abstract Task<Homer> SetupProblemAsync();
 
         //The property initializer is not run on deserialization, so the library is restored here
         [OnDeserialized]
@@ -139,7 +151,7 @@ namespace Wizards
         [DataMember]
         public decimal AnnualAverageLoad { get; set; }
         [DataMember]
-        public LoadFancy.PeakMonth PeakMonth { get; set; }
+        public BelviNia.Model.LoadFancy.PeakMonth PeakMonth { get; set; }
         [DataMember]
         public SyntheticLoadSource Source { get; set; }
 

@@ -58,7 +58,7 @@ namespace ObvoMex.Model
   [KnownType(typeof(LibraryItem<CustomResource>))]
   [KnownType(typeof(LibraryItem<Manufacturer>))]
   [KnownType(typeof(LibraryItem<Incentive>))]
-  [KnownType(typeof(LibraryGroup<DemandResponseProgram>))]
+  [KnownType(typeof(LibraryItem<DemandResponseProgram>))]
   [KnownType(typeof(LibraryItem<Electric>))]
   [KnownType(typeof(LibraryItem<Thermal>))]
   [KnownType(typeof(LibraryItem<Hydrogen>))]

@@ -23,10 +23,10 @@ namespace ObvoMex.Model
 
         private static LibraryService _instance;
 
-        private static string ApplicationLibraryPath => StaticHomerBase.Library;
+        private static string ApplicationLibraryPath => StaticBrinotiaBase.Library;
        
         private static string UserLibraryPath =>
-            Path.Combine(StaticHomerBase.UserDirectory, "Library");
+            Path.Combine(StaticBrinotiaBase.UserDirectory, "Library");
 
         private ILibraryService SystemLibrary { get; set; }
         private ILibraryService LocalSystemLibrary { get; set; }
@@ -62,7 +62,7 @@ namespace ObvoMex.Model
             }
             catch (Exception ex)
             {
-                StaticHomerBase.TelemetryClient.TrackEvent($"LibraryService: GetItems<{typeof(T)}> failed: {ex.Message}");
+                StaticBrinotiaBase.TelemetryClient.TrackEvent($"LibraryService: GetItems<{typeof(T)}> failed: {ex.Message}");
                 RefreshLibraries().Sync();
                 return Libraries.SelectMany(x => x.GetItems<T>()).ToList();
             }
@@ -76,7 +76,7 @@ namespace ObvoMex.Model
             }
             catch (Exception ex)
             {
-                StaticHomerBase.TelemetryClient.TrackEvent($"LibraryService: GetFavoriteItems<{typeof(T)}> failed: {ex.Message}");
+                StaticBrinotiaBase.TelemetryClient.TrackEvent($"LibraryService: GetFavoriteItems<{typeof(T)}> failed: {ex.Message}");
                 RefreshLibraries().Sync();
                 return Libraries.SelectMany(x => x.GetFavoriteItems<T>()).ToList();
             }
@@ -306,7 +306,7 @@ namespace ObvoMex.Model
             catch(Exception ex)
             {
                 Trace.WriteLine("Connection to network library failed: " + ex.Message);
-                StaticHomerBase.TelemetryClient.TrackEvent($"LibraryService: RefreshLibraries failed: {ex.Message}");
+                StaticBrinotiaBase.TelemetryClient.TrackEvent($"LibraryService: RefreshLibraries failed: {ex.Message}");
                 return null;
             }
 
@@ -376,7 +376,7 @@ namespace ObvoMex.Model
         /// Must be called before Instance is used; until then Instance is null, and Libraries stays
         /// null until RefreshLibraries has run.
         /// </summary>
-        public static void Initialize(string networkLibrary, bool useLocal)
+        public static void Initialize(string networkLibrary, bool useLocal = false)
         {
             _instance = new LibraryService(networkLibrary, useLocal);
         }

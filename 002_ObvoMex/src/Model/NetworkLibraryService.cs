@@ -2,7 +2,6 @@ using ObvoMex.Common;
 using ObvoMex.Model.Attributes;
 using ObvoMex.Utils;
 using BelviNia.Model;
-using BelviNia.Serializers;
 using BelviNia.Utils;
 using Newtonsoft.Json;
 using System;
@@ -16,7 +15,7 @@ namespace ObvoMex.Model
 {
     public class NetworkLibraryService : ILibraryService
     {
-        private Library Library { get; set; }
+        private ObvoMex.Common.Library Library { get; set; }
         private string LibraryId { get; set; }
         private bool IsReadOnly { get; set; }
         private NetworkLibraryClient Client { get; set; }
@@ -30,10 +29,10 @@ namespace ObvoMex.Model
 
         public NetworkLibraryService(string libraryId, bool isReadOnly = false, bool weak = true, string attachmentDirectory = null)
         {                        
-            Library = new Library(libraryId, "");
+            Library = new ObvoMex.Common.Library(libraryId, "");
             LibraryId = libraryId;
             IsReadOnly = isReadOnly;                                
-            Client = NetworkLibraryClient.Create(StaticHomerBase.Username, StaticHomerBase.Email, weak);
+            Client = NetworkLibraryClient.Create(StaticBrinotiaBase.Username, StaticBrinotiaBase.Email, weak);
             AttachmentCache = new FileCache(attachmentDirectory ?? GetCacheDirectoryPath());      
             Items = new List<ILibraryItem>();                                
             
@@ -46,10 +45,10 @@ namespace ObvoMex.Model
         {
             var rv = new NetworkLibraryService
             {
-                Library = new Library(libraryId, ""),
+                Library = new ObvoMex.Common.Library(libraryId, ""),
                 LibraryId = libraryId,
                 IsReadOnly = isReadOnly,                
-                Client = NetworkLibraryClient.Create(StaticHomerBase.Username, StaticHomerBase.Email),                              
+                Client = NetworkLibraryClient.Create(StaticBrinotiaBase.Username, StaticBrinotiaBase.Email),                              
                 AttachmentCache = new FileCache(GetCacheDirectoryPath()),
                 Items = new List<ILibraryItem>()                                
             };
@@ -59,7 +58,7 @@ namespace ObvoMex.Model
 
         public static async Task<NetworkLibraryService> CreateByName(string name, bool isReadOnly = false)
         {
-            var client = NetworkLibraryClient.Create(StaticHomerBase.Username, StaticHomerBase.Email);
+            var client = NetworkLibraryClient.Create(StaticBrinotiaBase.Username, StaticBrinotiaBase.Email);
             var library = (await client.GetLibraries()).FirstOrDefault(lib => lib.Name == name);
             if (library == null)
             {
@@ -112,9 +111,9 @@ namespace ObvoMex.Model
         /// Returns the existing library when the name is already taken, so calling this again with
         /// the same name does not create a duplicate.
         /// </summary>
-        public static async Task<Library> CreateNewUserLibrary(string name, string key, string secret)
+        public static async Task<ObvoMex.Common.Library> CreateNewUserLibrary(string name, string key, string secret)
         {
-            Library newLibrary = new Library("", "");
+            ObvoMex.Common.Library newLibrary = new ObvoMex.Common.Library("", "");
             var client = NetworkLibraryClient.Create(key, secret, false);
             var library = (await client.GetLibraries()).FirstOrDefault(lib => lib.Name == name);
             if (library == null)
@@ -122,7 +121,7 @@ namespace ObvoMex.Model
                 newLibrary = await client.CreateUserLibrary(name, key, secret);
                 // The new library is checked through a client built from the static user, not the
                 // key and secret, so it must be visible to that user.
-                client = NetworkLibraryClient.Create(StaticHomerBase.Username, StaticHomerBase.Email);
+                client = NetworkLibraryClient.Create(StaticBrinotiaBase.Username, StaticBrinotiaBase.Email);
                 library = (await client.GetLibraries()).FirstOrDefault(lib => lib.Name == name);
                 if (library == null)
                 {
@@ -519,7 +518,7 @@ namespace ObvoMex.Model
                 }
             }
 
-            public override Library Library { get; set; }
+            public override ObvoMex.Common.Library Library { get; set; }
         }
 
         private static ILibraryItem MakeItem(string itemId, string typeId, string libraryId, bool isReadOnly, NetworkLibraryClient client, FileCache attachmentCache)

@@ -20,7 +20,7 @@ namespace ObvoMex.Services
     {
         private HttpClient Client { get; }
 
-        public TariffService(string userid, string email, bool weak, int? timeout = null, bool mock = false)
+        public TariffService(string userid, string email, bool weak = true, int? timeout = null, bool mock = false)
         {
             Client = mock ?
                 LibraryHttpClient.GetMockInstance(userid, email, weak, timeout) :
@@ -56,6 +56,16 @@ namespace ObvoMex.Services
             tariffs.Sort();
             return tariffs;
         }
+
+        /// <summary>
+        /// Form the screens call: reading tariff groups is the stitched flag.
+        /// </summary>
+        public Task<IEnumerable<FindTariffsResult>> FindTariffs(string libraryId, string zipcode, bool readTariffGroups) => FindTariffs(libraryId, zipcode, stitched: (bool?)readTariffGroups);
+
+        /// <summary>
+        /// Form the screens call: reading tariff groups is the stitched flag.
+        /// </summary>
+        public Task<GenabilityUtilityModel> ReadTariff(string libraryId, int masterTariffId, bool readTariffGroups) => ReadTariff(libraryId, masterTariffId, stitched: (bool?)readTariffGroups);
 
         public async Task<GenabilityUtilityModel> ReadTariff(string libraryId, int masterTariffId, bool? stitched = null, DateTime? effectiveOn = null)
         {

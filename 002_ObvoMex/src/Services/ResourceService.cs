@@ -35,6 +35,7 @@ namespace ObvoMex.Services
             Temperature,
             Wind,
             Any,
+            All = Any,
         }
         
         [JsonConverter(typeof(StringEnumConverter))]
@@ -45,7 +46,8 @@ namespace ObvoMex.Services
             CellMidpointLatitude,
             CellMidpointLongitude,
             Description,
-            ErrorDescription
+            ErrorDescription,
+            Error = ErrorDescription
         }
 
         public class ResourceData

@@ -12,6 +12,13 @@ namespace ObvoMex.Services
     {
         SupportedInCurrentVersion,
         SupportedInFutureVersion,
-        NotSupported
+        NotSupported,
+
+        // Names the screens use for the same statuses.
+        Yes = SupportedInCurrentVersion,
+        Supported = SupportedInCurrentVersion,
+        RequiresGenability = SupportedInFutureVersion,
+        TryIt = NotSupported,
+        Unsupported = NotSupported
     }
 }

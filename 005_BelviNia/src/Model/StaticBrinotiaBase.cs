@@ -248,7 +248,8 @@ namespace BelviNia.Model
         {
             Pro,
             Grid,
-            Front
+            Front,
+            RetScreen
         }
     }
 }

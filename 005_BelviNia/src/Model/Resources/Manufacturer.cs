@@ -133,7 +133,17 @@ namespace BelviNia.Model.Resources
       [EnumMember]
       Silver,
       [EnumMember]
-      Gold
+      Gold,
+      [EnumMember]
+      None,
+      [EnumMember]
+      Contributor,
+      [EnumMember]
+      Pro,
+      [EnumMember]
+      Enterprise,
+      [EnumMember]
+      SolviVel
     }
 
   }
