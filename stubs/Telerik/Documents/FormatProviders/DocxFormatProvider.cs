@@ -108,11 +108,14 @@ namespace Telerik.Windows.Documents.FormatProviders.OpenXml.Docx
                     var ppr = new W.StyleParagraphProperties();
                     var pp = s.ParagraphProperties;
                     if (pp.SpacingBeforeValue.HasValue || pp.SpacingAfterValue.HasValue)
-                        ppr.Append(new W.SpacingBetweenLines
-                        {
-                            Before = pp.SpacingBeforeValue.HasValue ? Twips(pp.SpacingBefore) : null,
-                            After = pp.SpacingAfterValue.HasValue ? Twips(pp.SpacingAfter) : null
-                        });
+                    {
+                        var spacing = new W.SpacingBetweenLines();
+                        if (pp.SpacingBeforeValue.HasValue)
+                            spacing.Before = Twips(pp.SpacingBefore);
+                        if (pp.SpacingAfterValue.HasValue)
+                            spacing.After = Twips(pp.SpacingAfter);
+                        ppr.Append(spacing);
+                    }
                     if (pp.LeftIndentValue.HasValue)
                         ppr.Append(new W.Indentation { Left = Twips(pp.LeftIndent) });
                     if (level > 0)

@@ -93,7 +93,8 @@ namespace Telerik.Windows.Documents.Model
                 var level = Styles.RadDocumentDefaultStyles.HeadingLevel(p.Style);
                 if (level < 1 || level > 3)
                     continue;
-                var text = p.Text.Trim();
+                // The heading's own text: results of fields in it (this table of contents among them) are left out.
+                var text = string.Concat(p.Inlines.OfType<Span>().Select(s => s.Text)).Trim();
                 if (text.Length > 0)
                     Entries.Add((text, level, layout.PageOf(p)));
             }
