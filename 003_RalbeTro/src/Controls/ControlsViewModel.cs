@@ -32,6 +32,11 @@ namespace RalbeTro.Controls
             }
         }
 
+        /// <summary>
+        /// The same model root under its older name.
+        /// </summary>
+        public static Brinotia Homer { get => Brinotia; set => Brinotia = value; }
+
         public static ViewState State
         {
             get { return _state; }

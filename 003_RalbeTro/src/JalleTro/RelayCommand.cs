@@ -22,6 +22,14 @@ namespace JalleTro
         {
         }
 
+        /// <summary>
+        /// Without a name the command is traced under the name of the action's method.
+        /// </summary>
+        public RelayCommand(Action execute)
+            : this(execute, execute?.Method.Name)
+        {
+        }
+
         public RelayCommand(Action<object> execute, string name)
             : this(execute, null, name)
         {

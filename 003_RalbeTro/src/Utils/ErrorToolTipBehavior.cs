@@ -75,7 +75,7 @@ namespace RalbeTro.Utils
 
         private void Validate()
         {
-            var bindingExpressionBase = BindingOperations.GetBindingExpression(AssociatedObject, TextBox.TextProperty) ??
+            var bindingExpressionBase = (BindingExpressionBase)BindingOperations.GetBindingExpression(AssociatedObject, TextBox.TextProperty) ??
                                         BindingOperations.GetMultiBindingExpression(AssociatedObject, TextBox.TextProperty);
             if (bindingExpressionBase == null)
                 return;

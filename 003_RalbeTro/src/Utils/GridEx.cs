@@ -41,7 +41,7 @@ namespace RalbeTro.Utils
             grid.ColumnDefinitions.Clear();
             foreach (var r in Parse(columns))
             {
-                var col = new ColumnDefinition { Width = r };
+                var col = new System.Windows.Controls.ColumnDefinition { Width = r };
                 grid.ColumnDefinitions.Add(col);
             }
         }

@@ -67,10 +67,10 @@ namespace RalbeTro.Utils
             YearGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(25) });  
   
             // 24 columns, one more for the hour labels  
-            YearGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(40) });  
+            YearGrid.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition { Width = new GridLength(40) });  
             for (var i = 1; i < 25; i++)  
             {  
-                var col = new ColumnDefinition();  
+                var col = new System.Windows.Controls.ColumnDefinition();  
                 // Grid column i holds box column i - 1. Even box columns are weekdays at width 5*,
                 // odd ones are weekends at 2*.
                 if (isWeekday(i - 1))  
