@@ -25,6 +25,7 @@ namespace BelviNia.Model
             Training,
             Pro,
             Test,
+            PowerUser,
 
         }
 
