@@ -114,13 +114,15 @@ namespace RalbeTro.Utils
                 }
                 if (Paragraphs.Contains(tag))
                 {
-                    CloseParagraph();
+                    CloseParagraph(tag == "li");
                     if (tag == "li")
                     {
                         if (!_open.Any(o => o.Xaml == "List"))
                             Push("", "List");
                         Push(tag, "ListItem");
                     }
+                    else if (_open.Count > 0 && _open[_open.Count - 1].Xaml == "List")
+                        Push("", "ListItem");
                     Push(tag, "Paragraph");
                     if (HeadingSizes.TryGetValue(tag, out var size))
                     {
@@ -156,19 +158,24 @@ namespace RalbeTro.Utils
                     return;
                 while (_open.Count > index)
                     Pop();
-                // A list item's paragraph closes with its ListItem.
-                if (tag == "li" && _open.Count > 0 && _open[_open.Count - 1].Xaml == "ListItem")
+                // A list item's paragraph closes with its ListItem, and so does a paragraph that
+                // needed a list item of its own inside a list.
+                if (_open.Count > 0 && _open[_open.Count - 1].Xaml == "ListItem" && (tag == "li" || _open[_open.Count - 1].Html == ""))
                     Pop();
             }
 
-            private void CloseParagraph()
+            /// <summary>
+            /// Closes the open paragraph; the list item around it closes too when a new list item
+            /// starts, or when it was opened only for that paragraph.
+            /// </summary>
+            private void CloseParagraph(bool closeListItem = false)
             {
                 var index = _open.FindLastIndex(o => o.Xaml == "Paragraph");
                 if (index < 0)
                     return;
                 while (_open.Count > index)
                     Pop();
-                if (_open.Count > 0 && _open[_open.Count - 1].Xaml == "ListItem")
+                if (_open.Count > 0 && _open[_open.Count - 1].Xaml == "ListItem" && (closeListItem || _open[_open.Count - 1].Html == ""))
                     Pop();
             }
 
