@@ -25,7 +25,7 @@ namespace Telerik.Windows.Controls
     public static class RadGridViewCommands
     {
         /// <summary>Copies the selected cells to the clipboard, tab-separated, a row a line.</summary>
-        public static RoutedUICommand Copy { get; } = new RoutedUICommand("Copy", "Copy", typeof(RadGridViewCommands));
+        public static ICommand Copy { get; } = new RoutedUICommand("Copy", "Copy", typeof(RadGridViewCommands));
 
         /// <summary>Adds a new row item (from AddingNewDataItem, else the items' type) to the ItemsSource and starts editing it.</summary>
         public static RoutedUICommand BeginInsert { get; } = new RoutedUICommand("Begin insert", "BeginInsert", typeof(RadGridViewCommands));
