@@ -1,4 +1,10 @@
+using System.Collections.ObjectModel;
+using System.Linq;
 using BelviNia.Model;
+using BelviNia.Model.Components;
+using BelviNia.Model.LoadFancy;
+using BelviNia.Model.Optimization;
+using BelviNia.Model.Resources;
 
 namespace Tests
 {
@@ -17,6 +23,26 @@ namespace Tests
             economics.CapacityShortagePenaltySensitivity.Add(0m);
             economics.SystemFixedCapitalCostSensitivity.Add(0m);
             economics.SystemFixedOmCostSensitivity.Add(0m);
+            return problem;
+        }
+    
+        /// <summary>
+        /// An AC load of 20 kW at night and 40 kW from 8:00 to 20:00 (720 kWh a day), served by one
+        /// diesel generator whose sizes are the given ones.
+        /// </summary>
+        public static SolviVelblem DieselVillage(params decimal[] generatorSizes)
+        {
+            var problem = Empty();
+            var week = Enumerable.Range(0, 12 * 24).Select(i => i % 24 >= 8 && i % 24 < 20 ? 40f : 20f).ToArray();
+            problem.LoadFancy.Add(new Electric(new Synthetic(week, week, 0, 0, 60, 2007)));
+            var diesel = new Fuel { Name = "Diesel", Units = "L", Density = 820, LowerHeatingValue = 43.2m, CarbonContent = 88 };
+            diesel.FuelCostSensitivity.Add(1m);
+            problem.FuelResources.Add(diesel);
+            var generator = new Generator { Name = "Genset", IsAc = true, FuelResource = diesel };
+            generator.CapacityOptimization.Clear();
+            foreach (var size in generatorSizes) generator.CapacityOptimization.Add(size);
+            generator.CostMatrix = new ObservableCollection<Cost> { new Cost(500m, 0.03m, 1m, 400m) };
+            problem.Generators.Add(generator);
             return problem;
         }
     }

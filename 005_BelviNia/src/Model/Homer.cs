@@ -1255,7 +1255,7 @@ namespace BelviNia.Model
 
 					// Each run gets its own random subdirectory, so output files never mix between
 					// runs.
-					var subdirectory = Directory.CreateDirectory(Path.Combine(directory, Path.GetRandomFileName())).FullName + @"\";
+					var subdirectory = Directory.CreateDirectory(Path.Combine(directory, Path.GetRandomFileName())).FullName + Path.DirectorySeparatorChar;
 					var problemFileName = Path.Combine(subdirectory, "problem.json");
 					var engineResult = new Engine.Result { Success = true };
 					try
@@ -1309,7 +1309,7 @@ namespace BelviNia.Model
 							context.ResultSummary = resultSummary.ToList();
 						}
 
-						var subdirectory = Directory.CreateDirectory(Path.Combine(directory, Path.GetRandomFileName())).FullName + @"\";
+						var subdirectory = Directory.CreateDirectory(Path.Combine(directory, Path.GetRandomFileName())).FullName + Path.DirectorySeparatorChar;
 						var problemFileName = Path.Combine(subdirectory, "problem.json");
 						var engineResult = new Engine.Result { Success = true };
 						try

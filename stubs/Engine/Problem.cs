@@ -1,0 +1,261 @@
+// Stand-in for the calculation engine program brinotia.exe: the part of the problem
+// (the "homerml" JSON graph written by 005_BelviNia SolviVelblem.Save) that this stand-in uses.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.MemoryMappedFiles;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace EngineStandIn
+{
+    internal class CostRow
+    {
+        public double Size, Capital, Replacement, Om;
+    }
+
+    /// <summary>A sized component: a generator or a PV array.</summary>
+    internal class Component
+    {
+        public string Name;
+        public double[] Sizes;
+        public List<CostRow> Costs = new List<CostRow>();
+        public double CapitalMultiplier = 1, ReplacementMultiplier = 1, OmMultiplier = 1;
+        public double Lifetime;
+        public bool LifetimeInHours;
+
+        // generators
+        public double Intercept, Slope, MinLoadRatio;
+        public double FuelPrice, FuelDensity, FuelCarbon;
+        public double CoFactor, UhcFactor, PmFactor, NoxFactor;
+
+        // PV
+        public double Derating = 1;
+
+        /// <summary>
+        /// The cost row of a size: the row of that size, else the nearest row scaled by size.
+        /// </summary>
+        public CostRow CostFor(double size)
+        {
+            if (size <= 0 || Costs.Count == 0) return new CostRow { Size = size };
+            var exact = Costs.FirstOrDefault(c => Math.Abs(c.Size - size) < 1e-9);
+            if (exact != null) return exact;
+            var near = Costs.Where(c => c.Size > 0).OrderBy(c => Math.Abs(c.Size - size)).FirstOrDefault();
+            if (near == null) return new CostRow { Size = size };
+            var f = size / near.Size;
+            return new CostRow { Size = size, Capital = near.Capital * f, Replacement = near.Replacement * f, Om = near.Om * f };
+        }
+    }
+
+    /// <summary>One design: the size of each generator and each PV array.</summary>
+    internal class DesignCase
+    {
+        public double[] Generators;
+        public double[] Pvs;
+        public string Name;
+    }
+
+    internal class Problem
+    {
+        public int StepMinutes = 60;
+        public int Year = 2007;
+        public double[] Load = new double[0];
+        public double[] Solar = new double[0];
+        public double InterestRate, ProjectLifetime = 25, FixedCapital, FixedOm, ShortagePenalty;
+        public double MaxCapacityShortage;
+        public string ControllerName = "";
+        public bool DispatchLog;
+        public List<Component> Generators = new List<Component>();
+        public List<Component> Pvs = new List<Component>();
+        public List<string> Warnings = new List<string>();
+
+        public double StepHours => StepMinutes / 60.0;
+
+        public static Problem Parse(TextReader text)
+        {
+            var root = JObject.Load(new JsonTextReader(text));
+            var p = new Problem();
+            var control = root["control"];
+            p.StepMinutes = (int)D(control, "simulation_time_step", 60);
+            p.Year = (int)D(control, "start_year", 2007);
+            var steps = (int)Math.Round(8760 * 60.0 / p.StepMinutes);
+
+            var economics = root["economics"];
+            p.InterestRate = D(economics, "annual_real_interest_rate", 0) / 100;
+            p.ProjectLifetime = Math.Max(1, D(economics, "project_lifetime", 25));
+            p.FixedCapital = D(economics, "system_fixed_capital_cost", 0);
+            p.FixedOm = D(economics, "system_fixed_om_cost", 0);
+            p.ShortagePenalty = D(economics, "capacity_shortage_penalty", 0);
+            p.MaxCapacityShortage = D(root["constraints"], "maximum_annual_capacity_shortage", 0) / 100;
+
+            var controller = root["controller"];
+            p.ControllerName = (string)controller?["name"] ?? "";
+            p.DispatchLog = (bool?)controller?["generate_dispatch_log"] ?? false;
+
+            // Primary loads, summed; each scaled to its scaled annual average (kWh/day).
+            p.Load = new double[steps];
+            foreach (var load in root["primary_load"] ?? new JArray())
+            {
+                var series = Series(load["data"], steps, p.StepMinutes);
+                var dailyAverage = series.Sum() * p.StepHours / (steps * p.StepHours / 24);
+                var scaled = D(load, "scaled_annual_average", 0);
+                var factor = scaled > 0 && dailyAverage > 0 ? scaled / dailyAverage : 1;
+                for (var i = 0; i < steps; i++) p.Load[i] += series[i] * factor;
+            }
+            if (p.Load.All(x => x == 0)) p.Warnings.Add("The model has no electric load.");
+
+            p.Solar = SolarSeries(root["solar_resource"], steps, p.StepMinutes);
+
+            var fuels = (root["fuel"] ?? new JArray()).ToDictionary(f => (string)f["fuel_properties"]?["description"] ?? "", f => f);
+            foreach (var g in root["generator"] ?? new JArray())
+            {
+                var c = ReadComponent(g);
+                c.Intercept = D(g, "fuel_curve_intercept_coefficient", 0);
+                c.Slope = D(g, "fuel_curve_slope", 0);
+                c.MinLoadRatio = D(g, "min_load_ratio", 0) / 100;
+                c.CoFactor = D(g, "co_emissions_factor", 0);
+                c.UhcFactor = D(g, "uhc_emissions_factor", 0);
+                c.PmFactor = D(g, "pm_emissions_factor", 0);
+                c.NoxFactor = D(g, "nox_emissions_factor", 0);
+                if (fuels.TryGetValue((string)g["fuel"] ?? "", out var fuel))
+                {
+                    c.FuelPrice = D(fuel, "price", 0);
+                    c.FuelDensity = D(fuel["fuel_properties"], "density", 0);
+                    c.FuelCarbon = D(fuel["fuel_properties"], "carbon_content", 0) / 100;
+                }
+                p.Generators.Add(c);
+            }
+            foreach (var pv in root["pv"] ?? new JArray())
+            {
+                var c = ReadComponent(pv);
+                c.Derating = D(pv, "derating_factor", 100) / 100;
+                p.Pvs.Add(c);
+            }
+            return p;
+        }
+
+        /// <summary>Every combination of the components' sizes.</summary>
+        public IEnumerable<DesignCase> Cases()
+        {
+            IEnumerable<double[]> Product(List<Component> components) =>
+                components.Aggregate(new[] { new double[0] }.AsEnumerable(),
+                    (acc, c) => acc.SelectMany(a => c.Sizes.Select(s => a.Concat(new[] { s }).ToArray())));
+
+            foreach (var g in Product(Generators))
+                foreach (var pv in Product(Pvs))
+                {
+                    var name = string.Join(" ", Generators.Select((c, i) => $"{c.Name}={g[i].ToString(CultureInfo.InvariantCulture)}")
+                        .Concat(Pvs.Select((c, i) => $"{c.Name}={pv[i].ToString(CultureInfo.InvariantCulture)}")));
+                    yield return new DesignCase { Generators = g, Pvs = pv, Name = name };
+                }
+        }
+
+        private static Component ReadComponent(JToken token)
+        {
+            var c = new Component { Name = (string)token["description"] ?? "" };
+            var optimization = token["optimization"];
+            var values = optimization?["optimization_table"]?["value"] as JArray;
+            c.Sizes = values != null && values.Count > 0 ? values.Select(v => (double)v).Distinct().ToArray() : new[] { 0.0 };
+            var table = optimization?["cost_table"];
+            foreach (var row in table?["costs"] ?? new JArray())
+                c.Costs.Add(new CostRow { Size = D(row, "size", 1), Capital = D(row, "capital_cost", 0), Replacement = D(row, "replacement_cost", 0), Om = D(row, "om_cost", 0) });
+            c.CapitalMultiplier = D(table, "capital_cost_multiplier", 1);
+            c.ReplacementMultiplier = D(table, "replacement_cost_multiplier", 1);
+            c.OmMultiplier = D(table, "om_cost_multiplier", 1);
+            var lifetime = table?["lifetimes"]?.FirstOrDefault();
+            c.Lifetime = D(lifetime, "value", 25);
+            c.LifetimeInHours = (string)lifetime?["units"] == "hours";
+            return c;
+        }
+
+        /// <summary>
+        /// A load series: inline values, a time series the model shared (a file, or named shared
+        /// memory where the platform has it), else the monthly 24-hour weekday/weekend profiles.
+        /// </summary>
+        private static double[] Series(JToken data, int steps, int stepMinutes)
+        {
+            var result = new double[steps];
+            var inline = data?["timeseries"]?["data"] as JArray;
+            float[] values = inline?.Select(v => (float)v).ToArray() ?? ReadShared((string)data?["filename"]);
+            if (values != null && values.Length > 0)
+            {
+                for (var i = 0; i < steps; i++) result[i] = values[(int)((long)i * values.Length / steps)];
+                return result;
+            }
+            var weekdays = (data?["monthly"]?["weekdays"] as JArray)?.Select(v => (double)v).ToArray();
+            var weekends = (data?["monthly"]?["weekends"] as JArray)?.Select(v => (double)v).ToArray() ?? weekdays;
+            if (weekdays == null || weekdays.Length < 288) return result;
+            var start = new DateTime(2007, 1, 1);
+            for (var i = 0; i < steps; i++)
+            {
+                var t = start.AddMinutes((double)i * stepMinutes);
+                var profile = t.DayOfWeek == DayOfWeek.Saturday || t.DayOfWeek == DayOfWeek.Sunday ? weekends : weekdays;
+                result[i] = profile[(t.Month - 1) * 24 + t.Hour];
+            }
+            return result;
+        }
+
+        /// <summary>The model's sharing format: int32 version, int32 step minutes, int32 count, floats.</summary>
+        private static float[] ReadShared(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            Stream stream = null;
+            MemoryMappedFile map = null;
+            try
+            {
+                if (File.Exists(name)) stream = File.OpenRead(name);
+                else
+                {
+                    map = MemoryMappedFile.OpenExisting(name, MemoryMappedFileRights.Read);
+                    stream = map.CreateViewStream(0, 0, MemoryMappedFileAccess.Read);
+                }
+                using (var reader = new BinaryReader(stream))
+                {
+                    reader.ReadInt32();
+                    reader.ReadInt32();
+                    var count = reader.ReadInt32();
+                    var values = new float[count];
+                    for (var i = 0; i < count; i++) values[i] = reader.ReadSingle();
+                    return values;
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+            finally
+            {
+                stream?.Dispose();
+                map?.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Global horizontal radiation in kW/m² per step: each month's average daily radiation
+        /// (kWh/m²/day) spread over a half-sine from 6:00 to 18:00.
+        /// </summary>
+        private static double[] SolarSeries(JToken solar, int steps, int stepMinutes)
+        {
+            var result = new double[steps];
+            var monthly = (solar?["monthly"] as JArray)?.Select(v => (double)v).ToArray();
+            if (monthly == null || monthly.Length < 12) return result;
+            var start = new DateTime(2007, 1, 1);
+            for (var i = 0; i < steps; i++)
+            {
+                var t = start.AddMinutes((double)i * stepMinutes);
+                var hour = t.Hour + t.Minute / 60.0 + stepMinutes / 120.0;
+                if (hour < 6 || hour > 18) continue;
+                result[i] = monthly[t.Month - 1] * Math.PI / 24 * Math.Sin(Math.PI * (hour - 6) / 12);
+            }
+            return result;
+        }
+
+        private static double D(JToken token, string key, double fallback)
+        {
+            var v = token?[key];
+            return v == null || v.Type == JTokenType.Null ? fallback : (double)v;
+        }
+    }
+}
