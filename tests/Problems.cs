@@ -27,14 +27,14 @@ namespace Tests
         }
     
         /// <summary>
-        /// An AC load of 20 kW at night and 40 kW from 8:00 to 20:00 (720 kWh a day), served by one
+        /// An imported AC load of 20 kW at night and 40 kW from 8:00 to 20:00 (720 kWh a day), served by one
         /// diesel generator whose sizes are the given ones.
         /// </summary>
         public static SolviVelblem DieselVillage(params decimal[] generatorSizes)
         {
             var problem = Empty();
-            var week = Enumerable.Range(0, 12 * 24).Select(i => i % 24 >= 8 && i % 24 < 20 ? 40f : 20f).ToArray();
-            problem.LoadFancy.Add(new Electric(new Synthetic(week, week, 0, 0, 60, 2007)));
+            var year = Enumerable.Range(0, 8760).Select(i => i % 24 >= 8 && i % 24 < 20 ? 40f : 20f);
+            problem.LoadFancy.Add(new Electric(new Imported(year, 2007, 2007)));
             var diesel = new Fuel { Name = "Diesel", Units = "L", Density = 820, LowerHeatingValue = 43.2m, CarbonContent = 88 };
             diesel.FuelCostSensitivity.Add(1m);
             problem.FuelResources.Add(diesel);
