@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    [Collection("Library")]
+    [Collection("Shared settings")]
     public class LibraryTests
     {
         [Fact]

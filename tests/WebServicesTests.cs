@@ -19,6 +19,11 @@ namespace Tests
         public WebServicesFixture()
         {
             Host = new WebServicesHost(WebServicesHost.DefaultDataFolder, _uploads);
+        }
+
+        /// <summary>Points the services at the stand-ins; other tests point them elsewhere, so each test calls it.</summary>
+        public void PointServices()
+        {
             Service.VendorAddress = Host.Address;
             FridgeService.BaseAddress = Host.Address;
             GeocodingService.BaseAddress = Host.Address;
@@ -36,9 +41,10 @@ namespace Tests
         }
     }
 
+    [Collection("Shared settings")]
     public class WebServicesTests : IClassFixture<WebServicesFixture>
     {
-        public WebServicesTests(WebServicesFixture fixture) { }
+        public WebServicesTests(WebServicesFixture fixture) { fixture.PointServices(); }
 
         [Fact]
         public async Task MonthlySolarDataForAPoint()

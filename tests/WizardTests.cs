@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    [Collection("Library")]
+    [Collection("Shared settings")]
     public class WizardTests
     {
         public WizardTests()
