@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using BelviNia.Services;
+using ObvoMex.Services;
 using ObvoMex.Utils;
 
 namespace Tests
@@ -25,9 +26,11 @@ namespace Tests
             Service.InitializeProxy("http://127.0.0.1", port.ToString(), "", "");
         }
 
-        /// <summary>Also points the location services at the closed port, since other tests point them at their stand-ins.</summary>
+        /// <summary>Also points the library server, the resource host and the location services at the closed port, since other tests point them at their stand-ins.</summary>
         public static void Ensure()
         {
+            LibraryHttpClient.LibraryBaseAddress = Closed;
+            ResourceService.BaseAddress = Closed;
             FridgeService.BaseAddress = Closed;
             GeocodingService.BaseAddress = Closed;
             TimeZoneService.BaseAddress = Closed;

@@ -67,7 +67,8 @@ namespace ObvoMex.Services
         /// This base URL ends with "/". GetResourceData adds another "/", which gives a double
         /// slash before the source id.
         /// </summary>
-        private const string _baseUrl = "http://library.example/api/resource/";
+        public static string BaseAddress = "http://library.example";
+        private static string _baseUrl => BaseAddress + "/api/resource/";
         
         /// <summary>
         /// Maps a resource model type to its default source id. Types not listed here make the

@@ -26,7 +26,7 @@ namespace ObvoMex.Utils
 
         public static LibraryHttpClient GetInstance(string userid, string email, bool weak = true, int? timeout = null)
         {
-            if (Client == null)
+            if (Client == null || Client.BaseAddress != new Uri(LibraryBaseAddress))
             {
                 Client = GetClient(LibraryBaseAddress, userid, email, weak, timeout);
             }
