@@ -98,6 +98,28 @@ namespace Tests
         }
 
         [Fact]
+        public async Task AMovedItemTakesItsNewPlaceAtTheNextRefresh()
+        {
+            var library = await Client().CreateLibrary("Ordered kits");
+            var cache = TempFolder();
+            try
+            {
+                var service = new NetworkLibraryService(library.Id, attachmentDirectory: cache);
+                service.AddNewItem("First", new Generator { Name = "First" });
+                var second = service.AddNewItem("Second", new Generator { Name = "Second" });
+
+                service.MoveItemUp(second);
+                Assert.Equal(new[] { "First", "Second" }, service.GetItems<Generator>().Select(x => x.Name));
+                await service.Refresh();
+                Assert.Equal(new[] { "Second", "First" }, service.GetItems<Generator>().Select(x => x.Name));
+            }
+            finally
+            {
+                if (Directory.Exists(cache)) Directory.Delete(cache, true);
+            }
+        }
+
+        [Fact]
         public async Task ANetworkLibraryIsExportedToALocalFolder()
         {
             var folder = TempFolder();
