@@ -154,6 +154,10 @@ namespace LibraryServer
             {
                 request.Reply(404, e.Message);
             }
+            catch (ArgumentException e)
+            {
+                request.Reply(400, e.Message);
+            }
             catch (Exception e)
             {
                 try
