@@ -33,6 +33,18 @@ namespace BelviNia.Model
         public TimeSpan CalculationTime { get; set; }
 
         /// <summary>
+        /// Milliseconds the calculation took per simulated case, 0 when nothing was simulated.
+        /// </summary>
+        public double SimulationSpeedSlowest
+        {
+            get
+            {
+                var simulations = SensitivityCases?.Sum(x => x.AllCases.Count()) ?? 0;
+                return simulations == 0 ? 0 : CalculationTime.TotalMilliseconds / simulations;
+            }
+        }
+
+        /// <summary>
         /// False once the problem was changed after the calculation.
         /// </summary>
         [DataMember]

@@ -95,6 +95,9 @@ namespace Telerik.Windows.Controls
         private Point? _mouse;
         private TrackBallInfoEventArgs _track;
 
+        /// <summary>The area inside the axes where the series are drawn.</summary>
+        public Rect PlotAreaClip => _plot;
+
         public RadCartesianChart()
         {
             Series.CollectionChanged += OnSeriesChanged;

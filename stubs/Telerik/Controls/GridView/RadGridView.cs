@@ -195,6 +195,11 @@ namespace Telerik.Windows.Controls.GridView
 
         public bool CommitEdit() => _grid.CommitEdit(DataGridEditingUnit.Row, true);
 
+        /// <summary>This grid never groups or collapses its rows, so every row already shows.</summary>
+        public void ExpandAllGroups()
+        {
+        }
+
         public void UnselectAll()
         {
             if (_grid.SelectionUnit == DataGridSelectionUnit.FullRow) _grid.UnselectAll();
