@@ -11,7 +11,7 @@ namespace BelviNia.Genability.Model.Tariff
     /// an event without EndDateTime is a whole day.
     /// </summary>
     [DataContract(Namespace = "")]
-    public class CalendarResult
+    public class CalendarResult : GenabilityObject
     {
         [DataMember]
         public int CalendarEventId { get; set; }
@@ -19,8 +19,14 @@ namespace BelviNia.Genability.Model.Tariff
         [DataMember]
         public int EventDateId { get; set; }
 
+        private string _eventName;
+
         [DataMember]
-        public string EventName { get; set; }
+        public string EventName
+        {
+            get => _eventName;
+            set => Set(ref _eventName, value);
+        }
 
         [DataMember]
         public int LseId { get; set; }

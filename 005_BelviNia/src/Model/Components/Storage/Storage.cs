@@ -840,6 +840,18 @@ namespace BelviNia.Model.Components.Storage
 
             [EnumMember]
             Other,
+
+            [EnumMember]
+            Hydrogen,
+
+            [EnumMember]
+            FlywheelStorage,
+
+            [EnumMember]
+            Hydrogen2,
+
+            [EnumMember]
+            H2VesselUnderwater,
         }
     }
 }
