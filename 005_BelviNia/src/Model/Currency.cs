@@ -36,6 +36,15 @@ namespace BelviNia.Model
         private static readonly Lazy<IReadOnlyDictionary<string, CurrencyInfo>> LazyCurrencies =
             new Lazy<IReadOnlyDictionary<string, CurrencyInfo>>(BuildCurrencies);
 
+        /// <summary>
+        /// A currency by its code, with the symbol the currency list gives it (the code itself for an
+        /// unknown code).
+        /// </summary>
+        public Currency(string code)
+            : this(code, code != null && Currencies.TryGetValue(code, out var info) ? info.Symbol : code)
+        {
+        }
+
         public Currency(string code, string symbol)
         {
             Code = code;

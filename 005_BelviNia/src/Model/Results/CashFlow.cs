@@ -50,6 +50,7 @@ namespace BelviNia.Model.Results
             Fuel,
             Replacement,
             Total,
+            OtherCapital,
         };
 
         public class Item
