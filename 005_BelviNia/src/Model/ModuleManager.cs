@@ -48,7 +48,8 @@ namespace BelviNia.Model
             PeakShaving,
             GridChp,
             Librarian,
-            FrontOfTheMeter
+            FrontOfTheMeter,
+            Admin
         }
         #endregion
         #region Fields
