@@ -3,6 +3,8 @@ using RalbeTro.Controls.Design.Schematic;
 using RalbeTro.Utils;
 using BelviNia.Model;
 using System;
+using System.Globalization;
+using System.Threading;
 using RalbeTro.Controls.ViewStates;
 using JalleTro;
 
@@ -53,6 +55,23 @@ namespace RalbeTro.Controls
         }
 
         public static IDesignControl DesignPage { get; set; }
+
+        /// <summary>
+        /// Formats numbers and money in the problem's currency on this thread and on threads started later.
+        /// </summary>
+        protected static void SetCulture()
+        {
+            SetCulture(Currency.GetCurrentUpdateCulture(Brinotia.Problem.Currency));
+        }
+
+        protected static void SetCulture(CultureInfo culture)
+        {
+            if (culture == null) return;
+            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentUICulture = culture;
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
+        }
 
         public static event EventHandler<EventArgs> CalculationComplete;
 

@@ -120,6 +120,10 @@ namespace RalbeTro.Controls
             PeakShavingWizard = new RelayCommand(o =>
                 ShowWizard(calculate, block, WizardType.PeakShaving), "Global PeakShaving Wizard");
 
+            // The front-of-the-meter product has no wizard of its own: it offers the setup wizard.
+            FrontOfTheMeterWizard = new RelayCommand(o =>
+                ShowWizard(calculate, block, WizardType.Brinotia), "Global FrontOfTheMeter Wizard");
+
             Batch = new RelayCommand(ShowBatch, "Global Batch");
             TariffBuilder = new RelayCommand(ShowTariffBuilder, "Tariff Builder");
             Librarian = new RelayCommand(ShowLibrarian, "Librarian");
@@ -198,7 +202,7 @@ namespace RalbeTro.Controls
         /// </summary>
         static void ShowWizard(Action<string> calculate, Action<bool> block, WizardType wizard)
         {
-            BelviNia.Model.Brinotia.TelemetryClient.TrackEvent("Wizard", new System.Collections.Generic.Dictionary<string, string> { { "type", wizard.ToString()} }, null);
+            StaticHomerBase.TelemetryClient.TrackEvent("Wizard", new System.Collections.Generic.Dictionary<string, string> { { "type", wizard.ToString()} }, null);
 
             switch (wizard)
             {
@@ -264,12 +268,12 @@ namespace RalbeTro.Controls
             if (!Directory.Exists(appDir))
             {
                 // when debugging, running from the installed directory
-                if (Brinotia.ModuleManager.PeakShaving)
+                if (StaticHomerBase.ModuleManager.PeakShaving)
                 {
                     appDir = @"C:\Program Files\BRINOTIA Energy\BRINOTIA Grid TEST";
                 }
 
-                if (Brinotia.ModuleManager.FrontOfTheMeter)
+                if (StaticHomerBase.ModuleManager.FrontOfTheMeter)
                 {
                     appDir = @"C:\Program Files\BRINOTIA Energy\BRINOTIA Front TEST";
                 }
@@ -297,7 +301,7 @@ namespace RalbeTro.Controls
         {
             var appDir = GetAppDirectory();
             var args = "";
-            if (Brinotia.ModuleManager.FrontOfTheMeter)
+            if (StaticHomerBase.ModuleManager.FrontOfTheMeter)
             {
                 args = "/front";
             }
@@ -344,7 +348,7 @@ namespace RalbeTro.Controls
         private static bool _singletonGsg;
         private static void TakeTour()
         {
-            if (Brinotia.ModuleManager.PeakShaving)
+            if (StaticHomerBase.ModuleManager.PeakShaving)
             {
                 TakeGridTour();
             }

@@ -37,7 +37,7 @@ namespace RalbeTro.Utils
             // This branch returns early through yield break, so the problem-level switch never
             // sees this action. Its default case would otherwise turn it into an "unhandled" error
             // tip.
-            if (action == CallToAction.VarySimSpaceWarning)
+            if (action == CallToAction.EdgeOfSpace)
             {
                 // Components are de-duplicated by Abbreviation, which gives one tip per
                 // abbreviation. If several components share an abbreviation, only the first one
@@ -95,7 +95,7 @@ namespace RalbeTro.Utils
                 // In peak-shaving mode the tip and tooltip use fixed English text instead of the
                 // resource strings. The same pattern recurs wherever ModuleManager.PeakShaving is
                 // checked below.
-                case CallToAction.NeedALoad:
+                case CallToAction.Load:
                     yield return new HelpfulTipItem
                     {
                         Tip = StaticBrinotiaBase.ModuleManager.PeakShaving ? "Add a primary load" : Resources.ModelReport_Load,
@@ -106,7 +106,7 @@ namespace RalbeTro.Utils
                     };
                     break;
                 // Only a suggestion, so the level is Ok rather than Error.
-                case CallToAction.NeedARenewable:
+                case CallToAction.Renewable:
                     yield return new HelpfulTipItem
                     {
                         Tip = StaticBrinotiaBase.ModuleManager.PeakShaving ? "Add PV" : Resources.ModelReport_Renewable,
@@ -116,7 +116,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("PV"); }
                     };
                     break;
-                case CallToAction.NeedSourceOfPower:
+                case CallToAction.Power:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add a power source",
@@ -128,7 +128,7 @@ namespace RalbeTro.Utils
                     break;
                 // This handles only the GHI resource. DNI has its own case further down with a
                 // different page target.
-                case CallToAction.NeedSolarGhiResource:
+                case CallToAction.Solar:
                     yield return new HelpfulTipItem
                     {
                         Tip = StaticBrinotiaBase.ModuleManager.PeakShaving ? "Add solar resource" : Resources.ModelReport_AddASolarGHIResource,
@@ -138,7 +138,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Solar"); }
                     };
                     break;
-                case CallToAction.NeedHydroKineticResource:
+                case CallToAction.Hydrokinetic:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_AddAHydroKineticResource,
@@ -150,7 +150,7 @@ namespace RalbeTro.Utils
                     break;
                 // One tip is produced for each unmet dependency of each custom component. Nothing
                 // is yielded when every dependency resolves, even though the action was raised.
-                case CallToAction.CheckCustomResources:
+                case CallToAction.Custom:
                     foreach (Custom c in problem.Customs)
                     {
                         foreach (ResourceDependency rd in c.ResourceDependencies)
@@ -178,7 +178,7 @@ namespace RalbeTro.Utils
                         }
                     }
                     break;
-                case CallToAction.NeedWaterResource:
+                case CallToAction.Water:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_AddAHydroResource,
@@ -189,7 +189,7 @@ namespace RalbeTro.Utils
 
                     };
                     break;
-                case CallToAction.NeedSolarDniResource:
+                case CallToAction.SolarDni:
                     yield return new HelpfulTipItem
                     {
                         Tip = StaticBrinotiaBase.ModuleManager.PeakShaving ? "Add PV Production" : Resources.ModelReport_AddASolarDNIResource,
@@ -199,7 +199,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("SolarDni"); }
                     };
                     break;
-                case CallToAction.NeedWindResource:
+                case CallToAction.Wind:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_AddAWindResource,
@@ -209,7 +209,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Wind"); }
                     };
                     break;
-                case CallToAction.NeedStorage:
+                case CallToAction.Storage:
                     yield return new HelpfulTipItem
                     {
                         Tip = StaticBrinotiaBase.ModuleManager.PeakShaving ? "Add storage" : Resources.ModelReport_AddABatteryOrFlywheel,
@@ -219,7 +219,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Storage"); }
                     };
                     break;
-                case CallToAction.NeedConverter:
+                case CallToAction.AddConverter:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add converter",
@@ -229,7 +229,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Converter"); }
                     };
                     break;
-                case CallToAction.IllegalSoftConvert:
+                case CallToAction.RemoveConverter:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Remove converter",
@@ -240,7 +240,7 @@ namespace RalbeTro.Utils
                     };
                     break;
                 // Despite the action name, the tip asks the user to add a zero-size converter.
-                case CallToAction.WarnNonIntegral:
+                case CallToAction.NeedZeroConverter:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add zero-size converter",
@@ -252,7 +252,7 @@ namespace RalbeTro.Utils
                     break;
                 // One tip is yielded for each component that Analyze.GetOneMinute reports. If that
                 // list is empty, the action produces no tip.
-                case CallToAction.NeedOneMinuteTimeStep:
+                case CallToAction.OneMinute:
                     foreach (Component comp in Analyze.GetOneMinute(problem))
                     {
                         yield return new HelpfulTipItem
@@ -265,7 +265,7 @@ namespace RalbeTro.Utils
                         };
                     }
                     break;
-                case CallToAction.NeedABoilerObject:
+                case CallToAction.AddBoiler:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_AddABoiler,
@@ -277,7 +277,7 @@ namespace RalbeTro.Utils
                     break;
                 // Only batteries that use no optimizer on any of their optimization variables get
                 // a tip. A battery with at least one optimized variable is skipped.
-                case CallToAction.ZeroBattNeedsMin:
+                case CallToAction.BatteryZero:
                     foreach (Storage battery in Analyze.GetNonZeroBatteries(problem))
                     {
                         if (!battery.OptimizationVariables.Any(ov => ov.UseOptimizer))
@@ -296,7 +296,7 @@ namespace RalbeTro.Utils
                     break;
                 // This yields one tip per battery from GetTemperatureResourceBatteries. The
                 // abbreviation is appended straight after "Storage" with no separator.
-                case CallToAction.StoragesRequireTemperatureResource:
+                case CallToAction.AddStorageTemperature:
                     foreach(Storage battery in Analyze.GetTemperatureResourceBatteries(problem))
                     {
                         yield return new HelpfulTipItem
@@ -310,7 +310,7 @@ namespace RalbeTro.Utils
                     }
                     break;
                 // One identical tip is yielded per PV, so several PVs give duplicate-looking tips.
-                case CallToAction.PvsRequireTemperatureResource:
+                case CallToAction.NeedPvTemperatureResource:
                     foreach (PV pv in Analyze.GetTemperatureResourcePvs(problem))
                     {
                         yield return new HelpfulTipItem
@@ -325,7 +325,7 @@ namespace RalbeTro.Utils
                     break;
                 // Turbines are filtered here by ConsiderTemperatureEffect rather than by an
                 // Analyze helper. It yields one identical tip per such turbine.
-                case CallToAction.WindTurbinesRequireTemperatureResource:
+                case CallToAction.NeedWindTurbineTemperatureResource:
                     foreach (WindTurbine turbine in problem.WindTurbines.Where(wt=>wt.ConsiderTemperatureEffect))
                     {
                         yield return new HelpfulTipItem
@@ -338,7 +338,7 @@ namespace RalbeTro.Utils
                         };
                     }
                     break;
-                case CallToAction.NeedsOnlyOneBiofuel:
+                case CallToAction.OneBiofuel:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Only_one_kind_of_biofuel_allowed,
@@ -350,7 +350,7 @@ namespace RalbeTro.Utils
                     break;
                 // The module-requirement tips that follow carry no Action or Keyword, because
                 // adding a component cannot resolve them.
-                case CallToAction.NeedModuleGridHydrogen:
+                case CallToAction.NeedAdvancedGrid:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Advanced_Grid_module_is_required_for_this_model_,
@@ -358,7 +358,7 @@ namespace RalbeTro.Utils
                         ToolTip = Resources.ModelReport_Advanced_Grid_module_is_required_for_this_model_tooltip
                     };
                     break;
-                case CallToAction.NeedModuleLoadHydrogen:
+                case CallToAction.NeedAdvancedLoad:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Advanced_Load_module_is_required_for_this_model,
@@ -366,7 +366,7 @@ namespace RalbeTro.Utils
                         ToolTip = Resources.ModelReport_Advanced_Load_module_is_required_for_this_model_tooltip
                     };
                     break;
-                case CallToAction.NeedModuleBiomass:
+                case CallToAction.NeedBiomass:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Biomass_module_is_required_for_this_model,
@@ -374,7 +374,7 @@ namespace RalbeTro.Utils
                         ToolTip = Resources.ModelReport_Biomass_module_is_required_for_this_model_tooltip
                     };
                     break;
-                case CallToAction.NeedModuleCHP:
+                case CallToAction.NeedCombinedHeatPower:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Combined_Heat_and_Power_module_is_required_for_this_model,
@@ -382,7 +382,7 @@ namespace RalbeTro.Utils
                         ToolTip = Resources.ModelReport_Combined_Heat_and_Power_module_is_required_for_this_model_tooltip
                     };
                     break;
-                case CallToAction.NeedModuleHydro:
+                case CallToAction.NeedHydro:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Hydro_module_is_required_for_this_model,
@@ -390,7 +390,7 @@ namespace RalbeTro.Utils
                         ToolTip = Resources.ModelReport_Hydro_module_is_required_for_this_model_tooltip
                     };
                     break;
-                case CallToAction.NeedStorageModule:
+                case CallToAction.NeedAdvancedStorage:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Advanced_storage_module,
@@ -398,7 +398,7 @@ namespace RalbeTro.Utils
                         ToolTip = Resources.ModelReport_Advanced_storage_module_tooltip
                     };
                     break;
-                case CallToAction.NeedMatlabLinkModule:
+                case CallToAction.NeedMatlabLink:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Matlab Link module is required to run this model.",
@@ -406,7 +406,7 @@ namespace RalbeTro.Utils
                         ToolTip = "A controller using the Matlab Link is included in this model."
                     };
                     break;
-                case CallToAction.NeedOneController:
+                case CallToAction.NeedController:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Need at least one Microgrid Controller",
@@ -415,7 +415,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Controller"); }
                     };
                     break;
-                case CallToAction.NeedGridTimeStep:
+                case CallToAction.RealtimeRates:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Must_import_grid_real_time_rates,
@@ -424,7 +424,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Grid"); }
                     };
                     break;
-                case CallToAction.NeedRateDefinition:
+                case CallToAction.ScheduledRates:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Need_at_least_one_rate_definition,
@@ -437,7 +437,7 @@ namespace RalbeTro.Utils
                 // Count is the minutes in a 365-day year divided by the number of imported
                 // entries, which gives the minutes per outage step: 8760 entries give 60 and 35040
                 // give 15. The division is an integer division, so the result truncates.
-                case CallToAction.InconsistentOutageTimeStep:
+                case CallToAction.GridOutageImportedDataTimeStepSize:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Imported_grid_outage_data_time_step_size_must_match_simulation_time_step,
@@ -446,7 +446,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Grid"); }
                     };
                     break;
-                case CallToAction.ThermalRequired:
+                case CallToAction.ThermalLoad:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add a thermal load",
@@ -456,7 +456,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Thermal1"); }
                     };
                     break;
-                case CallToAction.DuplicateFuelNamesNotAllowed:
+                case CallToAction.DuplicateFuelNames:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Duplicate_fuel_names_in_fuel_resource_are_not_allowed,
@@ -466,7 +466,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Fuel"); }
                     };
                     break;
-                case CallToAction.NeedABiomassResource:
+                case CallToAction.NeedBiomassResource:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Must_have_a_biomass_resource,
@@ -476,7 +476,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Biomass"); }
                     };
                     break;
-                case CallToAction.LimitSimSpaceVars:
+                case CallToAction.TooManyOptimizerVariables:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Can_only_use_Optimizer_for_up_to_4_search_space_variables_at_a_time,
@@ -485,7 +485,7 @@ namespace RalbeTro.Utils
                         Keyword = "Optimizer"
                     };
                     break;
-                case CallToAction.WarnCurrencyMessage:
+                case CallToAction.CurrencyDefault:
                     yield return new HelpfulTipItem
                     {
                         Tip = Resources.ModelReport_Check_Currency_is_reset_to_USD,
@@ -494,7 +494,7 @@ namespace RalbeTro.Utils
                         Keyword = "Currency"
                     };
                     break;
-                case CallToAction.MultiyearNotSupportedWithOptimizer:
+                case CallToAction.MultiYearWithOptimizer:
                     yield return new HelpfulTipItem
                     {
                         Level = HelpfulTipItem.Status.Error,
@@ -502,7 +502,7 @@ namespace RalbeTro.Utils
                         ToolTip = "Multi-year with optimizer is not supported"
                     };
                     break;
-                case CallToAction.MultiyearNotSupportedWithHydrogen:
+                case CallToAction.MultiYearWithHydrogen:
                     yield return new HelpfulTipItem
                     {
                         Level = HelpfulTipItem.Status.Error,
@@ -510,7 +510,7 @@ namespace RalbeTro.Utils
                         ToolTip = "Multi-year with hydrogen is not supported"
                     };
                     break;
-                case CallToAction.AugmentationRequiresMultiyear:
+                case CallToAction.AugmentationNeedsMultiYear:
                     yield return new HelpfulTipItem
                     {
                         Level = HelpfulTipItem.Status.Error,
@@ -520,7 +520,7 @@ namespace RalbeTro.Utils
                     break;
                 // One warning tip is produced for each controller whose Capabilities check returns
                 // a list. The list entries are joined with blank lines into the popup.
-                case CallToAction.ControllerCapabilitiesFalse:
+                case CallToAction.ControllerIncompatibility:
                     foreach (Controller controller in problem.Controllers)
                     {
                         // A controller with no Capabilities, or whose check returns null, is
@@ -538,7 +538,7 @@ namespace RalbeTro.Utils
                     }
                     break;
                 // Only ExternalController instances get this tip, one per such controller.
-                case CallToAction.ImportedControllerDoesNotSupportDeferrableLoad:
+                case CallToAction.DeferrableLoadNotSupported:
                     foreach (Controller controller in problem.Controllers)
                     {
                         if (controller is ExternalController)
@@ -554,7 +554,7 @@ namespace RalbeTro.Utils
                     break;
                 // The tip fires only for OptimalController instances with StorageAggressiveness at
                 // zero or below. Positive values give no tip even though the action was raised.
-                case CallToAction.StorageAggressivenessTooLow:
+                case CallToAction.StorageAggressiveness:
                     foreach (Controller controller in problem.Controllers)
                     {
                         if (controller is OptimalController con)
@@ -572,7 +572,7 @@ namespace RalbeTro.Utils
                         }
                     }
                     break;
-                case CallToAction.PvCostRequired:
+                case CallToAction.NeedPvCost:
                     yield return new HelpfulTipItem
                     {
                         Tip = "PV array needs cost",
@@ -581,7 +581,7 @@ namespace RalbeTro.Utils
                         Keyword = "Optimizer"
                     };
                     break;
-                case CallToAction.WindTurbineCostRequired:
+                case CallToAction.NeedWindCost:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Wind turbine needs cost",
@@ -590,7 +590,7 @@ namespace RalbeTro.Utils
                         Keyword = "Optimizer"
                     };
                     break;
-                case CallToAction.StorageCostRequired:
+                case CallToAction.NeedStorageCost:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Storage needs cost",
@@ -599,7 +599,7 @@ namespace RalbeTro.Utils
                         Keyword = "Optimizer"
                     };
                     break;
-                case CallToAction.ConverterCostRequired:
+                case CallToAction.NeedConverterCost:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Converter needs cost",
@@ -608,7 +608,7 @@ namespace RalbeTro.Utils
                         Keyword = "Optimizer"
                     };
                     break;
-                case CallToAction.CustomComponentCostRequired:
+                case CallToAction.NeedCustomCost:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Custom component cost",
@@ -617,7 +617,7 @@ namespace RalbeTro.Utils
                         Keyword = "Optimizer"
                     };
                     break;
-                case CallToAction.NeedAUtility:
+                case CallToAction.NeedUtility:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add a utility",
@@ -627,7 +627,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Utility"); }
                     };
                     break;
-                case CallToAction.WarnImportedLoad:
+                case CallToAction.HourlyData:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Use measured load data",
@@ -637,7 +637,7 @@ namespace RalbeTro.Utils
                         PopupText = "The accuracy of your results depends on the inputs you provide. Results are most accurate when you import measured load data with time intervals that the match the time interval of your utility's demand charges.\n\nYou can calculate with your model, but the accuracy of the results would improve if you replace your currently-modeled electrical load data with actual meter data from your site."
                     };
                     break;
-                case CallToAction.WarnMatchTimeStepSize:
+                case CallToAction.TimestepMatch:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Match time step size",
@@ -647,7 +647,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Optimizer"); }
                     };
                     break;
-                case CallToAction.ErrorCurrencyMessage:
+                case CallToAction.CurrencyMatch:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Tariff currency mismatch",
@@ -657,7 +657,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Economics"); }
                     };
                     break;
-                case CallToAction.WarnTimezoneMessage:
+                case CallToAction.TimezoneMatch:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Timezone mismatch",
@@ -667,7 +667,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Setup"); }
                     };
                     break;
-                case CallToAction.ConsiderIncentives:
+                case CallToAction.Incentive:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Incentives",
@@ -677,7 +677,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Incentive"); }
                     };
                     break;
-                case CallToAction.BoilerFuelCantLimitConsumption:
+                case CallToAction.BoilerFuelLimit:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Boiler fuel limit",
@@ -687,7 +687,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Fuel"); }
                     };
                     break;
-                case CallToAction.GeneratorCantOnlyRunDuringOutage:
+                case CallToAction.ResilienceGeneratorRestricted:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Generator restricted",
@@ -696,7 +696,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Resilience"); }
                     };
                     break;
-                case CallToAction.RandomSeedSensitivity:
+                case CallToAction.UselessRandomSeedSensitivity:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Random Seed Sensitivity",
@@ -705,7 +705,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Optimizer"); }
                     };
                     break;
-                case CallToAction.ExcessGridSaleLimit:
+                case CallToAction.GridSaleInterconnectionLimit:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Grid Sale Limit",
@@ -714,7 +714,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Utility"); }
                     };
                     break;
-                case CallToAction.BadDemandResponseEvent:
+                case CallToAction.DemandResponseError:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Events error",
@@ -723,7 +723,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("DemandResponseProgram"); }
                     };
                     break;
-                case CallToAction.IllegalInsufficientEV:
+                case CallToAction.DeferrableChargerEnergyTruncated:
                     yield return new HelpfulTipItem
                     {
                         Tip = "EV charger energy",
@@ -744,7 +744,7 @@ namespace RalbeTro.Utils
                         Keyword = problem.EvChargers.Any(ev => ev != null) ? "Ev Charger" : "Electric load"
                     };
                     break;
-                case CallToAction.ShouldAddRevenueStream:
+                case CallToAction.NeedRevenueStream:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add a revenue stream",
@@ -752,7 +752,7 @@ namespace RalbeTro.Utils
                         ToolTip = "Add a Contract or Market."
                     };
                     break;
-                case CallToAction.SomeSourceNeeded:
+                case CallToAction.FrontNeedComponent:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add a component",
@@ -760,7 +760,7 @@ namespace RalbeTro.Utils
                         ToolTip = "Add storage or a non-market source of power."
                     };
                     break;
-                case CallToAction.NeedStorageForCapMrkt:
+                case CallToAction.FrontNeedStorage:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add storage",
@@ -768,7 +768,7 @@ namespace RalbeTro.Utils
                         ToolTip = "Capacity markets require storage."
                     };
                     break;
-                case CallToAction.NeedMarketOrSource:
+                case CallToAction.FrontNeedPowerSource:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Add a market or non-market source of power.",
@@ -776,7 +776,7 @@ namespace RalbeTro.Utils
                         ToolTip = "Capacity markets require a source of power to charge the battery."
                     };
                     break;
-                case CallToAction.DuplicateMarket:
+                case CallToAction.DuplicateEnergyMarkets:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Duplicate energy markets",
@@ -785,7 +785,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("EnergyMarket"); }
                     };
                     break;
-                case CallToAction.EmResourceFractionSum:
+                case CallToAction.FrontEnergyMarketAllocation:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Energy Market allocation",
@@ -794,7 +794,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("EnergyMarket"); }
                     };
                     break;
-                case CallToAction.CrStorageFractionSum:
+                case CallToAction.CapacityMarketAllocationSumTo100:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Capacity market allocation",
@@ -803,7 +803,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("CapacityMarket"); }
                     };
                     break;
-                case CallToAction.WarnGenMarket:
+                case CallToAction.FrontGeneratorNotSupported:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Generators not yet supported",
@@ -812,7 +812,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("Generator"); }
                     };
                     break;
-                case CallToAction.TodFractionSum:
+                case CallToAction.FrontTodAllocation:
                     yield return new HelpfulTipItem
                     {
                         Tip = "TOD allocation",
@@ -821,7 +821,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("ContractedRevenueStream"); }
                     };
                     break;
-                case CallToAction.TodMissingObligation:
+                case CallToAction.TodNoObligations:
                     yield return new HelpfulTipItem
                     {
                         Tip = "TOD missing obligations",
@@ -830,7 +830,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("ContractedRevenueStream"); }
                     };
                     break;
-                case CallToAction.TimeOfDeliveryError:
+                case CallToAction.TimeOfDeliveryErrors:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Time of Delivery errors",
@@ -839,7 +839,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("ContractedRevenueStream"); }
                     };
                     break;
-                case CallToAction.CapacityMarketErrors:
+                case CallToAction.ResourceAdequacyErrors:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Resource Adequacy errors",
@@ -848,7 +848,7 @@ namespace RalbeTro.Utils
                         Action = () => { designPage?.ShowOrAddDesignCommand.Execute("CapacityMarket"); }
                     };
                     break;
-                case CallToAction.CapacityMarketEventWarning:
+                case CallToAction.ResourceAdequacyEventWarning:
                     yield return new HelpfulTipItem
                     {
                         Tip = "Resource Adequacy Event warning",

@@ -1324,7 +1324,7 @@ namespace RalbeTro.Utils
             var tsd = _case.GetTimeSeries(_problem, LibraryServiceExtensions.ExtensionLibraryPathResolver, 0);
             // The monthly rows are computed from the grid purchase and sales power series of the
             // index-0 time series.
-            var summaries = _case.Result.ComplexGrid.GetResultUtilityMonthlyDataRows(tsd.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPower), tsd.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridSalesPower));
+            var summaries = _case.Result.ComplexGrid.GetResultUtilityMonthlyDataRows(tsd.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPurchases), tsd.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridSales));
             var monthlyStatistics = MonthlyStatistics.ComputeMonthlyLoadStatistics(tsd, 2007);
             // Peak load is overwritten with the maximum of each month's load statistics, in the
             // same order as the monthly rows.

@@ -16,6 +16,7 @@ using Microsoft.ApplicationInsights;
 using RalbeTro.Controls.Design.ComponentPicker;
 using RalbeTro.Properties;
 using ILibraryItem = ObvoMex.Model.ILibraryItem;
+using Component = BelviNia.Model.Components.Component;
 
 namespace RalbeTro.Controls.Design
 {
@@ -188,7 +189,7 @@ namespace RalbeTro.Controls.Design
         /// Determines if optimizer inputs should be shown.
         /// </summary>
         /// <returns>True to show optimizer inputs, false to not show them.</returns>
-        public bool AdvancedOptimizerInputsRequired => (StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Advanced);
+        public bool AdvancedOptimizerInputsRequired => (StaticHomerBase.CurrentProduct == StaticHomerBase.ProductKind.Pro);
 
         #region ViewModel stuff
 

@@ -9,10 +9,8 @@ using BelviNia;
 using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Utils;
-using BelviNia.Valid;
 using Telerik.Windows.Controls.Input;
 using Application = System.Windows.Application;
-using MessageBox = RalbeTro.Elegant.MessageBox;
 using BelviNia.Services;
 using RalbeTro.Utils;
 

@@ -1,4 +1,5 @@
 using BelviNia.Model;
+using BelviNia.Model.Components;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

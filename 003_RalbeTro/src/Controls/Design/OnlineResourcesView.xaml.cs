@@ -1,7 +1,6 @@
 using ObvoMex.Services;
 using BelviNia.Model;
 using BelviNia.Model.Resources;
-using BelviNia.Model.Statistics;
 using BelviNia.Services;
 using JalleTro;
 using System;

@@ -13,6 +13,14 @@ namespace RalbeTro.Controls.Design
             InitializeComponent();
         }
 
+        /// <summary>
+        /// OK closes the dialog with a true result, which the caller takes as accepted.
+        /// </summary>
+        private void Ok_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+
     }//OnlineResourcesWindow
 
 

@@ -9,7 +9,6 @@ namespace RalbeTro.Controls.Design
     using BelviNia.Model.LoadFancy;
     using BelviNia.Model.Parameters;
     using BelviNia.Utils;
-    using BelviNia.Valid;
     using JalleTro;
 
 

@@ -7,7 +7,6 @@ using System.Windows.Navigation;
 using RalbeTro.Elegant.Components;
 using BelviNia.Model;
 using BelviNia.Services;
-using BelviNia.Support;
 using JalleTro;
 using Control = System.Windows.Controls.Control;
 using HelpNavigator = System.Windows.Forms.HelpNavigator;

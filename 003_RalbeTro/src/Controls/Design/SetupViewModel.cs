@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using RalbeTro.Controls.Location;
 using ObvoMex.Services;
-using BelviNia.Messaging;
 using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Model.Parameters;

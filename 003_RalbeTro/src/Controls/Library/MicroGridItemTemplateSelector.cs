@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using BelviNia.Model;
-using HomerResources;
+using static BelviNia.Model.MicroGrid;
 
 namespace RalbeTro.Controls.Library
 {

@@ -23,9 +23,9 @@ namespace RalbeTro.Controls.PvWizards
 			// The finish step shares the data step's instance so it can read the imported series.
 			Complete = new PvCompleteStepViewModel(wizard, Data);
 
-			Wizard = new WizardViewModel(block, false, new WizardViewModel.Step("Introduction", Introduction),
+			Wizard = new WizardViewModel(block, false, new[] { new WizardViewModel.Step("Introduction", Introduction),
 				new WizardViewModel.Step("Import PV Power Data", Data),
-				new WizardViewModel.Step("Finish", Complete));
+				new WizardViewModel.Step("Finish", Complete) });
 		}
 
 		/// <summary>
@@ -35,7 +35,7 @@ namespace RalbeTro.Controls.PvWizards
 		public static void StartWizard(PvWizardType wizard, System.Action<bool> block)
 		{
 			var model = new PvWizardViewModel(wizard, block);
-			var w = new HomerWizardWindow
+			var w = new BrinotiaWizardWindow
 			{
 				DataContext = model,
 				Owner = System.Windows.Application.Current?.MainWindow

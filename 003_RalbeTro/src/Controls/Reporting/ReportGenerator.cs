@@ -86,7 +86,7 @@ namespace RalbeTro.Controls.Reporting
 			homerToc?.WriteToc();
 
 			// The watermark goes on last so it covers every page, including the table of contents.
-			DocumentUtils.WatermarkDocumentPages(StaticHomerBase.ModuleManager.Watermark, _context.Document, _context);
+			DocumentUtils.WatermarkDocumentPages(StaticBrinotiaBase.ModuleManager.Watermark, _context.Document, _context);
 		}
 
 		private void SaveReport(string path)
@@ -128,7 +128,7 @@ namespace RalbeTro.Controls.Reporting
 			}
 			catch (IOException e)
 			{
-				StaticHomerBase.TelemetryClient.TrackException(e);
+				StaticBrinotiaBase.TelemetryClient.TrackException(e);
 				System.Windows.MessageBox.Show(e.Message);
 			}
 		}

@@ -26,7 +26,7 @@ namespace RalbeTro.Controls.Results
             Items = new List<StorageResult.Item>();
 
             // Items stay empty unless the calculation status is OK.
-            if (Result.Status == StorageResult.StatusEnum.OK)
+            if (Result.Status == StorageResult.StatusEnum.Success)
             {
                 foreach (var result in Result.Items)
                 {

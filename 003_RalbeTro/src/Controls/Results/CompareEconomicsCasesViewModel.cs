@@ -1,3 +1,4 @@
+using JalleTro;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;

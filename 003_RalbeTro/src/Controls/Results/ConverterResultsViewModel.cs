@@ -36,13 +36,13 @@ namespace RalbeTro.Controls.Results
       /// Gets the rectifier output. 
       /// </summary>
       /// <value>The rectifier output.</value>
-      public TimeSeriesColumn RectifierOutput => this._timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.TheTimeseriesNameConverterRectifierOutputKilowatts);
+      public TimeSeriesColumn RectifierOutput => this._timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.RectifierPowerOutput);
 
       /// <summary>
       /// Gets the inverter output. 
       /// </summary>
       /// <value>The inverter output.</value>
-      public TimeSeriesColumn InverterOutput => this._timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.TheTimeseriesNameConverterInverterOutputKilowatts);
+      public TimeSeriesColumn InverterOutput => this._timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.InverterPowerOutput);
 
       /// <summary>
       /// Gets the converter statistics. 

@@ -40,7 +40,7 @@ namespace RalbeTro.Controls.Results
 		public TimeSeriesColumn CustomOutput
 		{
 			// Null when no time series was supplied.
-			get { return _timeseries?.GetTimeSeriesColumn(_custom.Name, TimeSeriesData.ColumnName.CustomOutput); }
+			get { return _timeseries?.GetTimeSeriesColumn(_custom.Name, TimeSeriesData.ColumnName.CustomPowerOutput); }
 		}
 
 		/// <summary>

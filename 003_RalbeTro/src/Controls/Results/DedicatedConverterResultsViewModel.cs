@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RalbeTro.Properties;
-using RalbeTro.Utility;
 using BelviNia.Model.Results;
 
 namespace RalbeTro.Controls.Results

@@ -5,8 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Policy;
 using System.Windows;
 using System.Windows.Controls;
-using Telerik.Windows.Controls.Charting;
-using RalbeTro.Controls.Plots;
 using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model;
 using BelviNia.Model.Results;

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using RalbeTro.Exceptions;
-using RalbeTro.Parsers;
 using RalbeTro.Properties;
-using RalbeTro.Utility;
 using ObvoMex;
 using BelviNia.Model;
 using BelviNia.Model.Results;
@@ -51,7 +48,7 @@ namespace RalbeTro.Controls.Results
         {
             get
             {
-                return _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ElectrolyzerWork);
+                return _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ElectrolyzerPowerInput);
             }
         }
 

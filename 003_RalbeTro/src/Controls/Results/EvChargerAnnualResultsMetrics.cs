@@ -25,7 +25,7 @@ namespace RalbeTro.Controls.Results
             EnergyServed = chargeSessions.Sum(s => s.EvSoc.Last()); 
 
             //  Maxiumum power value over the year
-            PeakPower = timeSeries.GetTimeSeriesColumn(name, TimeSeriesData.ColumnName.EvChargerPower).Values.Max();
+            PeakPower = timeSeries.GetTimeSeriesColumn(name, TimeSeriesData.ColumnName.EvCharger).Values.Max();
             
             //  Sum most missed sessions over an entire day
             MissedSessionsPerDay = Math.Max(0, dc.ScaledAverageDailyCharges[0] - AverageSessionsPerDay);
@@ -56,7 +56,7 @@ namespace RalbeTro.Controls.Results
             });
 
             //  Maxiumum power value over the year
-            PeakPower = timeSeries.GetTimeSeriesColumn(ev.Name, TimeSeriesData.ColumnName.EvChargerPower).Values.Max();
+            PeakPower = timeSeries.GetTimeSeriesColumn(ev.Name, TimeSeriesData.ColumnName.EvCharger).Values.Max();
 
             //  Sum most missed sessions over an entire day
             MissedSessionsPerDay = Math.Max(0, ev.ScaledAverageDailyCharges[0] - AverageSessionsPerDay);
@@ -79,7 +79,7 @@ namespace RalbeTro.Controls.Results
             
             // Peak power comes from the combined input column rather than the sum of the chargers'
             // peaks, since those peaks may occur at different times.
-            PeakPower = timeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.EvPowerIn).Values.Max();
+            PeakPower = timeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.EvChargerTotal).Values.Max();
 
             MissedSessionsPerDay = chargers.Sum(c => c.MissedSessionsPerDay);
 

@@ -9,6 +9,7 @@ using RalbeTro.Utils;
 using BelviNia.Model.Results;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
+using Telerik.Charting;
 using Telerik.Windows.Controls.Legend;
 using Telerik.Windows.Documents.Layout;
 

@@ -74,7 +74,7 @@ namespace RalbeTro.Controls.Results
                     _availableFuelUnits.Add(gen.FuelUnits);
                     _availableFuelIsBiomass.Add(_problem.Generators[_result.SystemArchitecture.Generators[index].Index].FuelResource.BioFuel);
                     _availableFuelTotals.Add(gen.FuelConsumption.Value);
-                    _fuelTimeSeriesTotals.Add(_timeSeries.GetTimeSeriesColumn(gen.Name, TimeSeriesData.ColumnName.GeneratorFuelConsumed).Values);
+                    _fuelTimeSeriesTotals.Add(_timeSeries.GetTimeSeriesColumn(gen.Name, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values);
                 }
                 else
                 {
@@ -83,7 +83,7 @@ namespace RalbeTro.Controls.Results
                     _fuelTimeSeriesTotals[_availableFuelNames.FindIndex(o => o == gen.FuelName)] = SumListElements(new List<List<decimal>>
                         {
                             {_fuelTimeSeriesTotals[_availableFuelNames.FindIndex(o => o == gen.FuelName)]},
-                            {_timeSeries.GetTimeSeriesColumn(gen.Name, TimeSeriesData.ColumnName.GeneratorFuelConsumed).Values}
+                            {_timeSeries.GetTimeSeriesColumn(gen.Name, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values}
                         }
                     );
                     _availableFuelTotals[_availableFuelNames.FindIndex(o => o == gen.FuelName)] += gen.FuelConsumption.Value;
@@ -98,14 +98,14 @@ namespace RalbeTro.Controls.Results
                 // The boiler fuel is recorded as not biomass.
                 _availableFuelIsBiomass.Add(false);  // Assumes boiler will not utilize a bio-fuel
                 _availableFuelTotals.Add(_result.Boiler.FuelConsumption.Value);
-                _fuelTimeSeriesTotals.Add(_timeSeries.GetTimeSeriesColumn(_result.Boiler.Name, TimeSeriesData.ColumnName.BoilerFuelConsumed).Values);
+                _fuelTimeSeriesTotals.Add(_timeSeries.GetTimeSeriesColumn(_result.Boiler.Name, TimeSeriesData.ColumnName.BoilerFuelConsumption).Values);
             }
             else if (_result.HasBoiler)
             {
                 _fuelTimeSeriesTotals[_availableFuelNames.FindIndex(o => o == _result.Boiler.FuelName)] = SumListElements(new List<List<decimal>>
                     {
                         {_fuelTimeSeriesTotals[_availableFuelNames.FindIndex(o => o == _result.Boiler.FuelName)]},
-                        {_timeSeries.GetTimeSeriesColumn(_result.Boiler.Name, TimeSeriesData.ColumnName.BoilerFuelConsumed).Values}
+                        {_timeSeries.GetTimeSeriesColumn(_result.Boiler.Name, TimeSeriesData.ColumnName.BoilerFuelConsumption).Values}
                     }
                 );
                 _availableFuelTotals[_availableFuelNames.FindIndex(o => o == _result.Boiler.FuelName)] += _result.Boiler.FuelConsumption.Value;

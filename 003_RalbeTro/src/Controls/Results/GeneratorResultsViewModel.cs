@@ -1,10 +1,7 @@
-using BelviNia.Base;
 using BelviNia.Model.Results;
 using System.Collections.Generic;
 using System.Linq;
 using RalbeTro.Properties;
-using Brinotia = RalbeTro.Controls;
-using RalbeTro.Managers;
 
 namespace RalbeTro.Controls.Results
 {
@@ -54,7 +51,7 @@ namespace RalbeTro.Controls.Results
                     return null;
                 // The column is looked up by generator name, so two generators with the same name
                 // would share one column.
-                return _timeseries.GetTimeSeriesColumn(_generator.Name, TimeSeriesData.ColumnName.GeneratorPower);
+                return _timeseries.GetTimeSeriesColumn(_generator.Name, TimeSeriesData.ColumnName.GeneratorPowerOutput);
             }
         }
 

@@ -1,4 +1,3 @@
-using BelviNia.Base;
 using BelviNia.Model.Results;
 using System.Collections.Generic;
 
@@ -38,7 +37,7 @@ namespace RalbeTro.Controls.Results
                 // Without time series data both grid columns are null rather than an exception.
                 if (_timeseries == null)
                     return null;
-                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPowerPurchased);
+                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPurchases);
             }
         }
 
@@ -48,7 +47,7 @@ namespace RalbeTro.Controls.Results
             {
                 if (_timeseries == null)
                     return null;
-                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPowerSoldBack);
+                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridSales);
             }
         }
 

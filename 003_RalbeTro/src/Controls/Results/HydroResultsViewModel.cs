@@ -1,9 +1,6 @@
-using BelviNia.Base;
 using System.Collections.Generic;
 using RalbeTro.Properties;
 using BelviNia.Model.Results;
-using Brinotia = RalbeTro.Controls;
-using RalbeTro.Managers;
 
 namespace RalbeTro.Controls.Results
 {
@@ -51,7 +48,7 @@ namespace RalbeTro.Controls.Results
                     return null;
                 // The column is fetched without a component name, so every hydro view model shows
                 // the same column.
-                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HydroPower);
+                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HydroPowerOutput);
             }
         }
 

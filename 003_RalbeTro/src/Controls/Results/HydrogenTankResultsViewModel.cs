@@ -53,7 +53,7 @@ namespace RalbeTro.Controls.Results
     /// The tank level column is found by column name alone, without the tank name.
     /// </summary>
     public TimeSeriesColumn HyTankLevel =>
-      _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HydroTankLevel);
+      _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.StoredHydrogen);
 
     public IEnumerable<SimpleInfo> HyTankConfiguration
     {

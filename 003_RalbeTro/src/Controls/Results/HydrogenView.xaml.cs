@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Telerik.Windows.Data;
 using Telerik.Windows.Controls.ChartView;
 
 namespace RalbeTro.Controls.Results

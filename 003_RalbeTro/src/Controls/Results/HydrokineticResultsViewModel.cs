@@ -1,4 +1,3 @@
-using BelviNia.Controllers;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using System.Collections.Generic;
@@ -56,7 +55,7 @@ namespace RalbeTro.Controls.Results {
         /// The column is looked up by both turbine name and column kind, so each turbine gets its
         /// own series. Returns null when no time series data was supplied.
         /// </summary>
-        public TimeSeriesColumn HydroOutput => _timeseries?.GetTimeSeriesColumn(Name, TimeSeriesData.ColumnName.Hydrokinetic);
+        public TimeSeriesColumn HydroOutput => _timeseries?.GetTimeSeriesColumn(Name, TimeSeriesData.ColumnName.HydrokineticPowerOutput);
 
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SolsaTia.Model.Utils;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 using BelviNia.Utils;
 
 namespace RalbeTro.Controls.Results
@@ -94,7 +95,7 @@ namespace RalbeTro.Controls.Results
             var assignments = dim.Ids.Zip(dim.Points[pointIndex], Tuple.Create);
             return FilterMany(cases, assignments);
         }
-        public static IEnumerable<SensitivityCase> GetSection(IEnumerable<SensitivityCase> cases, IEnumerable<Tuple<Dimension, int>> fixedDimensions)
+        public static IEnumerable<SensitivityCase> GetSection(this IEnumerable<SensitivityCase> cases, IEnumerable<Tuple<Dimension, int>> fixedDimensions)
         {
 
             var assignments = fixedDimensions.SelectMany(kv => kv.Item1.Ids.Zip(kv.Item1.Points[kv.Item2], Tuple.Create));
@@ -111,26 +112,26 @@ namespace RalbeTro.Controls.Results
                 return Enumerable.Range(0, y.Points.Count).Select(yi => GetSection(sx, y, yi).ToList()).ToList();
             }).ToList();
         }
-        public static List<List<SensitivityCase>> To1D(IEnumerable<SensitivityCase> cases, Dimension x)
+        public static List<List<SensitivityCase>> To1D(this IEnumerable<SensitivityCase> cases, Dimension x)
         {
             return Enumerable.Range(0, x.Points.Count).Select(ix => GetSection(cases, x, ix).ToList()).ToList();
         }
-        public static List<SensitivityCase> To0D(IEnumerable<SensitivityCase> cases)
+        public static List<SensitivityCase> To0D(this IEnumerable<SensitivityCase> cases)
         {
             return cases.ToList();
         }
         /// <summary>
         /// True if any cell anywhere holds at least one case.
         /// </summary>
-        public static bool HasAnyData2D(List<List<List<SensitivityCase>>> data)
+        public static bool HasAnyData2D(this List<List<List<SensitivityCase>>> data)
         {
             return data.Any(HasAnyData1D);
         }
-        public static bool HasAnyData1D(List<List<SensitivityCase>> data)
+        public static bool HasAnyData1D(this List<List<SensitivityCase>> data)
         {
             return data.Any(HasAnyData0D);
         }
-        public static bool HasAnyData0D(List<SensitivityCase> data)
+        public static bool HasAnyData0D(this List<SensitivityCase> data)
         {
             return data.Any();
         }

@@ -1,6 +1,4 @@
-using BelviNia.Base;
 using BelviNia.Model;
-using BelviNia.Model.Sensitivity;
 using BelviNia.Utils;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using BelviNia.Base;
 using BelviNia.Model.Components;
 using BelviNia.Model.Results;
 using System;

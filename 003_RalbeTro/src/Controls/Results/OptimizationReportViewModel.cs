@@ -1,9 +1,6 @@
-using BelviNia.Controllers;
 using BelviNia.Extensions;
 using BelviNia.Model;
 using BelviNia.Model.Components;
-using BelviNia.Model.Ess;
-using BelviNia.Model.Generators;
 using System;
 using System.Collections;
 using System.Collections.Generic;

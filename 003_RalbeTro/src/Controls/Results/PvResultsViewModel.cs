@@ -1,12 +1,8 @@
-using BelviNia.Base;
 using BelviNia.Model.Components;
 using BelviNia.Model.Results;
 using System.Collections.Generic;
 using System.Linq;
 using RalbeTro.Properties;
-using BelviNia.Model.Economics;
-using Brinotia = RalbeTro.Controls;
-using RalbeTro.Managers;
 
 namespace RalbeTro.Controls.Results
 {
@@ -48,7 +44,7 @@ namespace RalbeTro.Controls.Results
         public TimeSeriesColumn PVOutput
         {
             // A null time series makes the output column null.
-            get { return _timeseries?.GetTimeSeriesColumn(_pv.Name, TimeSeriesData.ColumnName.PvPower); }
+            get { return _timeseries?.GetTimeSeriesColumn(_pv.Name, TimeSeriesData.ColumnName.PvPowerOutput); }
         }
 
         public List<SimpleInfo> PVStatistics

@@ -35,14 +35,14 @@ namespace RalbeTro.Controls.Results
         /// <summary>
         /// Each getter performs a fresh lookup on every access rather than caching the column.
         /// </summary>
-        public TimeSeriesColumn RegUpCapacityRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegUpCapacityRevenue);
-        public TimeSeriesColumn RegUpEnergyRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegUpEnergyRevenue);
-        public TimeSeriesColumn RegUpMileageTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegUpMileage);
-        public TimeSeriesColumn RegUpMileageRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegUpMileageRevenue);
-        public TimeSeriesColumn RegDownCapacityRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegDownCapacityRevenue);
-        public TimeSeriesColumn RegDownEnergyRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegDownEnergyRevenue);
-        public TimeSeriesColumn RegDownMileageTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegDownMileage);
-        public TimeSeriesColumn RegDownMileageRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegDownMileageRevenue);
+        public TimeSeriesColumn RegUpCapacityRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegUpCapacityRevenue);
+        public TimeSeriesColumn RegUpEnergyRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegUpEnergyRevenue);
+        public TimeSeriesColumn RegUpMileageTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegUpMileage);
+        public TimeSeriesColumn RegUpMileageRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegUpMileageRevenue);
+        public TimeSeriesColumn RegDownCapacityRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegDownCapacityRevenue);
+        public TimeSeriesColumn RegDownEnergyRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegDownEnergyRevenue);
+        public TimeSeriesColumn RegDownMileageTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegDownMileage);
+        public TimeSeriesColumn RegDownMileageRevenueTimeSeries => _timeSeries.GetTimeSeriesColumn(_result.Name, ColumnName.RegulationMarketRegDownMileageRevenue);
 
         /// <summary>
         /// New lists are built on every property read, reflecting the current flags at that time.

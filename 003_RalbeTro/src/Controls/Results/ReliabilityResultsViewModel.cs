@@ -1,5 +1,6 @@
 using BelviNia.Model;
 using BelviNia.Model.Results;
+using BelviNia.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,7 +102,7 @@ namespace RalbeTro.Controls.Results
             }
 
             var name = _resultModel.Storage[0].Name;
-            var column = TimeSeriesData.ColumnName.Throughput;
+            var column = TimeSeriesData.ColumnName.StorageInputPower;
 
             var bessValues = _timeSeries.GetTimeSeriesColumn(name, column).Values;
             var outageBess = GetOutageTimesteps(bessValues);
@@ -122,7 +123,7 @@ namespace RalbeTro.Controls.Results
         private SimpleInfo GetDailyGeneratorRuntime(string gName)
         {
             // Any positive output counts as running, however small.
-            var runMinutesTs = _timeSeries.GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.Output).Values.Select(p => p > 0 ? 1.0M : 0).ToList();
+            var runMinutesTs = _timeSeries.GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorPowerOutput).Values.Select(p => p > 0 ? 1.0M : 0).ToList();
 
             return new SimpleInfo
             {
@@ -151,7 +152,7 @@ namespace RalbeTro.Controls.Results
         private SimpleInfo GetDailyFuelConsumption(string gName)
         {
             var fuelUnit = _problem.Generators.First(g => g.Name == gName).FuelResource.Units;
-            var fuelValues = _timeSeries.GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.Fuel).Values;
+            var fuelValues = _timeSeries.GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values;
             var outageFuel = GetOutageTimesteps(fuelValues);
             var otherFuel = GetNonOutageTimesteps(fuelValues);
 

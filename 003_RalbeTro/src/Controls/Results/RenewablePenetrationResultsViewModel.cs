@@ -61,14 +61,14 @@ namespace RalbeTro.Controls.Results
                 SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, pv?.Name, TimeSeriesData.ColumnName.PvPowerOutput);
 
             foreach (var wt in result.WindTurbines)
-                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, wt?.Name, TimeSeriesData.ColumnName.TurbinePowerOutput);
+                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, wt?.Name, TimeSeriesData.ColumnName.WindTurbinePowerOutput);
 
             if (result.HasHydro)
-                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, result.Hydro.Name, TimeSeriesData.ColumnName.TotalPowerOutput);
+                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, result.Hydro.Name, TimeSeriesData.ColumnName.HydroPowerOutput);
             if (result.HasHydrokinetic)
-                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, result.Hydrokinetic.Name, TimeSeriesData.ColumnName.TotalPowerOutput);
+                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, result.Hydrokinetic.Name, TimeSeriesData.ColumnName.HydrokineticPowerOutput);
             foreach (var c in result.Customs)
-                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, c?.Name, TimeSeriesData.ColumnName.RenewablePowerOutput);
+                SumTimeseriesWithList(timeSeries, renewableProductionTimeSeries, c?.Name, TimeSeriesData.ColumnName.CustomPowerOutput);
 
             var renewableProduction = 0M;
             renewableProduction += result.Pvs.Select(p => p?.TotalProduction.Value ?? 0).Sum();
@@ -145,7 +145,7 @@ namespace RalbeTro.Controls.Results
                     renewableProduction += fractionGeneratedFromBiogas * result.Generators[i].ElectricalProduction.Value;
 
                     var generatorPowerOutput = timeSeries.GetTimeSeriesColumn(result.Generators[i].Name, TimeSeriesData.ColumnName.GeneratorPowerOutput);
-                    var biogasPowerOutputFraction = timeSeries.GetTimeSeriesColumn(result.Generators[i].Name, TimeSeriesData.ColumnName.BiogasPowerOutputFraction);
+                    var biogasPowerOutputFraction = timeSeries.GetTimeSeriesColumn(result.Generators[i].Name, TimeSeriesData.ColumnName.GeneratorCofiredFossilFraction);
                     // Steps through the generator's column, assuming the biogas fraction column
                     // exists and has the same length.
                     for (var j = 0; j < generatorPowerOutput.Count; j++)
@@ -164,7 +164,7 @@ namespace RalbeTro.Controls.Results
             }
 
             // If a column is missing, zeros are used, so those ratios become 0 instead of failing.
-            var totalLoad = timeSeries.GetTimeSeriesColumn("Total Electrical Load Served", TimeSeriesData.ColumnName.TotalElectricalLoadServed)?.Values ?? Enumerable.Repeat(0M, timeSeries.NumberOfTimesteps).ToList();
+            var totalLoad = timeSeries.GetTimeSeriesColumn("Total Electrical Load Served", TimeSeriesData.ColumnName.TotalLoadServed)?.Values ?? Enumerable.Repeat(0M, timeSeries.NumberOfTimesteps).ToList();
             var gridPurchases = timeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPurchases)?.Values ?? Enumerable.Repeat(0M, timeSeries.NumberOfTimesteps).ToList();
 
             _instantaneousRenewableOutputDividedByLoad = CalculateInstantaneousRenewableOutputDividedByLoad(renewableProductionTimeSeries, totalLoad, timeSeries.Year);

@@ -5,9 +5,10 @@ using System.Runtime.CompilerServices;
 using RalbeTro.Utils;
 using BelviNia.Model;
 using BelviNia.Model.Components;
-using BelviNia.Model.Brinotia;
+using static BelviNia.Model.Homer;
 using BelviNia.Model.Outages;
 using BelviNia.Model.Results;
+using BelviNia.Utils;
 
 namespace RalbeTro.Controls.Results
 {
@@ -17,8 +18,8 @@ namespace RalbeTro.Controls.Results
     /// </summary>
     public class ResiliencyResultsViewModel : ControlsViewModel
     {
-        private readonly BelviNia.Model.Brinotia.DetailedResults _result;
-        private readonly BelviNia.Model.Brinotia.DetailedResults _outageResult;
+        private readonly BelviNia.Model.Homer.DetailedResults _result;
+        private readonly BelviNia.Model.Homer.DetailedResults _outageResult;
         private readonly int _year;
         private readonly SolviVelblem _problem;
         private readonly int _outageStartStep;
@@ -164,7 +165,7 @@ namespace RalbeTro.Controls.Results
         {
             return SumTimeStepData(
                 result.ResultModels[_year].Generators.Where(g => g != null).Select(g =>
-                    result.TimeSeries[_year].GetTimeSeriesColumn(g.Name, TimeSeriesData.ColumnName.PowerProduced).TimeSteps.GetRange(_outageStartStep, _outageDurationStep)).ToList());
+                    result.TimeSeries[_year].GetTimeSeriesColumn(g.Name, TimeSeriesData.ColumnName.GeneratorPowerOutput).TimeSteps.GetRange(_outageStartStep, _outageDurationStep)).ToList());
         }
 
         /// <summary>
@@ -217,7 +218,7 @@ namespace RalbeTro.Controls.Results
         {
             get
             {
-                return _outageResult.TimeSeries[_year].GetTimeSeriesColumn(TimeSeriesData.ColumnName.Load)?.TimeSteps?.GetRange(_outageStartStep, _outageDurationStep)
+                return _outageResult.TimeSeries[_year].GetTimeSeriesColumn(TimeSeriesData.ColumnName.AcPrimaryLoad)?.TimeSteps?.GetRange(_outageStartStep, _outageDurationStep)
                     ?? EmptyTimeseries;
             }
         }
@@ -233,7 +234,7 @@ namespace RalbeTro.Controls.Results
                     return Enumerable.Repeat(new TimeStepData(), _outageDurationStep).ToList();
                 }
 
-                var storage = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(_outageResult.ResultModels[_year].Storage[0].Name, TimeSeriesData.ColumnName.StateOfCharge);
+                var storage = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(_outageResult.ResultModels[_year].Storage[0].Name, TimeSeriesData.ColumnName.StorageStateOfCharge);
 
                 if (storage == null)
                 {
@@ -296,7 +297,7 @@ namespace RalbeTro.Controls.Results
             }
 
             var storageName = _result.ResultModels[_year].Storage[0].Name;
-            var column = TimeSeriesData.ColumnName.Power;
+            var column = TimeSeriesData.ColumnName.StorageInputPower;
 
             return new SimpleInfo
             {
@@ -337,7 +338,7 @@ namespace RalbeTro.Controls.Results
 
         private decimal DailyGeneratorHours(string name, DetailedResults result)
         {
-            return result.TimeSeries[_year].GetTimeSeriesColumn(name, TimeSeriesData.ColumnName.PowerProduced).Values.GetRange(_outageStartStep, _outageDurationStep)
+            return result.TimeSeries[_year].GetTimeSeriesColumn(name, TimeSeriesData.ColumnName.GeneratorPowerOutput).Values.GetRange(_outageStartStep, _outageDurationStep)
                        .Select(p => p > 0 ? 1m : 0m).Average()*24;
         }
 
@@ -363,8 +364,8 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = $"{gName} fuel consumption ({units}/day)",
-                Value = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.FuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*24,
-                Value2 = _result.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.FuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*24
+                Value = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*24,
+                Value2 = _result.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*24
             };
         }
 

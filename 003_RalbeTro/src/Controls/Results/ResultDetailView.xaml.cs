@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using RalbeTro.Controls.Error;
 
 namespace RalbeTro.Controls.Results {
 

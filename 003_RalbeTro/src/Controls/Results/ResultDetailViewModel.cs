@@ -10,13 +10,12 @@ using RalbeTro.Utils;
 using ObvoMex.Model;
 using BelviNia.Model;
 using BelviNia.Model.Components.ElectricVehicle;
-using BelviNia.Model.Brinotia;
+using static BelviNia.Model.Homer;
 using BelviNia.Model.Outages;
 using BelviNia.Model.Results;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 using JalleTro;
-using SelnoVel.Excel;
 using MathNet.Numerics;
 using Microsoft.ApplicationInsights;
 using Microsoft.Win32;
@@ -922,7 +921,7 @@ namespace RalbeTro.Controls.Results
 					CalculatedProblem = ControlsViewModel.Brinotia.CalculatedProblem,
 					SensitivityVariables = SensitivityVariables
 				};
-				dispatchLog.ExportLog(dispatchLogExportContext, CancellationToken.None);
+				dispatchLog.ExportLog(dispatchLogExportContext, CancellationToken.None, null);
 			}
 			catch (System.IO.IOException ex)
 			{
@@ -1085,8 +1084,8 @@ namespace RalbeTro.Controls.Results
 			return item.Size == null
 				? item.Name
 				: item.Name + " (" +
-				string.Format(new BrinotiaNumberFormatter(), "{0:N3}", item.Size) +
-				(item.Extra == null ? "" : "/" + string.Format(new BrinotiaNumberFormatter(), "{0:N3}", item.Extra)) + ")";
+				string.Format(new HomerNumberFormatter(), "{0:N3}", item.Size) +
+				(item.Extra == null ? "" : "/" + string.Format(new HomerNumberFormatter(), "{0:N3}", item.Extra)) + ")";
 		}
 	}
 }

@@ -14,6 +14,7 @@ using RalbeTro.Utils;
 using ObvoMex.Model;
 using BelviNia.Model;
 using BelviNia.Model.Results;
+using BelviNia.Utils;
 using JalleTro;
 
 using TimeSeriesColumn = BelviNia.Model.Results.TimeSeriesColumn;
@@ -62,7 +63,7 @@ namespace RalbeTro.Controls.Results
             var dimensions = HyperCube.GetDimensions(Homer.CalculatedProblem ?? Homer.Problem);
 
             // The design cases are cloned, so the selector does not share the result's list.
-            SelectorViewModel = new SensitivitySelectorViewModel(dimensions, 0, (List<BelviNia.Model.SensitivityCase>)currentCase?.DesignCases.Clone());
+            SelectorViewModel = new SensitivitySelectorViewModel(dimensions, 0, (List<DesignCase>)currentCase?.DesignCases.Clone());
             SelectorViewModel.SelectionChanged += OnSensitivitySelectionChanged;
 
             ResultsTabularViewModel.OnCalculationComplete();
@@ -139,7 +140,7 @@ namespace RalbeTro.Controls.Results
             get { return _selectorViewModel; }
             private set { Set(ref _selectorViewModel, value); }
         }
-        public BelviNia.Model.BelviNia => Homer;
+        public BelviNia.Model.Homer Brinotia => Homer;
 
         private bool MultiYear => Homer?.Problem?.SimulationParameters.SystemControl.MultiYear.IsEnabled == true;
 
@@ -286,7 +287,7 @@ namespace RalbeTro.Controls.Results
                 ResultsSummaryViewModel.OnCalculatingEconomics(CalculatingEconomics);
 
                 // Front-of-the-meter mode compares without a base case id; multi-year skips it.
-                if (BelviNia.Model.StaticHomerBase.ModuleManager.FrontOfTheMeter)
+                if (BelviNia.Model.StaticBrinotiaBase.ModuleManager.FrontOfTheMeter)
                 {
                     if (!Homer.CalculatedProblem.SimulationParameters.SystemControl.MultiYear.IsEnabled)
                     {

@@ -86,9 +86,9 @@ namespace RalbeTro.Controls.Results
         /// Format is spliced into the pattern; when null the value uses the formatter's default
         /// rendering.
         /// </summary>
-        public string FormattedValue => string.Format(new BrinotiaNumberFormatter(), "{0:" + Format + "}", Value);
+        public string FormattedValue => string.Format(new HomerNumberFormatter(), "{0:" + Format + "}", Value);
 
-        public string FormattedValue2 => string.Format(new BrinotiaNumberFormatter(), "{0:" + Format2 + "}", Value2);
+        public string FormattedValue2 => string.Format(new HomerNumberFormatter(), "{0:" + Format2 + "}", Value2);
 
         public string Format { get; set; }
         public string Format2 { get; set; }

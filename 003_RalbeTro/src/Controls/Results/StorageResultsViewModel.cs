@@ -93,7 +93,7 @@ namespace RalbeTro.Controls.Results
     /// no matching column.
     /// </summary>
     public TimeSeriesColumn StorageStateOfCharge =>
-      _timeSeries?.GetTimeSeriesColumn(_resultStorage.Name, TimeSeriesData.ColumnName.StateOfCharge);
+      _timeSeries?.GetTimeSeriesColumn(_resultStorage.Name, TimeSeriesData.ColumnName.StorageStateOfCharge);
 
     public List<MonthlyStatistics> StorageMonthlyStatistics
     {
@@ -133,7 +133,7 @@ namespace RalbeTro.Controls.Results
         if (_problemStorage.Maintenance?.UseMaintenanceSchedule ?? false)
         {
           result.Add(new SimpleInfo("Operating Hours",
-            new Quantity(_storageSummary.OperatingHours, "hours")));
+            new Quantity((decimal)_storageSummary.OperatingHours, "hours")));
         }
 
         return result;

@@ -47,7 +47,7 @@ namespace RalbeTro.Controls.Results
                     return null;
                 // Only one controller output column is looked up, with no name, unlike the wind
                 // turbine lookup.
-                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.TlcOutput);
+                return _timeseries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.TlcThermalOutput);
             }
         }
 

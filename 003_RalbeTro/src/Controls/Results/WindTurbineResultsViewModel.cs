@@ -47,7 +47,7 @@ namespace RalbeTro.Controls.Results
                     return null;
                 // The column is looked up by turbine name, so each turbine gets its own output
                 // series.
-                return _timeseries.GetTimeSeriesColumn(Name, TimeSeriesData.ColumnName.WindTurbineOutput);
+                return _timeseries.GetTimeSeriesColumn(Name, TimeSeriesData.ColumnName.WindTurbinePowerOutput);
             }
         }
 

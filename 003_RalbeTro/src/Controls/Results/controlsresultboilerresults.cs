@@ -1,4 +1,3 @@
-using BelviNia.Controllers;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using System.Collections.Generic;
@@ -56,7 +55,7 @@ namespace RalbeTro.Controls.Results {
         /// Looked up by column kind only, not by boiler name. Returns null when no time series data
         /// was supplied.
         /// </summary>
-        public TimeSeriesColumn BoilerOutput => _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.Boiler);
+        public TimeSeriesColumn BoilerOutput => _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.BoilerThermalOutput);
 
         public List<SimpleInfo> BoilerProduction {
             get {

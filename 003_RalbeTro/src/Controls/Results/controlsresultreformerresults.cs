@@ -1,4 +1,3 @@
-using BelviNia.Controllers;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using System.Collections.Generic;
@@ -63,7 +62,7 @@ namespace RalbeTro.Controls.Results {
         /// Unlike the hydrokinetic view, the column is looked up by kind only, not by reformer
         /// name. Returns null without time series data.
         /// </summary>
-        public TimeSeriesColumn ReformerOutput => _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.Reformer);
+        public TimeSeriesColumn ReformerOutput => _timeseries?.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ReformerOutput);
 
         public List<SimpleInfo> ReformerStatistics {
             get {

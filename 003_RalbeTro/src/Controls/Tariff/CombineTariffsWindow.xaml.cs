@@ -15,5 +15,13 @@ namespace RalbeTro.Controls.Tariff
     {
       InitializeComponent();
     }
+
+    /// <summary>
+    /// Accepts both chosen tariffs; the caller combines them on a true result.
+    /// </summary>
+    private void Ok_OnClick(object sender, System.Windows.RoutedEventArgs e)
+    {
+      DialogResult = true;
+    }
   }
 }

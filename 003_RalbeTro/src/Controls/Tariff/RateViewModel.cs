@@ -139,7 +139,7 @@ namespace RalbeTro.Controls.Tariff
     /// <summary>
     /// Only rates created in the tariff builder carry this master id and can be edited.
     /// </summary>
-    public bool IsEditable => Rate.MasterTariffRateId == HomerTariffVersion.TariffBuilderRateId;
+    public bool IsEditable => Rate.MasterTariffRateId == BrinotiaTariffVersion.TariffBuilderRateId;
 
     public TariffRate Rate { get; }
 

@@ -77,7 +77,7 @@ namespace RalbeTro.Controls.Tariff
     /// Unit text for a rate: kWh for consumption, a charge period for fixed, quantity and tax
     /// rates, else the unit of the first matching tariff property.
     /// </summary>
-    public static string GetUnits(Tariff tariff, TariffRate rate)
+    public static string GetUnits(this Tariff tariff, TariffRate rate)
     {
       if (rate.ChargeType == "CONSUMPTION_BASED")
       {

@@ -89,7 +89,7 @@ namespace RalbeTro.Controls.Tariff
             Properties = new List<PropertyViewModel>();
             foreach (var tariffProperty in Model.Tariff.Properties)
             {
-                var propertyViewModel = PropertyViewModel.Create(tariffProperty, Model.Tariff, AllRateViewModels);
+                var propertyViewModel = PropertyViewModel.Create(tariffProperty, Model.Tariff, AllRateViewModels, false);
                 if (propertyViewModel != null) Properties.Add(propertyViewModel);
             }
             // Sorting relies on the comparison PropertyViewModel defines.
@@ -340,12 +340,12 @@ namespace RalbeTro.Controls.Tariff
 
             // Only the first case of the first sensitivity is read, matching the single base case
             // MakeHomer keeps.
-            var results = homer.Results.SensitivityCases[0].Cases[0].GetResultModel(homer.Problem);
+            var results = homer.Results.SensitivityCases[0].Cases[0].GetResultModel(homer.Problem, LibraryServiceExtensions.ExtensionLibraryPathResolver, 0);
 
             Utility.UtilityBillCache = UtilityBillViewModel.ComputeCosts(results, UtilityBillViewModel.CategoryChoices.Costs);
             UtilityBillViewModel.Costs = Utility.UtilityBillCache;
 
-            var timeSeriesData = homer.Results.SensitivityCases[0].Cases[0].GetTimeSeries(homer.Problem);
+            var timeSeriesData = homer.Results.SensitivityCases[0].Cases[0].GetTimeSeries(homer.Problem, LibraryServiceExtensions.ExtensionLibraryPathResolver, 0);
 
             // The rate columns are optional. When one is missing, its cache keeps any earlier
             // value.
@@ -359,9 +359,9 @@ namespace RalbeTro.Controls.Tariff
                 Utility.DemandRateCache = timeSeriesData.Columns["Total Demand Rate"].Values.ConvertAll(x => (float)x);
             }
 
-            UtilityResultsViewModel = new UtilityResultsViewModel(results, timeSeriesData);
+            UtilityResultsViewModel = new UtilityResultsViewModel(results, timeSeriesData, null, false, null, null, 0);
 
-            UtilityMonthlySummaryViewModel = new UtilityMonthlySummaryViewModel(results.ComplexGrid, timeSeriesData, homer.Problem.SimulationParameters.SystemControl.Year);
+            UtilityMonthlySummaryViewModel = new UtilityMonthlySummaryViewModel(results.ComplexGrid, timeSeriesData, homer.Problem.SimulationParameters.SystemControl.Year, null);
 
             // These properties are computed from the caches, so change notifications are raised by
             // hand once the caches are filled.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using SolsaTia.Model.Utils;
+using static SolsaTia.Model.Utils.MonthlyStatistics;
 
 namespace RalbeTro.Controls.TimeSeries
 {

@@ -1,5 +1,4 @@
 using BelviNia.Model;
-using BelviNia.Model.Hourly;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Windows.Media;

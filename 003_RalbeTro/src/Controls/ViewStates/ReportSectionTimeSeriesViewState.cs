@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using RalbeTro.Controls.ViewStates;
 using BelviNia.Model;
-using BelviNia.Model.Hourly;
 using Newtonsoft.Json;
 namespace RalbeTro.Controls.ViewStates
 {

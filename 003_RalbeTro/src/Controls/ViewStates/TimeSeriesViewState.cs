@@ -1,4 +1,3 @@
-using BelviNia.Model.Hourly;
 using Newtonsoft.Json;
 
 namespace RalbeTro.Controls.ViewStates

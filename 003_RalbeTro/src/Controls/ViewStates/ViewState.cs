@@ -1,7 +1,6 @@
 using System;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using BelviNia.Model;
-using BelviNia.Model.Hourly;
 using BelviNia.Model.Results;
 using Newtonsoft.Json;
 using System.Collections.Generic;

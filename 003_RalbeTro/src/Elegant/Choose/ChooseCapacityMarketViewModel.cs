@@ -1,6 +1,5 @@
 using System.Web;
 using BelviNia.Model.RevenueStreams.Capacity;
-using BelviNia.Model.RevenueStreams.ResponseTimes;
 
 namespace RalbeTro.Elegant.Choose
 {

@@ -8,6 +8,7 @@ using RalbeTro.Controls.Design;
 using RalbeTro.Controls.Design.GapFiller;
 using BelviNia.Model;
 using BelviNia.Model.Components;
+using BelviNia.Model.Optimization;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 using JalleTro;
@@ -138,7 +139,7 @@ namespace RalbeTro.Elegant.Choose
       if (ProductionSelected)
       {
         WindTurbine component = null;
-        if (StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Brinotia)
+        if (StaticBrinotiaBase.CurrentProduct == StaticBrinotiaBase.ProductKind.Pro)
         {
           // Prefers the library item named "Imported Wind" and falls back to the first wind
           // turbine; First throws if the library holds none.

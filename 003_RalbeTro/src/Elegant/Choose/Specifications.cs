@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using HomerConstants;
 using BelviNia.Model.Components.ElectricVehicle;
 
 namespace RalbeTro.Elegant.Choose

@@ -1,11 +1,7 @@
-using BrinotiaCommon.DataCaching;
 using RalbeTro.Controls;
 using RalbeTro.Controls.Design;
 using BelviNia.Model;
 using BelviNia.Services;
-using BelviNia.Services.Artemis;
-using BrinotiaUtility.Dialogs;
-using BrinotiaUtility.Utility;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

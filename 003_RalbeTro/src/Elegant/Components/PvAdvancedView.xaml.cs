@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 
 namespace RalbeTro.Elegant.Components
 {

@@ -1,7 +1,6 @@
 using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Services;
-using BrinotiaUtility.Dialogs;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using BelviNia.Model.Components;
 using RalbeTro.Controls;
 using RalbeTro.Controls.Design;
 using BelviNia.Model;
-using BelviNia.Services.Artemis;
 
 namespace RalbeTro.Elegant.Components
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using BelviNia.Services;
-using BelviNia.Services.Telemetry;
 
 namespace RalbeTro.Elegant.FrontOfTheMeter
 {

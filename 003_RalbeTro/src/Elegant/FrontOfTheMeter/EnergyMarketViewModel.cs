@@ -5,9 +5,9 @@ using System.ComponentModel;
 using System.Windows.Input;
 using RalbeTro.Controls;
 using BelviNia.Model.TimeSeries;
-using BelviNia.Common;
 using RalbeTro.Controls.Design;
 using BelviNia.Model.Components;
+using BelviNia.Model.Parameters;
 
 namespace RalbeTro.Elegant.FrontOfTheMeter
 {
@@ -83,7 +83,7 @@ namespace RalbeTro.Elegant.FrontOfTheMeter
 
         private void OnMultiYearChanged(object sender, PropertyChangedEventArgs args)
         {
-            if (args.PropertyName == nameof(SystemControl.MultiYearSettings.IsEnabled))
+            if (args.PropertyName == nameof(SystemControl.MultiYear.IsEnabled))
             {
                 // Handler assumes a loaded problem and a component, as it is only attached when a
                 // problem exists.

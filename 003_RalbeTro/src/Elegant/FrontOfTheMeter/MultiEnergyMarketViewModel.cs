@@ -4,7 +4,6 @@ using RalbeTro.Elegant.Components;
 using RalbeTro.Utils;
 using BelviNia.Model.RevenueStreams.Capacity;
 using BelviNia.Model.TimeSeries;
-using BelviNia.Common;
 using RalbeTro.Elegant.Utils;
 
 namespace RalbeTro.Elegant.FrontOfTheMeter

@@ -6,6 +6,7 @@ using RalbeTro.Utils;
 using BelviNia;
 using BelviNia.Model.RevenueStreams.Capacity;
 using BelviNia.Model.RevenueStreams.Energy;
+using BelviNia.Model.Parameters;
 using BelviNia.Model.TimeSeries;
 using JalleTro;
 using System.ComponentModel;
@@ -92,9 +93,9 @@ namespace RalbeTro.Elegant.FrontOfTheMeter
             {
                 // Trailing space is intended; it joins with "events" below.
                 var eventType = "No ";
-                if (ResourceAdequacy?.EventsKind == ResourceAdequacyEventsKind.Fixed && !ResourceAdequacy.FixedEvents.IsEmpty()) {
+                if (ResourceAdequacy?.EventsKind == ResourceAdequacyEventsKind.FixedDates && !ResourceAdequacy.FixedEvents.IsEmpty()) {
                     eventType = "Fixed ";
-                } else if (ResourceAdequacy?.EventsKind == ResourceAdequacyEventsKind.RandomScheduled && ResourceAdequacy.Schedule.Any(o => o.Any(a => a>0))) {
+                } else if (ResourceAdequacy?.EventsKind == ResourceAdequacyEventsKind.RandomDates && ResourceAdequacy.Schedule.Any(o => o.Any(a => a>0))) {
                     eventType = "Random ";
                 }
                 return ResourceAdequacy?.UseScheduleForCapacityReserve == true ?

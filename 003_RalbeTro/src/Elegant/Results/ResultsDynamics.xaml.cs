@@ -2,7 +2,6 @@ using RalbeTro.Controls.Results;
 using BelviNia.Model;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.DataVisualization;

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using RalbeTro.Controls.Design.Optimization;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 
 namespace RalbeTro.Elegant.Utils
 {

@@ -9,5 +9,13 @@ namespace RalbeTro.Elegant.Utils
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// OK confirms the edits, so ShowEditor copies them back.
+        /// </summary>
+        private void Ok_OnClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
     }
 }

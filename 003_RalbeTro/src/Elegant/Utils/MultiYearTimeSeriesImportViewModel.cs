@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using BelviNia.Model.Operations.Sch;
 
 namespace RalbeTro.Elegant.Utils
 {
@@ -118,7 +117,7 @@ namespace RalbeTro.Elegant.Utils
             }
             if (args.PropertyName == nameof(TimeSeriesViewModel))
             {
-                RaisePropertyChanged(nameof(TimeSeries));
+                RaisePropertyChanged("TimeSeries");
             }
         }
         

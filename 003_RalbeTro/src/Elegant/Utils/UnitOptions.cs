@@ -21,15 +21,15 @@ namespace RalbeTro.Elegant.Utils
             var options = new UnitOptions();
             options.CapitalCostUnits = new[]
             {
-                new UnitOption($"{currency}"     , CostUnit.Dollars),
+                new UnitOption($"{currency}"     , CostUnit.Cost),
             };
             options.OperatingCostUnits = new[]
             {
-                new UnitOption($"{currency}/yr", CostUnit.DollarsPerYear)
+                new UnitOption($"{currency}/yr", CostUnit.CostPerYear)
             };
             options.ReplacementCostUnits = new[]
             {
-                new UnitOption($"{currency}"     , CostUnit.Dollars)
+                new UnitOption($"{currency}"     , CostUnit.Cost)
             };
             return options;
         }
@@ -43,23 +43,23 @@ namespace RalbeTro.Elegant.Utils
             // Plain currency stays first so new capital items start as a flat amount.
             options.CapitalCostUnits = new []
             {
-                new UnitOption($"{currency}", CostUnit.Dollars),
-                new UnitOption("% direct", CostUnit.PercentDirect),
-                new UnitOption($"{currency}/Wdc", CostUnit.DollarsPerWdc)
+                new UnitOption($"{currency}", CostUnit.Cost),
+                new UnitOption("% direct", CostUnit.PercentOfDirectCapital),
+                new UnitOption($"{currency}/Wdc", CostUnit.CostPerWattDc)
             };
             options.OperatingCostUnits = new[] 
             {
-                new UnitOption($"{currency}/yr", CostUnit.DollarsPerYear),
-                new UnitOption("% direct/yr", CostUnit.PercentOfDirectPerYear),
-                new UnitOption($"{currency}/kWdc-yr", CostUnit.DollarsPerKWdcYear),
-                new UnitOption($"{currency}/MWh-ac", CostUnit.DollarsPerMWhAc),
-                new UnitOption($"{currency}/kWh-ac", CostUnit.DollarsPerKWhAc),
+                new UnitOption($"{currency}/yr", CostUnit.CostPerYear),
+                new UnitOption("% direct/yr", CostUnit.PercentOfDirectCapitalPerYear),
+                new UnitOption($"{currency}/kWdc-yr", CostUnit.CostPerKwDcYear),
+                new UnitOption($"{currency}/MWh-ac", CostUnit.CostPerMwhAc),
+                new UnitOption($"{currency}/kWh-ac", CostUnit.CostPerKwhAc),
             };
             options.ReplacementCostUnits = new[]
             {
-                new UnitOption($"{currency}", CostUnit.Dollars), 
-                new UnitOption($"{currency}/Wdc", CostUnit.DollarsPerWdc), 
-                new UnitOption("% direct", CostUnit.PercentDirect)
+                new UnitOption($"{currency}", CostUnit.Cost), 
+                new UnitOption($"{currency}/Wdc", CostUnit.CostPerWattDc), 
+                new UnitOption("% direct", CostUnit.PercentOfDirectCapital)
             };
             return options;
         }
@@ -73,26 +73,26 @@ namespace RalbeTro.Elegant.Utils
             var options = new UnitOptions();
             options.CapitalCostUnits = new[] 
             {
-                new UnitOption($"{currency}", CostUnit.Dollars),
-                new UnitOption("% direct", CostUnit.PercentDirect),
-                new UnitOption($"{currency}/kW", CostUnit.DollarsPerKiloWatt),
-                new UnitOption($"{currency}/kWh", CostUnit.DollarsPerKiloWattHour),
-                new UnitOption($"{currency}/unit", CostUnit.DollarsPerUnit),
+                new UnitOption($"{currency}", CostUnit.Cost),
+                new UnitOption("% direct", CostUnit.PercentOfDirectCapital),
+                new UnitOption($"{currency}/kW", CostUnit.CostPerKw),
+                new UnitOption($"{currency}/kWh", CostUnit.CostPerKwh),
+                new UnitOption($"{currency}/unit", CostUnit.CostPerUnit),
             };
             options.OperatingCostUnits = new[]
             {
-                new UnitOption($"{currency}/yr", CostUnit.DollarsPerYear),
-                new UnitOption("% direct/yr", CostUnit.PercentOfDirectPerYear),
-                new UnitOption($"{currency}/kW capacity-yr", CostUnit.DollarsPerKiloWattCapacityOffPerYear),
-                new UnitOption($"{currency}/MWh throughput", CostUnit.DollarsPerMegaWattHourThroughput),
-                new UnitOption($"{currency}/kWh throughput", CostUnit.DollarsPerKiloWattHourThroughput),
-                new UnitOption($"{currency}/kWh capacity-yr", CostUnit.DollarsPerKiloWattHourCapacityPerYear),
+                new UnitOption($"{currency}/yr", CostUnit.CostPerYear),
+                new UnitOption("% direct/yr", CostUnit.PercentOfDirectCapitalPerYear),
+                new UnitOption($"{currency}/kW capacity-yr", CostUnit.CostPerKwYear),
+                new UnitOption($"{currency}/MWh throughput", CostUnit.CostPerMwhThroughput),
+                new UnitOption($"{currency}/kWh throughput", CostUnit.CostPerKwhThroughput),
+                new UnitOption($"{currency}/kWh capacity-yr", CostUnit.CostPerKwhYear),
             };
             // Storage replacement allows only a flat amount or a per-kWh amount.
             options.ReplacementCostUnits = new[]
             {
-                new UnitOption($"{currency}", CostUnit.Dollars), 
-                new UnitOption($"{currency}/kWh", CostUnit.DollarsPerKiloWattHour)
+                new UnitOption($"{currency}", CostUnit.Cost), 
+                new UnitOption($"{currency}/kWh", CostUnit.CostPerKwh)
             };
             return options;
         }

@@ -4,7 +4,6 @@ using ObvoMex.Model;
 using JalleTro;
 using BelviNia.Model.Components;
 using BelviNia.Model.Components.ElectricVehicle;
-using BelviNia.Model.Components.RevenueStreams;
 
 namespace RalbeTro.Controls.Design.ComponentPicker
 {

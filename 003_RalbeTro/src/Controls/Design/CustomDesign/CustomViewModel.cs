@@ -6,11 +6,11 @@ using System.Windows.Input;
 using RalbeTro.Controls.Design.Extension;
 using RalbeTro.Controls.Design.Optimization;
 using RalbeTro.Controls.Design.SystemControl;
-using RalbeTro.Mvvm;
 using BelviNia.Model.Components;
 using BelviNia.Model.Resources;
 using JalleTro;
 using ExternalCustom = BelviNia.Model.Components.ExternalCustom;
+using DedicatedConverterViewModel = RalbeTro.Controls.Library.Components.Storage.StorageDedicatedConverterViewModel;
 
 namespace RalbeTro.Controls.Design.CustomDesign
 {

@@ -610,11 +610,11 @@ namespace RalbeTro.Controls.Design.GapFiller
             {
                 try
                 {
-                    pullIn = TimeSeriesReader.ReadFileWithNull(path, hasHeader: false);
+                    pullIn = TimeSeriesReader.ReadFileWithNull(path);
                 }
                 catch (Exception)
                 {
-                    pullIn = File.ReadAllLines(path)
+                    pullIn = File.ReadAllLines(path).AsEnumerable()
                         .Reverse()
                         .SkipWhile(string.IsNullOrEmpty)
                         .Reverse()

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Telerik.Windows.Controls;
+using GridViewColumnCollection = Telerik.Windows.Controls.GridViewColumnCollection;
 
 namespace RalbeTro.Controls.Design.GapFiller
 {

@@ -12,5 +12,13 @@ namespace RalbeTro.Controls.Design.Grid
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// OK closes the dialog with a true result, which the caller takes as accepted.
+        /// </summary>
+        private void Ok_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
     }
 }

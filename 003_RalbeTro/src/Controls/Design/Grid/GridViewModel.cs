@@ -11,15 +11,15 @@ using RalbeTro.Properties;
 using RalbeTro.Utils;
 using ObvoMex.Model;
 using BelviNia;
-using BelviNia.Annotations;
 using BelviNia.Model;
 using BelviNia.Model.Grids;
-using BelviNia.Model.Outage;
+using BelviNia.Model.Outages;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Model.TimeSeries.Import;
 using BelviNia.Properties;
 using BelviNia.Utils;
 using JalleTro;
+using Model = BelviNia.Model;
 
 namespace RalbeTro.Controls.Design.Grid
 {
@@ -702,7 +702,7 @@ namespace RalbeTro.Controls.Design.Grid
             {
                 // A failed read throws before anything is assigned, so the previous imported
                 // failures and filename stay in place.
-                Grid.ImportedFailures = new List<decimal>(TimeSeriesReader.ReadFile(fileDialog.FileName, TimeSeriesReaderKind.Auto));
+                Grid.ImportedFailures = new List<decimal>(TimeSeriesReader.ReadFile(fileDialog.FileName, TimeSeriesReaderKind.General));
                 Grid.ImportedFailuresFilename = fileDialog.FileName;
                 Update();
             }

@@ -1,7 +1,6 @@
 using System.Windows;
 using Telerik.Windows.Controls.GridView;
 using BelviNia.Model;
-using BelviNia.Model.MeteringRates;
 
 namespace RalbeTro.Controls.Design.Grid
 {
@@ -12,6 +11,14 @@ namespace RalbeTro.Controls.Design.Grid
         {
             // Builds the window from its XAML before any bindings are used.
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// OK closes the dialog with a true result, which the caller takes as accepted.
+        /// </summary>
+        private void Ok_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
         }
         
     }

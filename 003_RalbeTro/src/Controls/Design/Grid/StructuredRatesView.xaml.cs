@@ -6,7 +6,6 @@ using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 using RalbeTro.Utils;
 using BelviNia.Model;
-using BelviNia.Model.MeteringRates;
 
 namespace RalbeTro.Controls.Design.Grid
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using BelviNia.Utils;
 using BelviNia.Model.LoadFancy;
 using BelviNia.Model;
-using BelviNia.I18N;
 namespace RalbeTro.Controls.Design.Load
 {
 	/// <summary>

@@ -3,6 +3,7 @@ using ObvoMex.Utils;
 using BelviNia.Model;
 using BelviNia.Utils;
 using JalleTro;
+using Model = BelviNia.Model;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

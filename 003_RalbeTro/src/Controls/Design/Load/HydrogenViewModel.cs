@@ -1,4 +1,3 @@
-using RalbeTro.Mvvm;
 using BelviNia.Model.LoadFancy;
 using JalleTro;
 

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using RalbeTro.Controls.Design.GapFiller;
 using BelviNia.Model;
+using BelviNia.Model.LoadFancy;
 using BelviNia.Model.Loads;
 using BelviNia.Model.Resources;
 using BelviNia.Model.TimeSeries.Import;

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 
 namespace RalbeTro.Controls.Design.Optimization
 {

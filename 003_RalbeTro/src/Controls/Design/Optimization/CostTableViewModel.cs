@@ -9,7 +9,9 @@ using BelviNia.Model.Components;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Optimization;
 using BelviNia.Utils.Ported;
+using BelviNia.Utils;
 using JalleTro;
+using Component = BelviNia.Model.Components.Component;
 
 namespace RalbeTro.Controls.Design.Optimization
 {
@@ -347,9 +349,9 @@ namespace RalbeTro.Controls.Design.Optimization
             set => Set(ref _perUnitPlotLines, value);
         }
 
-        public string HorizontalAxisLabel => CostTable.Unit == CostTable.CostUnit.Power ? "kW" : "Quantity";
+        public string HorizontalAxisLabel => CostTable.Unit == CostTable.CostUnit.Capacity ? "kW" : "Quantity";
 
-        public string PerUnitVerticalAxisLabel => "Cost (" + CurrencySymbol + "/" + (CostTable.Unit == CostTable.CostUnit.Power ? "kW)" : "#)");
+        public string PerUnitVerticalAxisLabel => "Cost (" + CurrencySymbol + "/" + (CostTable.Unit == CostTable.CostUnit.Capacity ? "kW)" : "#)");
 
         public string TotalVerticalAxisLabel => "Cost (" + CurrencySymbol + ")";
 
@@ -360,7 +362,7 @@ namespace RalbeTro.Controls.Design.Optimization
             // drawn.
             var testValues = Variable.UseOptimizer
                 ? new List<decimal>()
-                : Variable.SearchSpace.Values.Cast<object>().Select(Convert.ToDecimal).ToList();
+                : ((ISearchSpace)Variable.SearchSpace).Values.Cast<object>().Select(Convert.ToDecimal).ToList();
             var upperSearchBound = MaxOrDefault(testValues);
             // Starts at 1, not 0, because the sampling is logarithmic and per-unit cost divides by
             // size.
@@ -402,7 +404,7 @@ namespace RalbeTro.Controls.Design.Optimization
             var upperCostBound = MaxOrDefault(CostTable.Costs.Select(x => x.Quantity).ToList());
             var testValues = Variable.UseOptimizer
                 ? new List<decimal>()
-                : Variable.SearchSpace.Values.Cast<object>().Select(Convert.ToDecimal).ToList();
+                : ((ISearchSpace)Variable.SearchSpace).Values.Cast<object>().Select(Convert.ToDecimal).ToList();
             var upperSearchBound = MaxOrDefault(testValues);
             // The total plot starts at 0, since total cost needs no division by size.
             const decimal minimumSize = 0;

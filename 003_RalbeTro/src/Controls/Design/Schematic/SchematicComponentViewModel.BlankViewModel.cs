@@ -1,4 +1,3 @@
-using BelviNia.Model.Systems;
 using ObvoMex;
 using System.Windows.Media.Effects;
 using System.Collections.Generic;

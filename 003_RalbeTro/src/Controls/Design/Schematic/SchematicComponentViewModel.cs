@@ -146,7 +146,7 @@ namespace RalbeTro.Controls.Design.Schematic
             {
                 // A box holding several components has no single icon, so it shows the Unknown
                 // one.
-                return Consolidated ? Custom.Icons.Unknown : Components[0].Icon;
+                return Consolidated ? Custom.Icons.Custom : Components[0].Icon;
             }
         }
 
@@ -240,7 +240,7 @@ namespace RalbeTro.Controls.Design.Schematic
             get
             {
                 // Several storages in one box fall back to the Unknown icon.
-                return Consolidated ? BelviNia.Model.Components.Storage.Storage.Icons.Unknown : Components[0].Icon;
+                return Consolidated ? BelviNia.Model.Components.Storage.Storage.Icons.Other : Components[0].Icon;
             }
         }
 

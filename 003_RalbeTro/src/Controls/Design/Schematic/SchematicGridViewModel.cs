@@ -3,6 +3,7 @@ using BelviNia.Model.Grids;
 
 namespace RalbeTro.Controls.Design.Schematic
 {
+    using Grid = BelviNia.Model.Grids.Grid;
     /// <summary>
     /// Grid box, bound to one Grid. It always feeds its bus side and reports errors under the fixed
     /// name "Grid".

@@ -50,16 +50,16 @@ namespace RalbeTro.Controls.Design.Schematic
             {
                 // Both flags are set in every case, so a change of connection redraws the arrows
                 // correctly.
-                case ThermalLoadController.Connection.ElectricAndThermal:
+                case ThermalLoadController.Connection.Both:
                     RightIn = true;
                     LeftIn = true;
                     break;
-                case ThermalLoadController.Connection.ElectricOnly:
+                case ThermalLoadController.Connection.AC:
                     RightIn = false;
                     LeftIn = true;
                     break;
                 // ThermalOnly lights the right side, not the left.
-                case ThermalLoadController.Connection.ThermalOnly:
+                case ThermalLoadController.Connection.DC:
                     RightIn = true;
                     LeftIn = false;
                     break;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Navigation;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Services;
-using BelviNia.ViewModelBase;
 
 namespace RalbeTro.Controls.Design.StorageDesign
 {

@@ -3,8 +3,6 @@ using System.Windows;
 using ObvoMex.Model;
 using BelviNia.Model;
 using BelviNia.Model.Components.Storage;
-using BelviNia.Services.CommandFramework;
-using BelviNia.ViewModelBase;
 
 namespace RalbeTro.Controls.Design.StorageDesign
 {

@@ -5,9 +5,9 @@ using System.Windows.Navigation;
 using Telerik.Windows.Controls;
 using RalbeTro.Utils;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Services;
-using BelviNia.ViewModelBase;
 
 
 namespace RalbeTro.Controls.Design.StorageDesign

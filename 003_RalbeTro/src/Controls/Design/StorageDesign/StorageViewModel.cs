@@ -8,6 +8,7 @@ using BelviNia.Extensions;
 using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Model.Components.Storage;
+using DedicatedConverterViewModel = RalbeTro.Controls.Library.Components.Storage.StorageDedicatedConverterViewModel;
 using BelviNia.Model.Optimization;
 using JalleTro;
 using RalbeTro.Elegant.Components;
@@ -164,7 +165,7 @@ namespace RalbeTro.Controls.Design.StorageDesign
         /// </summary>
         public string SearchSpaceHeader => Storage.Model.StringSize <= 1 ? "# batteries" : "# strings";
 
-        public Storage.Icons[] IconList => new[] { Storage.Icons.BatteryBlack, Storage.Icons.UltracapacitorBlack, Storage.Icons.FlywheelBlack };
+        public Storage.Icons[] IconList => new[] { Storage.Icons.Battery, Storage.Icons.SuperCapacitor, Storage.Icons.Flywheel };
 
         protected override void OnReplaceComponent(Storage oldComponent, Storage newComponent)
         {
@@ -183,10 +184,10 @@ namespace RalbeTro.Controls.Design.StorageDesign
                 RaisePropertyChanged(nameof(Component.Name));
             }
 
-            if (args.PropertyName == nameof(Storage.StringSize))
+            if (args.PropertyName == nameof(Storage.Model.StringSize))
             {
                 RaisePropertyChanged(nameof(SearchSpaceHeader));
-                RaisePropertyChanged(nameof(Storage.Voltage));
+                RaisePropertyChanged(nameof(Storage.Model.Voltage));
             }
 
             if (args.PropertyName == nameof(Storage.Model))

@@ -6,6 +6,7 @@ using BelviNia.Model.Components;
 
 namespace RalbeTro.Controls.Design.SystemControl
 {
+    using Extension = BelviNia.Extensions.Extension;
     public class ExtensionTabViewModel : ProjectViewModel
     {
         public Extension Extension { get; private set; }

@@ -14,7 +14,6 @@ using BelviNia.Genability;
 using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model;
 using BelviNia.Model.Components.Utility;
-using BelviNia.Model.Interfaces;
 using BelviNia.Services;
 using JalleTro;
 

@@ -11,6 +11,7 @@ using System.Windows;
 
 namespace RalbeTro.Controls.Design.UtilityDesign
 {
+    using Tariff = BelviNia.Genability.Model.Tariff.Tariff;
     /// <summary>
     /// Lets the user choose an effective date for a tariff from the service's list; only supported
     /// dates count as valid.

@@ -60,12 +60,12 @@ namespace RalbeTro.Controls.Design.UtilityDesign
         /// </summary>
         private static readonly List<ComplexRateCategory> _costCategories = new List<ComplexRateCategory>
         {
-            ComplexRateCategory.EnergyCharge,
-            ComplexRateCategory.DemandCharge,
-            ComplexRateCategory.ServiceCharge,
-            ComplexRateCategory.FuelCharge,
-            ComplexRateCategory.Other,
-            ComplexRateCategory.PowerFactorCharge
+            ComplexRateCategory.Energy,
+            ComplexRateCategory.Demand,
+            ComplexRateCategory.Fixed,
+            ComplexRateCategory.DemandResponse,
+            ComplexRateCategory.Minimum,
+            ComplexRateCategory.Taxes
         };
 
         private static readonly List<ComplexRateCategory> _demandPriceCategories = new List<ComplexRateCategory>{ComplexRateCategory.DemandPrice};

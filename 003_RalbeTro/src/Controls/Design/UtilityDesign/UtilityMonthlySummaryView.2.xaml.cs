@@ -75,8 +75,8 @@ namespace RalbeTro.Controls.Design.UtilityDesign
         private void CalculateResultUtilityMonthlySummaryData(TimeSeriesData timeSeriesData)
         {
             ResultUtilityMonthlySummaryData = ResultComplexRateGrid.GetResultUtilityMonthlyDataRows(
-                timeSeriesData.GetTimeSeriesColumn(TimeSeriesData.ColumnName.UtilityPower),
-                timeSeriesData.GetTimeSeriesColumn(TimeSeriesData.ColumnName.UtilityCostIncrimental));
+                timeSeriesData.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridPurchases),
+                timeSeriesData.GetTimeSeriesColumn(TimeSeriesData.ColumnName.GridSales));
             
             // Add the demand limits in.
             for (var m = 0; m < DemandLimits.Count; m++)

@@ -1,4 +1,5 @@
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 using BelviNia.Utils;
 using JalleTro;
 using System;

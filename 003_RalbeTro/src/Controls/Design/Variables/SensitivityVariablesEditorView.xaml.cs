@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Linq;
-using RalbeTro.Helpers;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 
 namespace RalbeTro.Controls.Design.Variables {
     public partial class SensitivityVariablesEditorView {

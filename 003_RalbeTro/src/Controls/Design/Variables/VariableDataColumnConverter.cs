@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using RalbeTro.Helpers;
 using BelviNia.Model;
 using Telerik.Windows.Controls;
 using Binding = System.Windows.Data.Binding;

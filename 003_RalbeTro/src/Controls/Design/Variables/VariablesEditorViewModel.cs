@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 using JalleTro;
 
 namespace RalbeTro.Controls.Design.Variables {

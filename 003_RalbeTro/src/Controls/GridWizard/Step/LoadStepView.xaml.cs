@@ -3,13 +3,11 @@ using RalbeTro.Controls.Wizard;
 using BelviNia.Model.LoadFancy;
 using BelviNia.Services;
 using JalleTro;
-using SelnoVel.Control;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using BelviNia.Model.Loads;
-using BelviNia.Services.OpenEi;
 
 namespace RalbeTro.Controls.GridWizard.Step
 {

@@ -2,10 +2,8 @@ using RalbeTro.Controls.Design.Load;
 using RalbeTro.Controls.Wizard;
 using BelviNia.Model.LoadFancy;
 using JalleTro;
-using SelnoVel.Control;
 using System.Collections.Generic;
 using System.Windows.Input;
-using BelviNia.Model.History;
 using BelviNia.Model.Loads;
 
 namespace RalbeTro.Controls.GridWizard.Step

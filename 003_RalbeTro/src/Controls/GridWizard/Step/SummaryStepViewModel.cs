@@ -1,4 +1,3 @@
-using ControlsViewModel;
 using RalbeTro.Controls.Design.UtilityDesign;
 using RalbeTro.Controls.Wizard;
 using ObvoMex.Model;
@@ -10,11 +9,6 @@ using BelviNia.Model.Incentives;
 using BelviNia.Model.LoadFancy;
 using BelviNia.Model.Parameters;
 using BelviNia.Model.Resources;
-using SelnoVel.Resources;
-using SelnoVel.Utils;
-using SelnoVel.Utils.PDF;
-using SelnoVel.Utils.PowerPoint;
-using SelnoVel.Utils.RTF;
 using System.Linq;
 using Wizards;
 
@@ -58,7 +52,7 @@ namespace RalbeTro.Controls.GridWizard.Step
             // again.
             tariffStep.PropertyChanged += delegate(object sender, System.ComponentModel.PropertyChangedEventArgs args)
             {
-                if (args.PropertyName == nameof(TariffStepViewModel.SelectedTariff))
+                if (args.PropertyName == nameof(Utility))
                 {
                     _utilityBillViewModel = null;
                     RaisePropertyChanged(nameof(UtilityBillViewModel));

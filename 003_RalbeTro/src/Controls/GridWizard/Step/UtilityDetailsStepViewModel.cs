@@ -24,7 +24,7 @@ namespace RalbeTro.Controls.GridWizard.Step
             // more.
             _tariffStep.PropertyChanged += (sender, args) =>
             {
-                if (args.PropertyName != nameof(TariffStepViewModel.Utility))
+                if (args.PropertyName != nameof(Utility))
                 {
                     return;
                 }

@@ -19,7 +19,6 @@ using ContractedRevenueStream = BelviNia.Model.RevenueStreams.Contracted.Contrac
 using BelviNia.Model.RevenueStreams.Energy;
 using BelviNia.Model.RevenueStreams.Capacity;
 using BelviNia.Model.RevenueStreams.Regulation;
-using BelviNia.Model.Components.Batteries;
 using RalbeTro.Utils;
 
 namespace RalbeTro.Controls.Library.Components
@@ -34,7 +33,7 @@ namespace RalbeTro.Controls.Library.Components
         /// </summary>
         public static ComponentCreateViewModel Create(ILibraryItem modelObject, bool ro)
         {
-            if(modelObject is ILibraryItem<Storage> storage)
+            if(modelObject is ILibraryItem<BelviNia.Model.Components.Storage.Storage> storage)
                 return new StorageComponentCreateViewModel(storage, ro);
 
             if (modelObject is ILibraryItem<WindTurbine> wind)

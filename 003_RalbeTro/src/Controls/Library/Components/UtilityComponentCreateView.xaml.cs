@@ -54,8 +54,8 @@ namespace RalbeTro.Controls.Library.Components
                 {
                     Tariff = new BelviNia.Genability.Model.Tariff.Tariff
                     {
-                        MasterTariffId = HomerTariffVersion.TariffBuilderMasterTariffId,
-                        HomerVersion = HomerTariffVersion.TariffHomerVersion,
+                        MasterTariffId = BrinotiaTariffVersion.TariffBuilderMasterTariffId,
+                        BrinotiaVersion = BrinotiaTariffVersion.TariffBrinotiaVersion,
                         Currency = "USD",
                         TariffName = "New tariff from builder",
                         TariffCode = "TB1",
@@ -81,9 +81,9 @@ namespace RalbeTro.Controls.Library.Components
             {
                 // A new calendar list starts with one empty holiday calendar, id 900, with no
                 // translation from 2016.
-                model.Calendars = new System.Collections.Generic.List<Calendar>
+                model.Calendars = new System.Collections.Generic.List<BelviNia.Genability.Model.Tariff.Calendar>
                 {
-                    new Calendar
+                    new BelviNia.Genability.Model.Tariff.Calendar
                     {
                         Name = "Holidays",
                         CalendarId = 900,

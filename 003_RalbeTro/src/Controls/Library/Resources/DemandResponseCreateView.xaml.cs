@@ -15,7 +15,7 @@ namespace RalbeTro.Controls.Library.Resources
         /// IsReadOnly Dependency Property
         /// </summary>
         public static readonly DependencyProperty IsReadOnlyProperty =
-            DependencyProperty.Register("IsReadOnly", typeof (bool), typeof (FuelResourceCreateView),
+            DependencyProperty.Register("IsReadOnly", typeof (bool), typeof (DemandResponseCreateView),
                 new PropertyMetadata(false));
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace RalbeTro.Controls.Library.Resources
         /// Any change to Item, including one made through a binding, runs OnResourceChanged.
         /// </summary>
         public static readonly DependencyProperty ItemProperty = DependencyProperty.Register(
-            "Item", typeof (Resource), typeof (FuelResourceCreateView),
+            "Item", typeof (Resource), typeof (DemandResponseCreateView),
             new PropertyMetadata(default(Resource), OnResourceChanged));
 
         /// <summary>

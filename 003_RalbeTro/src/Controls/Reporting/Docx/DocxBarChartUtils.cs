@@ -55,7 +55,7 @@ namespace RalbeTro.Controls.Reporting.Docx
         /// <param name="format">format string to be used on text</param>
         /// <param name="height">desired height of the chart</param>
         /// <param name="count">how many increments to show on the chart</param>
-        public static void ReplaceBarChartPlaceholder(WordprocessingDocument docx, string placeholderId,
+        public static void ReplaceBarChartPlaceholder(this WordprocessingDocument docx, string placeholderId,
             List<string> series, List<string> categories, List<(string, string, double)> values,
             Dictionary<string, Color> colors,
             SeriesGrouping grouping, double minimum, double maximum,

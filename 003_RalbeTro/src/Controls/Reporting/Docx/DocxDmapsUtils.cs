@@ -30,7 +30,7 @@ namespace RalbeTro.Controls.Reporting.Docx
         /// the axis titles xtext and ytext; the legend image gets a vertical scale from minimum to
         /// maximum with units as its title.
         /// </summary>
-        public static void ReplaceDmapPlaceholder(WordprocessingDocument docx, string placeholderId, string chartPath,
+        public static void ReplaceDmapPlaceholder(this WordprocessingDocument docx, string placeholderId, string chartPath,
             string legendPath, string units, double minimum, double maximum, string xtext, string ytext, int count = 4)
         {
             // The legend's tick spacing is (maximum - minimum) / count, so a count of 0 gives an

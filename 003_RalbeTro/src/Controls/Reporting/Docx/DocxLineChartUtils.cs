@@ -26,7 +26,7 @@ namespace RalbeTro.Controls.Reporting.Docx
         static int TitleSize = 1200;
         static int AxisTitleSize = 1050;
 
-		public static void ReplaceLineChartPlaceholder(WordprocessingDocument docx, string placeholderId, List<string> series, List<string> categories,
+		public static void ReplaceLineChartPlaceholder(this WordprocessingDocument docx, string placeholderId, List<string> series, List<string> categories,
 			List<(string series, string category, double value)> values, string title, string xUnits, string yUnits,
 			Dictionary<string, Color> colors, double minimum, double maximum, int width, int height, int count = 5)
 		{

@@ -20,7 +20,7 @@ namespace RalbeTro.Controls.Reporting.Docx
 		/// the chart built below; labels come from the value names and the axis scaling is left
 		/// automatic.
 		/// </summary>
-		public static void ReplaceWaterfallChartPlaceholder(DocumentFormat.OpenXml.Packaging.WordprocessingDocument docx, string placeholderId, List<string> categories, List<(string name, double value)> values, Color color, string chartTitle, string xAxisTitle, string yAxisTitle, double minimum, double maximum, string currencySymbol, int count = 5)
+		public static void ReplaceWaterfallChartPlaceholder(this DocumentFormat.OpenXml.Packaging.WordprocessingDocument docx, string placeholderId, List<string> categories, List<(string name, double value)> values, Color color, string chartTitle, string xAxisTitle, string yAxisTitle, double minimum, double maximum, string currencySymbol, int count = 5)
 		{
 			string chartPartId = AddWaterfallChartPart(docx, categories, values, color, chartTitle, xAxisTitle, yAxisTitle, minimum, maximum, currencySymbol, count);
 			// The part is created before any placeholder is looked up, so a document without the
@@ -82,7 +82,7 @@ namespace RalbeTro.Controls.Reporting.Docx
 						new Cx2016.TextData(
 							new Cx2016.VXsdstring(chartTitle))))
 				{
-					Pos = Cx2016.SidePos.Top,
+					Pos = Cx2016.SidePos.T,
 					Overlay = false
 				},
 				new Cx2016.PlotArea(
@@ -114,7 +114,7 @@ namespace RalbeTro.Controls.Reporting.Docx
 								new Cx2016.Subtotals(
 									new Cx2016.IdxXsdunsignedInt
 									{
-										Val = (uint)(values.Count - 1)
+										Text = (values.Count - 1).ToString()
 									})))
 						{
 							LayoutId = Cx2016.SeriesLayout.Waterfall,
@@ -312,7 +312,7 @@ namespace RalbeTro.Controls.Reporting.Docx
 						new Wp.DocProperties { Id = (UInt32Value)internalId++, Name = "" },
 						new D.Graphic(
 							new D.GraphicData(
-								new Cx2016.ChartReference() { Id = chartPartId }
+								new Cx2016.RelId() { Id = chartPartId }
 							)
 							{ Uri = "http://schemas.microsoft.com/office/drawing/2014/chartex" }
 						)

@@ -9,11 +9,12 @@ using System.Linq;
 using System.Windows.Media;
 using Color = System.Windows.Media.Color;
 using W = DocumentFormat.OpenXml.Wordprocessing;
+using Chart = DocumentFormat.OpenXml.Drawing.Charts.Chart;
 
 namespace RalbeTro.Controls.Reporting.Docx {
     public static class TimeSeriesChartUtils {
         public static void ReplaceTimeSeriesChartPlaceholder(
-            WordprocessingDocument docx,
+            this WordprocessingDocument docx,
             String placeholderId,
             List<String> series,
             Dictionary<String, List<(DateTime time, Double value)>> values,

@@ -1,7 +1,6 @@
 using RalbeTro.Controls.Account;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using BelviNia.Model;
-using BelviNia.Model.Multiyear;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 using System;

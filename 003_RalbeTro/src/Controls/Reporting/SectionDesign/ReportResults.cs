@@ -2,7 +2,7 @@ using System.Linq;
 using System.Threading;
 using ObvoMex.Model;
 using BelviNia.Model;
-using BelviNia.Model.Homer;
+using static BelviNia.Model.Homer;
 using BelviNia.Model.Outages;
 using BelviNia.Model.Results;
 

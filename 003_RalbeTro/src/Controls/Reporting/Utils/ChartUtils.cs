@@ -19,18 +19,16 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
 using Telerik.Windows.Controls.Legend;
 using Telerik.Windows.Controls.Map;
-using Telerik.Windows.Data;
 using Telerik.Windows.Documents.Model;
-using Telerik.Windows.Media.Imaging;
 using RalbeTro.Utils;
 using BelviNia.Model;
 using BelviNia.Model.Components.Utility;
-using BelviNia.Model.Results.Pex;
 using Brushes = System.Windows.Media.Brushes;
 using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
 using Image = System.Windows.Controls.Image;
 using CategorySeries = Telerik.Windows.Controls.ChartView.CategorySeries;
+using Border = System.Windows.Controls.Border;
 
 namespace RalbeTro.Controls.Reporting.Utils
 {
@@ -274,7 +272,7 @@ namespace RalbeTro.Controls.Reporting.Utils
             return p;
         }
 
-        public static Paragraph MakeDmap(ITimeSeries timeSeries, string tempDirectory, Size size, ReportContext context, string xtext, string ytext, string units = null)
+        public static Paragraph MakeDmap(ITimeSeries timeSeries, string tempDirectory, Size size, ReportContext context, string xtext = "Year", string ytext = "Hours", string units = null)
         {
             decimal max, min;
 
@@ -448,7 +446,7 @@ namespace RalbeTro.Controls.Reporting.Utils
 
         }
 
-        public static RadLegend MakeLegend(RadChartBase chart, double legendWidth, ReportTemplate template)
+        public static RadLegend MakeLegend(this RadChartBase chart, double legendWidth, ReportTemplate template)
         {
             RadLegend legend = new RadLegend();
             legend.BeginInit();

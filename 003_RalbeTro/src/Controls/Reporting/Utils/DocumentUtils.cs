@@ -3,16 +3,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using RalbeTro.Controls.Reporting.ReportSections.Shared;
 using RalbeTro.Controls.Reporting.SectionDesign;
-using RalbeTro.Controls.Reporting.SectionDesign.ReportElements;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using RalbeTro.Utils;
 using BelviNia.Model;
 using BelviNia.Utils;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
-using Telerik.Windows.Documents.Model.Headers;
 using Section = Telerik.Windows.Documents.Model.Section;
 
 namespace RalbeTro.Controls.Reporting.Utils
@@ -151,7 +148,7 @@ namespace RalbeTro.Controls.Reporting.Utils
             }
         }
 
-        public static void AdjustPageBreaks(RadDocument document, ReportContext context)
+        public static void AdjustPageBreaks(this RadDocument document, ReportContext context)
         {
             document.LayoutMode = DocumentLayoutMode.Paged;
             document.EnsureDocumentMeasuredAndArranged();
@@ -225,7 +222,7 @@ namespace RalbeTro.Controls.Reporting.Utils
             return MakeNonBreakingBlocks(blocks.ToList());
         }
 
-        public static string FormatNumber(object number, int sigFigs = 3)
+        public static string FormatNumber(this object number, int sigFigs = 3)
         {
             // Builds a format such as {0:N3} from sigFigs before formatting through the custom
             // formatter.
@@ -233,12 +230,12 @@ namespace RalbeTro.Controls.Reporting.Utils
                 string.Format("{{0:N{0}}}", sigFigs), number);
         }
 
-        public static string FormatInteger(object number)
+        public static string FormatInteger(this object number)
         {
             return string.Format(new BelviNia.Utils.HomerNumberFormatter(), "{0:N0}", number);
         }
 
-        public static string FormatCost(object number)
+        public static string FormatCost(this object number)
         {
             return string.Format(new BelviNia.Utils.HomerNumberFormatter(), "{0:C3}", number);
         }

@@ -75,7 +75,7 @@ namespace RalbeTro.Controls.Reporting.Utils
             // The logo switches on the PeakShaving module flag, so both images must stay at the
             // same 500 by 189 proportions the callers assume.
             return Applications.GetResourceStream(new Uri(
-                StaticHomerBase.ModuleManager.PeakShaving
+                StaticBrinotiaBase.ModuleManager.PeakShaving
                     ? "pack://application:,,,/Images/HOMER-Grid-logo.png"
                     : "pack://application:,,,/Images/Pro_blk_500x189_new.png",
                 UriKind.RelativeOrAbsolute))?.Stream;

@@ -100,13 +100,17 @@ namespace RalbeTro.Controls.Reporting.Utils
             return PlainCost(cost.HasValue ? (decimal?)cost.Value : null);
         }
 
-        public static Table SimpleTable(IEnumerable<SimpleInfo> items, TableRow headerRow, DocumentStyleInfo style = null, List<double> columnWidthsPercent = null, bool useValue2 = false)
+        public static Table SimpleTable(IEnumerable<SimpleInfo> items, TableRow headerRow, DocumentStyleInfo style = null, List<double> columnWidthsPercent = null, bool useValue2 = false, bool drawTopBorder = false)
         {
             var table = new Table();
 
             // The header row goes in first. The column-width loop below relies on it being the
             // first row.
             table.Rows.Add(headerRow);
+            // A rule above the header row when asked for; the table style draws the other lines.
+            if (drawTopBorder)
+                foreach (var cell in headerRow.Cells)
+                    cell.Borders = cell.Borders.SetTop(new Border(1, BorderStyle.Single, System.Windows.Media.Colors.Black));
 
             foreach (var item in items)
             {

@@ -226,7 +226,7 @@ namespace RalbeTro.Controls.Results.Graphics
                         };
                         t.Enabled = true;
 
-                        BelviNia.Model.Brinotia.DetailedResults results = null;
+                        BelviNia.Model.Homer.DetailedResults results = null;
 
                         try
                         {
@@ -269,7 +269,7 @@ namespace RalbeTro.Controls.Results.Graphics
                                 vm.TimeseriesBasename,sindex+1,index+1);
                             if (MultiYear)
                             {
-                                if (vm.Step == StepSizes.TimeStep)
+                                if (vm.Step == StepSizes.SimulationTimeStep)
                                 {
                                     if (vm.AllYears)
                                     {

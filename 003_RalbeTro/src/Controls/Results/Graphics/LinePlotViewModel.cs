@@ -7,9 +7,8 @@ using RalbeTro.Utils;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
-using static HyperCube;
+using static RalbeTro.Controls.Results.HyperCube;
 using static System.Linq.Enumerable;
-using static BelviNia.Model.Results.ResultVariables;
 
 namespace RalbeTro.Controls.Results.Graphics;
 
@@ -25,7 +24,7 @@ public class LinePlotViewModel: PlotViewModel
     private ResultVariable? _selectedPrimaryVariable;
     private ResultVariable? _selectedSecondaryVariable;
 
-    public LinePlotViewModel(SolviVelblem problem, BrinotiaResults results)
+    public LinePlotViewModel(SolviVelblem problem, HomerResults results)
         : base(problem, results, 1, "Line Plot")
     {
         // Only variables that need no base case are offered; net present cost is selected first
@@ -80,7 +79,7 @@ public class LinePlotViewModel: PlotViewModel
     {
         ClearPlotError();
 
-        if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.OK)
+        if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
         {
             SetPlotError(GetSensitivitySelectionErrorMessage(SelectorViewModel.Status));
             return;

@@ -12,7 +12,6 @@ using BelviNia.Model.Results;
 using BelviNia.Utils;
 using JalleTro;
 using SelnoVel.Reporting.Plots;
-using Telerik.Windows.Data;
 
 namespace RalbeTro.Controls.Results.Graphics
 {
@@ -81,7 +80,7 @@ namespace RalbeTro.Controls.Results.Graphics
         /// </summary>
         private void ShowDetails(object args)
         {
-            if (SelectorViewModel.Status != SensitivitySelectorStatus.Valid)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
             {
                 return;
             }
@@ -217,7 +216,7 @@ namespace RalbeTro.Controls.Results.Graphics
             // earlier invalid selection.
             ClearPlotError();
 
-            if (SelectorViewModel.Status != SensitivitySelectorStatus.Valid)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
             {
                 SetPlotError(GetSensitivitySelectionErrorMessage(SelectorViewModel.Status));
                 return;
@@ -338,7 +337,7 @@ namespace RalbeTro.Controls.Results.Graphics
 
         private void BuildSimulationsPoints()
         {
-            if (SelectorViewModel.Status != SensitivitySelectorStatus.Valid)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
             {
                 return;
             }
@@ -357,7 +356,7 @@ namespace RalbeTro.Controls.Results.Graphics
 
         private void UpdatePointsLabels()
         {
-            if (SelectorViewModel.Status != SensitivitySelectorStatus.Valid || SelectedCases == null)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok || SelectedCases == null)
             {
                 Points = new List<ImagePlotPoint>();
                 return;

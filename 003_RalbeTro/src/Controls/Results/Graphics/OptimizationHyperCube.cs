@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SolsaTia.Model.Utils;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 using BelviNia.Utils;
 
 namespace RalbeTro.Controls.Results.Graphics

@@ -11,11 +11,12 @@ using RalbeTro.Utils;
 using RalbeTro.Utils.PlotProperties;
 using ObvoMex.Model;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
 using BelviNia.Utils.Ported;
 using JalleTro;
-using HyperCube;
+using static RalbeTro.Controls.Results.HyperCube;
 using Telerik.Windows.Controls;
 
 namespace RalbeTro.Controls.Results.Graphics {
@@ -48,7 +49,7 @@ namespace RalbeTro.Controls.Results.Graphics {
 
         public RadCartesianChart ChartView { get; set; }
 
-        public OptimizationPlotViewModel(SolviVelblem problem, BrinotiaResults results)
+        public OptimizationPlotViewModel(SolviVelblem problem, HomerResults results)
             : base(problem, results, 0, "Optimization Plot") {
             OptimizationSelectorViewModel = new OptimizationSelectorViewModel(problem, results);
             // Any change in the optimization dimension choices rebuilds the plot.

@@ -53,7 +53,7 @@ namespace RalbeTro.Controls.Results.Graphics
         /// </summary>
         private bool UseAllResults { get; } = true;
 
-        public OptimizationSurfacePlotViewModel(SolviVelblem problem, BrinotiaResults results) : base(problem, results, 0, "Optimization Surface Plot")
+        public OptimizationSurfacePlotViewModel(SolviVelblem problem, HomerResults results) : base(problem, results, 0, "Optimization Surface Plot")
         {
             OptimizationSurfaceSelectorViewModel = new OptimizationSurfaceSelectorViewModel(problem, results);
             OptimizationSurfaceSelectorViewModel.SelectionChanged += (sender, args) => Update();
@@ -129,13 +129,13 @@ namespace RalbeTro.Controls.Results.Graphics
         protected override void Redraw()
         {
             ClearPlotError();
-            if (SelectorViewModel.Status != SelectionStatus.Ok)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
             {
                 SetPlotError(GetSensitivitySelectionErrorMessage(SelectorViewModel.Status));
                 return;
             }
 
-            if (OptimizationSurfaceSelectorViewModel.Status != OptimizationSurfaceSelectionStatus.Ok)
+            if (OptimizationSurfaceSelectorViewModel.Status != OptimizationSurfaceSelectorViewModel.SelectionStatus.Ok)
             {
                 SetPlotError(GetOptimizationSurfaceSelectionErrorMessage(OptimizationSurfaceSelectorViewModel.Status));
                 return;
@@ -245,9 +245,9 @@ namespace RalbeTro.Controls.Results.Graphics
         {
             // Repeats the selection checks because label changes call this method directly,
             // without going through Redraw.
-            if (SelectorViewModel.Status != SelectionStatus.Ok)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
                 return;
-            if (OptimizationSurfaceSelectorViewModel.Status != OptimizationSurfaceSelectionStatus.Ok)
+            if (OptimizationSurfaceSelectorViewModel.Status != OptimizationSurfaceSelectorViewModel.SelectionStatus.Ok)
                 return;
 
             SelectSensitivityCase();

@@ -26,6 +26,12 @@ namespace RalbeTro.Controls.Results.Graphics
         protected string ErrorOptimizationInvalidSelection = "Incorrect axis selection.";
         protected string ErrorNoData = "There is no data for selection.";
 
+        /// <summary>axisN of a plot whose sensitivity variables go on the x axis only.</summary>
+        protected const int QuantitiesWhichCanBePlottedWithXAxis = 1;
+
+        /// <summary>axisN of a plot whose sensitivity variables go on the x and y axes.</summary>
+        protected const int QuantitiesWhichCanBePlottedWithXAxisAndYAxis = 2;
+
         /// <summary>
         /// axisN is how many selector dimensions may go on chart axes: 0, 1 or 2; it also decides
         /// whether x and y options are offered.

@@ -81,7 +81,7 @@ namespace RalbeTro.Controls.Results.Graphics
         protected override void Redraw()
         {
             ClearPlotError();
-            if (SelectorViewModel.Status != SensitivitySelectorViewModel.DimensionValidity.Ok)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
             {
                 SetPlotError(GetSensitivitySelectionErrorMessage(SelectorViewModel.Status));
                 return;

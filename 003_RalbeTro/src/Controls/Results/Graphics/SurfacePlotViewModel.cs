@@ -118,7 +118,7 @@ namespace RalbeTro.Controls.Results.Graphics
         protected override void Redraw()
         {
             ClearPlotError();
-            if (SelectorViewModel.Status != SensitivitySelectorViewModel.DimensionValidity.Ok)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
             {
                 SetPlotError(GetSensitivitySelectionErrorMessage(SelectorViewModel.Status));
                 return;
@@ -276,7 +276,7 @@ namespace RalbeTro.Controls.Results.Graphics
 
         private void BuildSimulationsPoints()
         {
-            if (SelectorViewModel.Status != SensitivitySelectorViewModel.DimensionValidity.Ok)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
             {
                 return;
             }
@@ -294,7 +294,7 @@ namespace RalbeTro.Controls.Results.Graphics
         {
             // SelectedCases stays null until the first surface build, so no labels can be made
             // before that.
-            if (SelectorViewModel.Status != SensitivitySelectorViewModel.DimensionValidity.Ok || SelectedCases == null)
+            if (SelectorViewModel.Status != SensitivitySelectorViewModel.SelectionStatus.Ok || SelectedCases == null)
             {
                 Points = new List<ImagePlotPoint>();
                 return;

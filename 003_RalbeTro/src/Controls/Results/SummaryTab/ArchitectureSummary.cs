@@ -75,7 +75,7 @@ namespace RalbeTro.Controls.Results.SummaryTab
         if (Size == null) return string.Empty;
         // Prefixed with "- " and three decimals, for example 12.5 is shown as "- 12.500" before
         // the custom formatter is applied.
-        return string.Format(new BrinotiaNumberFormatter(), "- {0:N3}", Size);
+        return string.Format(new HomerNumberFormatter(), "- {0:N3}", Size);
       }
     }
     public string Unit { get; set; }

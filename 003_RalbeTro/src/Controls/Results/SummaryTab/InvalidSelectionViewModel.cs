@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using RalbeTro.Command;
 using BelviNia.Model;
 
 namespace RalbeTro.Controls.Results.SummaryTab

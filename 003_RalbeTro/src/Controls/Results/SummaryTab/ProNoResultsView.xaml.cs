@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using RalbeTro.ViewModel.StartViewPro;
-using RalbeTro.ViewModel;
 
 namespace RalbeTro.Controls.Results.SummaryTab
 {

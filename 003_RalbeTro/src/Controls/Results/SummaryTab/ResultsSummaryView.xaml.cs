@@ -1,4 +1,3 @@
-using RalbeTro.ViewModel;
 using BelviNia.Model;
 using SelnoVel;
 using System.Windows;

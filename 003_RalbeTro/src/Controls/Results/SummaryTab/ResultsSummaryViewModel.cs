@@ -12,12 +12,8 @@ using System.Windows.Input;
 using RalbeTro.Controls.Results.Graphics;
 using RalbeTro.Properties;
 using RalbeTro.Utils;
-using BelviNia.Managers.Economics;
 using BelviNia.Model;
-using BelviNia.Model.Components;
-using BelviNia.Model.Components.FuelCell;
 using BelviNia.Model.Components.Storage;
-using BelviNia.Model.Equipment;
 using BelviNia.Model.Parameters;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
@@ -189,7 +185,7 @@ namespace RalbeTro.Controls.Results.SummaryTab
         // Otherwise it shows a unit count with no unit.
         bool multiVariable = Brinotia.CalculatedProblem.Storage[i].OptimizationVariables.Count > 1;
         dv.Add(new ArchitectureSummary(
-                                          Brinotia.CalculatedProblem.Storage[i].Model is FlywheelEnergyModel ? Flywheel : KineticBattery,
+                                          Brinotia.CalculatedProblem.Storage[i].Model is FlywheelEnergyModel ? Flywheel : Battery,
                                           Brinotia.CalculatedProblem.Storage[i].Abbreviation,
                                           multiVariable ? oc.ResultSummary.Storage[i].Electrolyte : oc.ResultSummary.Storage[i].Quantity,
                                           multiVariable ? "kWh" : ""));
@@ -353,7 +349,7 @@ namespace RalbeTro.Controls.Results.SummaryTab
     /// </summary>
     public static ResultsSummaryViewModel Create(SensitivitySelectorViewModel selectorViewModel, string sensitivityCaseId, string baseCaseId)
     {
-      if (selectorViewModel?.Status != SensitivitySelectorStatus.Feasible)
+      if (selectorViewModel?.Status != SensitivitySelectorViewModel.SelectionStatus.Ok)
         return new InvalidSelectionViewModel();
       SensitivityCase s = Brinotia.Results?.SensitivityCases?.FirstOrDefault(x => x.ToString() == sensitivityCaseId);
       if (StaticBrinotiaBase.ModuleManager.PeakShaving)

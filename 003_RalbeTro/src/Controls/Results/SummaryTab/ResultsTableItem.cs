@@ -13,8 +13,8 @@ namespace RalbeTro.Controls.Results.SummaryTab
     /// <summary>
     /// Format must hold a {0} placeholder; a null Value formats as empty text.
     /// </summary>
-    public string ValueText => string.Format(new BrinotiaNumberFormatter(), Format, Value);
-    public string Value2Text => string.Format(new BrinotiaNumberFormatter(), Format, Value2);
+    public string ValueText => string.Format(new HomerNumberFormatter(), Format, Value);
+    public string Value2Text => string.Format(new HomerNumberFormatter(), Format, Value2);
     public bool ShowContextHelp => !string.IsNullOrEmpty(HelpUrl);
   }
 }

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using BelviNia.Model.Results;
 using Telerik.Windows.Controls;
+using GridViewColumnCollection = Telerik.Windows.Controls.GridViewColumnCollection;
 
 namespace RalbeTro.Controls.Results.TimeSeriesTable
 {

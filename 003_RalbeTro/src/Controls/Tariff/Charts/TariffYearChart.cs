@@ -2,7 +2,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Collections.Generic;
 using SelnoVel.Reporting.Plots;
-using SelnoVel.Reporting.Plots.TimeSeries;
 using SelnoVel.Reporting;
 
 namespace RalbeTro.Controls.Tariff.Charts

@@ -1,5 +1,4 @@
 using System.Windows;
-using RalbeTro.Controls.General;
 using BelviNia.Model.Components.Utility;
 
 namespace RalbeTro.Controls.Tariff.TariffBuilder
@@ -18,5 +17,12 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Accepts the contracted demand entered; the caller applies it on a true result.
+        /// </summary>
+        private void Ok_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
     }
 }

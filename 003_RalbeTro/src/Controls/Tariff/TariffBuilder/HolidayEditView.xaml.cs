@@ -1,8 +1,6 @@
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
-using Brinotia.Utility.TimeOfUse;
-using BelviNia.Util;
 
 namespace RalbeTro.Controls.Tariff.TariffBuilder
 {

@@ -4,7 +4,6 @@ using System.Windows.Media.Imaging;
 using RalbeTro.Controls.GridWizard.Step;
 using RalbeTro.Controls.ViewStates;
 using RalbeTro.Controls.Wizard;
-using BelviNia.Model.Map;
 using JalleTro;
 
 namespace RalbeTro.Controls.Tariff.TariffBuilder

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using BelviNia;
 using BelviNia.Genability.Model;
-using BelviNia.Genability.Util;
 
 namespace RalbeTro.Controls.Tariff.TariffBuilder
 {

@@ -13,7 +13,7 @@ using RalbeTro.Controls.Tariff.Properties;
 using RalbeTro.Controls.Tariff.TariffBuilder.RateEdit;
 using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model;
-using BelviNia.Model.Currency;
+using static BelviNia.Model.Currency;
 using BelviNia.Model.Components.Utility;
 using BelviNia.Model.LoadFancy;
 using JalleTro;
@@ -406,7 +406,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
                     QuantityKeyProperty = quantityProperty,
                     PropertiesList = Model.Tariff.Properties,
                     VariableRatesList = Model.VariableRates,
-                    HomerRate = Model.Tariff.MasterTariffId >= HomerTariffVersion.TariffBuilderMasterTariffId,
+                    BrinotiaRate = Model.Tariff.MasterTariffId >= BrinotiaTariffVersion.TariffBuilderMasterTariffId,
                     SeasonsList = Model.Seasons,
                     LookbackTimeOfUses = Model.LookbackTimeOfUseIds
                 });
@@ -757,7 +757,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
 
             // This runs whether or not the merge succeeded, so the model is corrected and
             // refreshed in both cases.
-            HomerTariffVersion.CorrectTariffBuilderBugs(Model);
+            BrinotiaTariffVersion.CorrectTariffBuilderBugs(Model);
             Update();
         }
 

@@ -1,6 +1,7 @@
 using System;
 using Wizards;
 using BelviNia.Model;
+using BelviNia.Utils;
 using RalbeTro.Properties;
 
 namespace RalbeTro.Controls.Wizard.Step {

@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using Wizards;
 using BelviNia.Model;
+using BelviNia.Utils;
 using BelviNia.Model.Loads;
+using LoadFancy = BelviNia.Model.LoadFancy;
 using RalbeTro.Properties;
 
 namespace RalbeTro.Controls.Wizard.Step {
@@ -49,7 +51,7 @@ namespace RalbeTro.Controls.Wizard.Step {
 
                     // Matches a profile by its display name, so the resource text must equal the
                     // synthetic load Name; if none match, the load is kept as it is.
-                    var syntheticLoad = DefaultSyntheticLoad.SyntheticLoads.FirstOrDefault(x => x.Name == DefaultProfileText);
+                    var syntheticLoad = LoadFancy.DefaultSyntheticLoad.SyntheticLoads.FirstOrDefault(x => x.Name == DefaultProfileText);
                     if(syntheticLoad != null) {
                         // Average weekday value times 24, rounded to 2 places; for example an
                         // average of 1.5 gives 36.00.

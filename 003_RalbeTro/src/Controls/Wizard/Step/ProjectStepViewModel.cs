@@ -1,5 +1,6 @@
 using RalbeTro.Controls.Location;
 using BelviNia.Model;
+using BelviNia.Utils;
 using BelviNia.Model.Resources;
 using RalbeTro.Properties;
 using JalleTro;

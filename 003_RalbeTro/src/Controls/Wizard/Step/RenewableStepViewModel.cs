@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ObvoMex.Model;
 using BelviNia.Model;
+using BelviNia.Utils;
 using BelviNia.Model.Components;
 using RalbeTro.Properties;
 namespace RalbeTro.Controls.Wizard.Step

@@ -3,6 +3,7 @@ using System.Linq;
 using ObvoMex.Model;
 using ObvoMex.Model.Attributes;
 using BelviNia.Model;
+using BelviNia.Utils;
 using BelviNia.Model.Components.Storage;
 namespace RalbeTro.Controls.Wizard.Step
 {

@@ -14,6 +14,7 @@ using ModelComponentCapability = BelviNia.Extensions.ComponentCapability;
 
 namespace RalbeTro.Controls.Design.Extension.CapabilityEditor
 {
+    using Grid = BelviNia.Model.Grids.Grid;
     /// <summary>
     /// Edits a copy of an extension's capability list; the source object is only overwritten by
     /// Save, so a cancelled dialog leaves it as it was.

@@ -14,5 +14,13 @@ namespace RalbeTro.Controls.Design.Extension.ParameterEditor
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// OK closes the dialog with a true result, which the caller takes as accepted.
+        /// </summary>
+        private void Ok_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
     }
 }

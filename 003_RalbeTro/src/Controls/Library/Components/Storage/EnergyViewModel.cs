@@ -5,7 +5,6 @@ using RalbeTro.Controls.Design;
 using RalbeTro.Elegant.Components;
 using BelviNia.Model.Optimization;
 using JalleTro;
-using RalbeTro.Controls.Library.CustomWindows;
 using RalbeTro.Controls.Design.Optimization;
 using BelviNia.Model.Components;
 using BelviNia.Model.Components.Storage;

@@ -2,17 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using RalbeTro.Controls.Library.Components.Utils;
 using RalbeTro.Properties;
 using BelviNia.Model;
-using BelviNia.Analysis;
-using BelviNia.Controls.Components.Storage;
 using BelviNia.Model.Components;
-using BelviNia.Model.Components.ComponentModels;
-using BelviNia.Model.Components.Reporting;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Optimization;
-using BelviNia.Status;
 using BelviNia.Utils;
 using BelviNia.Utils.Ported;
 using JalleTro;
@@ -107,12 +101,12 @@ namespace RalbeTro.Controls.Library.Components.Storage
 
         public string SearchSpaceHeader
         {
-            get { return _idealizedEnergyModel.GetStringSize > 1 ? Resources.BatteryView_SearchSpace_Strings : Resources.BatteryView_SearchSpace_Batteries; }
+            get { return _idealizedEnergyModel.GetStringSize > 1 ? Properties.Resources.BatteryView_SearchSpace_Strings : Properties.Resources.BatteryView_SearchSpace_Batteries; }
         }
 
         public string Voltage
         {
-            get { return String.Format(Resources.BatteryView_NominalVoltage, _idealizedEnergyModel.Voltage);  }
+            get { return String.Format(Properties.Resources.BatteryView_NominalVoltage, _idealizedEnergyModel.Voltage);  }
         }
 
         public decimal MaximumGraphCycles { get; set; }

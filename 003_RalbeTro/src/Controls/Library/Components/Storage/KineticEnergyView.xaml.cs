@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using RalbeTro.Utils;
 using BelviNia.Model;
+using BelviNia.Model.Optimization;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 

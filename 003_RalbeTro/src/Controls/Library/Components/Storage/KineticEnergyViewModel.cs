@@ -103,9 +103,9 @@ namespace RalbeTro.Controls.Library.Components.Storage
         }
 
         public override BelviNia.Model.Components.Storage.EnergyModel EnergyModel { get { return KineticEnergyModel; } }
-        public string SearchSpaceHeader { get { return _kineticEnergyModel.GetStringSize > 1 ? Resources.BatteryView_SearchSpace_Strings : Resources.BatteryView_SearchSpace_Batteries; } }
+        public string SearchSpaceHeader { get { return _kineticEnergyModel.GetStringSize > 1 ? Properties.Resources.BatteryView_SearchSpace_Strings : Properties.Resources.BatteryView_SearchSpace_Batteries; } }
 
-        public string Voltage { get { return string.Format(Resources.BatteryView_NominalVoltage, _kineticEnergyModel.Voltage); } }
+        public string Voltage { get { return string.Format(Properties.Resources.BatteryView_NominalVoltage, _kineticEnergyModel.Voltage); } }
 
         public decimal MaximumGraphCurrent { get; set; }
         public decimal MaximumGraphCapacity { get; set; }

@@ -162,7 +162,7 @@ namespace RalbeTro.Controls.Library.Components.Storage
           decimal cur = 0;
           // A point is kept only when SimBattery returns 0. Currents for which the simulation
           // reports a non-zero result are left out of the curve, so the fitted line can have gaps.
-          if (ModifiedKibamModel?.SimBattery(power, ref cur) == 0)
+          if (ModifiedKibamModel?.SimBattery(power, out cur) == 0)
           {
             res.Add(new CapacityCurveEntry()
             {

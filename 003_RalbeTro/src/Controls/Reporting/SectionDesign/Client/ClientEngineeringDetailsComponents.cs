@@ -6,7 +6,6 @@ using System.Windows.Media;
 using SolsaTia.Model.Utils;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using RalbeTro.Controls.Reporting.Utils;
-using ObvoMex.Helper;
 using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Model.Components.Storage;
@@ -14,10 +13,6 @@ using BelviNia.Model.Incentives;
 using BelviNia.Model.Resources;
 using BelviNia.Model.Results;
 using BelviNia.Model.TimeSeries;
-using SelnoVel.Charting.Config;
-using SelnoVel.Charting.NetPlot;
-using SelnoVel.Charting.NetPlot.PlotTypes;
-using SelnoVel.Util;
 using Telerik.Windows.Controls.ChartView;
 using Telerik.Windows.Documents.Model;
 using Wizards;
@@ -49,7 +44,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             return true;
         }
 
-        private SolviVelblem Problem => Context.Brinotia.CalculatedProblem;
+        private SolviVelblem Problem => Context.Homer.CalculatedProblem;
         private ResultModel Results => Context.ProposedSystemResults.DetailedResults.ResultModels[0];
         private OptimizationCase OptomizationCase => Context.ProposedSystemResults.OptimizationCase;
         private TimeSeriesData TimeSeries => Context.ProposedSystemResults.DetailedResults.TimeSeries[0];
@@ -137,7 +132,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                     }
                 }
 
-                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.PvPower);
+                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.PvPowerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -190,7 +185,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                     }
                 }
 
-                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.WindPowerTotal);
+                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.WindTurbinePowerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -246,7 +241,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                     $"Power output from the {component.Brand} generator system, rated at {capacity.ToText("kW")} using {result.FuelName} as fuel, is {result.ElectricalProduction.ToText()}.\n");
                 foreach (var row in GetValues().ToRows()) yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.GeneratorPower);
+                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.GeneratorPowerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -311,7 +306,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
                 var column = TimeSeries.GetTimeSeriesColumn(component.Name,
                     TimeSeriesData.ColumnName
-                        .StorageCharge);
+                        .StorageStateOfCharge);
                 yield return MakeDmapRow(column);
             }
 
@@ -349,7 +344,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                         $"The {component.Name} has a nominal capacity of {result.NominalCapacity.ToText()}. The annual production is {result.TotalProduction.ToText()}.\n");
                 foreach (var row in GetValues().ToRows()) yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HydroPower);
+                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HydroPowerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -387,7 +382,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                         $"The {component.Name} has a total rated capacity of {result.TotalRatedCapacity.ToText()}. The total annual production is {result.TotalProduction.ToText()}.\n");
                 foreach (var row in GetValues().ToRows()) yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.HydrokinPower);
+                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.HydrokineticPowerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -417,7 +412,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 yield return MakeTextRow($"The annual production is {result.TotalProduction.ToText()}.\n");
                 foreach (var row in GetValues().ToRows()) yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.CustomPower);
+                var column = TimeSeries.GetTimeSeriesColumn(component.Name, TimeSeriesData.ColumnName.CustomPowerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -446,7 +441,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             {
                 foreach (var row in GetValues().ToRows()) yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ConverterPower);
+                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.InverterPowerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -543,7 +538,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                     foreach (var row in GetValues().ToRows())
                         yield return row;
 
-                    var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ElectrolyzerPower);
+                    var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ElectrolyzerPowerInput);
                     yield return MakeDmapRow(column);
                 }
 
@@ -577,7 +572,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 foreach (var row in GetValues().ToRows())
                     yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ReformerPower);
+                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ReformerOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -603,7 +598,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 foreach (var row in GetValues().ToRows())
                     yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HydrogenStorageInventory);
+                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.StoredHydrogen);
                 yield return MakeDmapRow(column);
             }
 
@@ -639,7 +634,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 foreach (var row in GetValues().ToRows())
                     yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.BoilerPower);
+                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.BoilerThermalOutput);
                 yield return MakeDmapRow(column);
             }
 
@@ -668,7 +663,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                         $"Power output from the {component.Brand} system rated at {capacity.ToText("kW")} is {((float?) result.TotalProduction.Value).ToText("kWh/year")}.\n");
                 foreach (var row in GetValues().ToRows()) yield return row;
 
-                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HeaterPower);
+                var column = TimeSeries.GetTimeSeriesColumn(TimeSeriesData.ColumnName.TlcThermalOutput);
                 yield return MakeDmapRow(column);
             }
 

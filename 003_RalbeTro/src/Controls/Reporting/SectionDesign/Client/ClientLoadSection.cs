@@ -7,15 +7,9 @@ using SolsaTia.Model.Utils;
 using RalbeTro.Controls.Results;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using RalbeTro.Controls.Reporting.Utils;
-using BelviNia.Linq;
 using BelviNia.Model;
-using BelviNia.Model.Components.ComponentInputs;
-using BelviNia.Model.Components.ComponentOutputs;
-using BelviNia.Model.Components.Stochastic;
-using BelviNia.Model.Brinotia;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.TimeSeriesData;
-using BelviNia.Model.Simulation;
+using static BelviNia.Model.Results.TimeSeriesData;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 using Newtonsoft.Json;
@@ -56,7 +50,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             var blocks = new List<Block>();
             // A missing column gives null, and the entry for that load is then left out. If every
             // column is missing, the section holds no blocks.
-            var loadTimeSeries = detailedResults.TimeSeries[0].GetTimeSeriesColumn(ColumnName.TotalElectricalLoad);
+            var loadTimeSeries = detailedResults.TimeSeries[0].GetTimeSeriesColumn(ColumnName.TotalLoadServed);
             if (loadTimeSeries != null)
             {
                 blocks.AddRange(
@@ -79,7 +73,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             }
 
 
-            var loadHydrogenTimeSeries = detailedResults.TimeSeries[0].GetTimeSeriesColumn(ColumnName.HydrogenConsumption);
+            var loadHydrogenTimeSeries = detailedResults.TimeSeries[0].GetTimeSeriesColumn(ColumnName.HydrogenLoad);
             if (loadHydrogenTimeSeries != null)
             {
                 blocks.AddRange(

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using RalbeTro.Controls.Reporting.Utils;
 using RalbeTro.Controls.Results;
-using RalbeTro.Controls.Results.Controls;
 using RalbeTro.Utils;
 using BelviNia.Model.Components.Utility;
 using BelviNia.Model.Results;
@@ -378,7 +377,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
         private IEnumerable<Block> GetResilienceProposalSummary()
         {
-            ResiliencyResultsViewModel vm = new ResiliencyResultsViewModel(Context.ProposedSystemResults.NoOutageDetailedResults, Context.ProposedSystemResults.DetailedResults);
+            ResiliencyResultsViewModel vm = new ResiliencyResultsViewModel(Context.ProposedSystemResults.NoOutageDetailedResults, Context.ProposedSystemResults.DetailedResults, 0);
 
             yield return GetResilienceGreyBlock();
             yield return
@@ -627,7 +626,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             series.Add("Consumption");
             TimeSeriesData ts = context.ProposedSystemResults.DetailedResults.TimeSeries[0];
             // GetRange throws when the start plus the length runs past the end of the load column.
-            foreach (var timestep in ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.Load).TimeSteps.GetRange(firstOutageStartStep, eventDurationStep))
+            foreach (var timestep in ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.AcPrimaryLoad).TimeSteps.GetRange(firstOutageStartStep, eventDurationStep))
             {
                 var category = timestep.Time.ToString("dd-MM hh:mm");
                 categories.Add(category);
@@ -653,7 +652,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             }
 
             var generatorPower = context.Homer.CalculatedProblem.Generators
-                .Select(g => ts.GetTimeSeriesColumn(g.Name, TimeSeriesData.ColumnName.GeneratorPower)?.TimeSteps
+                .Select(g => ts.GetTimeSeriesColumn(g.Name, TimeSeriesData.ColumnName.GeneratorPowerOutput)?.TimeSteps
                     .GetRange(firstOutageStartStep, eventDurationStep)).Where(tc => tc != null);
             var generatorPowerSum = ResultViewModelUtils.SumTimeStepData(generatorPower);
             if (!generatorPowerSum.IsEmpty())
@@ -691,7 +690,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             // caller.
             var storageIndex = context.Homer.CalculatedProblem.StorageIndex;
             var storageName = context.Homer.CalculatedProblem.Storage[storageIndex].Name;
-            List<TimeStepData> batteryPower = context.ProposedSystemResults.DetailedResults.TimeSeries[0].GetTimeSeriesColumn(storageName, TimeSeriesData.ColumnName.StateOfCharge).TimeSteps.GetRange(firstOutageStartStep, eventDurationStep);
+            List<TimeStepData> batteryPower = context.ProposedSystemResults.DetailedResults.TimeSeries[0].GetTimeSeriesColumn(storageName, TimeSeriesData.ColumnName.StorageStateOfCharge).TimeSteps.GetRange(firstOutageStartStep, eventDurationStep);
             var id = Guid.NewGuid().ToString();
             List<string> series = new List<string> { "Battery" };
             List<string> categories = new List<string>();

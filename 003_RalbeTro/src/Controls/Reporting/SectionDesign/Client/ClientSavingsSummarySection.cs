@@ -5,14 +5,14 @@ using System.Threading;
 using System.Windows;
 using RalbeTro.Controls.Design.UtilityDesign;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
-using RalbeTro.Controls.Reporting.SectionDesign.Utility;
 using RalbeTro.Controls.Reporting.Utils;
 using ObvoMex.Model;
 using BelviNia.Model;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.CashFlow;
+using static BelviNia.Model.Results.CashFlow;
 using BelviNia.Utils;
 using Telerik.Windows.Documents.Model;
+using Unit = Telerik.Windows.Documents.Model.Unit;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 {
@@ -80,7 +80,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 var baseCosts = UtilityBillViewModel.ComputeCosts(Context.BaseCaseResults.DetailedResults.ResultModels[0],
                     UtilityBillViewModel.CategoryChoices.Costs);
                 yield return ChartUtils.GetUtilityComparisonBarChart(costs, baseCosts, Context, "",
-                    string.Format(new BrinotiaNumberFormatter(), "{0:C3}", "Cost (" + Context.ProposedSystemResults.CurrencySymbol + ")"),
+                    string.Format(new HomerNumberFormatter(), "{0:C3}", "Cost (" + Context.ProposedSystemResults.CurrencySymbol + ")"),
                     "Monthly Utility Bills");
             }
             else
@@ -89,7 +89,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 var costs = UtilityBillViewModel.ComputeCosts(Context.ProposedSystemResults.DetailedResults.ResultModels[0],
                 UtilityBillViewModel.CategoryChoices.Costs);
                 yield return ChartUtils.GetUtilityBarChart(costs, Context, "", 
-                    string.Format(new BrinotiaNumberFormatter(), "{0:C3}", "Cost"));
+                    string.Format(new HomerNumberFormatter(), "{0:C3}", "Cost"));
             }
         }
 
@@ -161,7 +161,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                                              - 
                                              context.BaseCaseResults.DetailedResults.CashFlow.Discounted.Where(x => x.Category == Category.Replacement || x.Category == Category.OtherCapital).Sum(x => x.Value)
                                               ) 
-                                         * CashFlowUtils.CalculateCapitalRecoveryFactor(context.Brinotia.CalculatedProblem);
+                                         * CashFlowUtils.CalculateCapitalRecoveryFactor(context.Homer.CalculatedProblem);
 
             if (Math.Abs(replacementSavings) > 1)
             {
@@ -240,8 +240,8 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
         {
             // These re-runs use CancellationToken.None, so they cannot be cancelled while the
             // report is being built.
-            var baseCaseNoService = baseCase.OptimizationCase.GetNoReliabilityDetailedResults(Context.Brinotia.CalculatedProblem, CancellationToken.None, LibraryServiceExtensions.ExtensionLibraryPathResolver);
-            var proposedNoService = proposedCase.OptimizationCase.GetNoReliabilityDetailedResults(Context.Brinotia.CalculatedProblem, CancellationToken.None, LibraryServiceExtensions.ExtensionLibraryPathResolver);
+            var baseCaseNoService = baseCase.OptimizationCase.GetNoReliabilityDetailedResults(Context.Homer.CalculatedProblem, CancellationToken.None, LibraryServiceExtensions.ExtensionLibraryPathResolver);
+            var proposedNoService = proposedCase.OptimizationCase.GetNoReliabilityDetailedResults(Context.Homer.CalculatedProblem, CancellationToken.None, LibraryServiceExtensions.ExtensionLibraryPathResolver);
         
             var  baseCaseAnnualized = GetAnnualizedCostExcludingCapital(baseCase.DetailedResults);
             var proposedAnnualized = GetAnnualizedCostExcludingCapital(proposedCase.DetailedResults);
@@ -262,9 +262,9 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
         /// the sign is flipped, and the result is annualized with the capital recovery factor. When
         /// no capital entry exists, nothing is removed.
         /// </summary>
-        private decimal GetAnnualizedCostExcludingCapital(BelviNia.Model.Brinotia.DetailedResults result)
+        private decimal GetAnnualizedCostExcludingCapital(BelviNia.Model.Homer.DetailedResults result)
         {
-            var recoveryFactor = CashFlowUtils.CalculateCapitalRecoveryFactor(Context.Brinotia.Problem);
+            var recoveryFactor = CashFlowUtils.CalculateCapitalRecoveryFactor(Context.Homer.Problem);
             var discountedTotal = result.CashFlow.DiscountedTotalValue;
             var discountedCapital =
                 result.CashFlow.NominalByCategory

@@ -9,7 +9,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
     /// <summary>
     /// Table of contents variant used for client reports, which customizes the line layout.
     /// </summary>
-    public class ClientTableOfContents : BrinotiaTableOfContents
+    public class ClientTableOfContents : HomerTableOfContents
     {
         public ClientTableOfContents(ReportContext context) : base(context)
         {

@@ -28,7 +28,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
         /// </summary>
         public override IEnumerable<Section> GetSection(ReportContext reportContext)
         {
-            Section cover = DocumentUtils.MakeSection(context: Context, hasHomerCopyright: false);
+            Section cover = DocumentUtils.MakeSection(null, Context);
             cover.Blocks.Add(CoverPageTable(Context.Template.DocumentStyle));
 
             // Five empty paragraphs push the blurb down, below the cover table.

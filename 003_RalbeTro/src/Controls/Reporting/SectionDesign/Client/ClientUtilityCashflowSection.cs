@@ -9,6 +9,7 @@ using BelviNia.Model.Results;
 using BelviNia.Utils;
 using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Documents.Layout;
+using Unit = Telerik.Windows.Documents.Model.Unit;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 {
@@ -145,14 +146,14 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
         {
             // A null value prints as "N/A" rather than zero, so a missing figure stays
             // distinguishable from a real 0. Three decimals are used for kWh and kW.
-            return MakeTextCell(d == null ? "N/A" : string.Format(new BrinotiaNumberFormatter(), "{0:N3}", d), c);
+            return MakeTextCell(d == null ? "N/A" : string.Format(new HomerNumberFormatter(), "{0:N3}", d), c);
         }
 
         private static TableCell MakeCostCell(decimal? d, Color c)
         {
             // Same null handling as number cells, but formatted as currency with two decimals
             // through the custom formatter.
-            return MakeTextCell(d == null ? "N/A" : string.Format(new BrinotiaNumberFormatter(), "{0:C2}", d), c);
+            return MakeTextCell(d == null ? "N/A" : string.Format(new HomerNumberFormatter(), "{0:C2}", d), c);
         }
 
         private static TableCell MakeTextCell(string s, Color c)

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
-using RalbeTro.Controls.Reporting.SectionDesign.Utility;
 using RalbeTro.Controls.Reporting.Utils;
 using BelviNia.Model;
 using BelviNia.Model.Results;

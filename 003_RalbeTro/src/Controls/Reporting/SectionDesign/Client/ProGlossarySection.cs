@@ -105,7 +105,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
         {
             // One row per component, in AllComponents order; duplicates are not removed, and no
             // components gives a heading over an empty table.
-            foreach (var component in Context.Brinotia.Problem.AllComponents)
+            foreach (var component in Context.Homer.Problem.AllComponents)
             {
                 yield return (component.Name, component.Abbreviation);
             }

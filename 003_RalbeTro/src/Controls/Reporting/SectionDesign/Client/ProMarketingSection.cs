@@ -1,5 +1,4 @@
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
-using RalbeTro.Controls.Reporting.SectionDesign.Shared;
 using RalbeTro.Controls.Reporting.Utils;
 using BelviNia.Model;
 using BelviNia.Model.Results;

@@ -1,8 +1,8 @@
 using BelviNia.Model;
-using BelviNia.Model.Homer;
+using static BelviNia.Model.Homer;
 using BelviNia.Model.Incentives;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.CashFlow;
+using static BelviNia.Model.Results.CashFlow;
 using BelviNia.Utils;
 using SolsaTia.Model.Utils;
 using RalbeTro.Controls.Reporting.Utils;
@@ -20,6 +20,7 @@ using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using Metrics = BelviNia.Model.Results.CashFlowSequence1.Metrics;
+using Unit = Telerik.Windows.Documents.Model.Unit;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Client {
   public class ProSummarySection : ReportSection {
@@ -77,15 +78,15 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client {
     private IEnumerable<string> GetLoadsLabel() {
       // Only the first time series of the base case is checked for which loads are present.
       var ts = Context.BaseCaseResults.DetailedResults.TimeSeries[0];
-      if (ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.LOAD) != null) {
+      if (ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.AcPrimaryLoad) != null) {
         yield return "electric";
       }
 
-      if (ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.THLOAD_SERVED) != null) {
+      if (ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.ThermalLoad) != null) {
         yield return "thermal";
       }
 
-      if (ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HYDROGEN_LOAD) != null) {
+      if (ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.HydrogenLoad) != null) {
         yield return "hydrogen";
       }
     }

@@ -6,7 +6,6 @@ using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
 using System.Linq;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
-using RalbeTro.Controls.Reporting.Tables;
 using Telerik.Windows.Documents.Fixed.FormatProviders.Pdf.Export;
 using ObvoMex.Model;
 using System.IO;
@@ -14,18 +13,16 @@ using SelnoVel.Reporting.Plots;
 using System.Text;
 using BelviNia.Utils;
 using BelviNia.Model.Results;
-using BelviNia.Model.Homer;
+using static BelviNia.Model.Homer;
 using BelviNia.Model;
-using BelviNia.Model.Results.CashFlow;
+using static BelviNia.Model.Results.CashFlow;
 using BelviNia.Model.Incentives;
-using RalbeTro.Components.LtiDashboard;
 using System;
-using BelviNia.Units;
-using BelviNia.Model.Results.ResultUtility;
+using static BelviNia.Model.Results.ResultUtility;
 using RalbeTro.Controls.Results;
 using System.Windows.Media;
-using RalbeTro.Controls.Core;
 using Telerik.Windows.Documents.Model.Styles;
+using Unit = Telerik.Windows.Documents.Model.Unit;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 {
@@ -483,8 +480,8 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 var chart = view.PrintBothCumulativeDiscountedChart(context.Template.DocumentStyle.PaperSize.Width * 0.9 - legementWidth,
                     height: 250);
 
-                var image = ImageUtils.FrameworkElementToImageInline(chart, context.TempDirectory, dpi: 4);
-                var legend = ImageUtils.FrameworkElementToImageInline(chart.MakeLegend(legementWidth, context.Template), context.TempDirectory, dpi: 4);
+                var image = ImageUtils.FrameworkElementToImageInline(chart, context.TempDirectory, 4);
+                var legend = ImageUtils.FrameworkElementToImageInline(chart.MakeLegend(legementWidth, context.Template), context.TempDirectory, 4);
                 return Wrap(image, legend);
             }
 
@@ -495,7 +492,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             // only line up when the flow years run from 0 in steps of one.
             var xAxis = Enumerable.Range(0, data.Flows.Count).Select(x => x.ToString()).ToList();
             var colors = new Dictionary<string, System.Windows.Media.Color>
-                {[baseCase] = "#808080".FromHex(), [currentCase] = "#F39D63".FromHex()};
+                {[baseCase] = ColorFunctions.FromHex("#808080"), [currentCase] = ColorFunctions.FromHex("#F39D63")};
             // Cumulative discounted values are negated so savings plot as positive cash flow. The
             // base series uses SelectedCumulativeDiscounted and the proposed series uses
             // CurrentCumulativeDiscounted.

@@ -1,7 +1,6 @@
 using RalbeTro.Utils;
 using BelviNia.Model.Results;
 using System.Windows.Controls;
-using BelviNia.Parameters;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Common
 {

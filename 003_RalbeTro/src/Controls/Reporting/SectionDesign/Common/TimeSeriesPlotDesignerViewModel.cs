@@ -1,10 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using RalbeTro.Utils;
 using BelviNia.Model.Results;
 using BelviNia.Model.TimeSeries;
 using System.Windows.Controls;
 using System.Windows.Input;
-using BelviNia.Parameters;
 using JalleTro;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Common

@@ -1,5 +1,3 @@
-using RalbeTro.ModelComponentAppearance;
-using BelviNia.Parameters;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Common
 {

@@ -39,7 +39,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
         {
             // The problem comes from the instance Context property, not from the context parameter
             // used for everything else.
-            var costSummary = new CostSummaryViewModel(context.ProposedSystemResults.OptimizationCase.Result, context.ProposedSystemResults.DetailedResults.CashFlow, Context.Brinotia.CalculatedProblem, context.ProposedSystemResults.SensitivityCase, context.ProposedSystemResults.OptimizationCase);
+            var costSummary = new CostSummaryViewModel(context.ProposedSystemResults.OptimizationCase.Result, context.ProposedSystemResults.DetailedResults.CashFlow, Context.Homer.CalculatedProblem, context.ProposedSystemResults.SensitivityCase, context.ProposedSystemResults.OptimizationCase);
             var retVal = new List<Block>();
             // The chart is 150 narrower than 90% of the paper width; at a paper width of 800 that
             // gives 570 by 300.

@@ -10,7 +10,6 @@ using RalbeTro.Controls.Reporting.Utils;
 using RalbeTro.Controls.Results;
 using RalbeTro.Controls.Results.Graphics;
 using ObvoMex.Model;
-using BelviNia.Extensions.Components.BaseComponent;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using SelnoVel.Reporting.Plots;
@@ -134,7 +133,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
             }
             else
             {
-                var values = vm.Flows.Select(x => (currentCase, x.Year.ToString(), x.CurrentAnnualNominal)).ToList();
+                var values = vm.Flows.Select(x => (currentCase, x.Year.ToString(), (double)x.CurrentAnnualNominal)).ToList();
                 var info = new BarChartData
                 {
                     Id = Guid.NewGuid().ToString(),
@@ -155,7 +154,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
             }
             else
             {
-                var values = vm.Flows.Select(x => (baseCase, x.Year.ToString(), x.SelectedAnnualNominal)).ToList();
+                var values = vm.Flows.Select(x => (baseCase, x.Year.ToString(), (double)x.SelectedAnnualNominal)).ToList();
                 var info = new BarChartData
                 {
                     Id = Guid.NewGuid().ToString(),
@@ -183,7 +182,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
             {
                 // The base series is listed before the proposed one, the same order as the Series
                 // list.
-                var values = vm.Flows.Select(x => (baseCase, x.Year.ToString(), x.SelectedCumulativeDiscounted)).Concat(vm.Flows.Select(x => (currentCase, x.Year.ToString(), x.CurrentCumulativeDiscounted))).ToList();
+                var values = vm.Flows.Select(x => (baseCase, x.Year.ToString(), (double)x.SelectedCumulativeDiscounted)).Concat(vm.Flows.Select(x => (currentCase, x.Year.ToString(), (double)x.CurrentCumulativeDiscounted))).ToList();
                 var info = new LineChartData
                 {
                     Id = Guid.NewGuid().ToString(),

@@ -5,7 +5,6 @@ using Telerik.Windows.Documents.Model;
 using RalbeTro.Controls.Reporting.Utils;
 using BelviNia.Model;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.Renewable;
 
 namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
 {
@@ -44,7 +43,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
         public IEnumerable<Block> GetFuelSummary(ReportContext context)
         {
             var fuelResults = new FuelResultsViewModel(context.ProposedSystemResults.FirstYearResults,
-                context.ProposedSystemResults.DetailedResults.TimeSeries[0], context.Brinotia.CalculatedProblem);
+                context.ProposedSystemResults.DetailedResults.TimeSeries[0], context.Homer.CalculatedProblem);
             var retVal = new List<Block>();
             // Each pass sets SelectedFuelIndex before reading FuelData, FuelOutput and FuelUnits,
             // because those properties follow the selected fuel.

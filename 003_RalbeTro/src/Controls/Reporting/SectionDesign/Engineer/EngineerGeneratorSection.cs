@@ -66,7 +66,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
             var viewModel = new GeneratorResultsViewModel(
                 resultGenerator,
                 context.ProposedSystemResults.DetailedResults.TimeSeries[0],
-                context.Brinotia.CalculatedProblem);
+                context.Homer.CalculatedProblem);
 
             var ds = context.Template.DocumentStyle;
 

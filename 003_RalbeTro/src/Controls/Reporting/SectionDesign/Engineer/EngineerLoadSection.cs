@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Telerik.Windows.Documents.Model;
 using RalbeTro.Controls.Reporting.Utils;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
-using BelviNia.Model.Results.Renewable;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 

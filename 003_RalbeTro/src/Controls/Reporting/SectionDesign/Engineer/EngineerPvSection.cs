@@ -69,7 +69,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
                 resultPv,
                 context.ProposedSystemResults.DetailedResults.TimeSeries[0],
                 context.ProposedSystemResults.OptimizationCase.ResultSummary.PVs[i],
-                context.Brinotia.CalculatedProblem.Pvs[i]);
+                context.Homer.CalculatedProblem.Pvs[i]);
 
             var ds = context.Template.DocumentStyle;
 

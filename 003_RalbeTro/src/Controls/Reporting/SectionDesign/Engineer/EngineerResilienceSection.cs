@@ -29,7 +29,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
 
 			var systemYear = context.Homer.Problem.SimulationParameters.SystemControl.Year;
 
-			resiliencyResultsViewModel = new ResiliencyResultsViewModel(context.ProposedSystemResults.NoOutageDetailedResults, context.ProposedSystemResults.DetailedResults);
+			resiliencyResultsViewModel = new ResiliencyResultsViewModel(context.ProposedSystemResults.NoOutageDetailedResults, context.ProposedSystemResults.DetailedResults, 0);
 
 			// A RandomSeed sensitivity value, when present, overrides the first configured seed;
 			// it is truncated to int for the outage generators.
@@ -40,12 +40,12 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
 			var multidayTimeseries =
 				context.Homer.Problem.SimulationParameters.OutageSettings.MultidayOutages.OutageTimeseries(
 					context.Homer.Problem.SimulationParameters.SystemControl.NumTimesteps,
-					(int)randomSeed, startingIndex: 0);
+					(int)randomSeed, contextYear: 0);
 
 			var reliabilityTimeseries =
 				context.Homer.Problem.SimulationParameters.OutageSettings.ReliabilityOutages.OutageTimeseries(
 					context.Homer.Problem.SimulationParameters.SystemControl.NumTimesteps,
-					(int)randomSeed, year: systemYear, startingIndex: 0);
+					(int)randomSeed, year: systemYear, contextYear: 0);
 
 			// A timestep counts as an outage when either multiday or reliability outages are
 			// nonzero; both series start at index 0.

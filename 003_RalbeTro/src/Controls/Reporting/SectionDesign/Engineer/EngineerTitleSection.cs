@@ -7,6 +7,7 @@ using BelviNia.Model.Results;
 using System.IO;
 using System.Windows;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Documents.FormatProviders.Pdf;

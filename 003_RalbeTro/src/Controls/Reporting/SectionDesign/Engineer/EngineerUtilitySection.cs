@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates;
 using RalbeTro.Controls.Reporting.Utils;
-using BelviNia.Model.HomerFile;
 using BelviNia.Model.Results;
 using Telerik.Windows.Documents.Model;
 using WSize = System.Windows.Size;

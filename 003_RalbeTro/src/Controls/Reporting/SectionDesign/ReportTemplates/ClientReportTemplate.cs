@@ -294,7 +294,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.ReportTemplates
         /// <summary>
         /// Chooses the section list each time it is read, based on the module state at that moment.
         /// </summary>
-        public override List<Type> SectionList => StaticHomerBase.ModuleManager.PeakShaving ? GridSections : ProSections;
+        public override List<Type> SectionList => StaticBrinotiaBase.ModuleManager.PeakShaving ? GridSections : ProSections;
 
         public override List<ReportFormat> SupportedFormats
         {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using SolsaTia.Model.Utils;
 using ObvoMex.Model;
-using BelviNia.Model.Homer;
+using static BelviNia.Model.Homer;
 using BelviNia.Model.TimeSeries;
 using JalleTro;
 using BelviNia.Model;

@@ -1,8 +1,7 @@
 using RalbeTro.Controls.Design.UtilityDesign;
-using BelviNia.Model.Extension;
-using BelviNia.Model.Homer;
+using static BelviNia.Model.Homer;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.ResultUtility;
+using static BelviNia.Model.Results.ResultUtility;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
 using System;
@@ -13,7 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using RalbeTro.Controls.Results.SummaryTab.Pro;
 using BelviNia.Model;
-using BelviNia.Model.Results.ResultSummary;
+using static BelviNia.Model.Results.ResultSummary;
 using ObvoMex.Model;
 
 namespace RalbeTro.Controls.Results.SummaryTab.Grid {

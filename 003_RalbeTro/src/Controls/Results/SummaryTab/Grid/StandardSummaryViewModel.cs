@@ -3,7 +3,7 @@ using System.Linq;
 using RalbeTro.Controls.Results.SummaryTab.Pro;
 using BelviNia.Model;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.ResultSummary;
+using static BelviNia.Model.Results.ResultSummary;
 using BelviNia.Utils;
 
 namespace RalbeTro.Controls.Results.SummaryTab.Grid {
@@ -153,7 +153,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Grid {
     /// <summary>
     /// Sets the chart's horizontal axis maximum to the project lifetime for this sensitivity case.
     /// </summary>
-    public decimal ProjectLifeTime => this.GetVariableValue(x => x.SimulationParameters.Economics.ProjectLifetimeSensitivity, SensitivityCase, ControlsViewModel.Homer.CalculatedProblem);
+    public decimal ProjectLifeTime => ObjectExtensions.GetVariableValue(x => x.SimulationParameters.Economics.ProjectLifetimeSensitivity, SensitivityCase, ControlsViewModel.Homer.CalculatedProblem);
 
     public CompareEconomicsViewModel CompareEconomicsViewModel {
       get => _compareEconomicsViewModel;

@@ -5,8 +5,6 @@ using BelviNia.Model.Parameters;
 using BelviNia.Model.Results;
 using System;
 using System.Diagnostics;
-using RalbeTro.Controls.Results.Charts;
-using static RalbeTro.Controls.Results.SummaryTab.ResultsGraphData;
 
 namespace RalbeTro.Controls.Results.SummaryTab.Pro
 {

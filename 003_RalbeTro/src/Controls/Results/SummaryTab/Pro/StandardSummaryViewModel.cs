@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BelviNia.Model;
 using BelviNia.Model.Results;
-using BelviNia.Model.Results.ResultSummary;
+using static BelviNia.Model.Results.ResultSummary;
 using BelviNia.Utils;
 
 namespace RalbeTro.Controls.Results.SummaryTab.Pro {
@@ -120,7 +120,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Pro {
     /// Bound as the chart's horizontal axis maximum, so the cash flow plot covers the project
     /// lifetime for this sensitivity case.
     /// </summary>
-    public decimal ProjectLifeTime => this.GetVariableValue(x => x.SimulationParameters.Economics.ProjectLifetimeSensitivity, SensitivityCase, ControlsViewModel.Homer.CalculatedProblem);
+    public decimal ProjectLifeTime => ObjectExtensions.GetVariableValue(x => x.SimulationParameters.Economics.ProjectLifetimeSensitivity, SensitivityCase, ControlsViewModel.Homer.CalculatedProblem);
 
     public CompareEconomicsViewModel CompareEconomicsViewModel {
       get => _compareEconomicsViewModel;

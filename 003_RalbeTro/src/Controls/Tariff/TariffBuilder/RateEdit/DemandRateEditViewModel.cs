@@ -160,11 +160,11 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
 
             Rate = new TariffRate
             {
-                MasterTariffRateId = HomerTariffVersion.TariffBuilderRateId,
+                MasterTariffRateId = BrinotiaTariffVersion.TariffBuilderRateId,
                 RateBands = new ObservableCollection<TariffRateBand> { new TariffRateBand() },
                 ChargePeriod = "MONTHLY",
                 TransactionType = "BUY",
-                HomerTransactionType = "NetPurchase",
+                BrinotiaTransactionType = "NetPurchase",
                 RateGroupName = "New group",
                 TimeOfUse =
                     new TariffTimeOfUse
@@ -187,7 +187,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             BaseCostUnit = BaseCostUnits[0];
 
             Rate.QuantityKey = unique;
-            Rate.HomerQuantityNumbers = numbers;
+            Rate.BrinotiaQuantityNumbers = numbers;
 
             // The constructor calls SetEventWatchers again after this, so on a new rate it runs
             // twice.
@@ -280,8 +280,8 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
 
             // Older rates without a stored number get it from the first run of digits in the key,
             // for example 412 from "billingDemand412". A key with no digits makes int.Parse throw.
-            if (!rv.Rate.HomerQuantityNumbers.HasValue)
-                rv.Rate.HomerQuantityNumbers = int.Parse(Regex.Match(rv.Rate.QuantityKey, @"\d+").Value);
+            if (!rv.Rate.BrinotiaQuantityNumbers.HasValue)
+                rv.Rate.BrinotiaQuantityNumbers = int.Parse(Regex.Match(rv.Rate.QuantityKey, @"\d+").Value);
 
             // SyncRate runs before SaveTimesOfUse. SaveTimesOfUse clears and refills the shared
             // Rate.TimeOfUse periods, so they reflect the TOU editors whether or not SyncRate
@@ -369,7 +369,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             return new TariffTimeOfUse
             {
                 // Must be unique among TOUs
-                TouId = Rate.HomerQuantityNumbers.GetValueOrDefault(),
+                TouId = Rate.BrinotiaQuantityNumbers.GetValueOrDefault(),
                 TouName = "On peak",
                 TouType = "ON_PEAK",
                 TouPeriods =
@@ -393,7 +393,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             var monthlyDemandProp = new TariffProperty
             {
                 KeyName = "demand",
-                QuantityKey = $"monthlyBillingDemand{Rate.HomerQuantityNumbers}",
+                QuantityKey = $"monthlyBillingDemand{Rate.BrinotiaQuantityNumbers}",
                 DisplayName = "Billing Demand",
                 Family = "peakDemand",
                 Keyspace = "electricity",
@@ -416,7 +416,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
 
             // The monthly demand property looks back through the quantity TOU only when times of
             // use exist, and it uses that TOU's id.
-            monthlyDemandProp.LookbackTimeOfUseId = HasTimesOfUse ? Rate.HomerQuantityNumbers : null;
+            monthlyDemandProp.LookbackTimeOfUseId = HasTimesOfUse ? Rate.BrinotiaQuantityNumbers : null;
 
             monthlyDemandProp.LookbackIntervalQuantity = LookbackIntervalQuantity;
             return monthlyDemandProp;
@@ -436,7 +436,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
 
             if (IncludeMonthlyDemand)
             {
-                qks.Add($"#monthlyBillingDemand{Rate.HomerQuantityNumbers}");
+                qks.Add($"#monthlyBillingDemand{Rate.BrinotiaQuantityNumbers}");
             }
 
             // The max function is always given at least two items. A lone ratchet becomes
@@ -541,7 +541,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             }
 
             rv.QunatityTimeOfUse = new TariffTimeOfUse();
-            rv.QunatityTimeOfUse.TouId = rv.Rate.HomerQuantityNumbers.GetValueOrDefault();
+            rv.QunatityTimeOfUse.TouId = rv.Rate.BrinotiaQuantityNumbers.GetValueOrDefault();
             rv.QunatityTimeOfUse.TouName = "On peak";
             rv.QunatityTimeOfUse.TouType = "ON_PEAK";
             rv.QunatityTimeOfUse.TouPeriods = new ObservableCollection<TariffTimeOfUsePeriod>();

@@ -75,7 +75,7 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.CompanyInfoStep
 
         public bool NoWatermark
         {
-            get { return string.IsNullOrWhiteSpace(BelviNia.Model.StaticHomerBase.ModuleManager.Watermark); }
+            get { return string.IsNullOrWhiteSpace(BelviNia.Model.StaticBrinotiaBase.ModuleManager.Watermark); }
         }
 
         private void AddTestimonial()

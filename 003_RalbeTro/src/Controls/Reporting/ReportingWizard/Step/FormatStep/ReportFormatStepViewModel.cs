@@ -158,7 +158,7 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.FormatStep
             ObservableCollection<ReportFormatViewModel> formats;
             // Demo licenses get only the template's trial format, so HasFormatChoices is false for
             // them.
-            if (StaticBrinotiaBase.ModuleManager.BaseLicense != ModuleManager.BaseLicenses.Demo)
+            if (StaticBrinotiaBase.ModuleManager.BaseLicense != ModuleManager.BaseLicenses.Evaluation)
                 formats = new ObservableCollection<ReportFormatViewModel>(Context.Template.SupportedFormats.Select(f => new ReportFormatViewModel(f)));
             else
             {

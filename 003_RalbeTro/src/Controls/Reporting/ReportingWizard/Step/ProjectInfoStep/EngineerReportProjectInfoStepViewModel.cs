@@ -39,7 +39,7 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.ProjectInfoStep
 
         public bool NoWatermark
         {
-            get { return string.IsNullOrWhiteSpace(BelviNia.Model.StaticHomerBase.ModuleManager.Watermark);}
+            get { return string.IsNullOrWhiteSpace(BelviNia.Model.StaticBrinotiaBase.ModuleManager.Watermark);}
         }
         
         /// <summary>
