@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using RalbeTro.HelperControls.Command;
 
 #endregion
 

@@ -13,7 +13,7 @@ using RalbeTro.Controls.Tariff.TariffBuilder;
 using ObvoMex.Model;
 using BelviNia.Model;
 using BelviNia.Model.Components.Utility;
-using BelviNia.Model.Currency;
+using static BelviNia.Model.Currency;
 using BelviNia.Utils;
 using JalleTro;
 using Microsoft.Win32;

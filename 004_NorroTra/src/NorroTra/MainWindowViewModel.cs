@@ -190,7 +190,7 @@ namespace NorroTra
                 await LibraryService.Instance.RefreshLibraries();
                 await LibraryService.Instance.IncludeLibrary("BRINOTIA Grid 1.5");
                 await LibraryService.Instance.IncludeLibrary("BRINOTIA Grid 1.8");
-                StaticBrinotiaBase.ModuleManager.EnableModule(ModuleManager.Module.Grid);
+                StaticBrinotiaBase.ModuleManager.EnableModule(ModuleManager.Module.PeakShaving);
             }
             catch (Exception e)
             {
@@ -204,7 +204,7 @@ namespace NorroTra
         {
             LibraryService.Initialize("BRINOTIA Front 1.0 Dev");          
             await LibraryService.Instance.RefreshLibraries();
-            StaticBrinotiaBase.ModuleManager.EnableModule(ModuleManager.Module.Front_Of_The_Meter);
+            StaticBrinotiaBase.ModuleManager.EnableModule(ModuleManager.Module.FrontOfTheMeter);
         }
 
         private void Import(object param)
