@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BelviNia.Model.Results;
+using RalbeTro.Controls.Results;
+using RalbeTro.Controls.TimeSeries;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The rules of the results and time-series view models that run without WPF: the statistics
+    /// of the time-series window, the saved profile settings, the event-window sums, the daily
+    /// EV profiles and the binding paths of the result table columns.
+    /// </summary>
+    public class ResultsTimeSeriesTests
+    {
+        [Fact]
+        public void HistogramSplitsTheRangeIntoEqualBucketsOfPercentages()
+        {
+            var values = new List<decimal> { 0, 1, 2, 3, 4, 5, 6, 7, 8, 10 };
+            var histogram = TimeSeriesViewModel.ComputeHistogram(values, 5);
+            Assert.Equal(5, histogram.Count);
+            Assert.Equal(100m, histogram.Sum(h => h.Frequency));
+            Assert.Equal(1m, histogram[0].Value);          // middle of [0, 2)
+            Assert.Equal(20m, histogram[0].Frequency);     // 0 and 1
+            Assert.Equal(20m, histogram[4].Frequency);     // 8 and the maximum, 10
+        }
+
+        [Fact]
+        public void HistogramOfEqualValuesIsOneFullBucket()
+        {
+            var histogram = TimeSeriesViewModel.ComputeHistogram(new List<decimal> { 3, 3, 3 }, 20);
+            Assert.Single(histogram);
+            Assert.Equal(3m, histogram[0].Value);
+            Assert.Equal(100m, histogram[0].Frequency);
+            Assert.Empty(TimeSeriesViewModel.ComputeHistogram(new List<decimal>(), 20));
+        }
+
+        [Fact]
+        public void CumulativeFrequencyEndsAtOneHundredPercentAtTheMaximum()
+        {
+            var values = Enumerable.Range(0, 100).Select(i => (decimal)i).ToList();
+            var cdf = TimeSeriesViewModel.ComputeCumulativeFrequency(values, 10);
+            Assert.Equal(10, cdf.Count);
+            Assert.Equal(99m, cdf.Last().Value);
+            Assert.Equal(100m, cdf.Last().Frequency);
+            Assert.True(cdf.Zip(cdf.Skip(1), (a, b) => b.Frequency >= a.Frequency).All(x => x));
+        }
+
+        [Fact]
+        public void DurationCurveCountsTheStepsEqualedOrExceeded()
+        {
+            var curve = TimeSeriesViewModel.ComputeDurationCurve(new List<decimal> { 2, 5, 1 });
+            Assert.Equal(new[] { 5m, 2m, 1m }, curve.Select(p => p.Value));
+            Assert.Equal(new[] { 1m, 2m, 3m }, curve.Select(p => p.Frequency));
+        }
+
+        [Fact]
+        public void SumOfEventSeriesAddsStepByStepOnTheFirstSeriesTimes()
+        {
+            var t0 = new DateTime(2007, 1, 1);
+            List<TimeStepData> Series(params decimal[] v) => v.Select((x, i) => new TimeStepData { Time = t0.AddHours(i), Value = x }).ToList();
+            var sum = ResultViewModelUtils.SumTimeStepData(new[] { Series(1, 2, 3), Series(10, 20, 30) });
+            Assert.Equal(new[] { 11m, 22m, 33m }, sum.Select(s => s.Value));
+            Assert.Equal(t0.AddHours(2), sum[2].Time);
+            Assert.Empty(ResultViewModelUtils.SumTimeStepData(new List<List<TimeStepData>>()));
+        }
+
+        [Fact]
+        public void DayProfileAveragesEachStepOfTheDay()
+        {
+            var t0 = new DateTime(2007, 1, 1);
+            var steps = Enumerable.Range(0, 48).Select(i => new TimeStepData { Time = t0.AddHours(i), Value = i < 24 ? 2 : 4 });
+            var profile = EvChargingResultsViewModel.DayProfile(steps, 60, 24);
+            Assert.Equal(24, profile.Count);
+            Assert.All(profile, v => Assert.Equal(3m, v));
+        }
+
+        private class Row
+        {
+            public Inner Summary { get; set; }
+            public List<Inner> Items { get; set; }
+        }
+
+        private class Inner
+        {
+            public decimal Size { get; set; }
+        }
+
+        [Fact]
+        public void ColumnBindingPathsAreReadFromTheRow()
+        {
+            var row = new Row { Summary = new Inner { Size = 4.5m }, Items = new List<Inner> { new Inner { Size = 1 }, new Inner { Size = 2 } } };
+            Assert.Equal(4.5m, ResultsTabularViewModel.Evaluate(row, "Summary.Size"));
+            Assert.Equal(2m, ResultsTabularViewModel.Evaluate(row, "Items[1].Size"));
+            Assert.Null(ResultsTabularViewModel.Evaluate(row, "Items[5].Size"));
+            Assert.Null(ResultsTabularViewModel.Evaluate(row, "Missing.Size"));
+        }
+    }
+}
