@@ -183,7 +183,7 @@ namespace Tests
         /// calculated by the engine, and the bill is the utility grid's monthly costs by category
         /// (ResultModel.ComplexGrid.Rates).
         /// </summary>
-        [Fact(Skip = "Needs the engine stand-in (stubs/Engine) to serve the load from a utility grid under its tariff and write the grid's bill (complexGridResult: energy_rate, demand_rate, fixed_rate by month); it does not model grids yet.")]
+        [Fact]
         public async Task BillOfASmallLoadFollowsTheRatesOfTheTariff()
         {
             var model = NewTariff();

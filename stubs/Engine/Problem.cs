@@ -49,6 +49,50 @@ namespace EngineStandIn
         }
     }
 
+    /// <summary>
+    /// One buying rate of the utility's tariff (the genability model's tariff.rates): its charge
+    /// type, amount (the first rate band), charge period, and the season and time-of-use periods
+    /// it applies in (none given: all year, all hours).
+    /// </summary>
+    internal class TariffCharge
+    {
+        public string Name, Group, ChargeType, ChargePeriod, ChargeClass;
+        public double Amount;
+        public int FromMonth = 1, FromDay = 1, ToMonth = 12, ToDay = 31;
+        public List<(int FromDay, int FromMinute, int ToDay, int ToMinute)> Periods = new List<(int, int, int, int)>();
+
+        /// <summary>Whether the rate applies at a time: inside its season and one of its periods.</summary>
+        public bool AppliesAt(DateTime t)
+        {
+            int Key(int month, int day) => month * 100 + day;
+            var now = Key(t.Month, t.Day);
+            var from = Key(FromMonth, FromDay);
+            var to = Key(ToMonth, ToDay);
+            var inSeason = from <= to ? now >= from && now <= to : now >= from || now <= to;
+            if (!inSeason) return false;
+            if (Periods.Count == 0) return true;
+            var day = ((int)t.DayOfWeek + 6) % 7; // 0 = Monday
+            var minute = t.Hour * 60 + t.Minute;
+            return Periods.Any(period =>
+            {
+                var onDay = period.FromDay <= period.ToDay ? day >= period.FromDay && day <= period.ToDay : day >= period.FromDay || day <= period.ToDay;
+                var end = period.ToMinute == 0 ? 24 * 60 : period.ToMinute;
+                var inHours = period.FromMinute < end ? minute >= period.FromMinute && minute < end : minute >= period.FromMinute || minute < end;
+                return onDay && inHours;
+            });
+        }
+    }
+
+    /// <summary>The utility grid (the problem's utility element) with its tariff's buying rates.</summary>
+    internal class UtilityGrid
+    {
+        public string Name = "", TariffName = "", MasterTariffId = "";
+        public double Limit = double.PositiveInfinity;
+        public double Co2Factor, CoFactor, UhcFactor, PmFactor, So2Factor, NoxFactor;
+        public List<TariffCharge> Charges = new List<TariffCharge>();
+        public IEnumerable<TariffCharge> Of(string chargeType) => Charges.Where(c => c.ChargeType == chargeType);
+    }
+
     /// <summary>One design: the size of each generator and each PV array.</summary>
     internal class DesignCase
     {
@@ -69,6 +113,7 @@ namespace EngineStandIn
         public bool DispatchLog;
         public List<Component> Generators = new List<Component>();
         public List<Component> Pvs = new List<Component>();
+        public UtilityGrid Utility;
         public List<string> Warnings = new List<string>();
 
         public double StepHours => StepMinutes / 60.0;
@@ -133,7 +178,60 @@ namespace EngineStandIn
                 c.Derating = D(pv, "derating_factor", 100) / 100;
                 p.Pvs.Add(c);
             }
+            p.Utility = ReadUtility(root["utility"], root["utility_settings"]);
             return p;
+        }
+
+        /// <summary>
+        /// The utility and the buying rates of its tariff (transaction type BUY, or none given).
+        /// Each rate's own season wins over its time of use's season.
+        /// </summary>
+        private static UtilityGrid ReadUtility(JToken utility, JToken settings)
+        {
+            if (utility == null || utility.Type == JTokenType.Null) return null;
+            var u = new UtilityGrid
+            {
+                Name = (string)utility["description"] ?? "",
+                Co2Factor = D(utility, "co2_emissions_factor", 0),
+                CoFactor = D(utility, "co_emissions_factor", 0),
+                UhcFactor = D(utility, "uhc_emissions_factor", 0),
+                PmFactor = D(utility, "pm_emissions_factor", 0),
+                So2Factor = D(utility, "so2_emissions_factor", 0),
+                NoxFactor = D(utility, "nox_emissions_factor", 0),
+            };
+            var tariff = utility["model"]?["tariff"];
+            u.TariffName = (string)tariff?["tariffName"] ?? "";
+            u.MasterTariffId = (string)tariff?["masterTariffId"] ?? "";
+            if ((bool?)settings?["has_interconnection_limit"] == true) u.Limit = D(settings, "interconnection_limit", 0);
+            foreach (var rate in tariff?["rates"] ?? new JArray())
+            {
+                var transaction = (string)rate["transactionType"];
+                if (transaction != null && transaction != "BUY") continue;
+                var band = rate["rateBands"]?.FirstOrDefault();
+                var tou = rate["timeOfUse"];
+                var season = rate["season"] is JObject s ? s : tou?["season"] as JObject;
+                var charge = new TariffCharge
+                {
+                    Name = (string)rate["rateName"] ?? "",
+                    Group = (string)rate["rateGroupName"] ?? "",
+                    ChargeClass = (string)rate["chargeClass"],
+                    ChargeType = (string)rate["chargeType"] ?? "",
+                    ChargePeriod = (string)rate["chargePeriod"] ?? "MONTHLY",
+                    Amount = D(band, "rateAmount", 0) * ((bool?)band?["isCredit"] == true ? -1 : 1),
+                };
+                if (season != null)
+                {
+                    charge.FromMonth = (int)D(season, "seasonFromMonth", 1);
+                    charge.FromDay = (int)D(season, "seasonFromDay", 1);
+                    charge.ToMonth = (int)D(season, "seasonToMonth", 12);
+                    charge.ToDay = (int)D(season, "seasonToDay", 31);
+                }
+                foreach (var period in tou?["touPeriods"] ?? new JArray())
+                    charge.Periods.Add(((int)D(period, "fromDayOfWeek", 0), (int)(D(period, "fromHour", 0) * 60 + D(period, "fromMinute", 0)),
+                        (int)D(period, "toDayOfWeek", 6), (int)(D(period, "toHour", 0) * 60 + D(period, "toMinute", 0))));
+                u.Charges.Add(charge);
+            }
+            return u;
         }
 
         /// <summary>Every combination of the components' sizes.</summary>

@@ -2,10 +2,12 @@
 // Model/Calculation/Engine.cs) starts as a child process for every calculation. The real engine
 // is not part of this project. This console program takes the same command lines
 // (-l|-j "<problem>" "<dir>/results.xml" [-m] [-s] [-b] [-h]), reads the problem the model writes
-// (problem.json, or the problem pipe with -m), runs a simple hour-by-hour energy balance and
-// life-cycle cost calculation for every combination of component sizes in the problem, and
-// writes what the model's readers read: results.bin (or the results pipe), warnings.xml and,
-// with -h, results.xml, timeseries.bin, cashflow.xml and the dispatch log when asked for.
+// (problem.json, or the problem pipe with -m), runs a simple hour-by-hour energy balance (with the
+// utility grid, if any, billed under its tariff) and life-cycle cost calculation for every
+// combination of component sizes in the problem, and writes what the model's readers read:
+// results.bin (or the results pipe), warnings.xml and, with -h, results.xml, timeseries.bin,
+// cashflow.xml, the utility's results.json when the problem has a utility, and the dispatch log
+// when asked for.
 using System;
 using System.IO;
 using System.IO.Pipes;
@@ -87,6 +89,8 @@ namespace EngineStandIn
                 Writers.WriteResultsXml(resultsXml, problem, outcome);
                 Writers.WriteTimeSeries(Path.Combine(directory, "timeseries.bin"), problem, outcome);
                 Writers.WriteCashFlow(Path.Combine(directory, "cashflow.xml"), problem, outcome);
+                if (outcome.Utility != null)
+                    Writers.WriteUtilityJson(Path.Combine(directory, "results.json"), problem, outcome);
                 if (problem.DispatchLog)
                     Writers.WriteDispatchLog(Path.Combine(directory, "timeseries.log"), problem, outcome);
             }

@@ -1,6 +1,7 @@
 // Stand-in for the calculation engine program brinotia.exe: a simple hour-by-hour energy balance
-// (PV first, generators in order for the rest, the remainder unmet) and the life-cycle costs of
-// one design case over the project lifetime.
+// (PV first, generators in order, then the utility grid up to its limit, the remainder unmet), the
+// utility bill under the tariff's rates month by month, and the life-cycle costs of one design
+// case over the project lifetime.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,28 @@ namespace EngineStandIn
         public double NpcTotal => NpcCapital + NpcReplacement + NpcOperating + NpcFuel - NpcSalvage;
     }
 
+    /// <summary>One tariff rate's quantity (kWh, peak kW or days) and charge in each month.</summary>
+    internal class ChargeResult
+    {
+        public TariffCharge Charge;
+        public double[] Quantity = new double[12];
+        public double[] Cost = new double[12];
+    }
+
+    /// <summary>The utility grid's purchases and its bill.</summary>
+    internal class UtilityResult
+    {
+        public string Name;
+        public double Purchased, Peak;
+        public double[] Purchases;
+        public double[] MonthlyPurchased = new double[12];
+        public List<ChargeResult> Energy = new List<ChargeResult>(), Demand = new List<ChargeResult>(), Fixed = new List<ChargeResult>();
+        public double EnergyCost => Energy.Sum(r => r.Cost.Sum());
+        public double DemandCost => Demand.Sum(r => r.Cost.Sum());
+        public double FixedCost => Fixed.Sum(r => r.Cost.Sum());
+        public double Bill => EnergyCost + DemandCost + FixedCost;
+    }
+
     internal class Outcome
     {
         public DesignCase Case;
@@ -26,6 +49,7 @@ namespace EngineStandIn
         public List<string> Errors = new List<string>();
         public List<ComponentResult> Generators = new List<ComponentResult>();
         public List<ComponentResult> Pvs = new List<ComponentResult>();
+        public UtilityResult Utility;
         public double Load, Served, Unmet, Excess, Shortage, ShortageHours, Production, RenewableProduction;
         public double MaxRenewablePenetration;
         public double Capital, Fuel, Om, Operating, Npc, Coe, Crf;
@@ -45,6 +69,7 @@ namespace EngineStandIn
             var pvs = p.Pvs.Select((g, i) => new ComponentResult { Name = g.Name, Size = c.Pvs[i], Output = new double[steps] }).ToList();
             o.ServedSeries = new double[steps];
             o.UnmetSeries = new double[steps];
+            if (p.Utility != null) o.Utility = new UtilityResult { Name = p.Utility.Name, Purchases = new double[steps] };
 
             for (var t = 0; t < steps; t++)
             {
@@ -69,6 +94,12 @@ namespace EngineStandIn
                     g.FuelUse[t] = p.Generators[i].Intercept * g.Size + p.Generators[i].Slope * output; // L/hr
                     g.Fuel += g.FuelUse[t] * h;
                 }
+                if (o.Utility != null && need > 0)
+                {
+                    var bought = Math.Min(need, p.Utility.Limit);
+                    o.Utility.Purchases[t] = bought;
+                    need -= bought;
+                }
                 o.UnmetSeries[t] = need;
                 o.ServedSeries[t] = load - need;
                 o.Load += load * h;
@@ -82,7 +113,8 @@ namespace EngineStandIn
             o.Shortage = o.Unmet;
             foreach (var g in gens) g.Production = g.Output.Sum() * h;
             foreach (var pv in pvs) { pv.Production = pv.Output.Sum() * h; pv.Hours = pv.Output.Count(x => x > 0) * h; }
-            o.Production = gens.Sum(g => g.Production) + o.RenewableProduction;
+            if (o.Utility != null) Bill(p, o.Utility);
+            o.Production = gens.Sum(g => g.Production) + o.RenewableProduction + (o.Utility?.Purchased ?? 0);
 
             // Economics over the project lifetime (real interest rate, whole years).
             var n = (int)Math.Round(p.ProjectLifetime);
@@ -114,20 +146,75 @@ namespace EngineStandIn
                 pv.Om = cost.Om * spec.OmMultiplier; // $/year
                 Costs(pv, cost, spec, spec.Lifetime, n, i0, pwf);
             }
+            if (o.Utility != null)
+            {
+                var u = p.Utility;
+                var bought = o.Utility.Purchased;
+                o.Co2 += bought * u.Co2Factor / 1000;
+                o.Co += bought * u.CoFactor / 1000;
+                o.Uhc += bought * u.UhcFactor / 1000;
+                o.Pm += bought * u.PmFactor / 1000;
+                o.So2 += bought * u.So2Factor / 1000;
+                o.Nox += bought * u.NoxFactor / 1000;
+            }
             o.Generators = gens;
             o.Pvs = pvs;
             var all = gens.Concat(pvs).ToList();
             o.Capital = all.Sum(x => x.Capital) + p.FixedCapital;
             o.Fuel = gens.Sum(g => g.FuelCost);
             o.Om = all.Sum(x => x.Om) + p.FixedOm;
-            o.Npc = all.Sum(x => x.NpcTotal) + p.FixedCapital + (p.FixedOm + p.ShortagePenalty * o.Shortage) * pwf;
+            var bill = o.Utility?.Bill ?? 0;
+            o.Npc = all.Sum(x => x.NpcTotal) + p.FixedCapital + (p.FixedOm + p.ShortagePenalty * o.Shortage + bill) * pwf;
             o.Operating = o.Npc * o.Crf - o.Capital * o.Crf;
             o.Coe = o.Served > 0 ? o.Npc * o.Crf / o.Served : 0;
 
             o.Feasible = o.Load <= 0 || o.Shortage / o.Load <= p.MaxCapacityShortage + 1e-9;
             if (!o.Feasible) o.Errors.Add("Capacity shortage exceeds the maximum annual capacity shortage.");
-            if (!keepSeries) { foreach (var x in all) { x.Output = null; x.FuelUse = null; } o.ServedSeries = o.UnmetSeries = null; }
+            if (!keepSeries) { foreach (var x in all) { x.Output = null; x.FuelUse = null; } o.ServedSeries = o.UnmetSeries = null; if (o.Utility != null) o.Utility.Purchases = null; }
             return o;
+        }
+
+        /// <summary>
+        /// The month-by-month bill: each energy rate charges the kWh bought while it applies, each
+        /// demand rate the month's peak kW bought while it applies, each fixed rate its amount for
+        /// every month it applies in (a daily one for every day it applies on).
+        /// </summary>
+        private static void Bill(Problem p, UtilityResult u)
+        {
+            var h = p.StepHours;
+            var start = new DateTime(p.Year, 1, 1);
+            ChargeResult New(TariffCharge c) => new ChargeResult { Charge = c };
+            u.Energy = p.Utility.Of("CONSUMPTION_BASED").Select(New).ToList();
+            u.Demand = p.Utility.Of("DEMAND_BASED").Select(New).ToList();
+            u.Fixed = p.Utility.Of("FIXED_PRICE").Select(New).ToList();
+            var days = u.Fixed.Select(_ => new HashSet<DateTime>()).ToList();
+            for (var t = 0; t < u.Purchases.Length; t++)
+            {
+                var time = start.AddMinutes((double)t * p.StepMinutes);
+                var m = time.Month - 1;
+                var bought = u.Purchases[t];
+                u.MonthlyPurchased[m] += bought * h;
+                u.Peak = Math.Max(u.Peak, bought);
+                foreach (var r in u.Energy)
+                    if (r.Charge.AppliesAt(time)) r.Quantity[m] += bought * h;
+                foreach (var r in u.Demand)
+                    if (r.Charge.AppliesAt(time)) r.Quantity[m] = Math.Max(r.Quantity[m], bought);
+                for (var k = 0; k < u.Fixed.Count; k++)
+                    if (u.Fixed[k].Charge.AppliesAt(time)) days[k].Add(time.Date);
+            }
+            u.Purchased = u.MonthlyPurchased.Sum();
+            foreach (var r in u.Energy.Concat(u.Demand))
+                for (var m = 0; m < 12; m++) r.Cost[m] = r.Quantity[m] * r.Charge.Amount;
+            for (var k = 0; k < u.Fixed.Count; k++)
+            {
+                var r = u.Fixed[k];
+                for (var m = 0; m < 12; m++)
+                {
+                    var inMonth = days[k].Count(d => d.Month == m + 1);
+                    r.Quantity[m] = inMonth;
+                    r.Cost[m] = r.Charge.ChargePeriod == "DAILY" ? inMonth * r.Charge.Amount : inMonth > 0 ? r.Charge.Amount : 0;
+                }
+            }
         }
 
         /// <summary>

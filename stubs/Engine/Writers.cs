@@ -1,7 +1,8 @@
 // Stand-in for the calculation engine program brinotia.exe: the output files in the layouts the
 // model reads (results.bin: ResultSummaryReader + EngineBinaryReader; warnings.xml:
 // SolutionReport.Read; results.xml: ResultModel.Create; timeseries.bin: TimeSeriesData;
-// cashflow.xml: CashFlow.Create(file); timeseries.log: DispatchLog).
+// cashflow.xml: CashFlow.Create(file); timeseries.log: DispatchLog); the utility grid's bill as
+// results.xml's complexGridResult, read by ResultComplexRateGrid.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +14,7 @@ using BelviNia.Model;
 using BelviNia.Model.BRINOTIA2XML;
 using BelviNia.Model.HOMER2XML;
 using BelviNia.Model.Results;
+using Newtonsoft.Json;
 using Res = BelviNia.Properties.Resources;
 
 namespace EngineStandIn
@@ -76,7 +78,18 @@ namespace EngineStandIn
                     w.Write(0u); // wind turbines
                     w.Write(0u); // converter count (ignored)
                     w.Write(0u); // storage
-                    w.Write(0u); // utility / grid
+                    if (o.Utility == null) w.Write(0u); // utility / grid
+                    else
+                    {
+                        w.Write(1u);
+                        w.Write(1u); // this run's one utility
+                        F(w, UtilitySize(p, o));
+                        F(w, o.Utility.DemandCost);
+                        F(w, o.Utility.EnergyCost + o.Utility.FixedCost);
+                        F(w, 0); // sales income
+                        F(w, o.Utility.Purchased);
+                        F(w, 0); // sold
+                    }
                     w.Write(0u); // thermal load controller
                     w.Write(0u); // converter
                     w.Write(0u); // boiler
@@ -95,6 +108,52 @@ namespace EngineStandIn
                     w.Write(0); // regulation markets
                 }
             }
+        }
+
+        /// <summary>The utility's size: its interconnection limit, else the peak bought.</summary>
+        private static double UtilitySize(Problem p, Outcome o) =>
+            double.IsPositiveInfinity(p.Utility.Limit) ? o.Utility.Peak : p.Utility.Limit;
+
+        /// <summary>
+        /// results.json beside results.xml (ResultModel.Create reads it as ResultUtility): the
+        /// tariff's summary and one line item per rate for the year.
+        /// </summary>
+        public static void WriteUtilityJson(string path, Problem p, Outcome o)
+        {
+            var u = o.Utility;
+            ResultUtility.Item Item(ChargeResult r, ResultUtility.Item.ChargeTypes type, double quantity) => new ResultUtility.Item
+            {
+                RateGroupName = r.Charge.Group,
+                RateName = r.Charge.Name,
+                ItemQuantity = (decimal)quantity,
+                RateAmount = (decimal)r.Charge.Amount,
+                Cost = (decimal)r.Cost.Sum(),
+                ChargeType = type,
+                ChargeClass = Enum.TryParse<ResultUtility.Item.ChargeClasses>(r.Charge.ChargeClass?.Split(',')[0].Trim(), out var c) ? c : ResultUtility.Item.ChargeClasses.NONE,
+            };
+            var result = new ResultUtility
+            {
+                Results = new List<ResultUtility.Result>
+                {
+                    new ResultUtility.Result
+                    {
+                        MasterTariffId = p.Utility.MasterTariffId,
+                        TariffName = p.Utility.TariffName,
+                        Summary = new ResultUtility.Summary
+                        {
+                            TotalConsumptionCharge = (decimal)u.EnergyCost,
+                            TotalDemandCharge = (decimal)u.DemandCost,
+                            TotalFixedRate = (decimal)u.FixedCost,
+                            TotalCost = (decimal)u.Bill,
+                        },
+                        Items = u.Energy.Select(r => Item(r, ResultUtility.Item.ChargeTypes.CONSUMPTION_BASED, r.Quantity.Sum()))
+                            .Concat(u.Demand.Select(r => Item(r, ResultUtility.Item.ChargeTypes.DEMAND_BASED, r.Quantity.Sum())))
+                            .Concat(u.Fixed.Select(r => Item(r, ResultUtility.Item.ChargeTypes.FIXED_PRICE, r.Quantity.Count(q => q > 0))))
+                            .ToList(),
+                    },
+                },
+            };
+            File.WriteAllText(path, JsonConvert.SerializeObject(result, Formatting.Indented));
         }
 
         public static void WriteWarnings(string path, Problem p, List<Outcome> outcomes)
@@ -172,6 +231,7 @@ namespace EngineStandIn
                         custom_component = new simulation_result_optimizationQuantity[0],
                         pv_dc = new simulation_result_optimizationQuantity[0],
                         grid = new simulation_result_optimizationQuantity[0],
+                        utility = o.Utility == null ? null : OQ(UtilitySize(p, o), "kW", 1),
                         dispatch_strategy = p.ControllerName,
                     },
                     cost_summary = new simulation_resultsCost_summary
@@ -189,6 +249,13 @@ namespace EngineStandIn
                             capital_cost = Q(p.FixedCapital, "$"),
                             om_cost = Q(p.FixedOm, "$/yr"),
                         },
+                        utility = o.Utility == null ? null : new simulation_resultsCost_breakdownInfo
+                        {
+                            description = o.Utility.Name,
+                            capital_cost = Q(0, "$"),
+                            om_cost = Q(o.Utility.Bill, "$/yr"),
+                            annualized_cost = Q(o.Utility.Bill, "$/yr"),
+                        },
                         total = new simulation_resultsCost_breakdownInfo
                         {
                             description = "Total",
@@ -202,6 +269,7 @@ namespace EngineStandIn
                     {
                         generator = o.Generators.Select((g, i) => Q(g.Production, "kWh/yr", i + 1)).ToArray(),
                         pv = o.Pvs.Select((g, i) => Q(g.Production, "kWh/yr", i + 1)).ToArray(),
+                        grid_purchases = o.Utility == null ? null : Q(o.Utility.Purchased, "kWh/yr"),
                         total = Q(o.Production, "kWh/yr"),
                     },
                     annual_electric_consumption = new simulation_resultsAnnual_electric_consumption
@@ -248,9 +316,62 @@ namespace EngineStandIn
                         capacity_factor = Q(g.Size > 0 ? g.Production / (g.Size * 8760) * 100 : 0, "%"),
                         solar_penetration = Q(o.Load > 0 ? g.Production / o.Load * 100 : 0, "%"),
                     }).ToArray(),
+                    utility = Utility(o.Utility),
                 },
             };
             Serialize(path, results);
+        }
+
+        /// <summary>
+        /// The utility's bill: one labelled year per tariff rate, month by month with the year's
+        /// sum as the annual entry, and the annual totals.
+        /// </summary>
+        private static complexGridResult Utility(UtilityResult u)
+        {
+            if (u == null) return null;
+            complexResultByMonth Year(ChargeResult r, Func<int, complexRateResult> month)
+            {
+                var months = Enumerable.Range(0, 13).Select(month).ToArray();
+                return new complexResultByMonth
+                {
+                    label = r.Charge.Name,
+                    jan = months[0], feb = months[1], mar = months[2], apr = months[3], may = months[4], jun = months[5],
+                    jul = months[6], aug = months[7], sep = months[8], oct = months[9], nov = months[10], dec = months[11],
+                    annual = months[12],
+                };
+            }
+            double Of(double[] values, int m, bool peak = false) => m < 12 ? values[m] : peak ? values.Max() : values.Sum();
+            return new complexGridResult
+            {
+                annual = new complexGridResultAnnual
+                {
+                    total_cost = Q(u.Bill, "$"),
+                    total_grid_purchases = Q(u.Purchased, "kWh"),
+                    total_grid_sales = Q(0, "kWh"),
+                    total_net_grid_purchases = Q(u.Purchased, "kWh"),
+                    energy_charge = Q(u.EnergyCost, "$"),
+                    demand_charge = Q(u.DemandCost, "$"),
+                    demand_response_charge = Q(0, "$"),
+                    minimum_charge = Q(0, "$"),
+                    fixed_charge = Q(u.FixedCost, "$"),
+                },
+                energy_rate = u.Energy.Select(r => Year(r, m => new complexRateResultEnergy
+                {
+                    energy_purchased = Q(Of(r.Quantity, m), "kWh"),
+                    energy_sold = Q(0, "kWh"),
+                    net_energy_purchased = Q(Of(r.Quantity, m), "kWh"),
+                    energy_charge = Q(Of(r.Cost, m), "$"),
+                })).ToArray(),
+                demand_rate = u.Demand.Select(r => Year(r, m => new complexRateResultDemand
+                {
+                    peak_demand = Q(Of(r.Quantity, m, true), "kW"),
+                    demand_charge = Q(Of(r.Cost, m), "$"),
+                })).ToArray(),
+                fixed_rate = u.Fixed.Select(r => Year(r, m => new complexRateResultFixed
+                {
+                    fixed_charge = Q(Of(r.Cost, m), "$"),
+                })).ToArray(),
+            };
         }
 
         private static simulation_resultsEmissions Emissions(double co2, double co, double uhc, double pm, double so2, double nox) =>
@@ -298,6 +419,7 @@ namespace EngineStandIn
             if (o.Pvs.Count > 0) columns.Add((Res.uitext098, "kW/m2", o.Solar));
             foreach (var pv in o.Pvs)
                 columns.Add((Res.uitext106.Replace("{0}", pv.Name), "kW", pv.Output));
+            if (o.Utility != null) columns.Add((Res.uitext135, "kW", o.Utility.Purchases));
             var renewable = o.LoadSeries.Select((l, t) => l > 0 ? o.Pvs.Sum(pv => pv.Output[t]) / l * 100 : 0).ToArray();
             columns.Add((Res.uitext150, "%", renewable));
 
@@ -352,6 +474,29 @@ namespace EngineStandIn
                     discounted_operating_cost = operating.Select((v, y) => v * Factor(y)).ToArray(),
                     discounted_fuel_cost = fuel.Select((v, y) => v * Factor(y)).ToArray(),
                     discounted_salvage_value = salvage.Select((v, y) => v * Factor(y)).ToArray(),
+                });
+            }
+            if (o.Utility != null)
+            {
+                var operating = years.Select(y => y == 0 ? 0 : (decimal)o.Utility.Bill).ToArray();
+                var none = years.Select(_ => 0m).ToArray();
+                nominal.Add(new homermlCash_flowNominal_cash_flows
+                {
+                    component_name = o.Utility.Name,
+                    nominal_capital_cost = none,
+                    nominal_replacement_cost = none,
+                    nominal_operating_cost = operating,
+                    nominal_fuel_cost = none,
+                    nominal_salvage_value = none,
+                });
+                discounted.Add(new homermlCash_flowDiscounted_cash_flows
+                {
+                    component_name = o.Utility.Name,
+                    discounted_capital_cost = none,
+                    discounted_replacement_cost = none,
+                    discounted_operating_cost = operating.Select((v, y) => v * Factor(y)).ToArray(),
+                    discounted_fuel_cost = none,
+                    discounted_salvage_value = none,
                 });
             }
             var doc = new CashFlow.homerml
