@@ -17,7 +17,7 @@ namespace Tests
     /// The library editor's item checks (004_NorroTra, ObvoMex.Utils) over a small local library in a temp folder,
     /// on generators, batteries and custom components. Needs a ProjectReference to 004_NorroTra/NorroTra.csproj.
     /// LibraryBuilder.Run, GeneratorItemUtils and LibraryItemNameUtils hold MessageBoxResult locals, so Mono cannot
-    /// compile them without WPF's PresentationFramework; only the checks that need no WPF run here.
+    /// compile them without WPF's PresentationFramework: their tests are skipped here (see NeedsWpf).
     /// </summary>
     public class LibraryBuilderTests : IDisposable
     {
@@ -167,6 +167,107 @@ namespace Tests
             var order = new[] { "Zeta", "Generic", "Omega", "Beta", "Unknown", "Alpha" }
                 .OrderBy(name => manufacturers.FirstOrDefault(m => m.Name == name), new ManufacturerComparer());
             Assert.Equal(new[] { "Unknown", "Alpha", "Omega", "Generic", "Beta", "Zeta" }, order.ToArray());
+        }
+        // LibraryBuilder.Run, GeneratorItemUtils and LibraryItemNameUtils: Mono compiles each method whole, and these hold
+        // MessageBoxResult locals, so they cannot run without WPF's PresentationFramework. Passing with an assembly of
+        // that name holding MessageBox, MessageBoxButton and MessageBoxResult beside the tests.
+        private const string NeedsWpf = "Needs PresentationFramework (MessageBoxResult), which Mono lacks";
+
+        private LibraryGroup Group<T>() => _library.GetAllGroups().Single(g => g.CreateItem().Type == typeof(T));
+
+        [Fact(Skip = NeedsWpf)]
+        public void RunRepairsLogsAndSortsASmallLibrary()
+        {
+            _library.AddNewItem("Alpha", new Manufacturer { Name = "Alpha", Subscription = Manufacturer.Levels.Enterprise });
+            var small = _library.AddNewItem("10kW Genset", _bundled.CreateByName<Generator>("10kW Genset"));
+            small.Data.CostMatrix.Add(new Cost { Quantity = 20 });
+            _library.SetDefault(small);
+            var big = _bundled.CreateByName<Generator>("50kW Genset");
+            big.Manufacturer = big.Brand = "Alpha";
+            _library.AddNewItem("50kW Genset", big);
+
+            var log = new LibraryBuilder(_library).Run();
+
+            Assert.Contains($"Missing default item for group {Group<Manufacturer>().PathName}. Please add a default item.", log);
+            Assert.DoesNotContain($"group {Group<Generator>().PathName}", log);
+            Assert.Contains("Brand  changed to Generic in 10kW Genset", log);
+            Assert.Contains("Removing extra rows from cost table: 10kW Genset", log);
+            // Components sort by manufacturer (an enterprise one before Generic), other kinds by name.
+            Assert.Equal(new[] { "50kW Genset", "10kW Genset" }, _library.GetItems<Generator>().Select(i => i.Name).ToArray());
+            Assert.Equal(new[] { "Alpha", "Generic" }, _library.GetItems<Manufacturer>().Select(i => i.Name).ToArray());
+            var stored = Stored<Generator>("10kW Genset");
+            Assert.Equal("Generic", stored.Brand);
+            Assert.Equal(new[] { 10m }, stored.CostMatrix.Select(c => c.Quantity).ToArray());
+            Assert.Contains("<Name>50kW Genset</Name>", File.ReadAllText(Path.Combine(_folder, "Library.xml")));
+        }
+
+        [Fact(Skip = NeedsWpf)]
+        public void RunDropsItemsWithoutAFileAndAddsFilesWithoutAnItem()
+        {
+            var feeder = (LibraryItem)_library.AddNewItem("Feeder", new BelviNia.Model.Grids.Grid());
+            var spare = (LibraryItem)_library.AddNewItem("Spare", new BelviNia.Model.Grids.Grid());
+            File.Delete(spare.FilePath);
+            var orphan = Path.Combine(Path.GetDirectoryName(feeder.FilePath), "Orphan.xml");
+            File.Copy(feeder.FilePath, orphan);
+
+            var log = new LibraryBuilder(_library).Run();
+
+            Assert.Contains($"Missing file: {spare.FilePath}. Item removed from library....", log);
+            Assert.Contains($"Adding item: {orphan}", log);
+            // The added file's item is named after its data, made unique in the group, and written under that name.
+            Assert.Equal(new[] { "Feeder", "Feeder (1)" }, _library.GetItems<BelviNia.Model.Grids.Grid>().Select(i => i.Name).ToArray());
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(feeder.FilePath), "Feeder (1).xml")));
+        }
+
+        [Fact(Skip = NeedsWpf)]
+        public void RunReportsDefaultNamesDuplicatesAndSuspiciousNamesAndFixesFileNames()
+        {
+            var grids = Group<BelviNia.Model.Grids.Grid>();
+            _library.AddNewItem("Abc", new BelviNia.Model.Grids.Grid());
+            _library.AddNewItem("ABC", new BelviNia.Model.Grids.Grid());
+            _library.AddNewItem("Copy of feeder (2)", new BelviNia.Model.Grids.Grid());
+            var padded = (LibraryItem)_library.AddNewItem(" Pump", new BelviNia.Model.Grids.Grid());
+            grids.DefaultItemName = "abc";
+
+            var log = new LibraryBuilder(_library).Run();
+
+            Assert.Contains($"Invalid default item name for group {grids.PathName}. No item in this group has the name abc.", log);
+            Assert.Contains("Duplicate name found: abc in group Grid", log);
+            Assert.Contains("Found suspicious string 'Copy' in component name: 'Copy of feeder (2)'", log);
+            Assert.Contains("Found suspicious string '(#)' in component name: 'Copy of feeder (2)'", log);
+            // A trimmed name gets a file named after it.
+            Assert.Contains("Removed leading and/or trailing spaces from component name: ' Pump'", log);
+            Assert.Contains("Changed filename  Pump.xml to Pump.xml", log);
+            Assert.Equal("Pump", padded.Name);
+            Assert.Equal(Path.Combine(grids.DirectoryPath, "Pump.xml"), padded.FilePath);
+            Assert.Equal("Pump", Stored<BelviNia.Model.Grids.Grid>("Pump").Name);
+            Assert.False(File.Exists(Path.Combine(grids.DirectoryPath, " Pump.xml")));
+        }
+
+        [Fact(Skip = NeedsWpf)]
+        public void FixedCapacityGeneratorsKeepOneCostRowOfTheirCapacityOrOfOneKilowattWhenAutosized()
+        {
+            var genset = _bundled.CreateByName<Generator>("10kW Genset");
+            genset.Brand = genset.Manufacturer;
+            genset.CostMatrix[0].Quantity = 7;
+            var context = new LibraryBuilderContext(_library) { CurrentItem = new LibraryItem<Generator> { Name = genset.Name, Data = genset } };
+            GeneratorItemUtils.Check(context);
+            Assert.Equal("Cost table quantity changed to the fixed capacity: 10kW Genset" + Environment.NewLine, context.Log.ToString());
+            Assert.Equal(10m, genset.CostMatrix[0].Quantity);
+
+            genset.Autosize = true;
+            context.Log.Clear();
+            GeneratorItemUtils.Check(context);
+            Assert.Equal("Autosize generator cost matrix quantity changed to 1 kW: 10kW Genset." + Environment.NewLine, context.Log.ToString());
+            Assert.Equal(1m, genset.CostMatrix[0].Quantity);
+
+            // Generators that are not of fixed capacity are left alone.
+            genset.IsFixedCapacity = false;
+            genset.CostMatrix.Add(new Cost { Quantity = 20 });
+            context.Log.Clear();
+            GeneratorItemUtils.Check(context);
+            Assert.Equal("", context.Log.ToString());
+            Assert.Equal(2, genset.CostMatrix.Count);
         }
     }
 }
