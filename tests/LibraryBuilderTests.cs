@@ -1,0 +1,273 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using BelviNia.Model;
+using BelviNia.Model.Components;
+using BelviNia.Model.Components.Storage;
+using BelviNia.Model.Optimization;
+using BelviNia.Model.Resources;
+using ObvoMex.Model;
+using ObvoMex.Utils;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The library editor's item checks (004_NorroTra, ObvoMex.Utils) over a small local library in a temp folder,
+    /// on generators, batteries and custom components. Needs a ProjectReference to 004_NorroTra/NorroTra.csproj.
+    /// LibraryBuilder.Run, GeneratorItemUtils and LibraryItemNameUtils hold MessageBoxResult locals, so Mono cannot
+    /// compile them without WPF's PresentationFramework: their tests are skipped here (see NeedsWpf).
+    /// </summary>
+    public class LibraryBuilderTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        private readonly SimpleLibraryService _library;
+        private readonly SimpleLibraryService _bundled = new SimpleLibraryService(StaticBrinotiaBase.Library, true);
+
+        public LibraryBuilderTests()
+        {
+            _library = new SimpleLibraryService(_folder);
+            _library.AddNewItem("Generic", _bundled.CreateByName<Manufacturer>("Generic"));
+        }
+
+        public void Dispose() => Directory.Delete(_folder, true);
+
+        /// <summary>Runs the checks LibraryBuilder runs on each item that need no WPF, in its order, and writes the item.</summary>
+        private static void Check(LibraryBuilderContext context, LibraryItem item)
+        {
+            context.CurrentItem = item;
+            ComponentItemUtils.Check(context);
+            StorageItemUtils.Check(context);
+            CustomItemUtils.Check(context);
+            item.Write();
+        }
+
+        /// <summary>Checks an item that is not in the library, with its data set directly.</summary>
+        private string Check<T>(T data) where T : class, IObjectName
+        {
+            var context = new LibraryBuilderContext(_library);
+            context.CurrentItem = new LibraryItem<T> { Name = data.Name, Data = data, IsReadOnly = true };
+            ComponentItemUtils.Check(context);
+            StorageItemUtils.Check(context);
+            CustomItemUtils.Check(context);
+            return context.Log.ToString();
+        }
+
+        /// <summary>Reads an item's file as written (through a stream: the group folders are named with a backslash, which XmlReader's path handling turns into a separator off Windows).</summary>
+        private T Stored<T>(string name) where T : class, IObjectName
+        {
+            using (var file = File.OpenRead(((LibraryItem)_library.GetItems<T>().Single(i => i.Name == name)).FilePath))
+                return SimpleLibraryService.ReadObject<T>(file);
+        }
+
+        [Fact]
+        public void ChecksRepairAndLogAGeneratorAndABatteryOfALocalLibrary()
+        {
+            _library.AddNewItem("Autosize Genset", _bundled.CreateByName<Generator>("Autosize Genset"));
+            var battery = _bundled.CreateByName<Storage>("Generic 1kWh Lead Acid");
+            battery.OptimizationVariables[0].UseOptimizer = true;
+            battery.OptimizationVariables[0].Optimizer.ShowAdvancedInputs = true;
+            _library.AddNewItem("Generic 1kWh Lead Acid", battery);
+
+            var context = new LibraryBuilderContext(_library);
+            foreach (var item in _library.GetItems<Generator>().Concat<ILibraryItem>(_library.GetItems<Storage>()))
+                Check(context, (LibraryItem)item);
+
+            // Both bundled items carry no brand: it is set to the manufacturer and written to the item's file.
+            var log = context.Log.ToString();
+            Assert.Contains("Brand  changed to Generic in Autosize Genset", log);
+            Assert.Contains("Brand  changed to Generic in Generic 1kWh Lead Acid", log);
+            Assert.Contains("ShowAdvancedInputs (and UseOptimizer) is set to true for Generic 1kWh Lead Acid in group Storage.", log);
+            Assert.DoesNotContain("Manufacturer not found", log);
+            Assert.DoesNotContain("cost table", log);
+            Assert.Equal("Generic", Stored<Generator>("Autosize Genset").Brand);
+            Assert.Equal("Generic", Stored<Storage>("Generic 1kWh Lead Acid").Brand);
+        }
+
+        [Fact]
+        public void BrandFollowsTheManufacturerExceptForTheListedPair()
+        {
+            var genset = _bundled.CreateByName<Generator>("10kW Genset");
+            genset.Manufacturer = "UniEnergy Technologies";
+            genset.Brand = "UET";
+            var log = Check(genset);
+            Assert.Equal("UET", genset.Brand);
+            Assert.DoesNotContain("Brand", log);
+            // A manufacturer missing from the library is only reported.
+            Assert.Contains("Manufacturer not found: UniEnergy Technologies in 10kW Genset in 10kW Genset", log);
+
+            // Another brand of the listed manufacturer becomes the listed brand, not the manufacturer's name.
+            genset.Brand = "Other";
+            Assert.Contains("Brand Other changed to UET in 10kW Genset", Check(genset));
+            Assert.Equal("UET", genset.Brand);
+
+            // The listed brand under another manufacturer is replaced like any other.
+            genset.Manufacturer = "Generic";
+            Assert.Contains("Brand UET changed to Generic in 10kW Genset", Check(genset));
+            Assert.Equal("Generic", genset.Brand);
+        }
+
+        [Fact]
+        public void AnEmptyCostTableIsReportedBeforeAMissingLifetime()
+        {
+            // A generator's cost rows are its cost table; with rows it needs no separate lifetime.
+            var genset = _bundled.CreateByName<Generator>("10kW Genset");
+            genset.Brand = genset.Manufacturer;
+            Assert.Equal("", Check(genset));
+            genset.CostMatrix.Clear();
+            Assert.Equal("Empty cost table! In: 10kW Genset" + Environment.NewLine, Check(genset));
+
+            // A battery's costs and lifetimes sit on its optimization variables.
+            var battery = _bundled.CreateByName<Storage>("Generic 1kWh Lead Acid");
+            battery.Brand = battery.Manufacturer;
+            var variable = battery.OptimizationVariables[0];
+            variable.Lifetimes.Clear();
+            Assert.Equal("No lifetime! In: Generic 1kWh Lead Acid" + Environment.NewLine, Check(battery));
+
+            // A lifetime inside the cost table counts too.
+            variable.CostTable.Lifetimes = new ObservableCollection<Lifetime> { new Lifetime() };
+            Assert.Equal("", Check(battery));
+
+            // The modified kinetic model needs none; an empty cost table is still reported.
+            variable.CostTable.Lifetimes = null;
+            battery.Model = new ModifiedKibamEnergyModel();
+            Assert.Equal("", Check(battery));
+            variable.CostTable.Costs.Clear();
+            Assert.Equal("Empty cost table! In: Generic 1kWh Lead Acid" + Environment.NewLine, Check(battery));
+        }
+
+        [Fact]
+        public void AdvancedOptimizerInputsAreReportedExceptOnCustomComponents()
+        {
+            var genset = _bundled.CreateByName<Generator>("10kW Genset");
+            genset.Brand = genset.Manufacturer;
+            genset.Optimizer.ShowAdvancedInputs = true;
+            Assert.Equal("", Check(genset));
+            genset.Optimizer.UseOptimizer = true;
+            Assert.Equal("Optimizer.ShowAdvancedInputs (and Optimizer.UseOptimizer) is set to true in 10kW Genset." + Environment.NewLine, Check(genset));
+
+            var custom = _bundled.CreateByName<Custom>("Renewable Power Source");
+            custom.Manufacturer = custom.Brand = "Generic";
+            custom.Optimizer.ShowAdvancedInputs = custom.Optimizer.UseOptimizer = true;
+            Assert.Equal("", Check(custom));
+        }
+
+        [Fact]
+        public void ManufacturersSortEnterpriseFirstThenGenericThenByName()
+        {
+            // The order LibraryBuilder sorts component groups in, by each component's manufacturer looked up in the
+            // library; a manufacturer the library lacks looks up as null and sorts first.
+            _library.AddNewItem("Zeta", new Manufacturer { Name = "Zeta" });
+            _library.AddNewItem("Beta", new Manufacturer { Name = "Beta" });
+            _library.AddNewItem("Omega", new Manufacturer { Name = "Omega", Subscription = Manufacturer.Levels.Enterprise });
+            _library.AddNewItem("Alpha", new Manufacturer { Name = "Alpha", Subscription = Manufacturer.Levels.Enterprise });
+            var manufacturers = new LibraryBuilderContext(_library).Manufacturers.Select(m => m.Data).ToList();
+
+            var order = new[] { "Zeta", "Generic", "Omega", "Beta", "Unknown", "Alpha" }
+                .OrderBy(name => manufacturers.FirstOrDefault(m => m.Name == name), new ManufacturerComparer());
+            Assert.Equal(new[] { "Unknown", "Alpha", "Omega", "Generic", "Beta", "Zeta" }, order.ToArray());
+        }
+        // LibraryBuilder.Run, GeneratorItemUtils and LibraryItemNameUtils: Mono compiles each method whole, and these hold
+        // MessageBoxResult locals, so they cannot run without WPF's PresentationFramework. Passing with an assembly of
+        // that name holding MessageBox, MessageBoxButton and MessageBoxResult beside the tests.
+        private const string NeedsWpf = "Needs PresentationFramework (MessageBoxResult), which Mono lacks";
+
+        private LibraryGroup Group<T>() => _library.GetAllGroups().Single(g => g.CreateItem().Type == typeof(T));
+
+        [Fact(Skip = NeedsWpf)]
+        public void RunRepairsLogsAndSortsASmallLibrary()
+        {
+            _library.AddNewItem("Alpha", new Manufacturer { Name = "Alpha", Subscription = Manufacturer.Levels.Enterprise });
+            var small = _library.AddNewItem("10kW Genset", _bundled.CreateByName<Generator>("10kW Genset"));
+            small.Data.CostMatrix.Add(new Cost { Quantity = 20 });
+            _library.SetDefault(small);
+            var big = _bundled.CreateByName<Generator>("50kW Genset");
+            big.Manufacturer = big.Brand = "Alpha";
+            _library.AddNewItem("50kW Genset", big);
+
+            var log = new LibraryBuilder(_library).Run();
+
+            Assert.Contains($"Missing default item for group {Group<Manufacturer>().PathName}. Please add a default item.", log);
+            Assert.DoesNotContain($"group {Group<Generator>().PathName}", log);
+            Assert.Contains("Brand  changed to Generic in 10kW Genset", log);
+            Assert.Contains("Removing extra rows from cost table: 10kW Genset", log);
+            // Components sort by manufacturer (an enterprise one before Generic), other kinds by name.
+            Assert.Equal(new[] { "50kW Genset", "10kW Genset" }, _library.GetItems<Generator>().Select(i => i.Name).ToArray());
+            Assert.Equal(new[] { "Alpha", "Generic" }, _library.GetItems<Manufacturer>().Select(i => i.Name).ToArray());
+            var stored = Stored<Generator>("10kW Genset");
+            Assert.Equal("Generic", stored.Brand);
+            Assert.Equal(new[] { 10m }, stored.CostMatrix.Select(c => c.Quantity).ToArray());
+            Assert.Contains("<Name>50kW Genset</Name>", File.ReadAllText(Path.Combine(_folder, "Library.xml")));
+        }
+
+        [Fact(Skip = NeedsWpf)]
+        public void RunDropsItemsWithoutAFileAndAddsFilesWithoutAnItem()
+        {
+            var feeder = (LibraryItem)_library.AddNewItem("Feeder", new BelviNia.Model.Grids.Grid());
+            var spare = (LibraryItem)_library.AddNewItem("Spare", new BelviNia.Model.Grids.Grid());
+            File.Delete(spare.FilePath);
+            var orphan = Path.Combine(Path.GetDirectoryName(feeder.FilePath), "Orphan.xml");
+            File.Copy(feeder.FilePath, orphan);
+
+            var log = new LibraryBuilder(_library).Run();
+
+            Assert.Contains($"Missing file: {spare.FilePath}. Item removed from library....", log);
+            Assert.Contains($"Adding item: {orphan}", log);
+            // The added file's item is named after its data, made unique in the group, and written under that name.
+            Assert.Equal(new[] { "Feeder", "Feeder (1)" }, _library.GetItems<BelviNia.Model.Grids.Grid>().Select(i => i.Name).ToArray());
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(feeder.FilePath), "Feeder (1).xml")));
+        }
+
+        [Fact(Skip = NeedsWpf)]
+        public void RunReportsDefaultNamesDuplicatesAndSuspiciousNamesAndFixesFileNames()
+        {
+            var grids = Group<BelviNia.Model.Grids.Grid>();
+            _library.AddNewItem("Abc", new BelviNia.Model.Grids.Grid());
+            _library.AddNewItem("ABC", new BelviNia.Model.Grids.Grid());
+            _library.AddNewItem("Copy of feeder (2)", new BelviNia.Model.Grids.Grid());
+            var padded = (LibraryItem)_library.AddNewItem(" Pump", new BelviNia.Model.Grids.Grid());
+            grids.DefaultItemName = "abc";
+
+            var log = new LibraryBuilder(_library).Run();
+
+            Assert.Contains($"Invalid default item name for group {grids.PathName}. No item in this group has the name abc.", log);
+            Assert.Contains("Duplicate name found: abc in group Grid", log);
+            Assert.Contains("Found suspicious string 'Copy' in component name: 'Copy of feeder (2)'", log);
+            Assert.Contains("Found suspicious string '(#)' in component name: 'Copy of feeder (2)'", log);
+            // A trimmed name gets a file named after it.
+            Assert.Contains("Removed leading and/or trailing spaces from component name: ' Pump'", log);
+            Assert.Contains("Changed filename  Pump.xml to Pump.xml", log);
+            Assert.Equal("Pump", padded.Name);
+            Assert.Equal(Path.Combine(grids.DirectoryPath, "Pump.xml"), padded.FilePath);
+            Assert.Equal("Pump", Stored<BelviNia.Model.Grids.Grid>("Pump").Name);
+            Assert.False(File.Exists(Path.Combine(grids.DirectoryPath, " Pump.xml")));
+        }
+
+        [Fact(Skip = NeedsWpf)]
+        public void FixedCapacityGeneratorsKeepOneCostRowOfTheirCapacityOrOfOneKilowattWhenAutosized()
+        {
+            var genset = _bundled.CreateByName<Generator>("10kW Genset");
+            genset.Brand = genset.Manufacturer;
+            genset.CostMatrix[0].Quantity = 7;
+            var context = new LibraryBuilderContext(_library) { CurrentItem = new LibraryItem<Generator> { Name = genset.Name, Data = genset } };
+            GeneratorItemUtils.Check(context);
+            Assert.Equal("Cost table quantity changed to the fixed capacity: 10kW Genset" + Environment.NewLine, context.Log.ToString());
+            Assert.Equal(10m, genset.CostMatrix[0].Quantity);
+
+            genset.Autosize = true;
+            context.Log.Clear();
+            GeneratorItemUtils.Check(context);
+            Assert.Equal("Autosize generator cost matrix quantity changed to 1 kW: 10kW Genset." + Environment.NewLine, context.Log.ToString());
+            Assert.Equal(1m, genset.CostMatrix[0].Quantity);
+
+            // Generators that are not of fixed capacity are left alone.
+            genset.IsFixedCapacity = false;
+            genset.CostMatrix.Add(new Cost { Quantity = 20 });
+            context.Log.Clear();
+            GeneratorItemUtils.Check(context);
+            Assert.Equal("", context.Log.ToString());
+            Assert.Equal(2, genset.CostMatrix.Count);
+        }
+    }
+}
