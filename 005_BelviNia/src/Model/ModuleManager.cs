@@ -26,6 +26,9 @@ namespace BelviNia.Model
             Pro,
             Test,
             PowerUser,
+            SolviVel,
+            ProDemo,
+            Grid,
 
         }
 
@@ -49,7 +52,31 @@ namespace BelviNia.Model
             GridChp,
             Librarian,
             FrontOfTheMeter,
-            Admin
+            Admin,
+            Pro,
+            Automation,
+            HybridGeneric,
+            Cost,
+            Optimizer,
+            Production,
+            PriorityDispatch,
+            Warehouse,
+            Resource,
+            Sim,
+            Network,
+            PictureFinder,
+            Peak_Shaving,
+            Wind,
+            Pv_System,
+            Power_Availability,
+            Prices,
+            ExpandedMicrogridType,
+            MicrogridDispatchStrategies,
+            HomerGridMeetingOptions,
+            OptimizerMaxIterations,
+            Efficiency,
+            Authenticated,
+            Expert
         }
         #endregion
         #region Fields
