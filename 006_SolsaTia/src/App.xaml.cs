@@ -2,11 +2,9 @@ using SolsaTia.Licensing;
 using RalbeTro;
 using RalbeTro.Controls;
 using ObvoMex.Model;
-using BelviNia.Enums;
 using BelviNia.Model;
 using BelviNia.Services;
 using BelviNia.Utils;
-using BelviNia.Views;
 using SelnoVel;
 using Microsoft.ApplicationInsights.Extensibility;
 using Newtonsoft.Json;
@@ -24,8 +22,7 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using BelviNia.Model.Timeseries;
-using BelviNia.Code;
+using BelviNia.Model.TimeSeries;
 using Telerik.Windows.Automation.Peers;
 
 namespace SolsaTia
@@ -333,7 +330,7 @@ namespace SolsaTia
                     var message = SolsaTia.Properties.Resources.App_App_OnDispatcherUnhandledException_SolviVel_encountered_a_problem_and_has_stopped_working__Would_you_like_to_automatically_upload_problem_diagnosis_information_to_GaldaNo_;
                     if (autosaveFile != null)
                         message += SolsaTia.Properties.Resources.App_App_OnDispatcherUnhandledException_ + autosaveFile;
-                    if (MessageBox.Show(message, SolsaTia.Properties.Resources.App_App_OnDispatcherUnhandledException_HOMER_Stopped_Working,
+                    if (MessageBox.Show(message, SolsaTia.Properties.Resources.App_App_OnDispatcherUnhandledException_BRINOTIA_Stopped_Working,
                                         MessageBoxButton.YesNo, MessageBoxImage.Error) == MessageBoxResult.Yes)
                     {
                         mvm.TraceBuffer.Position = 0;

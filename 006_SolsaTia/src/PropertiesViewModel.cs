@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using JalleTro;
-using JalleTro.Utils;
 using BelviNia;
 using BelviNia.Utils;
 using Microsoft.Win32;

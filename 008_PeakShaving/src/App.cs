@@ -19,7 +19,7 @@ using BelviNia.Services;
 using BelviNia.Utils;
 using SelnoVel.Reporting;
 using Newtonsoft.Json;
-using PeakShaving.Codes;
+using SolsaTia;
 using PeakShaving.Licensing;
 using PeakShaving.Properties;
 using License = PeakShaving.Licensing.License;

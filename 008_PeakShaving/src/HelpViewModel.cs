@@ -6,6 +6,7 @@ using System.Windows.Input;
 using BelviNia.Model;
 using JalleTro;
 using PeakShaving.Properties;
+using SolsaTia;
 using ContextHelp = RalbeTro.Utils.ContextHelp.HelpUtils;
 
 namespace PeakShaving

@@ -170,7 +170,7 @@ namespace PeakShaving
       // One extra argument means open that file. Two or more mean a batch run, which exits the
       // process when done.
       if (args.Length > 1 && !UnitTestDetector.IsInUnitTest) {
-        if (args.Length == 2) {
+        if (args.Length == 2 && args[1] != "/RUN" && args[1] != "/SIMULATION") {
           Load(args[1]);
         } else {
           Batch(args);
@@ -218,7 +218,7 @@ namespace PeakShaving
         });
 
         tips.Add(new HelpfulTipItem {
-          Level = HelpfulTipItem.Status.Message,
+          Level = HelpfulTipItem.Status.Ok,
           Tip = "See changes",
           ToolTip = "Inputs don't match results. Click to view a list of changes since the model was calculated.",
           Action = () => {
@@ -246,7 +246,7 @@ namespace PeakShaving
 
       if (NewerVersionAvailable && CheckVersionComplete) {
         tips.Add(new HelpfulTipItem {
-          Level = HelpfulTipItem.Status.Message,
+          Level = HelpfulTipItem.Status.Ok,
           Tip = "Free update available",
           Url = "https://vendor.example/homer-grid/download",
           Website = "www.vendor.example"
@@ -445,7 +445,7 @@ namespace PeakShaving
       ErrorTips.Add(new HelpfulTipItem {
         Tip = args.Message,
         ToolTip = args.Message,
-        Level = args.Level == HomerStatusLevel.Success ? HelpfulTipItem.Status.Message : HelpfulTipItem.Status.Warning
+        Level = args.Level == HomerStatusLevel.Success ? HelpfulTipItem.Status.Ok : HelpfulTipItem.Status.Warning
       });
     }
 

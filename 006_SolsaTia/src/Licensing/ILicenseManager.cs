@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BelviNia.Model;
-using BelviNia.Model.ModuleManager;
+using static BelviNia.Model.ModuleManager;
 
 namespace SolsaTia.Licensing
 {

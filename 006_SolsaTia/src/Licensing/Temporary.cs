@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using BelviNia.Model;
-using BelviNia.Model.ModuleManager;
+using static BelviNia.Model.ModuleManager;
 
 namespace SolsaTia.Licensing
 {

@@ -1,5 +1,4 @@
 using System.Windows;
-using Microsoft.Windows.Shell;
 
 namespace SolsaTia.Utils
 {
@@ -16,7 +15,7 @@ namespace SolsaTia.Utils
 		{
 			base.OnClick();
 			// Runs base first so Click handlers fire before the window closes.
-			Microsoft.Windows.Shell.SystemCommands.CloseWindow(Window.GetWindow(this));
+			SystemCommands.CloseWindow(Window.GetWindow(this));
 		}
 	}
 }

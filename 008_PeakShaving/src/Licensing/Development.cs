@@ -1,6 +1,7 @@
 using System;
 using BelviNia.Model;
-using BelviNia.Model.ModuleManager;
+using SolsaTia.Licensing;
+using static BelviNia.Model.ModuleManager;
 
 namespace PeakShaving.Licensing
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using Microsoft.ApplicationInsights;
 using BelviNia.Model;
+using SolsaTia.Licensing;
 using ModuleManager = BelviNia.Model.ModuleManager;
 
 namespace PeakShaving.Licensing
