@@ -170,7 +170,7 @@ namespace PeakShaving
       // One extra argument means open that file. Two or more mean a batch run, which exits the
       // process when done.
       if (args.Length > 1 && !UnitTestDetector.IsInUnitTest) {
-        if (args.Length == 2 && args[1] != "/RUN" && args[1] != "/SIMULATION") {
+        if (args.Length == 2) {
           Load(args[1]);
         } else {
           Batch(args);
