@@ -17,7 +17,7 @@ namespace Tests
     /// The library editor's item checks (004_NorroTra, ObvoMex.Utils) over a small local library in a temp folder,
     /// on generators, batteries and custom components. Needs a ProjectReference to 004_NorroTra/NorroTra.csproj.
     /// LibraryBuilder.Run, GeneratorItemUtils and LibraryItemNameUtils hold MessageBoxResult locals, so Mono cannot
-    /// compile them without WPF's PresentationFramework: their tests are skipped here (see NeedsWpf).
+    /// compile them without WPF's PresentationFramework (and it refuses the net48 reference assembly): they have no test here.
     /// </summary>
     public class LibraryBuilderTests : IDisposable
     {
