@@ -83,11 +83,15 @@ namespace EngineStandIn
         }
     }
 
-    /// <summary>The utility grid (the problem's utility element) with its tariff's buying rates.</summary>
+    /// <summary>
+    /// The utility grid (the problem's utility element) with its tariff's buying rates, or the
+    /// simple grid (its grid element) with its power price, demand rate and sellback rate.
+    /// </summary>
     internal class UtilityGrid
     {
         public string Name = "", TariffName = "", MasterTariffId = "";
-        public double Limit = double.PositiveInfinity;
+        public bool Simple;
+        public double Limit = double.PositiveInfinity, SaleCapacity, SellPrice;
         public double Co2Factor, CoFactor, UhcFactor, PmFactor, So2Factor, NoxFactor;
         public List<TariffCharge> Charges = new List<TariffCharge>();
         public IEnumerable<TariffCharge> Of(string chargeType) => Charges.Where(c => c.ChargeType == chargeType);
@@ -152,11 +156,14 @@ namespace EngineStandIn
             if (p.Load.All(x => x == 0)) p.Warnings.Add("The model has no electric load.");
 
             p.Solar = SolarSeries(root["solar_resource"], steps, p.StepMinutes);
+            // An autosized generator covers the peak load and the operating reserve on it.
+            var constraints = root["constraints"];
+            var autosize = p.Load.Max() * (1 + (D(constraints, "operating_reserve_hourly_load", 0) + D(constraints, "operating_reserve_peak_load", 0)) / 100);
 
             var fuels = (root["fuel"] ?? new JArray()).ToDictionary(f => (string)f["fuel_properties"]?["description"] ?? "", f => f);
             foreach (var g in root["generator"] ?? new JArray())
             {
-                var c = ReadComponent(g);
+                var c = ReadComponent(g, autosize);
                 c.Intercept = D(g, "fuel_curve_intercept_coefficient", 0);
                 c.Slope = D(g, "fuel_curve_slope", 0);
                 c.MinLoadRatio = D(g, "min_load_ratio", 0) / 100;
@@ -174,12 +181,29 @@ namespace EngineStandIn
             }
             foreach (var pv in root["pv"] ?? new JArray())
             {
-                var c = ReadComponent(pv);
+                var c = ReadComponent(pv, 0);
                 c.Derating = D(pv, "derating_factor", 100) / 100;
                 p.Pvs.Add(c);
             }
-            p.Utility = ReadUtility(root["utility"], root["utility_settings"]);
+            p.Utility = ReadUtility(root["utility"], root["utility_settings"]) ?? ReadGrid(root["grid"]);
             return p;
+        }
+
+        /// <summary>
+        /// The simple grid: its power price and demand rate all year, bought up to its purchase
+        /// capacity; excess electricity is sold up to its sale capacity at its sellback rate.
+        /// </summary>
+        private static UtilityGrid ReadGrid(JToken grid)
+        {
+            var u = ReadUtility(grid, null);
+            if (u == null) return null;
+            u.Simple = true;
+            u.Limit = D(grid, "purchase_capacity", double.PositiveInfinity);
+            u.SaleCapacity = D(grid, "sale_capacity", 0);
+            u.SellPrice = D(grid, "sellback_rate", 0);
+            u.Charges.Add(new TariffCharge { Name = "Power price", ChargeType = "CONSUMPTION_BASED", Amount = D(grid, "power_price", 0) });
+            u.Charges.Add(new TariffCharge { Name = "Demand rate", ChargeType = "DEMAND_BASED", Amount = D(grid, "demand_rate", 0) });
+            return u;
         }
 
         /// <summary>
@@ -250,12 +274,19 @@ namespace EngineStandIn
                 }
         }
 
-        private static Component ReadComponent(JToken token)
+        /// <summary>
+        /// A component and its sizes: with an optimizer five sizes evenly from its lower to its upper
+        /// bound, else its size list, else (an autosized component's empty list) the given size.
+        /// </summary>
+        private static Component ReadComponent(JToken token, double autosize)
         {
             var c = new Component { Name = (string)token["description"] ?? "" };
             var optimization = token["optimization"];
             var values = optimization?["optimization_table"]?["value"] as JArray;
-            c.Sizes = values != null && values.Count > 0 ? values.Select(v => (double)v).Distinct().ToArray() : new[] { 0.0 };
+            var optimizer = optimization?["optimizer"];
+            double lower = D(optimizer, "lower_bound", 0), upper = D(optimizer, "upper_bound", 0);
+            c.Sizes = optimizer != null ? Enumerable.Range(0, 5).Select(k => lower + (upper - lower) * k / 4).Distinct().ToArray()
+                : values != null && values.Count > 0 ? values.Select(v => (double)v).Distinct().ToArray() : new[] { autosize };
             var table = optimization?["cost_table"];
             foreach (var row in table?["costs"] ?? new JArray())
                 c.Costs.Add(new CostRow { Size = D(row, "size", 1), Capital = D(row, "capital_cost", 0), Replacement = D(row, "replacement_cost", 0), Om = D(row, "om_cost", 0) });

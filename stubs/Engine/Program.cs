@@ -89,7 +89,7 @@ namespace EngineStandIn
                 Writers.WriteResultsXml(resultsXml, problem, outcome);
                 Writers.WriteTimeSeries(Path.Combine(directory, "timeseries.bin"), problem, outcome);
                 Writers.WriteCashFlow(Path.Combine(directory, "cashflow.xml"), problem, outcome);
-                if (outcome.Utility != null)
+                if (outcome.Utility != null && !problem.Utility.Simple)
                     Writers.WriteUtilityJson(Path.Combine(directory, "results.json"), problem, outcome);
                 if (problem.DispatchLog)
                     Writers.WriteDispatchLog(Path.Combine(directory, "timeseries.log"), problem, outcome);

@@ -1,7 +1,8 @@
 // Stand-in for the calculation engine program brinotia.exe: a simple hour-by-hour energy balance
-// (PV first, generators in order, then the utility grid up to its limit, the remainder unmet), the
-// utility bill under the tariff's rates month by month, and the life-cycle costs of one design
-// case over the project lifetime.
+// (PV first, generators in order, then the utility grid up to its limit, the remainder unmet; a
+// generator whose fuel costs more a kWh than the grid's energy runs after the grid; excess sold to
+// a simple grid up to its sale capacity), the utility bill under the tariff's rates month by month,
+// and the life-cycle costs of one design case over the project lifetime.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,18 +29,18 @@ namespace EngineStandIn
         public double[] Cost = new double[12];
     }
 
-    /// <summary>The utility grid's purchases and its bill.</summary>
+    /// <summary>The utility grid's purchases, sales and its bill.</summary>
     internal class UtilityResult
     {
         public string Name;
-        public double Purchased, Peak;
+        public double Purchased, Peak, Sold, SalesIncome;
         public double[] Purchases;
         public double[] MonthlyPurchased = new double[12];
         public List<ChargeResult> Energy = new List<ChargeResult>(), Demand = new List<ChargeResult>(), Fixed = new List<ChargeResult>();
         public double EnergyCost => Energy.Sum(r => r.Cost.Sum());
         public double DemandCost => Demand.Sum(r => r.Cost.Sum());
         public double FixedCost => Fixed.Sum(r => r.Cost.Sum());
-        public double Bill => EnergyCost + DemandCost + FixedCost;
+        public double Bill => EnergyCost + DemandCost + FixedCost - SalesIncome;
     }
 
     internal class Outcome
@@ -70,6 +71,7 @@ namespace EngineStandIn
             o.ServedSeries = new double[steps];
             o.UnmetSeries = new double[steps];
             if (p.Utility != null) o.Utility = new UtilityResult { Name = p.Utility.Name, Purchases = new double[steps] };
+            var start = new DateTime(p.Year, 1, 1);
 
             for (var t = 0; t < steps; t++)
             {
@@ -82,23 +84,34 @@ namespace EngineStandIn
                 }
                 var need = Math.Max(0, load - renewable);
                 var excess = Math.Max(0, renewable - load);
-                for (var i = 0; i < gens.Count && need > 0; i++)
+                // The grid's energy price now: a generator whose fuel costs more a kWh runs after the grid.
+                var price = o.Utility == null ? double.PositiveInfinity : p.Utility.Of("CONSUMPTION_BASED").Where(r => r.AppliesAt(start.AddMinutes((double)t * p.StepMinutes))).Sum(r => r.Amount);
+                for (var pass = 0; pass < 2; pass++)
                 {
-                    var g = gens[i];
-                    if (g.Size <= 0) continue;
-                    var output = Math.Max(Math.Min(need, g.Size), p.Generators[i].MinLoadRatio * g.Size);
-                    excess += Math.Max(0, output - need);
-                    need = Math.Max(0, need - output);
-                    g.Output[t] = output;
-                    g.Hours += h;
-                    g.FuelUse[t] = p.Generators[i].Intercept * g.Size + p.Generators[i].Slope * output; // L/hr
-                    g.Fuel += g.FuelUse[t] * h;
+                    for (var i = 0; i < gens.Count && need > 0; i++)
+                    {
+                        var g = gens[i];
+                        if (g.Size <= 0 || (p.Generators[i].Slope * p.Generators[i].FuelPrice < price) != (pass == 0)) continue;
+                        var output = Math.Max(Math.Min(need, g.Size), p.Generators[i].MinLoadRatio * g.Size);
+                        excess += Math.Max(0, output - need);
+                        need = Math.Max(0, need - output);
+                        g.Output[t] = output;
+                        g.Hours += h;
+                        g.FuelUse[t] = p.Generators[i].Intercept * g.Size + p.Generators[i].Slope * output; // L/hr
+                        g.Fuel += g.FuelUse[t] * h;
+                    }
+                    if (pass == 0 && o.Utility != null && need > 0)
+                    {
+                        var bought = Math.Min(need, p.Utility.Limit);
+                        o.Utility.Purchases[t] = bought;
+                        need -= bought;
+                    }
                 }
-                if (o.Utility != null && need > 0)
+                if (o.Utility != null && excess > 0)
                 {
-                    var bought = Math.Min(need, p.Utility.Limit);
-                    o.Utility.Purchases[t] = bought;
-                    need -= bought;
+                    var sold = Math.Min(excess, p.Utility.SaleCapacity);
+                    o.Utility.Sold += sold * h;
+                    excess -= sold;
                 }
                 o.UnmetSeries[t] = need;
                 o.ServedSeries[t] = load - need;
@@ -203,6 +216,7 @@ namespace EngineStandIn
                     if (u.Fixed[k].Charge.AppliesAt(time)) days[k].Add(time.Date);
             }
             u.Purchased = u.MonthlyPurchased.Sum();
+            u.SalesIncome = u.Sold * p.Utility.SellPrice;
             foreach (var r in u.Energy.Concat(u.Demand))
                 for (var m = 0; m < 12; m++) r.Cost[m] = r.Quantity[m] * r.Charge.Amount;
             for (var k = 0; k < u.Fixed.Count; k++)

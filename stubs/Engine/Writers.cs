@@ -2,7 +2,8 @@
 // model reads (results.bin: ResultSummaryReader + EngineBinaryReader; warnings.xml:
 // SolutionReport.Read; results.xml: ResultModel.Create; timeseries.bin: TimeSeriesData;
 // cashflow.xml: CashFlow.Create(file); timeseries.log: DispatchLog); the utility grid's bill as
-// results.xml's complexGridResult, read by ResultComplexRateGrid.
+// results.xml's complexGridResult, read by ResultComplexRateGrid, a simple grid's as its grid
+// results, read by ResultGrid.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -82,13 +83,13 @@ namespace EngineStandIn
                     else
                     {
                         w.Write(1u);
-                        w.Write(1u); // this run's one utility
+                        w.Write(p.Utility.Simple ? 0u : 1u); // the simple grid's monthly capacity flag, or this run's one utility
                         F(w, UtilitySize(p, o));
                         F(w, o.Utility.DemandCost);
                         F(w, o.Utility.EnergyCost + o.Utility.FixedCost);
-                        F(w, 0); // sales income
+                        F(w, o.Utility.SalesIncome);
                         F(w, o.Utility.Purchased);
-                        F(w, 0); // sold
+                        F(w, o.Utility.Sold);
                     }
                     w.Write(0u); // thermal load controller
                     w.Write(0u); // converter
@@ -188,6 +189,16 @@ namespace EngineStandIn
         {
             var crf = o.Crf;
             var all = o.Generators.Concat(o.Pvs).ToList();
+            // The simple grid's results go where the model reads a grid's, a utility's where it reads a utility's.
+            var grid = p.Utility?.Simple == true ? o.Utility : null;
+            var utility = grid == null ? o.Utility : null;
+            simulation_resultsCost_breakdownInfo Bill(UtilityResult u) => u == null ? null : new simulation_resultsCost_breakdownInfo
+            {
+                description = u.Name,
+                capital_cost = Q(0, "$"),
+                om_cost = Q(u.Bill, "$/yr"),
+                annualized_cost = Q(u.Bill, "$/yr"),
+            };
             simulation_resultsCost_breakdownInfo Breakdown(ComponentResult c) => new simulation_resultsCost_breakdownInfo
             {
                 description = c.Name,
@@ -230,8 +241,8 @@ namespace EngineStandIn
                         wind_turbine = new simulation_result_optimizationQuantity[0],
                         custom_component = new simulation_result_optimizationQuantity[0],
                         pv_dc = new simulation_result_optimizationQuantity[0],
-                        grid = new simulation_result_optimizationQuantity[0],
-                        utility = o.Utility == null ? null : OQ(UtilitySize(p, o), "kW", 1),
+                        grid = grid == null ? new simulation_result_optimizationQuantity[0] : new[] { OQ(UtilitySize(p, o), "kW", 1) },
+                        utility = utility == null ? null : OQ(UtilitySize(p, o), "kW", 1),
                         dispatch_strategy = p.ControllerName,
                     },
                     cost_summary = new simulation_resultsCost_summary
@@ -249,13 +260,8 @@ namespace EngineStandIn
                             capital_cost = Q(p.FixedCapital, "$"),
                             om_cost = Q(p.FixedOm, "$/yr"),
                         },
-                        utility = o.Utility == null ? null : new simulation_resultsCost_breakdownInfo
-                        {
-                            description = o.Utility.Name,
-                            capital_cost = Q(0, "$"),
-                            om_cost = Q(o.Utility.Bill, "$/yr"),
-                            annualized_cost = Q(o.Utility.Bill, "$/yr"),
-                        },
+                        utility = Bill(utility),
+                        grid = Bill(grid),
                         total = new simulation_resultsCost_breakdownInfo
                         {
                             description = "Total",
@@ -275,7 +281,8 @@ namespace EngineStandIn
                     annual_electric_consumption = new simulation_resultsAnnual_electric_consumption
                     {
                         ac_primary_load_served = Q(o.Served, "kWh/yr"),
-                        total = Q(o.Served, "kWh/yr"),
+                        grid_sales = o.Utility == null ? null : Q(o.Utility.Sold, "kWh/yr"),
+                        total = Q(o.Served + (o.Utility?.Sold ?? 0), "kWh/yr"),
                     },
                     annual_statistics = new simulation_resultsAnnual_statistics
                     {
@@ -316,7 +323,22 @@ namespace EngineStandIn
                         capacity_factor = Q(g.Size > 0 ? g.Production / (g.Size * 8760) * 100 : 0, "%"),
                         solar_penetration = Q(o.Load > 0 ? g.Production / o.Load * 100 : 0, "%"),
                     }).ToArray(),
-                    utility = Utility(o.Utility),
+                    utility = Utility(utility),
+                    grid = grid == null ? null : new simulation_resultsGrid
+                    {
+                        all_rates = new simulation_resultsGridRate
+                        {
+                            annual = new simulation_resultsGridUse
+                            {
+                                energy_purchased = Q(grid.Purchased, "kWh"),
+                                energy_sold = Q(grid.Sold, "kWh"),
+                                net_energy_purchased = Q(grid.Purchased - grid.Sold, "kWh"),
+                                peak_demand = Q(grid.Peak, "kW"),
+                                energy_charge = Q(grid.EnergyCost - grid.SalesIncome, "$"),
+                                demand_charge = Q(grid.DemandCost, "$"),
+                            },
+                        },
+                    },
                 },
             };
             Serialize(path, results);
