@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using BelviNia.Model;
 
@@ -21,6 +22,15 @@ namespace NorroTra
         {
             if (DataContext is MainWindowViewModel vm)
                 vm.LibrarianViewModel.SelectedItem = e.NewValue as ModelBase;
+        }
+
+        /// <summary>
+        /// Closing the window leaves the library: the item being edited is written back to it.
+        /// </summary>
+        private void MainWindow_OnClosing(object sender, CancelEventArgs e)
+        {
+            if (DataContext is MainWindowViewModel vm)
+                vm.LibrarianViewModel.LeaveLibraryCommand.Execute(null);
         }
     }
 }
