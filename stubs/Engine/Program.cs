@@ -111,9 +111,21 @@ namespace EngineStandIn
             using (var pipe = new NamedPipeClientStream(".", name, PipeDirection.In))
             {
                 pipe.Connect(30000);
-                using (var reader = new StreamReader(pipe, new UTF8Encoding(false)))
+                using (var reader = new PipeReader(pipe))
                     return Problem.Parse(reader);
             }
+        }
+
+        /// <summary>
+        /// Hands the JSON reader one character a read. Asked for more characters than it holds,
+        /// Mono's StreamReader reads the stream again even after a short read, so at the problem's
+        /// end it would wait on the open pipe for bytes the model never sends.
+        /// </summary>
+        private class PipeReader : StreamReader
+        {
+            public PipeReader(Stream pipe) : base(pipe, new UTF8Encoding(false)) { }
+
+            public override int Read(char[] buffer, int index, int count) => base.Read(buffer, index, Math.Min(count, 1));
         }
 
         /// <summary>
