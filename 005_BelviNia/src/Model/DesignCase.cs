@@ -9,7 +9,7 @@ namespace BelviNia.Model
     /// optimization case is the list of these for all its variables. Stored with the results.
     /// </summary>
     [DataContract(Namespace = "")]
-    public class DesignCase
+    public class DesignCase : IComparable<DesignCase>
     {
         public DesignCase(string name, object value)
         {
@@ -60,6 +60,14 @@ namespace BelviNia.Model
                 }
             }
             return Value.Equals(other);
+        }
+
+        /// <summary>
+        /// Cases sort by variable id, so a list's key does not depend on the order its cases were added in.
+        /// </summary>
+        public int CompareTo(DesignCase other)
+        {
+            return other == null ? 1 : string.CompareOrdinal(Name, other.Name);
         }
 
         private static bool IsNumber(object value)

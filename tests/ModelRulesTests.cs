@@ -1,0 +1,65 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using BelviNia.Model;
+using BelviNia.Model.Components;
+using ObvoMex.Model;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Rules of the model that calculations, imports and wizards rest on.
+    /// </summary>
+    [Collection(nameof(ModelRulesTests))]
+    public class ModelRulesTests
+    {
+        [Fact]
+        public async Task TwoSensitivityVariablesAndTwoSearchSpacesGiveEveryCaseByName()
+        {
+            var problem = Problems.DieselVillage(50m, 100m);
+            problem.FuelResources[0].FuelCostSensitivity.Add(1.5m);
+            problem.SimulationParameters.Economics.SystemFixedCapitalCostSensitivity.Add(1000m);
+            var second = new Generator { Name = "Second", IsAc = true, FuelResource = problem.FuelResources[0] };
+            second.CapacityOptimization.Clear();
+            second.CapacityOptimization.Add(0m);
+            second.CapacityOptimization.Add(30m);
+            problem.Generators.Add(second);
+            var homer = new Homer { Problem = problem };
+
+            // Problems bigger than the diesel village stall in the problem pipe under Mono (issue 25,
+            // item 6), so this one goes through files, as with the setting that keeps them.
+            var preserve = StaticBrinotiaBase.PreserveArtifacts;
+            var temp = Directory.CreateDirectory(Helper.GetTemporaryDirectory()).FullName;
+            var kept = Directory.GetDirectories(temp);
+            StaticBrinotiaBase.PreserveArtifacts = true;
+            try
+            {
+                await homer.CalculateAsync();
+            }
+            finally
+            {
+                StaticBrinotiaBase.PreserveArtifacts = preserve;
+                foreach (var directory in Directory.GetDirectories(temp).Except(kept))
+                    Directory.Delete(directory, true);
+            }
+
+            var sensitivities = homer.Results.SensitivityCases.Select(s => s.Cases[0].Sensitivity).OrderBy(s => s).ToList();
+            Assert.Equal(4, sensitivities.Distinct().Count());
+            Assert.All(sensitivities, s => Assert.Contains("FixedCapitalCost", s));
+            foreach (var sensitivity in homer.Results.SensitivityCases)
+            {
+                var names = sensitivity.Cases.Select(c => c.ResultSummary.CaseName).Distinct().ToList();
+                Assert.Equal(4, names.Count);
+                // One line per variable, sorted by id whichever order the summary added them in.
+                Assert.All(names, n => Assert.Equal(n.Split('\n').OrderBy(l => l, System.StringComparer.Ordinal), n.Split('\n')));
+            }
+        }
+    }
+
+    /// <summary>The calculation in files mode sets a static setting, so it runs alone.</summary>
+    [CollectionDefinition(nameof(ModelRulesTests), DisableParallelization = true)]
+    public class ModelRulesCollection
+    {
+    }
+}
