@@ -64,10 +64,9 @@ namespace BelviNia.Model.Components.Storage
             // The converter abbreviation always follows this storage's abbreviation with " Conv".
             // Line 116 keeps it in sync when the abbreviation changes.
             DedicatedConverter.Abbreviation = Abbreviation + " Conv";
-            // The handlers are attached on every construction or deserialization. Model must be
-            // non-null here, or the subscription throws.
+            // The handler is attached on every construction or deserialization; the Model setter
+            // attaches the model's.
             PropertyChanged += OnPropertyChanged;
-            Model.PropertyChanged += OnModelPropertyChanged;
 
             // The collection is still null when this runs from the constructor, so only
             // deserialized instances get the default complex cost table and the multi-year flag.
@@ -84,8 +83,6 @@ namespace BelviNia.Model.Components.Storage
             AugmentationCostMultiplierSensitivity = VariableHelper.Initialize(AugmentationCostMultiplierSensitivity, 1M);
             AugmentationDegradationLimitSensitivity = VariableHelper.Initialize(AugmentationDegradationLimitSensitivity, 10M);
 
-            // This runs after the null check above and indexes OptimizationVariables[0] unguarded,
-            // so a collection that is null or empty here will throw.
             UpdateAugmentationCostDisabled();
 
             CycleLimitPerDaySensitivity = VariableHelper.Initialize(CycleLimitPerDaySensitivity, 1M);
@@ -104,9 +101,9 @@ namespace BelviNia.Model.Components.Storage
         /// </summary>
         public void UpdateAugmentationCostDisabled()
         {
-            // This indexes OptimizationVariables[0] without a null check. The collection must hold
-            // at least one variable before this is called, including from OnDeserialized.
             AugmentationCostMultiYear.Disabled = !UseAugmentation;
+            // A new storage has no optimization variables yet.
+            if (OptimizationVariables == null) return;
             // While augmentation is on, replacement costs are not charged through the cost tables,
             // so those inputs are disabled. They also stay disabled when their own table is
             // disabled.
@@ -174,7 +171,13 @@ namespace BelviNia.Model.Components.Storage
         public EnergyModel Model
         {
             get => _model;
-            set => Set(ref _model, value);
+            set
+            {
+                // The storage follows the model it holds, and only that one.
+                if (_model != null) _model.PropertyChanged -= OnModelPropertyChanged;
+                Set(ref _model, value);
+                if (_model != null) _model.PropertyChanged += OnModelPropertyChanged;
+            }
         }
 
         [DataMember]
