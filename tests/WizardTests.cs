@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using BelviNia.Model.Grids;
@@ -52,6 +53,9 @@ namespace Tests
             Assert.Equal(2m, problem.SimulationParameters.Constraints.MaximumAnnualCapacityShortageSensitivity[0]);
 
             Assert.Equal(40m, problem.ElectricLoad1.ScaledAnnualAverageSensitivity[0]);
+            // The community profile, scaled to that daily average, has a peak; the grid may buy up to twice it.
+            Assert.True(problem.ElectricLoad1.ScaledPeak > 0m);
+            Assert.Equal(new[] { Math.Round(problem.ElectricLoad1.ScaledPeak * 2m, 2), 0m }, problem.Grid.PurchaseCapacityOptimization.ToArray());
             Assert.True(problem.Grid.NetMetering);
             Assert.Equal(MeteringPeriod.Monthly, problem.Grid.NetMeteringPeriod);
             Assert.Equal(0.25m, problem.Grid.ConnectionRates[0].GridPowerPriceSensitivity[0]);
