@@ -46,8 +46,9 @@ namespace Tests
 
     /// <summary>
     /// The network library and the library web services through the program's own clients, against the stand-in server
-    /// (stubs/LibraryServer): its libraries are seeded from the bundled library, its tariff library
-    /// 00000000-0000-0000-0000-000000000000 holds Front Range Power's tariffs 3101 (two versions) and 3102 for ZIP 80302.
+    /// (stubs/LibraryServer): its system library is seeded from the bundled library and its included libraries from items of
+    /// their own; its tariff library 00000000-0000-0000-0000-000000000000 holds Front Range Power's tariffs 3101 (two
+    /// versions) and 3102 for ZIP 80302.
     /// </summary>
     [Collection("Shared settings")]
     public class NetworkLibraryTests : IClassFixture<LibraryServerFixture>
@@ -140,6 +141,51 @@ namespace Tests
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
                 if (Directory.Exists(cache)) Directory.Delete(cache, true);
             }
+        }
+
+        [Fact]
+        public void TheMergedLibraryListsEachItemOnce()
+        {
+            // The network libraries keep their attachments in the program's application-data folder, named by the entry
+            // assembly, which the tests' app domain has none of: the merged library is built in an app domain that has
+            // run a program first (the engine stand-in, which without arguments only prints its usage).
+            var domain = AppDomain.CreateDomain("Merged library", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "brinotia.exe"));
+                domain.SetData("address", LibraryHttpClient.LibraryBaseAddress);
+                domain.DoCallBack(OpenTheMergedLibrary);
+
+                Assert.True((bool)domain.GetData("connected"));
+                // The system library's items, then those of the included libraries: the wizard screens key them by name.
+                Assert.Equal(new[] { "Generic 3 kW", "Generic 10 kW", "Generic 20 kW" }, (string[])domain.GetData("turbines"));
+                Assert.Equal(new[] { "Generic 1kWh Lead Acid", "ZESS 50", "Generic 100 kWh Li-Ion", "Generic 500 kWh Li-Ion" }, (string[])domain.GetData("storage"));
+                var generators = (string[])domain.GetData("generators");
+                Assert.Equal(generators.Distinct(), generators);
+            }
+            finally
+            {
+                var folder = (string)domain.GetData("folder");
+                AppDomain.Unload(domain);
+                if (folder != null && Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>As the main program joins it, with the grid program's included library too; Pro 3.12 is not on the server.</summary>
+        private static void OpenTheMergedLibrary()
+        {
+            var domain = AppDomain.CurrentDomain;
+            LibraryHttpClient.LibraryBaseAddress = (string)domain.GetData("address");
+            // The folders of the engine stand-in's company (its settings and the cache), which the test removes.
+            domain.SetData("folder", Path.GetDirectoryName(Path.GetDirectoryName(BelviNia.Utils.ObjectExtensions.GetApplicationDataDirectoryPath())));
+            LibraryService.Initialize("Pro Default 2");
+            LibraryService.Instance.RefreshLibraries().Wait();
+            foreach (var name in new[] { "Pro 3.12", "Pro 3.14", "HOMER Grid 1.8" })
+                LibraryService.Instance.IncludeLibrary(name).Wait();
+            domain.SetData("connected", LibraryService.Instance.CloudConnected);
+            domain.SetData("turbines", LibraryService.Instance.GetItems<WindTurbine>().Select(x => x.Name).ToArray());
+            domain.SetData("storage", LibraryService.Instance.GetItems<Storage>().Select(x => x.Name).ToArray());
+            domain.SetData("generators", LibraryService.Instance.GetItems<Generator>().Select(x => x.Name).ToArray());
         }
 
         [Fact]
