@@ -25,7 +25,7 @@ namespace Tests
             var problem = Problems.DieselVillage(50m, 100m);
             problem.FuelResources[0].FuelCostSensitivity.Add(1.5m);
             problem.SimulationParameters.Economics.SystemFixedCapitalCostSensitivity.Add(1000m);
-            var second = new Generator { Name = "Second", IsAc = true, FuelResource = problem.FuelResources[0] };
+            var second = new Generator { Name = "Second genset", IsAc = true, FuelResource = problem.FuelResources[0] };
             second.CapacityOptimization.Clear();
             second.CapacityOptimization.Add(0m);
             second.CapacityOptimization.Add(30m);
@@ -33,7 +33,8 @@ namespace Tests
             var homer = new Homer { Problem = problem };
 
             // Problems bigger than the diesel village stall in the problem pipe under Mono (issue 25,
-            // item 6), so this one goes through files, as with the setting that keeps them.
+            // item 6), so this one goes through files, as with the setting that keeps them; its run
+            // folders are removed after, and no others, which other runs on this machine may be using.
             var preserve = StaticBrinotiaBase.PreserveArtifacts;
             var temp = Directory.CreateDirectory(Helper.GetTemporaryDirectory()).FullName;
             var kept = Directory.GetDirectories(temp);
@@ -46,7 +47,10 @@ namespace Tests
             {
                 StaticBrinotiaBase.PreserveArtifacts = preserve;
                 foreach (var directory in Directory.GetDirectories(temp).Except(kept))
-                    Directory.Delete(directory, true);
+                {
+                    var file = Path.Combine(directory, "problem.json");
+                    if (File.Exists(file) && File.ReadAllText(file).Contains("Second genset")) Directory.Delete(directory, true);
+                }
             }
 
             var sensitivities = homer.Results.SensitivityCases.Select(s => s.Cases[0].Sensitivity).OrderBy(s => s).ToList();
