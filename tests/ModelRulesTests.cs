@@ -16,7 +16,6 @@ namespace Tests
     /// <summary>
     /// Rules of the model that calculations, imports and wizards rest on.
     /// </summary>
-    [Collection(nameof(ModelRulesTests))]
     public class ModelRulesTests
     {
         [Fact]
@@ -32,26 +31,7 @@ namespace Tests
             problem.Generators.Add(second);
             var homer = new Homer { Problem = problem };
 
-            // Problems bigger than the diesel village stall in the problem pipe under Mono (issue 25,
-            // item 6), so this one goes through files, as with the setting that keeps them; its run
-            // folders are removed after, and no others, which other runs on this machine may be using.
-            var preserve = StaticBrinotiaBase.PreserveArtifacts;
-            var temp = Directory.CreateDirectory(Helper.GetTemporaryDirectory()).FullName;
-            var kept = Directory.GetDirectories(temp);
-            StaticBrinotiaBase.PreserveArtifacts = true;
-            try
-            {
-                await homer.CalculateAsync();
-            }
-            finally
-            {
-                StaticBrinotiaBase.PreserveArtifacts = preserve;
-                foreach (var directory in Directory.GetDirectories(temp).Except(kept))
-                {
-                    var file = Path.Combine(directory, "problem.json");
-                    if (File.Exists(file) && File.ReadAllText(file).Contains("Second genset")) Directory.Delete(directory, true);
-                }
-            }
+            await homer.CalculateAsync();
 
             var sensitivities = homer.Results.SensitivityCases.Select(s => s.Cases[0].Sensitivity).OrderBy(s => s).ToList();
             Assert.Equal(4, sensitivities.Distinct().Count());
@@ -98,11 +78,5 @@ namespace Tests
                 Directory.Delete(folder, true);
             }
         }
-    }
-
-    /// <summary>The calculation in files mode sets a static setting, so it runs alone.</summary>
-    [CollectionDefinition(nameof(ModelRulesTests), DisableParallelization = true)]
-    public class ModelRulesCollection
-    {
     }
 }
