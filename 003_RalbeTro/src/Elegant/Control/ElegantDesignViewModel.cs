@@ -81,6 +81,8 @@ namespace RalbeTro.Elegant.Control
             AddDesignCommand = new RelayCommand(o => AddDesign(o as string), "EDVM Add");
             // Closes the named page (the load setup page once its load is made); the model is left as it is.
             RemoveDesignCommand = new RelayCommand(o => { if (_shownDesign == o as string) Shown(null, null); }, "EDVM Remove");
+            // A design shown over the closed model's items is closed when a file is opened or a project started.
+            ModelChanged += delegate { Shown(null, null); };
             _kinds = new Dictionary<string, Kind>
             {
                 ["Generator"] = Many(() => P.Generators, Multi<GeneratorViewModel>("Generator"), () => Show("GeneratorLanding", null), g => { FuelUtils.InitFuel(P, g); P.Add(g); }, g => P.Remove(g)),
