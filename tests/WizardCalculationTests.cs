@@ -60,5 +60,35 @@ namespace Tests
             Assert.True(solar.Grid.TotalAnnualEnergySold > 0);
             Assert.Equal(0.05f * solar.Grid.TotalAnnualEnergySold, solar.Grid.SalesIncome, 1);
         }
+
+        [Fact]
+        public async Task QuickStartModelWithGridAndPvCalculatesToFeasibleCasesThatBuyFromTheGrid()
+        {
+            var wizard = new QuickStartWizard("")
+            {
+                Title = "Project",
+                DiscountRate = 6m,
+                Locale = new Locale(-105.27m, 40.01m),
+                AnnualAverageLoad = 20m,
+                DefaultProfile = WizardBase.LoadProfile.Commercial,
+                GridPurchase = true,
+                PurchasePrice = 0.18m,
+                SaleChoice = WizardBase.GridSalesChoices.AnnualNet,
+                UseGeneratorChoice = WizardBase.UseGeneratorChoices.None,
+                UsePv = true,
+                PvCost = 3000m,
+            };
+            Assert.True(await wizard.CacheLocaleData());
+            var homer = await wizard.SetupProblemAsync();
+
+            await homer.CalculateAsync();
+
+            // The grid's purchase capacities, 0 and twice the peak load, are tried as the PV sizes are: the
+            // feasible systems, which the model keeps, buy from the grid and serve the load of 20 kWh a day.
+            var feasible = homer.Results.SensitivityCases.SelectMany(s => s.Cases).Select(c => c.ResultSummary).ToList();
+            Assert.NotEmpty(feasible);
+            Assert.All(feasible, s => Assert.Equal(20f * 365, s.AnnualElectricConsumption, 0));
+            Assert.Contains(feasible, s => s.Grid.Size > 0 && s.Grid.TotalAnnualEnergyPurchased > 0);
+        }
     }
 }

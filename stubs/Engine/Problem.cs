@@ -85,23 +85,26 @@ namespace EngineStandIn
 
     /// <summary>
     /// The utility grid (the problem's utility element) with its tariff's buying rates, or the
-    /// simple grid (its grid element) with its power price, demand rate and sellback rate.
+    /// simple grid (its grid element) with its power price, demand rate and sellback rate, and its
+    /// purchase capacities with their costs.
     /// </summary>
     internal class UtilityGrid
     {
         public string Name = "", TariffName = "", MasterTariffId = "";
         public bool Simple;
+        public Component Capacity;
         public double Limit = double.PositiveInfinity, SaleCapacity, SellPrice;
         public double Co2Factor, CoFactor, UhcFactor, PmFactor, So2Factor, NoxFactor;
         public List<TariffCharge> Charges = new List<TariffCharge>();
         public IEnumerable<TariffCharge> Of(string chargeType) => Charges.Where(c => c.ChargeType == chargeType);
     }
 
-    /// <summary>One design: the size of each generator and each PV array.</summary>
+    /// <summary>One design: the size of each generator and each PV array, and the grid's purchase capacity.</summary>
     internal class DesignCase
     {
         public double[] Generators;
         public double[] Pvs;
+        public double Grid;
         public string Name;
     }
 
@@ -191,14 +194,15 @@ namespace EngineStandIn
 
         /// <summary>
         /// The simple grid: its power price and demand rate all year, bought up to its purchase
-        /// capacity; excess electricity is sold up to its sale capacity at its sellback rate.
+        /// capacity (each of its search space, else its purchase capacity, costed from its cost
+        /// table); excess electricity is sold up to its sale capacity at its sellback rate.
         /// </summary>
         private static UtilityGrid ReadGrid(JToken grid)
         {
             var u = ReadUtility(grid, null);
             if (u == null) return null;
             u.Simple = true;
-            u.Limit = D(grid, "purchase_capacity", double.PositiveInfinity);
+            u.Capacity = ReadComponent(grid, D(grid, "purchase_capacity", double.PositiveInfinity));
             u.SaleCapacity = D(grid, "sale_capacity", 0);
             u.SellPrice = D(grid, "sellback_rate", 0);
             u.Charges.Add(new TariffCharge { Name = "Power price", ChargeType = "CONSUMPTION_BASED", Amount = D(grid, "power_price", 0) });
@@ -258,7 +262,7 @@ namespace EngineStandIn
             return u;
         }
 
-        /// <summary>Every combination of the components' sizes.</summary>
+        /// <summary>Every combination of the components' sizes and the grid's purchase capacities.</summary>
         public IEnumerable<DesignCase> Cases()
         {
             IEnumerable<double[]> Product(List<Component> components) =>
@@ -267,11 +271,13 @@ namespace EngineStandIn
 
             foreach (var g in Product(Generators))
                 foreach (var pv in Product(Pvs))
-                {
-                    var name = string.Join(" ", Generators.Select((c, i) => $"{c.Name}={g[i].ToString(CultureInfo.InvariantCulture)}")
-                        .Concat(Pvs.Select((c, i) => $"{c.Name}={pv[i].ToString(CultureInfo.InvariantCulture)}")));
-                    yield return new DesignCase { Generators = g, Pvs = pv, Name = name };
-                }
+                    foreach (var grid in Utility?.Capacity?.Sizes ?? new[] { Utility?.Limit ?? 0 })
+                    {
+                        var name = string.Join(" ", Generators.Select((c, i) => $"{c.Name}={g[i].ToString(CultureInfo.InvariantCulture)}")
+                            .Concat(Pvs.Select((c, i) => $"{c.Name}={pv[i].ToString(CultureInfo.InvariantCulture)}"))
+                            .Concat(Utility?.Capacity == null ? new string[0] : new[] { $"{Utility.Capacity.Name}={grid.ToString(CultureInfo.InvariantCulture)}" }));
+                        yield return new DesignCase { Generators = g, Pvs = pv, Grid = grid, Name = name };
+                    }
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace EngineStandIn
                     }
                     if (pass == 0 && o.Utility != null && need > 0)
                     {
-                        var bought = Math.Min(need, p.Utility.Limit);
+                        var bought = Math.Min(need, c.Grid);
                         o.Utility.Purchases[t] = bought;
                         need -= bought;
                     }
@@ -173,6 +173,16 @@ namespace EngineStandIn
             o.Generators = gens;
             o.Pvs = pvs;
             var all = gens.Concat(pvs).ToList();
+            if (p.Utility?.Capacity != null)
+            {
+                // The simple grid's purchase capacity, costed as a component from its cost table.
+                var spec = p.Utility.Capacity;
+                var grid = new ComponentResult { Name = spec.Name, Size = c.Grid };
+                var cost = spec.CostFor(grid.Size);
+                grid.Om = cost.Om * spec.OmMultiplier; // $/year
+                Costs(grid, cost, spec, spec.Lifetime, n, i0, pwf);
+                all.Add(grid);
+            }
             o.Capital = all.Sum(x => x.Capital) + p.FixedCapital;
             o.Fuel = gens.Sum(g => g.FuelCost);
             o.Om = all.Sum(x => x.Om) + p.FixedOm;

@@ -111,9 +111,9 @@ namespace EngineStandIn
             }
         }
 
-        /// <summary>The utility's size: its interconnection limit, else the peak bought.</summary>
+        /// <summary>The utility's size: the case's purchase capacity or interconnection limit, else the peak bought.</summary>
         private static double UtilitySize(Problem p, Outcome o) =>
-            double.IsPositiveInfinity(p.Utility.Limit) ? o.Utility.Peak : p.Utility.Limit;
+            double.IsPositiveInfinity(o.Case.Grid) ? o.Utility.Peak : o.Case.Grid;
 
         /// <summary>
         /// results.json beside results.xml (ResultModel.Create reads it as ResultUtility): the
