@@ -151,14 +151,14 @@ namespace EngineStandIn
                 o.Pm += g.Fuel * spec.PmFactor / 1000;
                 o.Nox += g.Fuel * spec.NoxFactor / 1000;
             }
-            for (var k = 0; k < pvs.Count; k++)
+            // A component whose operating cost is a yearly one (PV, the simple grid's purchase capacity).
+            void YearlyCosts(ComponentResult r, Component spec)
             {
-                var pv = pvs[k];
-                var spec = p.Pvs[k];
-                var cost = spec.CostFor(pv.Size);
-                pv.Om = cost.Om * spec.OmMultiplier; // $/year
-                Costs(pv, cost, spec, spec.Lifetime, n, i0, pwf);
+                var cost = spec.CostFor(r.Size);
+                r.Om = cost.Om * spec.OmMultiplier; // $/year
+                Costs(r, cost, spec, spec.Lifetime, n, i0, pwf);
             }
+            for (var k = 0; k < pvs.Count; k++) YearlyCosts(pvs[k], p.Pvs[k]);
             if (o.Utility != null)
             {
                 var u = p.Utility;
@@ -176,11 +176,8 @@ namespace EngineStandIn
             if (p.Utility?.Capacity != null)
             {
                 // The simple grid's purchase capacity, costed as a component from its cost table.
-                var spec = p.Utility.Capacity;
-                var grid = new ComponentResult { Name = spec.Name, Size = c.Grid };
-                var cost = spec.CostFor(grid.Size);
-                grid.Om = cost.Om * spec.OmMultiplier; // $/year
-                Costs(grid, cost, spec, spec.Lifetime, n, i0, pwf);
+                var grid = new ComponentResult { Name = p.Utility.Capacity.Name, Size = c.Grid };
+                YearlyCosts(grid, p.Utility.Capacity);
                 all.Add(grid);
             }
             o.Capital = all.Sum(x => x.Capital) + p.FixedCapital;
