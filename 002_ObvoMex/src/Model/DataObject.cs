@@ -13,6 +13,7 @@ namespace ObvoMex.Model
         /// writes them back out.
         /// </summary>
         ExtensionDataObject _extensionData;
+        [DataMember]
         public string Name { get; set; }
 
         // DataContractJsonSerializer Unknown Member Handler
