@@ -170,9 +170,9 @@ namespace ObvoMex.Model
             var typeId = TypeInfo.TypeToId.GetOrDefault(t, "");
             var id = await Client.CreateItem(LibraryId, name, typeId).ConfigureAwait(false);
             var item = MakeItem(id, typeId, LibraryId, IsReadOnly, Client, AttachmentCache);
-            // The item takes its name from data, so the name argument only reaches the server's
-            // create call. A null data throws here after the server item has already been created.
-            item.Name = data.Name;
+            // The item takes its name from data, falling back to the name argument when data is
+            // null.
+            item.Name = data?.Name ?? name;
             item.Data = data;
             // Write pushes attributes and data to the server unless the service is read-only; the
             // item is added locally only after that.
@@ -281,8 +281,7 @@ namespace ObvoMex.Model
 
         private async Task<IObjectName> ImportItemAsync(string filename)
         {            
-            // When parsing yields no data the fallback name is only sent to the server, because
-            // AddNewItemAsyncT reads data.Name and would then throw.
+            // When parsing yields no data the fallback name is used for the new item.
             SimpleLibraryService.ParseFile(filename, out Type t, out IObjectName data);
             string name = data != null ? data.Name : "default name";
             return await AddNewItemAsyncT(name, data, t).ConfigureAwait(false);
@@ -394,10 +393,9 @@ namespace ObvoMex.Model
             var items = (await Client.GetItems(LibraryId).ConfigureAwait(false));
             // Rebuilds the whole list from the server listing, replacing any previous instances
             // rather than merging. An item whose type id is not in TypeInfo.IdToType becomes null
-            // from MakeItem, and the y.Name assignment would then throw, so every listed type must
-            // be registered. IsQuickPick follows the Favorite attribute and is false when the type
-            // has no attributes type.
-            Items = items.Select(x => { var y = MakeItem(x.Id, x.Type, LibraryId, IsReadOnly, Client, AttachmentCache); y.Name = x.Name; y.Attributes = MakeAttributes(x.Type, x.Attributes); y.IsQuickPick = y.Attributes?.Favorite ?? false; y.Library = Library; return y; }).ToList<ILibraryItem>();
+            // from MakeItem and is left out of the list. IsQuickPick follows the Favorite attribute
+            // and is false when the type has no attributes type.
+            Items = items.Select(x => { var y = MakeItem(x.Id, x.Type, LibraryId, IsReadOnly, Client, AttachmentCache); if (y == null) return null; y.Name = x.Name; y.Attributes = MakeAttributes(x.Type, x.Attributes); y.IsQuickPick = y.Attributes?.Favorite ?? false; y.Library = Library; return y; }).Where(y => y != null).ToList<ILibraryItem>();
             RaiseLibraryChanged();
         }
 
@@ -444,7 +442,7 @@ namespace ObvoMex.Model
                 using (var stream = new MemoryStream())
                 {
                     // The resolver is passed so derived types in Data serialize with the names
-                    // SimpleLibraryService expects. CacheAsync reads without that resolver.
+                    // SimpleLibraryService expects. CacheAsync reads with the same resolver.
                     var serializerSettings = new DataContractSerializerSettings { DataContractResolver = new SimpleLibraryService.Resolver() };
                     var serializer = new DataContractSerializer(typeof(T), serializerSettings);
                     serializer.WriteObject(stream, Data);
@@ -470,7 +468,7 @@ namespace ObvoMex.Model
                 var dataBytes = await Client.GetItemData(LibraryId, Id, minimumVersion).ConfigureAwait(false);
                 using (var memory = new MemoryStream(dataBytes))
                 {
-                    var serializer = new DataContractSerializer(typeof(T));
+                    var serializer = new DataContractSerializer(typeof(T), new DataContractSerializerSettings { DataContractResolver = new SimpleLibraryService.Resolver() });
                     // A payload whose root is not a T yields null through the 'as' cast, and Data
                     // is then set to null.
                     T data = serializer.ReadObject(memory) as T;
@@ -480,7 +478,7 @@ namespace ObvoMex.Model
 
             public override string GetAttachmentPath(string attachmentName)
             {
-                var fileName = attachmentName;
+                var fileName = Id + "_" + attachmentName;
                 string attachmentPath = AttachmentCache.GetPath(fileName);
                 if (attachmentPath != null)
                 {
@@ -511,9 +509,9 @@ namespace ObvoMex.Model
                 foreach (var attachment in attachments)
                 {
                     var attachmentData = await Client.GetItemAttachmentData(LibraryId, Id, attachment.Id).ConfigureAwait(false);
-                    var attachmentName = attachment.Name;
-                    // Attachments are cached by name only, so two items with attachments of the
-                    // same name overwrite each other in the shared cache.
+                    var attachmentName = Id + "_" + attachment.Name;
+                    // Attachments are cached under the item id and name, so items with attachments
+                    // of the same name keep separate entries in the shared cache.
                     AttachmentCache.AddOrUpdate(attachmentName, attachmentData, attachment.Name);
                 }
             }
