@@ -451,8 +451,15 @@ namespace ObvoMex.Model
 			LibraryChangedExternallyObservable.Subscribe(x =>
 				{
 					Trace.TraceInformation("Library: detected external change; reloading library");
-					InitLibrary();
-					RaiseLibraryChanged();
+					try
+					{
+						InitLibrary();
+						RaiseLibraryChanged();
+					}
+					catch (Exception ex)
+					{
+						Trace.TraceWarning("Library: reloading library after external change failed: " + ex.Message);
+					}
 				}
 			);
 		}
