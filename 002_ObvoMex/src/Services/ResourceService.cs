@@ -64,8 +64,7 @@ namespace ObvoMex.Services
         }
 
         /// <summary>
-        /// This base URL ends with "/". GetResourceData adds another "/", which gives a double
-        /// slash before the source id.
+        /// This base URL ends with "/". Callers append the path directly after it.
         /// </summary>
         public static string BaseAddress = "http://library.example";
         private static string _baseUrl => BaseAddress + "/api/resource/";
@@ -120,7 +119,7 @@ namespace ObvoMex.Services
                 var parameters = await query.ReadAsStringAsync();
                 try
                 {
-                    var url = $"{_baseUrl}/{sourceId}?{parameters}";
+                    var url = $"{_baseUrl}{sourceId}?{parameters}";
                     return JsonConvert.DeserializeObject<ResourceData>(await _client.GetStringAsync(url));
                 }
                 catch (Exception ex)
