@@ -501,6 +501,7 @@ namespace RalbeTro.Controls.Design
             {
                 // Stash the current component to restore later
                 var old = Component;
+                var oldChanged = IsComponentPropertyChanged;
 
                 // Create a component of type T from the selected library item
                 Component = LibraryService.Instance.CreateByName<T>(viewModel.SelectedItem.Name);
@@ -510,6 +511,7 @@ namespace RalbeTro.Controls.Design
 
                 // Restore the current component for the design
                 Component = old;
+                IsComponentPropertyChanged = oldChanged;
             }
         }
 
@@ -571,8 +573,8 @@ namespace RalbeTro.Controls.Design
             // Free up references connected to events.
             Component = null;
 
-            // Assumes Homer is set; the constructor subscribed only when it was not null.
-            ControlsViewModel.Homer.ProblemChanged -= OnProblemChanged;
+            // The constructor subscribed only when Homer was not null.
+            if (ControlsViewModel.Homer != null) ControlsViewModel.Homer.ProblemChanged -= OnProblemChanged;
             LibraryService.Instance.LibraryChanged -= OnLibraryChanged;
         }
     }
