@@ -23,7 +23,7 @@ namespace RalbeTro.Controls.Design.CustomDesign
             ImportCommand = new RelayCommand(() => Import("Import timeseries data",".tsd"), "Custom Import");
             ImportEditCommand = new RelayCommand(ImportEdit, "Custom ImportEdit");
             ExportCommand = new RelayCommand(() => Export("Export timeseries data"), "Custom Export");
-            PlotCommand = new RelayCommand(() => Plot(Resources[0].Units, false), "Custom Plot");
+            PlotCommand = new RelayCommand(() => Plot(Resource.Units, false), "Custom Plot");
             HelioScopeCommand = new RelayCommand(HelioScope, "HelioScope");
             HelioScopeImportCommand = new RelayCommand(HelioScopeImport, "HelioScope Import");
 
