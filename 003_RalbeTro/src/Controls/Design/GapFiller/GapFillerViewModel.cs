@@ -340,7 +340,7 @@ namespace RalbeTro.Controls.Design.GapFiller
         private IEnumerable<string> GetFilledTimeSeriesExportStrings()
         {
             // Wrap to approximated 365 day year.
-            return this.TimeSeries.Select(x => x.Date.ToString("g", DateTimeFormatInfo.InvariantInfo) + "," + (x.CurrentValue ?? 0.0m).ToString("G"))
+            return this.TimeSeries.Select(x => x.Date.ToString("g", DateTimeFormatInfo.InvariantInfo) + "," + (x.CurrentValue ?? 0.0m).ToString("G", CultureInfo.InvariantCulture))
                 .ToList().GetRange(0, 525600 / _timeStepSizeInMinutes);
         }
         #endregion
