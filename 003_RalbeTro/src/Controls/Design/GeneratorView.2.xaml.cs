@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using RalbeTro.Elegant.Components;
@@ -38,17 +39,15 @@ namespace RalbeTro.Controls.Design
             CreateFuelViewModel(component);
             // Any change to the fuel curve sensitivities clears the curve warning; the empty name
             // refreshes every bound property.
-            Component.FuelCurveSlopeSensitivity.CollectionChanged += delegate {
-                FuelViewModel.ShowCurveWarning = false; RaisePropertyChanged(""); };
-            Component.FuelCurveInterceptSensitivity.CollectionChanged += delegate {
-                FuelViewModel.ShowCurveWarning = false; RaisePropertyChanged(""); };
-            Component.HeatRecoveryRatioSensitivity.CollectionChanged += delegate { RaisePropertyChanged(""); };
+            Component.FuelCurveSlopeSensitivity.CollectionChanged += OnFuelCurveSensitivityChanged;
+            Component.FuelCurveInterceptSensitivity.CollectionChanged += OnFuelCurveSensitivityChanged;
+            Component.HeatRecoveryRatioSensitivity.CollectionChanged += OnHeatRecoveryRatioSensitivityChanged;
 
-            // Only an autosized generator listens to problem changes, so its size follows the rest
-            // of the design.
+            // Every generator listens to problem changes, so an autosized size follows the rest
+            // of the design even when autosize is turned on later.
+            ControlsViewModel.Homer.ProblemChanged += OnProblemChanged;
             if (Component.Autosize)
             {
-                ControlsViewModel.Homer.ProblemChanged += OnProblemChanged;
                 // The transaction keeps the recalculation's own edits from raising problem-changed
                 // events one by one.
                 using (new ProblemChangedTransaction(ControlsViewModel.Homer))
@@ -68,6 +67,16 @@ namespace RalbeTro.Controls.Design
             ControlsViewModel.Homer.Problem.Add(newComponent);
             // The fuel view model is bound to one component, so it is rebuilt for the replacement.
             CreateFuelViewModel(newComponent);
+        }
+
+        private void OnFuelCurveSensitivityChanged(object sender, NotifyCollectionChangedEventArgs args)
+        {
+            FuelViewModel.ShowCurveWarning = false; RaisePropertyChanged("");
+        }
+
+        private void OnHeatRecoveryRatioSensitivityChanged(object sender, NotifyCollectionChangedEventArgs args)
+        {
+            RaisePropertyChanged("");
         }
 
         private void CreateFuelViewModel(IFuelComponent component)
@@ -226,9 +235,13 @@ namespace RalbeTro.Controls.Design
 
         public override void Dispose ()
         {
-            base.Dispose ();
-            // Unsubscribing is harmless even when autosize never subscribed.
+            // Unhooked before base.Dispose, which clears Component.
             ControlsViewModel.Homer.ProblemChanged -= OnProblemChanged;
+            Component.PropertyChanged -= OnComponentPropertyChanged;
+            Component.FuelCurveSlopeSensitivity.CollectionChanged -= OnFuelCurveSensitivityChanged;
+            Component.FuelCurveInterceptSensitivity.CollectionChanged -= OnFuelCurveSensitivityChanged;
+            Component.HeatRecoveryRatioSensitivity.CollectionChanged -= OnHeatRecoveryRatioSensitivityChanged;
+            base.Dispose ();
             // Setting null disposes the current fuel view model through the setter.
             FuelViewModel = null;
         }
