@@ -94,7 +94,7 @@ namespace RalbeTro.Controls.Design.Load
 				// Assumes MonthlyLoads holds at least twelve values.
 				MonthlyData[i].AverageLoad = (decimal)_load.MonthlyLoads[i];
 			}
-			Average = Load.ScaledAnnualAverageSensitivity[0];
+			Average = (decimal)_load.MonthlyLoads.Average();
 			_copytomodel = false;
 		}
 
