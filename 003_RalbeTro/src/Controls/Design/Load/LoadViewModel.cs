@@ -116,11 +116,11 @@ namespace RalbeTro.Controls.Design.Load
 		{
 			get
 			{
-				// Reads the system year without a null check on Brinotia, unlike SelectedYear.
+				// Reads the system year, falling back to Load.Data.Year like SelectedYear.
 				if (Load != null && _monthlyLoad == null)
 					_monthlyLoad =
 						MonthlyStatistics.ComputeMonthlyStatistics(
-							Load.Data.TimeSeries, ControlsViewModel.Brinotia.Problem.SimulationParameters.SystemControl.Year);
+							Load.Data.TimeSeries, ControlsViewModel.Brinotia?.Problem.SimulationParameters.SystemControl.Year ?? Load.Data.Year);
 				return _monthlyLoad;
 			}
 		}
@@ -249,7 +249,7 @@ namespace RalbeTro.Controls.Design.Load
 
 			var timeSeriesViewModel = new TimeSeriesViewModel(new Dictionary<string, ITimeSeries>
 			{
-				{sname, new SimpleTimeSeries(scaledData, Load.Data.MinutesPerTimestep, sname, "load-scaled", EnergyUnits, ControlsViewModel.Brinotia.Problem.SimulationParameters.SystemControl.Year)},
+				{sname, new SimpleTimeSeries(scaledData, Load.Data.MinutesPerTimestep, sname, "load-scaled", EnergyUnits, ControlsViewModel.Brinotia?.Problem.SimulationParameters.SystemControl.Year ?? Load.Data.Year)},
 				{bname, TimeSeries}
 			}, null);
 			var window = new TimeSeriesWindow
