@@ -137,6 +137,7 @@ namespace RalbeTro.Controls.Design.Optimization
                 RaisePropertyChanged("OmHeader");
                 RaisePropertyChanged("VariableOmDescription");
                 ComplexCostTableViewModel = CreateComplexCostTableViewModel(Variable, CurrencySymbol);
+                RaisePropertyChanged("ComplexCostTableViewModel");
             }
         }
 
@@ -145,6 +146,7 @@ namespace RalbeTro.Controls.Design.Optimization
             if (e.PropertyName == "Currency")
             {
                 ComplexCostTableViewModel = CreateComplexCostTableViewModel(Variable, ControlsViewModel.Homer.Problem.Currency.Symbol);
+                RaisePropertyChanged("ComplexCostTableViewModel");
             }
         }
         private void CostPropertyChanged(object sender, PropertyChangedEventArgs e)
