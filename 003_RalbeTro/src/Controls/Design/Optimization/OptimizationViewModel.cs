@@ -42,12 +42,13 @@ namespace RalbeTro.Controls.Design.Optimization
 
         /// <summary>
         /// False when there is no problem loaded. Otherwise true while fewer than the maximum
-        /// components use the optimizer, e.g. 2 of 3; at 3 of 3 it stays true only if some storage
-        /// variable already uses the optimizer.
+        /// components use the optimizer, e.g. 2 of 3; at 3 of 3 it stays true for a storage variable
+        /// only if some storage variable already uses the optimizer, and for another owner only if
+        /// this variable already uses it.
         /// </summary>
         public bool CanSelectOptimizer => ControlsViewModel.Homer?.Problem != null && 
                                           (ControlsViewModel.Homer.Problem.OptimizerComponentsCount < ControlsViewModel.Homer.Problem.MaxOptimizerComponentsCount 
-                                           || ControlsViewModel.Homer.Problem.Storage.Any(x => x.OptimizationVariables.Any(y => y.UseOptimizer)));
+                                           || (Owner is IOptimizationVariables ? ControlsViewModel.Homer.Problem.Storage.Any(x => x.OptimizationVariables.Any(y => y.UseOptimizer)) : Variable.UseOptimizer));
 
         public bool OptimizerFeature => _optimizerFeature;
 
