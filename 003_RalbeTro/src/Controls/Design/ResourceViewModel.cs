@@ -238,7 +238,9 @@ namespace RalbeTro.Controls.Design
             var windTmy = LibraryService.Instance.CreateByName<T>(name);
             Resources.Clear();
             Resources.Add(windTmy);
+            Resource.MonthlyAverage.CollectionChanged -= OnModelMonthlyDataChanged;
             Resource = windTmy;
+            Resource.MonthlyAverage.CollectionChanged += OnModelMonthlyDataChanged;
 
             // Refreshes month rows and statistics for the newly assigned resource.
             InitMonthlyDataFromModel();
