@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -24,6 +25,7 @@ namespace RalbeTro.Controls.Design {
         private const string _url = "https://users.adservice.example/api/v1/ads";
         private bool _adInProcess;
         private string _adContent;
+        private PropertyChangedEventHandler _localePropertyChanged;
         /// <summary>Constructor.</summary>
         public SetupViewModel() {}
 
@@ -38,7 +40,7 @@ namespace RalbeTro.Controls.Design {
             ControlsViewModel.Homer.PropertyChanged += HomerOnPropertyChanged;
             // Only latitude and longitude edits move the map; the work is deferred through
             // CallLater rather than run inside the change notification.
-            ControlsViewModel.Homer.Problem.Locale.PropertyChanged += (sender, args) => CallLater(
+            _localePropertyChanged = (sender, args) => CallLater(
                 async () => {
                     if (args.PropertyName == "Latitude" || args.PropertyName == "Longitude") {
                         await SetLocation((double) ControlsViewModel.Homer.Problem.Locale.Latitude.GetInDegrees(),
@@ -46,6 +48,7 @@ namespace RalbeTro.Controls.Design {
                         RaisePropertyChanged("MapCenter");
                     }
                 });
+            ControlsViewModel.Homer.Problem.Locale.PropertyChanged += _localePropertyChanged;
             ControlsViewModel.StateChanged += OnStateChanged;
 
             UpdateMarker();
@@ -76,7 +79,12 @@ namespace RalbeTro.Controls.Design {
             if (_adService == null) {
                 _adService = new AdService();
             }
-            AdContent = await _adService.GetAdAsync(_url, "home");
+            try {
+                AdContent = await _adService.GetAdAsync(_url, "home");
+            } catch (Exception e) {
+                Trace.WriteLine("SetupViewModel: " + e.Message);
+                _adInProcess = false;
+            }
         }
 
         /// <summary>Ad content.</summary>
@@ -302,10 +310,10 @@ namespace RalbeTro.Controls.Design {
                     longEnd = address.Length;
                 }
                 
-                if (!double.TryParse(address.Substring(latStart, latEnd - latStart), out double lat)) {
+                if (!double.TryParse(address.Substring(latStart, latEnd - latStart), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double lat)) {
                     return null;
                 }
-                if (!double.TryParse(address.Substring(longStart, longEnd - longStart), out double lon)) {
+                if (!double.TryParse(address.Substring(longStart, longEnd - longStart), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double lon)) {
                     return null;
                 }
                 // A trailing S on the latitude negates it; with "S" and a minus sign both present
@@ -351,9 +359,12 @@ namespace RalbeTro.Controls.Design {
 
         /// <summary>Dispose of this object.</summary>
         public void Dispose() {
-            // Only the state subscription is removed; the Homer and locale handlers added in the
-            // constructor stay attached.
+            // Removes the state, Homer and locale handlers added in the constructor.
             ControlsViewModel.StateChanged -= OnStateChanged;
+            ControlsViewModel.Homer.PropertyChanged -= HomerOnPropertyChanged;
+            if (_localePropertyChanged != null) {
+                ControlsViewModel.Homer.Problem.Locale.PropertyChanged -= _localePropertyChanged;
+            }
         }
 
         public List<AddressPrediction> Predictions {

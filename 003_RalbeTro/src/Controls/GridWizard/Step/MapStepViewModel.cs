@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -127,12 +128,12 @@ namespace RalbeTro.Controls.GridWizard.Step
                     endLong = address.Length;
                 }
                 var strLat = address.Substring(decimalsLat, endLat - decimalsLat);
-                if (!double.TryParse(strLat, out var lat))
+                if (!double.TryParse(strLat, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var lat))
                 {
                     return null;
                 }
                 var strLong = address.Substring(decimalsLong, endLong - decimalsLong);
-                if (!double.TryParse(strLong, out var lon))
+                if (!double.TryParse(strLong, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var lon))
                 {
                     return null;
                 }
