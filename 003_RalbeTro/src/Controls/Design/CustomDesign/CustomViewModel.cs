@@ -56,7 +56,7 @@ namespace RalbeTro.Controls.Design.CustomDesign
 
 		public ICommand AddResourceDependencyCommand { get; set; }
 
-		public Custom Custom { get; }
+		public Custom Custom { get; private set; }
 		public InternalCustom InternalCustom => Custom as InternalCustom;
 		public ExternalCustom ExternalCustom => Custom as ExternalCustom;
 		public MatlabCustom MatlabCustom => Custom as MatlabCustom;
@@ -124,6 +124,7 @@ namespace RalbeTro.Controls.Design.CustomDesign
 		{
 			oldComponent.PropertyChanged -= OnComponentPropertyChanged;
 			ControlsViewModel.Brinotia.Problem.Remove(oldComponent);
+			Custom = newComponent;
 			newComponent.PropertyChanged += OnComponentPropertyChanged;
 			ControlsViewModel.Brinotia.Problem.Add(newComponent);
 		}

@@ -157,7 +157,7 @@ namespace RalbeTro.Controls.Design.StorageDesign
         public decimal? ApproxDegradationPercentPerYear => AsmModel?.ArrheniusDegredationB * 8760 * 100;
         
 
-        public Storage Storage { get; }
+        public Storage Storage { get; private set; }
 
         /// <summary>
         /// A string size of 1 or less means single units, so the header counts batteries instead of
@@ -173,6 +173,7 @@ namespace RalbeTro.Controls.Design.StorageDesign
             // Swaps the component in the problem as well, so the problem never holds both old and
             // new.
             ControlsViewModel.Brinotia.Problem.Remove(oldComponent);
+            Storage = newComponent;
             newComponent.PropertyChanged += OnComponentPropertyChanged;
             ControlsViewModel.Brinotia.Problem.Add(newComponent);
         }
