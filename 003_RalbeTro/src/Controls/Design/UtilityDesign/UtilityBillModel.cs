@@ -141,8 +141,21 @@ namespace RalbeTro.Controls.Design.UtilityDesign
                         foreach (var monthRate in categoryRates[i].Months.Where(x => !string.IsNullOrWhiteSpace(x.Name) && !x.Annual))
                         {
                             // Find returns null when a later rate has a month the first rate
-                            // lacks, and that throws a NullReferenceException.
-                            costsList.Find(x => x.Month == GetMonthAbbreviation(monthRate.Name) && x.Category == categoryRates[i].Category).Value += monthRate.Cost;
+                            // lacks, and that month then gets a new item.
+                            var monthItem = costsList.Find(x => x.Month == GetMonthAbbreviation(monthRate.Name) && x.Category == categoryRates[i].Category);
+                            if (monthItem == null)
+                            {
+                                costsList.Add(new UtilityCostSummaryItem
+                                {
+                                    Month = GetMonthAbbreviation(monthRate.Name),
+                                    Category = categoryRates[i].Category,
+                                    Value = monthRate.Cost
+                                });
+                            }
+                            else
+                            {
+                                monthItem.Value += monthRate.Cost;
+                            }
                         }
                     }
                 }
