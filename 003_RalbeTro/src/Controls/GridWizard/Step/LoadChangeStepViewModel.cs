@@ -51,7 +51,9 @@ namespace RalbeTro.Controls.GridWizard.Step
         /// <summary>
         /// Unscaled baseline series for the chart, using the load's own step length.
         /// </summary>
-        public ITimeSeries TimeSeries => new SimpleTimeSeries(
+        public ITimeSeries TimeSeries => _loadStep.Load == null || ControlsViewModel.Brinotia.Problem == null
+            ? null
+            : new SimpleTimeSeries(
             _loadStep.Load.Data.TimeSeries.Select(x => (decimal)x).ToList(),
             _loadStep.Load.Data.MinutesPerTimestep, "Baseline data", "load-baseline", "kW",
             ControlsViewModel.Brinotia.Problem.SimulationParameters.SystemControl.Year);
