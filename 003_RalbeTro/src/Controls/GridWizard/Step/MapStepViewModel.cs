@@ -137,7 +137,7 @@ namespace RalbeTro.Controls.GridWizard.Step
                 {
                     return null;
                 }
-                if (address.ToUpperInvariant()[endLat] == 'S')
+                if (address.ToUpperInvariant().Substring(endLat).TrimStart().StartsWith("S", StringComparison.Ordinal))
                 {
                     lat *= -1;
                 }
