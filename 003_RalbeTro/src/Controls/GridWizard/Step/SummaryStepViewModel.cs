@@ -108,6 +108,7 @@ namespace RalbeTro.Controls.GridWizard.Step
                 dlg.Owner = System.Windows.Application.Current.MainWindow;
             }
 
+            var installed = false;
             await dlg.Execute(async (ct, p) =>
             {
 
@@ -119,8 +120,8 @@ namespace RalbeTro.Controls.GridWizard.Step
                 problem.SolarResources.Clear();
                 problem.SolarResources.Add(solar);
 
-                // On a failed download the problem is not installed, but the calculation below
-                // still runs on the current problem.
+                // On a failed download the problem is not installed and no calculation is
+                // started.
                 if (problem.SolarResources.IsEmpty() || problem.SolarResources[0] == null)
                 {
                     System.Windows.MessageBox.Show(System.Windows.Application.Current.MainWindow,
@@ -135,9 +136,13 @@ namespace RalbeTro.Controls.GridWizard.Step
 
                 // The new problem replaces the current one only after the resources are in place.
                 Brinotia.Problem = problem;
+                installed = true;
             });
 
-            _calculateAction.Invoke("wizard");
+            if (installed)
+            {
+                _calculateAction.Invoke("wizard");
+            }
         }
 
         public MapStepViewModel MapStepViewModel => _mapStepViewModel;
