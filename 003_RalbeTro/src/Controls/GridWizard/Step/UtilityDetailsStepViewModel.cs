@@ -99,8 +99,9 @@ namespace RalbeTro.Controls.GridWizard.Step
                 {
                     return;
                 }
+                _utilityViewModelLock = true;
+                try
                 {
-                    _utilityViewModelLock = true;
                     _utilityChanged = false;
                     var utility = await _tariffStep.GetUtility();
                     UtilityViewModel = new UtilityViewModel(utility, true);
@@ -120,6 +121,13 @@ namespace RalbeTro.Controls.GridWizard.Step
                             RaisePropertyChanged(nameof(ReadyForNext));
                         };
                     }
+                }
+                catch
+                {
+                    // A failed load leaves the view model null so the next read tries again.
+                }
+                finally
+                {
                     _utilityViewModelLock = false;
                 }
             } while (_utilityChanged);
