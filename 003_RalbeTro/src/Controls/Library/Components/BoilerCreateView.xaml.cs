@@ -104,13 +104,13 @@ namespace RalbeTro.Controls.Library.Components
             get => _selectedLibraryFuelResource;
             set
             {
-                if (!Set(ref _selectedLibraryFuelResource, value))
+                if (!Set(ref _selectedLibraryFuelResource, value) || value == null)
                 {
                     return;
                 }
 
-                // A null selection passes Set when the old value was non-null, and then throws
-                // here.
+                // A null selection passes Set when the old value was non-null, and leaves the
+                // boiler untouched.
                 Fuel f = SelectedLibraryFuelResource.Data;
                 Boiler.FuelResource = f;
                 Boiler.ResourceName = f.Name;            
