@@ -16,13 +16,13 @@ namespace RalbeTro.Controls.Library.Components
         public static readonly DependencyProperty ItemProperty = DependencyProperty.Register("Item", typeof(Controller), typeof(ControllerComponentCreateView), new PropertyMetadata(null, OnComponentChanged));
 
         /// <summary>
-        /// The default view model is a single shared instance for every view that does not set its
-        /// own.
+        /// Each view creates its own default view model unless one is set.
         /// </summary>
         internal static readonly DependencyProperty ViewModelProperty = DependencyProperty.Register("ViewModel", typeof(ControllerComponentCreateViewModel), typeof(ControllerComponentCreateView), new PropertyMetadata(new ControllerComponentCreateViewModel()));
 
         public ControllerComponentCreateView()
         {
+            SetCurrentValue(ViewModelProperty, new ControllerComponentCreateViewModel());
             InitializeComponent();
         }
 
