@@ -16,13 +16,14 @@ namespace RalbeTro.Controls.Library.Components
         public static readonly DependencyProperty ItemProperty = DependencyProperty.Register("Item", typeof(Controller), typeof(EvChargerCreateView), new PropertyMetadata(null, OnComponentChanged));
 
         /// <summary>
-        /// The default view model is created once, inside the metadata, so every view that never
-        /// sets ViewModel shares that single instance.
+        /// Each view creates its own default view model in the constructor, so views that never
+        /// set ViewModel do not share an instance.
         /// </summary>
-        internal static readonly DependencyProperty ViewModelProperty = DependencyProperty.Register("ViewModel", typeof(ControllerComponentCreateViewModel), typeof(EvChargerCreateView), new PropertyMetadata(new ControllerComponentCreateViewModel()));
+        internal static readonly DependencyProperty ViewModelProperty = DependencyProperty.Register("ViewModel", typeof(ControllerComponentCreateViewModel), typeof(EvChargerCreateView), new PropertyMetadata(null));
 
         public EvChargerCreateView()
         {
+            SetCurrentValue(ViewModelProperty, new ControllerComponentCreateViewModel());
             InitializeComponent();
         }
 
