@@ -262,7 +262,7 @@ namespace RalbeTro.Controls.Library.Components
         {
             if (_generator == null) return;
             // The list is non-empty here or [0] below throws.
-            if (LibraryFuelResourcesList == null) return;
+            if (LibraryFuelResourcesList == null || LibraryFuelResourcesList.Count == 0) return;
 
             // Falls back to the first library fuel when no fuel matches the stored name, so
             // FuelResource is never left unset.
