@@ -150,15 +150,16 @@ namespace RalbeTro.Controls.Library
                             item.PropertyChanged += Item_OnPropertyChange;
                             item.Data.PropertyChanged += Item_OnPropertyChange;
 
-                            // A failure to build the editor view model is logged only. The item
-                            // stays selected, and SelectedItemViewModel keeps its previous value.
+                            // A failure to build the editor view model is logged. The item
+                            // stays selected, and SelectedItemViewModel is cleared.
                             try
                             {
                                 SelectedItemViewModel = ComponentCreateViewModel.Create(item, item.IsReadOnly);
                             }
-                            catch (Exception)
+                            catch (Exception vmEx)
                             {
-                                System.Diagnostics.Trace.WriteLine("whoops");
+                                System.Diagnostics.Trace.WriteLine($"LibraryViewModel editor creation exception: {vmEx}");
+                                SelectedItemViewModel = null;
                             }
                         }
                         else
@@ -208,7 +209,8 @@ namespace RalbeTro.Controls.Library
             }
         }
         /// <summary>
-        /// Not cleared when the selection becomes null or when creating the editor fails.
+        /// Cleared when creating the editor fails or the selected item is deleted; otherwise not
+        /// cleared when the selection becomes null.
         /// </summary>
         public ComponentCreateViewModel SelectedItemViewModel { get; private set; }
 
@@ -271,8 +273,22 @@ namespace RalbeTro.Controls.Library
                 ModelBase item = SelectedItem;
                 LibraryService.Instance.RemoveItem(item as ILibraryItem, true);
                 // Clears the field directly rather than going through the setter, so the removed
-                // item is not written back and no change notifications are raised here.
+                // item is not written back; its handlers are unhooked and notifications raised here.
+                ILibraryItem libraryItem = item as ILibraryItem;
+                if (libraryItem != null)
+                {
+                    libraryItem.PropertyChanged -= Item_OnPropertyChange;
+                    libraryItem.Data.PropertyChanged -= Item_OnPropertyChange;
+                }
                 _selectedItem = null;
+                SelectedItemViewModel = null;
+                RaisePropertyChanged("SelectedItem");
+                RaisePropertyChanged("SelectedItemData");
+                RaisePropertyChanged("SelectedItemViewModel");
+                RaisePropertyChanged("CanRenameSelectedItem");
+                RaisePropertyChanged("CanDeleteSelectedItem");
+                RaisePropertyChanged("CanCopySelectedItem");
+                RaisePropertyChanged("IsSelectedItemReadOnly");
             }
             catch (Exception ex)
             {
