@@ -230,11 +230,12 @@ namespace RalbeTro.Controls.Library
         #endregion
 
         /// <summary>
-        /// Adds the picked library item to the model under the selected kind. SelectedItem must be
-        /// set whenever a kind is selected, because its Name is read straight away.
+        /// Adds the picked library item to the model under the selected kind. Nothing is added
+        /// while SelectedItem is unset, because its Name is read straight away.
         /// </summary>
         private void AddItem(object param)
         {
+            if (SelectedItem == null) return;
             if (SelectedKind is ItemKindViewModel)
             {
                 string itemName = SelectedItem.Name;
