@@ -38,7 +38,7 @@ namespace RalbeTro.Controls.PvWizards.Step
 
             // Names and abbreviations are made unique separately, so for example "PVsyst" can
             // become "PVsyst2" while its abbreviation stays "PVsyst".
-            var name = BelviNia.Utils.StringExtensions.GetUniqueName(name1, ControlsViewModel.Homer.Problem.Customs.Select(x => x.Name));
+            var name = BelviNia.Utils.StringExtensions.GetUniqueName(name1, ControlsViewModel.Homer.Problem.Customs.Select(x => x.Name).Concat(ControlsViewModel.Homer.Problem.CustomResources.Select(x => x.Name)));
             var abbrev = BelviNia.Utils.StringExtensions.GetUniqueName(name1, ControlsViewModel.Homer.Problem.Customs.Select(x => x.Abbreviation));
             var design = ControlsViewModel.DesignPage.AddDesign("Custom", lib, false) as MultiDesignViewModel;
             // Assumes the newly added custom is the last design in the list.
