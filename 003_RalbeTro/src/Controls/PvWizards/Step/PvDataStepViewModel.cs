@@ -109,9 +109,9 @@ namespace RalbeTro.Controls.PvWizards.Step
         }
 
         /// <summary>
-        /// Sum of the raw values, formatted with thousands separators and no decimals.
+        /// Sum of the values times the step length in hours, formatted with thousands separators and no decimals.
         /// </summary>
-        public string PvTotalEnergy => PowerValid ? PvPower.Values.Sum().ToString("N0") : "0";
+        public string PvTotalEnergy => PowerValid ? (PvPower.Values.Sum() * PvPower.TimeStepSizeInMinutes / 60m).ToString("N0") : "0";
 
         public bool PowerValid => PvPower != null;
 
