@@ -135,8 +135,6 @@ namespace RalbeTro.Controls.Reporting.Docx
 								).ToList());
 			//show axis
 			lineChart.Append(
-				new GapWidth() { Val = 55 },
-				new Overlap() { Val = 100 },
 				new AxisId() { Val = valueAxisId },
 				new AxisId() { Val = categoryAxisId }
 			);
