@@ -66,7 +66,7 @@ namespace RalbeTro.Controls.Reporting.Docx {
         /// <summary>
         /// ZeroDate is the origin for all X values and X axis bounds in this class.
         /// </summary>
-        private static DateTime ZeroDate = new DateTime(1900, 1, 1);
+        private static DateTime ZeroDate = new DateTime(1899, 12, 30);
         private static Int32 AxisTickDays = 14;
 
         private static Color AxisColor = Colors.Black;
@@ -112,7 +112,7 @@ namespace RalbeTro.Controls.Reporting.Docx {
                             );
                     // Dates are stored as day counts from ZeroDate, so the horizontal axis is a
                     // plain value axis shown with the "d mmm" format. For example, 15 Jan 1900
-                    // becomes 14.0, and times of day become fractions, such as 12:00 giving 0.5.
+                    // becomes 16.0, and times of day become fractions, such as 12:00 giving 0.5.
                     xCache.Append(values_.Select(p => (p.time - ZeroDate).TotalDays).Select((x, index) => DocxUtils.ToNumericPoint(x, index)));
                     var yCache = new NumberingCache(
                                 new PointCount { Val = ((UInt32)values_.Count) }
