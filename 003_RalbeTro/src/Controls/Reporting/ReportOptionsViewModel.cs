@@ -137,6 +137,8 @@ namespace RalbeTro.Controls.Reporting
                     : Path.Combine(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), "report.html");
 
                 var reportDir = Path.GetDirectoryName(reportPath) ?? "";
+                if (!Directory.Exists(reportDir))
+                    Directory.CreateDirectory(reportDir);
                 var reportFile = Path.GetFileNameWithoutExtension(reportPath);
 
                 {
