@@ -83,7 +83,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign
             var yMin = Grouping switch
             {
                 SeriesGrouping.Stacked => _values.Where(x => x.value <= 0).GroupBy(x => x.category, (key, xs) => xs.Sum(x => x.value)).Concat(0.0.Yield()).Min(),
-                SeriesGrouping.PercentStacked => 100,
+                SeriesGrouping.PercentStacked => 0,
                 _ => _values.Min(v => v.value),
             };
 
