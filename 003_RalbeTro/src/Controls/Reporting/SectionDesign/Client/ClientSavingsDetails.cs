@@ -414,7 +414,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             series.Add("Consumption");
             foreach (var timestep in vm.LoadPower)
             {
-                var category = timestep.Time.ToString("dd-MM hh:mm");
+                var category = timestep.Time.ToString("dd-MM HH:mm");
                 categories.Add(category);
                 values.Add(("Consumption", category, Convert.ToDouble(timestep.Value)));
             }
@@ -427,7 +427,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             }
             foreach (var timestep in vm.RenewablePower)
             {
-                values.Add(("Renewable Power", timestep.Time.ToString("dd-MM hh:mm"), Convert.ToDouble(timestep.Value)));
+                values.Add(("Renewable Power", timestep.Time.ToString("dd-MM HH:mm"), Convert.ToDouble(timestep.Value)));
             }
             if (!vm.GeneratorPowerOutage.IsEmpty())
             {
@@ -435,7 +435,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             }
             foreach (var timestep in vm.GeneratorPowerOutage)
             {
-                values.Add(("Generator Power", timestep.Time.ToString("dd-MM hh:mm"), Convert.ToDouble(timestep.Value)));
+                values.Add(("Generator Power", timestep.Time.ToString("dd-MM HH:mm"), Convert.ToDouble(timestep.Value)));
             }
 
             // Colors are given by series position and wrap around when there are more series than
@@ -471,7 +471,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
             for (int i = 0; i < battery.Count; i++)
             {
-                var category = battery[i].Time.ToString("dd-MM hh:mm");
+                var category = battery[i].Time.ToString("dd-MM HH:mm");
                 categories.Add(category);
                 values.Add(("Battery", category, Convert.ToDouble(battery[i].Value)));
             }
@@ -570,15 +570,14 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 if (searchStart == -1)
                 {
                     // When the outage runs to the end of the series, searchStart is set to the
-                    // count, so len reaches one past the last step. The loop then stops at the
+                    // count, so len reaches the last step. The loop then stops at the
                     // check below.
                     searchStart = outageEvent.Count();
                 }
 
                 // The +1 adds one step after the outage ends. When the outage runs to the last
-                // step, GetRange in the graph methods gets a range one step past the end of the
-                // list.
-                var len = searchStart - index1 + 1;
+                // step, the range stops at the end of the list.
+                var len = Math.Min(searchStart + 1, outageEvent.Count) - index1;
 
                 if (i % 2 == 0)
                 {
@@ -628,7 +627,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
             // GetRange throws when the start plus the length runs past the end of the load column.
             foreach (var timestep in ts.GetTimeSeriesColumn(TimeSeriesData.ColumnName.AcPrimaryLoad).TimeSteps.GetRange(firstOutageStartStep, eventDurationStep))
             {
-                var category = timestep.Time.ToString("dd-MM hh:mm");
+                var category = timestep.Time.ToString("dd-MM HH:mm");
                 categories.Add(category);
                 values.Add(("Consumption", category, Convert.ToDouble(timestep.Value)));
             }
@@ -647,7 +646,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
                 series.Add("Renewable Power");
                 foreach (var timestep in renewablePower)
                 {
-                    values.Add(("Renewable Power", timestep.Time.ToString("dd-MM hh:mm"), Convert.ToDouble(timestep.Value)));
+                    values.Add(("Renewable Power", timestep.Time.ToString("dd-MM HH:mm"), Convert.ToDouble(timestep.Value)));
                 }
             }
 
@@ -662,7 +661,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
             foreach (var timestep in generatorPowerSum)
             {
-                values.Add(("Generator Power", timestep.Time.ToString("dd-MM hh:mm"), Convert.ToDouble(timestep.Value)));
+                values.Add(("Generator Power", timestep.Time.ToString("dd-MM HH:mm"), Convert.ToDouble(timestep.Value)));
             }
 
             var colors = series.Select((s, i) => (s, i)).ToDictionary(p => p.s, p => ChartUtils.ChartColors[p.i % ChartUtils.ChartColors.Count]);
@@ -699,7 +698,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
             foreach (var timestep in batteryPower)
             {
-                var category = timestep.Time.ToString("dd-MM hh:mm");
+                var category = timestep.Time.ToString("dd-MM HH:mm");
                 categories.Add(category);
                 values.Add(("Battery", category, Convert.ToDouble(timestep.Value)));
             }
