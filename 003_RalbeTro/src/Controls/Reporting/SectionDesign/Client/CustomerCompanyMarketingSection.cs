@@ -54,9 +54,8 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
         private IEnumerable<Block> GetMarketingInfo(ReportContext context)
         {
             var titleParagraph = new Paragraph();
-            // Unlike Name, this calls ToUpper with no null check, so a null company name throws
-            // here.
-            var title = new Span($"ABOUT {context.Account.AccountCompanyName.ToUpper()}")
+            // Like Name, this falls back to "Our Company" when the company name is null.
+            var title = new Span($"ABOUT {(context.Account.AccountCompanyName ?? " Our Company").ToUpper()}")
             {
                 FontSize = global::Telerik.Windows.Documents.Model.Unit.PointToDip(13)
             };
