@@ -86,7 +86,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
             // Fill up to two pictures so the row always has two cells: no flags gives pv and wind,
             // only wind gives wind and pv, and only pv gives pv and wind.
-            if (names.Count < 2) names.Add("pv");
+            if (names.Count < 2 && !names.Contains("pv")) names.Add("pv");
             if (names.Count < 2) names.Add("wind");
 
             var row = new TableRow();
