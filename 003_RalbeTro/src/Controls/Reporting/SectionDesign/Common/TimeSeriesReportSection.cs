@@ -49,10 +49,10 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Common
             }
 
             // After the first ShowDialog the window is only ever hidden, so it stays loaded;
-            // showing it again just makes it visible.
+            // showing it again reopens the hidden window as a dialog.
             if (TimeSeriesPlotDesignerWindow.IsLoaded)
             {
-                TimeSeriesPlotDesignerWindow.Visibility = Visibility.Visible;
+                TimeSeriesPlotDesignerWindow.ShowDialog();
             }
             else
             {
