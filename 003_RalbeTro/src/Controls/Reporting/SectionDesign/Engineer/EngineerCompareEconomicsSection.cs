@@ -55,12 +55,12 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
             blocks.Add(MakeResultPair("Discounted payback (yr):", calc.DiscountedPayback));
             blocks.Add(MakeResultPair("Simple payback (yr):", calc.SimplePayback));
 
-            // The savings line appears only when the base case has a utility, and it assumes the
-            // proposed case has one too. It is the base total cost minus the proposed one, so a
+            // The savings line appears only when the base case has a utility; a proposed case
+            // without one counts as paying nothing. It is the base total cost minus the proposed one, so a
             // positive number means the proposed system pays less.
             if(context.BaseCaseResults.OptimizationCase.Result.HasUtility)
                 blocks.Add(MakeResultPair("Annual utility bill savings: ",
-                    (float)(context.BaseCaseResults.OptimizationCase.Result.Utility.Results[0].Summary.TotalCost - context.ProposedSystemResults.OptimizationCase.Result.Utility.Results[0].Summary.TotalCost),
+                    (float)(context.BaseCaseResults.OptimizationCase.Result.Utility.Results[0].Summary.TotalCost - (context.ProposedSystemResults.OptimizationCase.Result.HasUtility ? context.ProposedSystemResults.OptimizationCase.Result.Utility.Results[0].Summary.TotalCost : 0)),
                     true));
 
             blocks.Add(TableUtils.CompareEconomicsTable(context.BaseCaseResults.OptimizationCase, context.ProposedSystemResults.OptimizationCase, context.Template.DocumentStyle));
