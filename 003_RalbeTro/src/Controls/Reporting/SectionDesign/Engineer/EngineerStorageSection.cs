@@ -50,10 +50,9 @@ GetStorageSummary(context, storage), context, true);
 
         private IEnumerable<Block> GetStorageSummary(ReportContext context, ResultStorage resultStorage)
         {
-            // i is the first slot flagged HasStorage, not the slot of resultStorage; with two
-            // storages both sections use the first slot's problem and summary. With no flag set
-            // FindIndex gives -1 and the indexing below throws.
-            var i = context.ProposedSystemResults.OptimizationCase.ResultSummary.HasStorage.ToList().FindIndex(hs => hs);
+            // i is the slot of resultStorage in the first-year storage list, so each section
+            // uses its own slot's problem and summary.
+            var i = context.ProposedSystemResults.FirstYearResults.Storage.ToList().IndexOf(resultStorage);
             // The problem and summary entries must line up by slot index with the HasStorage
             // flags.
             var printableResults = new
