@@ -50,9 +50,6 @@ namespace RalbeTro.Controls.Reporting.SectionDesign
                 MultiyearTimeSeries = ResultDetailViewModel.BuildMultiyearSeries(ProposedSystemResults.DetailedResults.ResultModels);
             }
 
-            // Hooks only the sections present now; RefreshSections replaces the collection, so
-            // sections from a later template change are not hooked here.
-            ObjectExtensions.ChildrenPropertyChanged(Sections, SectionPropertyChanged);
         }
 
         private void SectionPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -65,7 +62,13 @@ namespace RalbeTro.Controls.Reporting.SectionDesign
 
         public RadDocument Document { get; set; }
 
-        public ObservableCollection<ReportSection> Sections { get; private set; }
+        private ObservableCollection<ReportSection> _sections;
+
+        public ObservableCollection<ReportSection> Sections
+        {
+            get => _sections;
+            private set => Set(ref _sections, value);
+        }
 
         public AccountProfile Account { get; }
 
@@ -125,6 +128,9 @@ namespace RalbeTro.Controls.Reporting.SectionDesign
             }
 
             Sections = new ObservableCollection<ReportSection>(sections);
+
+            // Hooks each new collection so renames keep labels unique after any template change.
+            ObjectExtensions.ChildrenPropertyChanged(Sections, SectionPropertyChanged);
         }
 
         /// <summary>
