@@ -182,7 +182,7 @@ namespace RalbeTro.Controls.Reporting.Utils
         public static Paragraph GetUtilitySavingsBarChart(List<UtilityCostSummaryItem> proposedUtilityCostSummaryItems, List<UtilityCostSummaryItem> baseUtilityCostSummaryItems, ReportContext context, string xtext, string ytext)
         {
             var id = Guid.NewGuid().ToString();
-            var saveList = new List<UtilityCostSummaryItem>();
+            var saveList = new List<(UtilityCostSummaryItem Item, decimal Value)>();
             foreach (var proposedUtilityCost in proposedUtilityCostSummaryItems)
             {
                 // Only months and categories found in both lists give a savings bar; a proposed
@@ -190,17 +190,15 @@ namespace RalbeTro.Controls.Reporting.Utils
                 var baseUtilityCost = baseUtilityCostSummaryItems.FirstOrDefault(x => x.Category == proposedUtilityCost.Category && x.Month == proposedUtilityCost.Month);
                 if (baseUtilityCost != null)
                 {
-                    // This subtracts in place on the item from the base list, so the caller's base
-                    // items hold the savings value after this call, and a second call with the
-                    // same list subtracts again.
-                    baseUtilityCost.Value -= proposedUtilityCost.Value;
-                    saveList.Add(baseUtilityCost);
+                    // The savings value is kept beside the base item, so the caller's base items
+                    // keep their values.
+                    saveList.Add((baseUtilityCost, baseUtilityCost.Value - proposedUtilityCost.Value));
                 }
 
             }
-            var series = saveList.Select(x => x.Category.ToString()).Distinct().OrderBy(x => x).ToList();
-            var categories = saveList.Select(x => x.Month).Distinct().ToList();
-            var values = saveList.Select(x => (x.Category.ToString(), (x.Month), (double) x.Value)).ToList();
+            var series = saveList.Select(x => x.Item.Category.ToString()).Distinct().OrderBy(x => x).ToList();
+            var categories = saveList.Select(x => x.Item.Month).Distinct().ToList();
+            var values = saveList.Select(x => (x.Item.Category.ToString(), (x.Item.Month), (double) x.Value)).ToList();
             var colors = series.Select((s, i) => (s, i)).ToDictionary(p => p.Item1, p => ChartColors[p.Item2 % ChartColors.Count]);
             var cd = new BarChartData { Id = id, Series = series, Categories = categories, Values = values, Colors = colors, XText = xtext, YText = ytext, Height = 100};
             context.ChartDataCache.BarCharts.Add(cd);
@@ -597,7 +595,7 @@ namespace RalbeTro.Controls.Reporting.Utils
             {
                 // Lays out the view before charts are taken from it, so controls that were never
                 // shown still get their size.
-                hourlyView.Measure(hourlyView.DesiredSize);
+                hourlyView.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
                 hourlyView.Arrange(new Rect(hourlyView.DesiredSize));
                 hourlyView.UpdateLayout();
 
