@@ -193,6 +193,9 @@ namespace RalbeTro.Controls.Reporting.Utils
             var end = new NonBreakingRangeEnd();
             end.PairWithStart(start);
 
+            // A table cannot hold the start marker directly, so a leading empty paragraph carries it.
+            if (blocks.First() is Table)
+                blocks.Insert(0, new Paragraph());
             var firstBlockChildren = blocks.First().Children;
             if (firstBlockChildren.IsEmpty)
                 firstBlockChildren.Add(start);
