@@ -374,9 +374,9 @@ namespace RalbeTro.Controls.Reporting.Utils
             //// 5
             if (baseCase.Result.Utility?.Results != null && !baseCase.Result.Utility.Results.IsEmpty())
             {
-                table.AddRow(MakeRow(new[] { "Annual Demand Charge", PlainCost(baseCase.Result.Utility.Results[0].Summary.TotalDemandCharge), PlainCost(currentCase.Result.Utility.Results[0].Summary.TotalDemandCharge) }, tableProps));
+                table.AddRow(MakeRow(new[] { "Annual Demand Charge", PlainCost(baseCase.Result.Utility.Results[0].Summary.TotalDemandCharge), PlainCost(currentCase.Result.Utility?.Results?.FirstOrDefault()?.Summary.TotalDemandCharge) }, tableProps));
 
-                table.AddRow(MakeRow(new[] { "Annual Energy Charge", PlainCost(baseCase.Result.Utility.Results[0].Summary.TotalConsumptionCharge), PlainCost(currentCase.Result.Utility.Results[0].Summary.TotalConsumptionCharge)}, tableProps));
+                table.AddRow(MakeRow(new[] { "Annual Energy Charge", PlainCost(baseCase.Result.Utility.Results[0].Summary.TotalConsumptionCharge), PlainCost(currentCase.Result.Utility?.Results?.FirstOrDefault()?.Summary.TotalConsumptionCharge)}, tableProps));
             }
 
             //// 6
