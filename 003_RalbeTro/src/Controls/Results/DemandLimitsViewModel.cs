@@ -30,11 +30,18 @@ namespace RalbeTro.Controls.Results
                         // Loading is set from the worker task, so change notifications fire off
                         // the UI thread.
                         Loading = true;
-                        var peakshavingLogs = useNoOutageResults ? optimizationCase.GetNoOutagePeakshavingLog(Homer.CalculatedProblem, CancellationToken.None, LibraryServiceExtensions.ExtensionLibraryPathResolver) :
-                            optimizationCase.GetPeakshavingLog(Homer.CalculatedProblem, LibraryServiceExtensions.ExtensionLibraryPathResolver);
-                        // Each element of the returned list is one year's log; a year past the end
-                        // leaves the view with no data rather than throwing.
-                        PeakshavingLog = peakshavingLogs.Count > year ? peakshavingLogs[year] : null;
+                        try
+                        {
+                            var peakshavingLogs = useNoOutageResults ? optimizationCase.GetNoOutagePeakshavingLog(Homer.CalculatedProblem, CancellationToken.None, LibraryServiceExtensions.ExtensionLibraryPathResolver) :
+                                optimizationCase.GetPeakshavingLog(Homer.CalculatedProblem, LibraryServiceExtensions.ExtensionLibraryPathResolver);
+                            // Each element of the returned list is one year's log; a year past the end
+                            // leaves the view with no data rather than throwing.
+                            PeakshavingLog = peakshavingLogs.Count > year ? peakshavingLogs[year] : null;
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.WriteLine($"PeakshavingLog engine run failed: {ex}");
+                        }
                         Loading = false;
 
                         if (PeakshavingLog == null || PeakshavingLog.Count == 0)
