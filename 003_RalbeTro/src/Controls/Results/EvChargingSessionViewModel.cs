@@ -19,7 +19,7 @@ namespace RalbeTro.Controls.Results
             var log = evLog?.FirstOrDefault(entry => entry.SessionId == sessionIndex && entry.ChargerIndex == chargerIndex);
             var session = sessionsByCharger[chargerIndex][sessionIndex];
             var baseDateTime = new DateTime(year, 1, 1);
-            var tsStepHours = (double)Homer.Problem.SimulationParameters.SystemControl.TimestepInMinutes / 60;
+            var tsStepHours = (double)Homer.CalculatedProblem.SimulationParameters.SystemControl.TimestepInMinutes / 60;
 
             if (log == null)
             {
@@ -75,7 +75,7 @@ namespace RalbeTro.Controls.Results
         /// </summary>
         private static DateTime FloorStepDateTime(DateTime startTime)
         {
-            var timestepInMin = Homer.Problem.SimulationParameters.SystemControl.TimestepInMinutes;
+            var timestepInMin = Homer.CalculatedProblem.SimulationParameters.SystemControl.TimestepInMinutes;
             // Integer division does the rounding.
             var minTruncatedToTSstep = startTime.Minute / timestepInMin;         
 
