@@ -111,11 +111,11 @@ namespace RalbeTro.Controls.Results
                 _availableFuelTotals[_availableFuelNames.FindIndex(o => o == _result.Boiler.FuelName)] += _result.Boiler.FuelConsumption.Value;
             }
 
-            // Rescales each series by its step count divided by 8760 using integer division: 8760
-            // steps give 1, 35040 give 4, and fewer than 8760 give 0.
+            // Rescales each series by its step count divided by 8760 using decimal division: 8760
+            // steps give 1, 35040 give 4, and 4380 give 0.5.
             foreach (var t in _fuelTimeSeriesTotals)
             {
-                var multi = t.Count / 8760;
+                var multi = t.Count / 8760M;
                 for (var j = 0; j < t.Count; ++j)
                 {
                     t[j] *= multi;
