@@ -243,8 +243,8 @@ namespace RalbeTro.Controls.Results.Graphics
                         catch (Exception e)
                         {
                             // A failure while producing results skips only this case, which is
-                            // listed at the end. An exception after cancel falls through to the
-                            // writing step.
+                            // listed at the end. An exception after cancel stops the whole
+                            // batch.
                             if (!cancel && !ct.IsCancellationRequested)
                             {
                                 Trace.TraceError($"Exception producing timeseries for batch export case " +
@@ -253,6 +253,9 @@ namespace RalbeTro.Controls.Results.Graphics
                                 t.Close();
                                 return BatchExportStatus.DetailedError;
                             }
+
+                            t.Close();
+                            return BatchExportStatus.Canceled;
                         }
 
                         try
@@ -325,6 +328,9 @@ namespace RalbeTro.Controls.Results.Graphics
                                 t.Close();
                                 return BatchExportStatus.Error;
                             }
+
+                            t.Close();
+                            return BatchExportStatus.Canceled;
                         }
 
                         t.Close();
