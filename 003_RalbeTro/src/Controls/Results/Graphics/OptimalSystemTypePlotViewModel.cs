@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using RalbeTro.Controls.Results.OstChart;
 using RalbeTro.Utils;
 using BelviNia.Model;
@@ -404,7 +406,16 @@ namespace RalbeTro.Controls.Results.Graphics
             return string.Format("{0:" + resultVariable.Format + "}", value);
         }
 
-        public byte[] GetImageAsByteArray() => Convert.FromBase64String(Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(Image.ToString())));
+        public byte[] GetImageAsByteArray()
+        {
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create((BitmapSource)Image));
+            using (var stream = new MemoryStream())
+            {
+                encoder.Save(stream);
+                return stream.ToArray();
+            }
+        }
     }
 
     public class OptimalSystemTypePlotLegendEntry : LegendEntry
