@@ -25,12 +25,12 @@ namespace RalbeTro.Controls.Results
             NetPresentCost = results.CostSummary.TotalNetPresentCost.Value;
 
             decimal trash;
-            // The axis maxima come from 15% of the NPC and of the breakeven distance; the lower
+            // The axis maxima come from 115% of the NPC and of the breakeven distance; the lower
             // extremum is discarded.
-            MathFunctions.DetermineCleverExtrema(0, NetPresentCost*0.15M, out trash, out var result);
+            MathFunctions.DetermineCleverExtrema(0, NetPresentCost*1.15M, out trash, out var result);
             MaximumCost = result;
 
-            MathFunctions.DetermineCleverExtrema(0, Breakeven*0.15M, out trash, out result);
+            MathFunctions.DetermineCleverExtrema(0, Breakeven*1.15M, out trash, out result);
             MaximumDistance = result;
 
             // A straight line from Intercept at distance 0 to its cost at MaximumDistance.
