@@ -95,6 +95,7 @@ namespace RalbeTro.Controls.Results {
                     if (Brinotia.Results == null || Brinotia.Results.SensitivityCases.IsEmpty()) {
                         return "Error producing results. Please contact BRINOTIA support at support@vendor.example";
                     }
+                    return string.Empty;
                 }
 
                 // Each recommendation goes on its own line, and a trailing newline is always
