@@ -111,7 +111,7 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = "Battery throughput (kWh/day)",
-                Value = outageBess.Select(Math.Abs).Average() * 24 / 2, //this is to compensate for double-counting each kWh in the timeseries data
+                Value = outageBess.DefaultIfEmpty(0.0M).Select(Math.Abs).Average() * 24 / 2, //this is to compensate for double-counting each kWh in the timeseries data
                 Value2 = otherBess.DefaultIfEmpty(0.0M).Select(Math.Abs).Average() * 24 / 2,
             };
         }
@@ -128,7 +128,7 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = gName + " runtime (hours/day)",
-                Value = GetOutageTimesteps(runMinutesTs).Average() * 24,
+                Value = GetOutageTimesteps(runMinutesTs).DefaultIfEmpty(0).Average() * 24,
                 Value2 = GetNonOutageTimesteps(runMinutesTs).DefaultIfEmpty(0).Average() * 24,
             };
         }
@@ -159,7 +159,7 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = gName + " fuel consumption (" + fuelUnit + "/day)",
-                Value = outageFuel.Average() * 24,
+                Value = outageFuel.DefaultIfEmpty(0).Average() * 24,
                 Value2 = otherFuel.DefaultIfEmpty(0).Average() * 24,
             };
         }
