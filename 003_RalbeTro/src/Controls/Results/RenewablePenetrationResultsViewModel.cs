@@ -34,10 +34,7 @@ namespace RalbeTro.Controls.Results
                 renewablePowerMaximumHour += problem.Hydro.MaximumCapacity;
             if (result.Hydrokinetic != null)
                 renewablePowerMaximumHour += result.Hydrokinetic.TotalRatedCapacity.Value;
-            // Each custom source's full MaxOutput is added here, and its renewable share is added
-            // again in the loop further down, so a custom source counts more than its nominal
-            // size.
-            renewablePowerMaximumHour += result.Customs.Sum(c => c?.MaxOutput.Value ?? 0);
+            // Each custom source's renewable share of MaxOutput is added in the loop further down.
 
             // Usable renewable capacity applies derating and losses. For example, 100 kW of PV
             // with a derating factor of 80 adds 80 kW.
