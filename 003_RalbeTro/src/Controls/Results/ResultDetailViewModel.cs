@@ -360,7 +360,7 @@ namespace RalbeTro.Controls.Results
 					: _optimizationCase.ResultSummary.DemandLimits;
 				// Keeps the utility tab's view mode across rebuilds. On the first build ViewModels
 				// is null, so it starts at 0.
-				var viewMode = ViewModels != null && ViewModels[SelectedViewModelIndex] is UtilityResultsViewModel m ? m.ViewMode : 0;
+				var viewMode = ViewModels != null && SelectedViewModelIndex >= 0 && SelectedViewModelIndex < ViewModels.Count && ViewModels[SelectedViewModelIndex] is UtilityResultsViewModel m ? m.ViewMode : 0;
 				viewModels.Add(new UtilityResultsViewModel(result, timeSeries, _optimizationCase, noOutages, baseDetailedResults?.ResultModels[year], demandLimits, year, viewMode));
 			}
 
