@@ -141,6 +141,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Front
             TotalRevenue = SumAll(AllComponents);
             HighestRevenueDayIndex = FindHighestRevenueDay(TotalRevenue);
             LowestRevenueDayIndex = FindLowestRevenueDay(TotalRevenue);
+            RaisePropertyChanged(nameof(ComputedDate));
             
             (EnergyPricesMin, EnergyPricesMax) = PickMinMax(AllEnergyPrices);
             (ComponentsMin, ComponentsMax) = PickMinMax(AllComponents);
