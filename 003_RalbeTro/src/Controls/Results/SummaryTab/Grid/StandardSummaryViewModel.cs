@@ -33,6 +33,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Grid {
     public override void OnCalculatingEconomics(bool calculatingEconomics) {
       if (!calculatingEconomics) {
         InitCompareEconomicsViewModel();
+        BuildChartAnnotations();
       }
 
       RaisePropertyChanged(nameof(EconomicsMetrics));
