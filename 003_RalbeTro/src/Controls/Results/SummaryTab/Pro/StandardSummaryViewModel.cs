@@ -34,6 +34,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Pro {
     public override void OnCalculatingEconomics(bool calculatingEconomics) {
       if (!calculatingEconomics) {
         InitCompareEconomicsViewModel();
+        BuildChartAnnotations();
       }
 
       // The metrics are recomputed on every get, so raising these notifications is what makes
