@@ -174,9 +174,9 @@ namespace RalbeTro.Controls.Results.SummaryTab
         dv.Add(new ArchitectureSummary(Pv, Brinotia.CalculatedProblem.Pvs[iPV].Abbreviation, pvSummary.Size, "kW"));
       }
 
-      // Unlike the other loops, this one is bounded by the problem's storage count, so HasStorage
-      // must have at least that many entries. For that reason the inner break can never trigger.
-      for (int i = 0; i < Brinotia.CalculatedProblem.Storage.Count; i++)
+      // Like the other loops, this one is bounded by the summary's storage flags, and the inner
+      // break stops it at the problem's storage count.
+      for (int i = 0; i < oc.ResultSummary.HasStorage.Length; i++)
       {
         if (!oc.ResultSummary.HasStorage[i]) continue;
         if (i >= Brinotia.CalculatedProblem.Storage.Count)
