@@ -71,8 +71,8 @@ namespace RalbeTro.Controls.StartupSuggestions
 
         public void LoadSampleFiles()
         {
-            // The list is filled on a worker thread after this returns; no change notification is
-            // raised, so the view sees items only if it reads the list later.
+            // The list is built on a worker thread after this returns, then replaced and a change
+            // notification is raised so the view picks it up.
             SampleFiles = new List<FileItem>();
             Task.Run(() =>
             {
@@ -93,9 +93,11 @@ namespace RalbeTro.Controls.StartupSuggestions
                 // No folder leaves the list empty.
                 if (!Directory.Exists(path1)) return;
 
-                SampleFiles.AddRange(Directory.EnumerateFiles(path1).Select(f => new FileItem(f)));
+                var files = Directory.EnumerateFiles(path1).Select(f => new FileItem(f)).ToList();
                 // All LastAccessed values are MinValue, so this orders by full path.
-                SampleFiles.Sort();
+                files.Sort();
+                SampleFiles = files;
+                RaisePropertyChanged(nameof(SampleFiles));
             });
         }
 
