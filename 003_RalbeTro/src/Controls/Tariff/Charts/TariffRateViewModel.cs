@@ -12,13 +12,14 @@ namespace RalbeTro.Controls.Tariff.Charts
         public TariffRateViewModel(IList<RateViewModel> rateVms)
         {
             RateViewModels = rateVms;
-            // Each pass overwrites the flag, so only the last rate decides it; an empty list
-            // leaves it false.
+            // The flag is set when any rate shows a transaction type; otherwise, or for an
+            // empty list, it stays false.
             foreach(var rateVm in rateVms)
             {
                 if (rateVm.IsTransactionTypeVisible)
                 {
                     TransactionTypeVisible = true;
+                    break;
                 }
                 else
                 {
