@@ -64,10 +64,10 @@ namespace RalbeTro.Controls.Tariff.Properties
             {
                 foreach (var b in fr)
                 {
-                    // A rate is filtered unless the value equals every expected value or contains
+                    // A rate is filtered unless the value equals some expected value or contains
                     // it after lowercasing. For example, "SMALL,LARGE" keeps "small" but filters
                     // "medium". A null value filters nothing.
-                    bool filtered = Property.PropertyValue != null && b.value.Any(v => v != Property.PropertyValue && !Property.PropertyValue.ToLower().Contains(v));
+                    bool filtered = Property.PropertyValue != null && b.value.All(v => v != Property.PropertyValue && !Property.PropertyValue.ToLower().Contains(v));
                     b.rvm.SetFiltered(Property, filtered);
                 }
             });
