@@ -210,7 +210,7 @@ namespace RalbeTro.Controls.Tariff
     {
       var tou = rate.TimeOfUse;
 
-      return (tou == null) || tou.TouPeriods.All(x => x.FromHour == 0 || x.FromMinute == 0 || x.ToHour == 0 || x.ToMinute == 0); 
+      return (tou?.TouPeriods == null) || tou.TouPeriods.All(x => x.FromHour == 0 && x.FromMinute == 0 && x.ToHour == 0 && x.ToMinute == 0); 
     }
 
     public override string ToString()
