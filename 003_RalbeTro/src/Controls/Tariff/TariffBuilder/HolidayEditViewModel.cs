@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using BelviNia.Genability.Model.Tariff;
 using JalleTro;
@@ -24,9 +25,9 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
         {
             Holiday = holiday;
 
-            // Parses the stored string using the current culture and then converts it to UTC. This
-            // conversion can shift the day near midnight.
-            HolidayDate = DateTime.Parse( Holiday.StartDateTime ).ToUniversalTime();
+            // Parses the stored string using the current culture, keeping the stored date without a
+            // time zone conversion.
+            HolidayDate = DateTime.Parse( Holiday.StartDateTime, null, DateTimeStyles.RoundtripKind );
             Holiday.PropertyChanged += Holiday_PropertyChanged;
         }
 
@@ -107,8 +108,8 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
         public CalendarResult GetHoliday()
         {
             // Stores the date in a fixed year so that only the month and day matter. A 29 February
-            // date throws here because 2018 is not a leap year.
-            Holiday.StartDateTime = CalendarResult.DateTimeToString(new DateTime(2018, HolidayDate.Month, HolidayDate.Day));
+            // date keeps its own leap year because 2018 is not a leap year.
+            Holiday.StartDateTime = CalendarResult.DateTimeToString(new DateTime(HolidayDate.Month == 2 && HolidayDate.Day == 29 ? HolidayDate.Year : 2018, HolidayDate.Month, HolidayDate.Day));
             return Holiday;
         }
     }
