@@ -431,7 +431,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
                 // A percent of 80 writes "0.8 * #ratchetDemand<Id>". Each ratchet's Id has to
                 // match the quantity key in the property its MakeProperty produces, or the
                 // reference will not resolve.
-                qks.Add($"{ratchetViewModel.RatchetPercent/100} * #ratchetDemand{ratchetViewModel.Id}");
+                qks.Add(FormattableString.Invariant($"{ratchetViewModel.RatchetPercent/100} * #ratchetDemand{ratchetViewModel.Id}"));
             }
 
             if (IncludeMonthlyDemand)
