@@ -163,7 +163,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
 		{
 			var div = singleRatchetRef.IndexOf("*", StringComparison.Ordinal);
 
-			decimal perc = div > 0 ? decimal.Parse(singleRatchetRef.Substring(0, div)) : 1;
+			decimal perc = div > 0 ? decimal.Parse(singleRatchetRef.Substring(0, div), System.Globalization.CultureInfo.InvariantCulture) : 1;
 
 			return ((div > 0 ? singleRatchetRef.Substring(div + 2) : singleRatchetRef.TrimStart('#')), perc);
 		}
