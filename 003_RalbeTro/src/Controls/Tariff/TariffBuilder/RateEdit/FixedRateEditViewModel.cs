@@ -114,8 +114,10 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
         {
             get
             {
-                // Throws KeyNotFoundException for a charge period missing from the table.
-                return ChargePeriodUnits[Rate.ChargePeriod];
+                // Yields an empty unit for a charge period missing from the table.
+                return Rate.ChargePeriod != null && ChargePeriodUnits.TryGetValue(Rate.ChargePeriod, out var unit)
+                    ? unit
+                    : string.Empty;
             }
         }
     }
