@@ -507,7 +507,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             InitializeRateTou(rv);
 
             // Calendar 900 is attached only when holidays are on. The TOU periods in
-            // SaveTimesOfUse get the opposite value.
+            // SaveTimesOfUse get the same value.
             rv.Rate.TimeOfUse.CalendarId = HasHoliday ? 900 : (int?)null;
         }
 
@@ -553,10 +553,10 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             foreach (var vm in TouViewModels)
             {
                 Rate.TimeOfUse.TouPeriods.Add(
-                    vm.ToTimeOfUse(HasHoliday ? (int?)null : 900));
+                    vm.ToTimeOfUse(HasHoliday ? 900 : (int?)null));
 
                 rv.QunatityTimeOfUse.TouPeriods.Add(
-                    vm.ToTimeOfUse(HasHoliday ? (int?)null : 900));
+                    vm.ToTimeOfUse(HasHoliday ? 900 : (int?)null));
             }
         }
 

@@ -629,7 +629,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             foreach (TimeOfUseViewModel tou in TouViewModels)
             {
                 rv.Rate.TimeOfUse.TouPeriods.Add(
-                    tou.ToTimeOfUse(HasHoliday ? (int?)null : HolidayCalendarId));
+                    tou.ToTimeOfUse(HasHoliday ? HolidayCalendarId : (int?)null));
             }
         }
 
