@@ -163,13 +163,16 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
                     // Every rate gets a fresh sequential TariffRateId when a model is attached.
                     // EditRate copies this id onto the replacement rate, and the counter is never
                     // reset, so ids stay unique across every model this view model has held.
-                    foreach (TariffRate rate in Model.Tariff.Rates)
-                    {
-                        rate.TariffRateId = TariffRateIdCounter++;
-                    }
+                    if (Model?.Tariff?.Rates != null)
+                        foreach (TariffRate rate in Model.Tariff.Rates)
+                        {
+                            rate.TariffRateId = TariffRateIdCounter++;
+                        }
 
-                    Model.PropertyChanged += Model_PropertyChanged;
-                    Model.Tariff.Rates.CollectionChanged += RatesChanged;
+                    if (Model != null)
+                        Model.PropertyChanged += Model_PropertyChanged;
+                    if (Model?.Tariff?.Rates != null)
+                        Model.Tariff.Rates.CollectionChanged += RatesChanged;
                 }
             }
         }
@@ -333,6 +336,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
                 .Concat(OtherRates.RateViewModels)
                 .ToArray();
 
+            Properties.Clear();
             if (gum.Tariff.Properties != null)
             {                
                 foreach (var property in gum.Tariff.Properties)
