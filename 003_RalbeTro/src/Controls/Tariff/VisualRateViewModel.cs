@@ -227,8 +227,8 @@ namespace RalbeTro.Controls.Tariff
 
             // The loads are cloned so that clearing sensitivities in MakeHomer leaves the user's
             // problem untouched.
-            Electric load1 = _problem.ElectricLoad1?.Clone();
-            Electric load2 = _problem.ElectricLoad2?.Clone();
+            Electric load1 = _problem?.ElectricLoad1?.Clone();
+            Electric load2 = _problem?.ElectricLoad2?.Clone();
 
             // Check Report and append to the end of the errors list
             var homer = MakeHomer(load1, load2);
@@ -369,6 +369,8 @@ namespace RalbeTro.Controls.Tariff
             RaisePropertyChanged("BillConsumption");
             RaisePropertyChanged("ComputedRates");
             RaisePropertyChanged("ShowUtilityBill");
+            RaisePropertyChanged("ShowMonthlySummary");
+            RaisePropertyChanged("ShowHeatMaps");
             // Runs last, after every view model has been built from this case's results and time
             // series.
             homer.Results.SensitivityCases[0].Cases[0].Cleanup();
