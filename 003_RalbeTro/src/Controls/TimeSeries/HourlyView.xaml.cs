@@ -130,9 +130,12 @@ namespace RalbeTro.Controls.TimeSeries
                     },
                     VerticalAxis = verticalAxes.FirstOrDefault(a => a.HorizontalLocation == AxisHorizontalLocation.Left)
                 };
-                // This throws if the source chart had no left-hand axis, because the vertical axis
-                // is then null.
-                target.VerticalAxis.FontSize = context.Template.DocumentStyle.ChartFontSize * 1;
+                // The vertical axis is null if the source chart had no left-hand axis, and the font
+                // size is then not set.
+                if (target.VerticalAxis != null)
+                {
+                    target.VerticalAxis.FontSize = context.Template.DocumentStyle.ChartFontSize * 1;
+                }
 
                 // add series
                 foreach (HourlyPlotSeriesViewModel series in vm2.SelectedSeries)
