@@ -22,17 +22,17 @@ namespace RalbeTro.Controls.TimeSeries
         }
 
         /// <summary>
-        /// Maximum and Minimum are decimal, yet their default in the metadata is null, which does
-        /// not match the value type.
+        /// Maximum and Minimum are decimal, and their default in the metadata is the default
+        /// value of that type.
         /// </summary>
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(decimal), typeof(ProfileChartView), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(decimal), typeof(ProfileChartView), new UIPropertyMetadata(default(decimal)));
         public decimal Maximum
         {
             get { return (decimal) GetValue(MaximumProperty); }
             set { SetValue(MaximumProperty, value); }
         }
 
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(decimal), typeof(ProfileChartView), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(decimal), typeof(ProfileChartView), new UIPropertyMetadata(default(decimal)));
         public decimal Minimum
         {
             get { return (decimal) GetValue(MinimumProperty); }
