@@ -51,10 +51,11 @@ namespace RalbeTro.Controls.TimeSeries
             // Only points inside [min, max) are counted, so a point lying exactly on the maximum
             // is left out.
             int count = xvalues.Count(x => x >= min && x < max);
+            if(count == 0) return; // no visible data
 
             double availableSpace = this.HistogramPlot.PlotAreaClip.Width;
-            // Example: 600 pixels with 30 visible points gives columns 20 wide. A count of 0 makes
-            // this division produce infinity.
+            // Example: 600 pixels with 30 visible points gives columns 20 wide. A count of 0 would make
+            // this division produce infinity, so it is excluded above.
             this.HistogramColumnWidth = availableSpace / count;
         }
     }
