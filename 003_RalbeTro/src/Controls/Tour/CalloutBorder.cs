@@ -112,9 +112,9 @@ namespace RalbeTro.Controls.Tour
                 case TourStepPlacement.LeftTop:
                     return new TranslateTransform(ActualWidth, 22.5);
                 case TourStepPlacement.Left:
-                    return new TranslateTransform(0, ActualHeight / 2.0);
+                    return new TranslateTransform(ActualWidth, ActualHeight / 2.0);
                 case TourStepPlacement.LeftBottom:
-                    return new TranslateTransform(0, ActualHeight - 22.5);
+                    return new TranslateTransform(ActualWidth, ActualHeight - 22.5);
 
                 case TourStepPlacement.RightTop:
                     return new TranslateTransform(0, 22.5);
