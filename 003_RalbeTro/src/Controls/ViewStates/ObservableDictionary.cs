@@ -24,7 +24,7 @@ namespace RalbeTro.Controls.ViewStates
             get { return base[key]; }
             set
             {
-                if (base[key].Equals(value)) return;
+                if (base.ContainsKey(key) && EqualityComparer<T>.Default.Equals(base[key], value)) return;
                 base[key] = value;
 
                 //If there are subscribers, trigger  event
