@@ -23,7 +23,7 @@ namespace RalbeTro.Controls.ViewStates
         [OnDeserialized]
         public void OnDeserialized(StreamingContext context = new StreamingContext())
         {
-            if (ReportViewStates == null)
+            if (ReportViewStates == null || ReportViewStates.Count == 0)
             {
                 ReportViewStates = new List<ReportViewState>();
                 if (ReportSectionsIncluded != null || ReportSectionSettings != null || ReportSectionsOrder != null)
