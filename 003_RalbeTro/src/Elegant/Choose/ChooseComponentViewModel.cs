@@ -79,11 +79,11 @@ namespace RalbeTro.Elegant.Choose
             }
             else // create an fast charger by default
             {
-                // With nothing chosen, a blank fast charger is added under typeof(T).Name,
+                // With nothing chosen, a blank fast charger is added under the EvCharger category,
                 // whatever T is.
                 LibraryItem<EvCharger> item = new LibraryItem<EvCharger>() {Data = new FastCharger()};
                 item.Name = "Auto-generated Blank";
-                ControlsViewModel.DesignPage.AddDesign(typeof(T).Name, item, false);
+                ControlsViewModel.DesignPage.AddDesign(typeof(EvCharger).Name, item, false);
             }
 
             // Setting DialogResult closes the dialog window that was passed in as the command
@@ -201,7 +201,7 @@ namespace RalbeTro.Elegant.Choose
                     return null;
 
                 // Reuses the cached manufacturer while the component's maker name matches it.
-                if (c.Manufacturer == _selectedManufacturer?.Name)
+                if (_selectedManufacturer != null && c.Manufacturer == _selectedManufacturer.Name)
                     return _selectedManufacturer;
 
                 string m = c.Manufacturer;
