@@ -96,7 +96,7 @@ namespace RalbeTro.Elegant.Components
                 this.Storage.AugmentationCostMultiYear.Values.Add(new MultiYearVariableValue
                 {
                     Year = i,
-                    Multiplier = this.AugmentationCostTable[i].Cost / Storage.AugmentationCost ?? 1.0m
+                    Multiplier = Storage.AugmentationCost == 0m ? 1.0m : this.AugmentationCostTable[i].Cost / Storage.AugmentationCost ?? 1.0m
                 });
             }
 
