@@ -17,10 +17,10 @@ namespace RalbeTro.Elegant.FrontOfTheMeter
         }
 
         /// <summary>
-        /// The default metadata value is null while the property type is bool.
+        /// The default metadata value is false, matching the bool property type.
         /// </summary>
         public static readonly DependencyProperty ReadOnlyProperty =
-            DependencyProperty.Register("ReadOnly", typeof(bool), typeof(ContractedRevenueStreamPropertiesView), new PropertyMetadata(null));
+            DependencyProperty.Register("ReadOnly", typeof(bool), typeof(ContractedRevenueStreamPropertiesView), new PropertyMetadata(false));
         public bool ReadOnly
         {
             get => (bool)GetValue(ReadOnlyProperty);
