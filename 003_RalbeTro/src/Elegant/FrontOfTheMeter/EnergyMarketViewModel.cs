@@ -72,8 +72,8 @@ namespace RalbeTro.Elegant.FrontOfTheMeter
         {
             if (args.PropertyName == nameof(EnergyMarket.UseMultiYearPrice))
             {
-                Component.PriceMultiplierMultiYear.Disabled = IsMultiYearEnabled;
-                MultiYearPriceViewModel.MultiYearTimeSeriesCollection.SetMultiyearVariableStatus(IsMultiYearEnabled);
+                Component.PriceMultiplierMultiYear.Disabled = ShowMultiYearPrice;
+                MultiYearPriceViewModel.MultiYearTimeSeriesCollection.SetMultiyearVariableStatus(ShowMultiYearPrice);
                 RaisePropertyChanged(nameof(UseMultiYearPrice));
                 RaisePropertyChanged(nameof(ShowMultiYearPrice));
                 // Raised by name because ProjectYearHeaders is not declared in this class.
@@ -88,8 +88,8 @@ namespace RalbeTro.Elegant.FrontOfTheMeter
                 // Handler assumes a loaded problem and a component, as it is only attached when a
                 // problem exists.
                 Component.IsMultiYearEnabled = ControlsViewModel.Homer.Problem.SimulationParameters.SystemControl.MultiYear.IsEnabled;
-                Component.PriceMultiplierMultiYear.Disabled = IsMultiYearEnabled;
-                MultiYearPriceViewModel.MultiYearTimeSeriesCollection.SetMultiyearVariableStatus(IsMultiYearEnabled);
+                Component.PriceMultiplierMultiYear.Disabled = ShowMultiYearPrice;
+                MultiYearPriceViewModel.MultiYearTimeSeriesCollection.SetMultiyearVariableStatus(ShowMultiYearPrice);
                 RaisePropertyChanged(nameof(IsMultiYearEnabled));
                 RaisePropertyChanged(nameof(ShowMultiYearPrice));
             }
