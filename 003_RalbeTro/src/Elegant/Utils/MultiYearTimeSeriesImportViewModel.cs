@@ -78,7 +78,7 @@ namespace RalbeTro.Elegant.Utils
                 {
                     // Only years inside the first project lifetime entry are checked; e.g. with a
                     // lifetime of 25, index 25 onward is ignored.
-                    if (i >= Brinotia.Problem.SimulationParameters.Economics.ProjectLifetimeSensitivity[0]) break;
+                    if (i >= (Brinotia?.Problem?.SimulationParameters.Economics.ProjectLifetimeSensitivity[0] ?? 25)) break;
                     if (mts.ProjectYearsValid[i].SetToTrue)
                     {
                         mts.ProjectYearsValid[i].SetToTrue = false;
