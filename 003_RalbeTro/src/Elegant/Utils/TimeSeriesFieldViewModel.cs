@@ -54,7 +54,7 @@ namespace RalbeTro.Elegant.Utils
 
             UpdateFromModel();
             
-            if (Brinotia != null)
+            if (Brinotia?.Problem != null)
             {
                 // The lambda holds this view model alive for as long as SystemControl lives.
                 Brinotia.Problem.SimulationParameters.SystemControl.PropertyChanged += (sender, args) =>
