@@ -13,7 +13,7 @@ namespace RalbeTro.Utils
         {
             var nullable = value as bool?;
             // Yields a double, so the result can feed an Opacity property directly.
-            return nullable.Value ? 0.5 : 0d;
+            return nullable.GetValueOrDefault() ? 0.5 : 0d;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
