@@ -23,12 +23,12 @@ namespace RalbeTro.Utils
             //remove the event handler from the old object
             if (args.OldValue is DataPointBinding)
             {
-                ((DataPointBinding) args.OldValue).PropertyChanged -= sender.OnMiddleValueChanged;
+                PropertyChangedEventManager.RemoveHandler((DataPointBinding) args.OldValue, sender.OnMiddleValueChanged, string.Empty);
             }
 
             if (args.NewValue is DataPointBinding)
             {
-                ((DataPointBinding) args.NewValue).PropertyChanged += sender.OnMiddleValueChanged;
+                PropertyChangedEventManager.AddHandler((DataPointBinding) args.NewValue, sender.OnMiddleValueChanged, string.Empty);
             }
             sender.InvalidateVisual();
         }
