@@ -45,6 +45,8 @@ namespace RalbeTro.Utils
         protected override void OnDetaching()
         {
             base.OnDetaching();
+            AssociatedObject.LostFocus -= OnLostFocus;
+            ToolTipService.RemoveToolTipOpeningHandler(AssociatedObject, OnToolTipOpening);
             _timer.Dispose();
             _timer = null;
             AssociatedObject.ToolTip = null;
