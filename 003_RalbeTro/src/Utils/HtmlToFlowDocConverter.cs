@@ -64,8 +64,12 @@ namespace RalbeTro.Utils
             foreach (var link in links)
             {
                 link.RequestNavigate += LinkRequestNavigate;
-                // The encoded query is appended after the link's absolute URI.
-                link.NavigateUri = new Uri(link.NavigateUri.AbsoluteUri + "?" + await content.ReadAsStringAsync());
+                // The encoded query is merged into the link's existing query, before any fragment.
+                var builder = new UriBuilder(link.NavigateUri);
+                var query = await content.ReadAsStringAsync();
+                var existing = builder.Query.TrimStart('?');
+                builder.Query = existing.Length == 0 ? query : existing + "&" + query;
+                link.NavigateUri = builder.Uri;
             }
         }
 
