@@ -91,6 +91,8 @@ namespace RalbeTro.Utils
             foundChild = (T)child;
             break;
           }
+          foundChild = FindChild<T>(child, childName);
+          if (foundChild != null) { break; }
         }
         else {
           // When childName is null or empty, the first T found is returned.
