@@ -18,7 +18,10 @@ namespace RalbeTro.Utils
             var kind = (ColumnKind)value;
             // FindResource throws when no resource has the key, so a renamed brush breaks the
             // column header.
-            return Application.Current.FindResource(GetResourceName(kind));
+            var resourceName = GetResourceName(kind);
+            if (resourceName.Length == 0)
+                return null;
+            return Application.Current.FindResource(resourceName);
         }
 
         private static string GetResourceName(ColumnKind kind)
