@@ -471,7 +471,7 @@ namespace RalbeTro.Utils
 
         public static readonly DependencyProperty ActiveProperty =
             DependencyProperty.Register("Active", typeof(bool), typeof(SchematicComponentView),
-                new PropertyMetadata(null));
+                new PropertyMetadata(false));
 
         #endregion
 
