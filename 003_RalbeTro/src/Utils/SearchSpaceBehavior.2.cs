@@ -37,7 +37,7 @@ namespace RalbeTro.Utils
                 // AssociatedObject, so the handler acts on whichever grid opened the menu.
                 RadGridView g  = (RadGridView)((ContextMenu)((MenuItem)sender).Parent).PlacementTarget;
                 if (g.SelectedCells.Count == 0) return;
-                foreach(GridViewCellInfo c in g.SelectedCells)
+                foreach(GridViewCellInfo c in g.SelectedCells.ToList())
                 {
                     // do not delete row if it is the last one
                     if (source.Count > 1) source.Remove(c.Item);
@@ -113,7 +113,7 @@ namespace RalbeTro.Utils
             {
                 if (_owner.IsReadOnly) return;
                 if (!(_owner.ItemsSource is IList source)) return;
-                foreach(GridViewCellInfo c in _owner.SelectedCells)
+                foreach(GridViewCellInfo c in _owner.SelectedCells.ToList())
                 {
                     // do not delete row if it is the last one
                     if (source.Count > 1) source.Remove(c.Item);
