@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -39,7 +40,7 @@ namespace RalbeTro.Utils
                     // Removal stops once one item is left, so the list is never emptied. Several
                     // cells in the same row select the same item, and removing an item that is
                     // already gone does nothing for an IList.
-                    foreach (var cellInfo in grid.SelectedCells) {
+                    foreach (var cellInfo in grid.SelectedCells.ToList()) {
                         if (itemsCollection.Count > 1) {
                             itemsCollection.Remove(cellInfo.Item);
                         }
@@ -110,7 +111,7 @@ namespace RalbeTro.Utils
                     return;
 
                 // The rule is the same as the context menu: at least one item always remains.
-                foreach (var cellInfo in _owner.SelectedCells) {
+                foreach (var cellInfo in _owner.SelectedCells.ToList()) {
                     if (itemsCollection.Count > 1) {
                         itemsCollection.Remove(cellInfo.Item);
                     }
