@@ -35,7 +35,7 @@ namespace RalbeTro.Utils
         private double _rectangleStrokeHighlight = 0.75;
         /// <summary>
         /// Reverse of CategoryBrushes, keyed by brush instance. A release reads every box's Fill
-        /// back through this map, so each Fill must be one of the current brushes.
+        /// back through this map; a Fill that is not one of the current brushes leaves its item as it was.
         /// </summary>
         private readonly Dictionary<Brush, int> _brushToInt = new Dictionary<Brush, int>();
         #endregion  
@@ -260,8 +260,8 @@ namespace RalbeTro.Utils
             // are set.
             if (root.CategoryBrushes == null) return;  
             if (!(e.NewValue is List<int[]> newValue)) return;  
-            // An index missing from the list or from CategoryBrushes ends the repaint at that box,
-            // leaving it and all later boxes with their old fill.
+            // An index missing from the list or from CategoryBrushes skips that box, leaving it
+            // with its old fill.
             try  
             {  
                 foreach (object b in root.YearGrid.Children)  
@@ -269,7 +269,11 @@ namespace RalbeTro.Utils
                     if (b is Rectangle r)  
                     {  
                         Point l = (Point)r.Tag;  
-                        r.Fill = root.CategoryBrushes[newValue[(int)l.Y][(int)l.X]];  
+                        try  
+                        {  
+                            r.Fill = root.CategoryBrushes[newValue[(int)l.Y][(int)l.X]];  
+                        }  
+                        catch { }  
                     }  
                 }  
             }  
@@ -349,7 +353,7 @@ namespace RalbeTro.Utils
                 if (root.CategoryBrushes[i] != null)  
                     root._brushToInt.Add(root.CategoryBrushes[i], i);  
   
-            // Same repaint as OnItemsChanged, with the same stop at the first bad index.
+            // Same repaint as OnItemsChanged, with the same skip of a box with a bad index.
             try  
             {  
                 foreach (var c in root.YearGrid.Children)  
@@ -357,7 +361,11 @@ namespace RalbeTro.Utils
                     if (c is Rectangle r)  
                     {  
                         Point loc = (Point)r.Tag;  
-                        r.Fill = root.CategoryBrushes[root.Items[(int)loc.Y][(int)loc.X]];  
+                        try  
+                        {  
+                            r.Fill = root.CategoryBrushes[root.Items[(int)loc.Y][(int)loc.X]];  
+                        }  
+                        catch { }  
                     }  
                 }  
             }  
@@ -416,8 +424,9 @@ namespace RalbeTro.Utils
                 // Ends the drag before Items is read back.
                 _start = null;
 
-                // The box colours are the working copy. Every box's Fill is mapped back to a
-                // category and written into the existing arrays, which commits both the click and
+                // The box colours are the working copy. Every box's Fill that is one of the current
+                // brushes is mapped back to a category and written into the existing arrays, which
+                // commits both the click and
                 // any drag painting. Items itself is not reassigned, so bindings on Items see no
                 // change and ItemsChangedEvent is the signal. This runs on every release over the
                 // control, even one whose press happened elsewhere.
@@ -426,7 +435,8 @@ namespace RalbeTro.Utils
                     if (o is Rectangle r)
                     {
                         Point l = (Point)r.Tag;
-                        Items[(int)l.Y][(int)l.X] = _brushToInt[r.Fill];
+                        if (_brushToInt.TryGetValue(r.Fill, out var index))
+                            Items[(int)l.Y][(int)l.X] = index;
                     }
                 }
                 ItemsChangedEvent?.Invoke(this, new RoutedEventArgs());
@@ -446,7 +456,7 @@ namespace RalbeTro.Utils
             // Leaving the control cancels the drag. Painting not yet written back is replaced by
             // the colours in Items.
             _start = null;  
-            // A bad index stops the reset at that box.
+            // A bad index skips that box, leaving it with its old fill.
             try  
             {  
                 foreach (var l in YearGrid.Children)  
@@ -454,7 +464,11 @@ namespace RalbeTro.Utils
                     if (l is Rectangle r)  
                     {  
                         Point p = (Point)r.Tag;  
-                        r.Fill = CategoryBrushes[Items[(int)p.Y][(int)p.X]];  
+                        try  
+                        {  
+                            r.Fill = CategoryBrushes[Items[(int)p.Y][(int)p.X]];  
+                        }  
+                        catch { }  
                     }  
                 }  
             }  
@@ -485,8 +499,9 @@ namespace RalbeTro.Utils
             Point s = new Point(l.X, l.Y);
             // Unboxing copies the tag, so adjusting c and s leaves the boxes' own tags unchanged.
             Point c = (Point)_start.Tag;  
-            // Full widens the selection to whole months. The start moves back to its month's
-            // weekday column, and the end takes in its month's weekend column. Example: from the
+            // Full widens the selection to whole months. On a forward drag the start moves back to
+            // its month's weekday column and the end takes in its month's weekend column; a
+            // backward drag does the reverse. Example: from the
             // February weekend box (Y 3) to the April weekday box (Y 6) gives Y 2 to 7, February
             // through April.
             if (Week == WeekChoice.Full)  
@@ -497,6 +512,8 @@ namespace RalbeTro.Utils
                     s.Y = s.Y + 1;  
                 if (c.Y > s.Y && !isWeekday((int)s.Y))  
                     s.Y = s.Y - 1;  
+                if (c.Y > s.Y)  
+                    c.Y = c.Y + 1;  
             }  
             // Rect orders the corners itself and Contains includes its edges, so a drag in any
             // direction, or along a single row or column, covers both end boxes.
