@@ -109,7 +109,7 @@ namespace RalbeTro.Utils
             if (!_inEdit)  
                 return;  
             _inEdit = false;  
-            _value = _backupValue;  
+            Value = _backupValue;  
         }  
   
         /// <summary>  
