@@ -11,9 +11,15 @@ namespace NorroTra
             InitializeComponent();
 
             // Overrides the tooltip duration for every DependencyObject in the process; a second
-            // override on the same type throws, so a second AdminView instance fails here.
-            ToolTipService.ShowDurationProperty.OverrideMetadata(
-                typeof(DependencyObject), new FrameworkPropertyMetadata(Int32.MaxValue));
+            // override on the same type throws, and is skipped since the duration is already overridden.
+            try
+            {
+                ToolTipService.ShowDurationProperty.OverrideMetadata(
+                    typeof(DependencyObject), new FrameworkPropertyMetadata(Int32.MaxValue));
+            }
+            catch (ArgumentException)
+            {
+            }
         }
     }
 }
