@@ -27,12 +27,14 @@ namespace NorroTra
 
             // FindResource needs the resources merged by InitializeComponent, so this line cannot
             // move above it. OverrideMetadata on a type may be called only once per process, so
-            // creating a second instance of this view, or GridView, which makes the same call,
-            // throws.
-            StyleProperty.OverrideMetadata(typeof(Window), new FrameworkPropertyMetadata(FindResource(typeof(Window))));
+            // when a second instance of this view, or GridView, which makes the same call, has
+            // already done it, the call is skipped.
+            try { StyleProperty.OverrideMetadata(typeof(Window), new FrameworkPropertyMetadata(FindResource(typeof(Window)))); }
+            catch (System.ArgumentException) { }
 
             // Keep tool tips open as long as possible
-            ToolTipService.ShowDurationProperty.OverrideMetadata(typeof(DependencyObject), new FrameworkPropertyMetadata(int.MaxValue));
+            try { ToolTipService.ShowDurationProperty.OverrideMetadata(typeof(DependencyObject), new FrameworkPropertyMetadata(int.MaxValue)); }
+            catch (System.ArgumentException) { }
         }
 
         /// <summary>
