@@ -22,12 +22,23 @@ namespace NorroTra
             InitializeComponent();
 
             // Registers the same metadata override as FrontOfTheMeterView; WPF allows only one
-            // override per type, so this view and that one cannot both be constructed in one
-            // process without an exception.
-            StyleProperty.OverrideMetadata(typeof(Window), new FrameworkPropertyMetadata(FindResource(typeof(Window))));
+            // override per type, so a registration already made by either view is kept.
+            try
+            {
+                StyleProperty.OverrideMetadata(typeof(Window), new FrameworkPropertyMetadata(FindResource(typeof(Window))));
+            }
+            catch (System.ArgumentException)
+            {
+            }
 
             // Keep tool tips open as long as possible
-            ToolTipService.ShowDurationProperty.OverrideMetadata(typeof(DependencyObject), new FrameworkPropertyMetadata(int.MaxValue));
+            try
+            {
+                ToolTipService.ShowDurationProperty.OverrideMetadata(typeof(DependencyObject), new FrameworkPropertyMetadata(int.MaxValue));
+            }
+            catch (System.ArgumentException)
+            {
+            }
         }
 
         /// <summary>
