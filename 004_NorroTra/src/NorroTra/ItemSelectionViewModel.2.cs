@@ -134,8 +134,8 @@ namespace NorroTra
 			// The current item is saved before copying so the copy carries its pending edits.
 			Save();
 			var copy = LibraryService.Instance.CopyItem(SelectedItem.Item);
-			// Throws KeyNotFoundException when T has no entry in the picker lookup.
-			SelectedItem = (PickerItemViewModel)Activator.CreateInstance(_pickerLookup[typeof(T)], copy);
+			// Types without a picker entry fall back to a generic picker, as in the listing.
+			SelectedItem = ItemToPickerViewModel((ILibraryItem<T>)copy);
 			Mode = SelectionMode.Component;
 		}
 
@@ -358,8 +358,8 @@ namespace NorroTra
 		{
 			var hasPicker = _pickerLookup.ContainsKey(typeof(T));
 
-			// Types without a picker entry fall back to a generic picker, unlike Copy and
-			// CreateNew, which require an entry.
+			// Types without a picker entry fall back to a generic picker, unlike CreateNew,
+			// which requires an entry.
 			return hasPicker ? (PickerItemViewModel)Activator.CreateInstance(_pickerLookup[typeof(T)], item) : new GenericPickerItemViewModel(item);
 		}
 	}
