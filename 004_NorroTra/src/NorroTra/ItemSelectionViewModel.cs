@@ -53,6 +53,8 @@ namespace NorroTra
             {
                 // Runs only when the selection actually changes; setting the same item again does
                 // not rebuild its editor.
+                if (_mode == SelectionMode.Component && !Equals(_selectedItem, value))
+                    Save();
                 if (Set(ref _selectedItem, value))
                 {
                     // Create an editor for the selected item.
@@ -155,8 +157,8 @@ namespace NorroTra
         /// </summary>
         public void Save()
         {
-            // Nothing is written for an empty selection or a read-only item.
-            if (_selectedItem == null || _selectedItem.IsReadOnly)
+            // Nothing is written for an empty selection, a read-only item or an item without data.
+            if (_selectedItem == null || _selectedItem.IsReadOnly || _selectedItem.Item.Data == null)
                 return;
 
             // Rename the file.
