@@ -166,9 +166,15 @@ namespace NorroTra
             {
                 var item  = SelectedItem;
                 _libraryService.RemoveItem(item as ILibraryItem, true);
-                // Assigns the field directly, so the removed item is neither written back nor
-                // detached and no change notification is raised here.
+                if (item is ILibraryItem libItem)
+                {
+                    libItem.PropertyChanged -= Item_OnPropertyChange;
+                    if (libItem.Data != null) libItem.Data.PropertyChanged -= Item_OnPropertyChange;
+                }
+                // Assigns the field directly, so the removed item is not written back.
                 _selectedItem = null;
+                SelectedItemViewModel = null;
+                RaisePropertyChanged("");
             }
             catch (Exception e)
             {
