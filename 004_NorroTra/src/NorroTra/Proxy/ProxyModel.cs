@@ -72,7 +72,7 @@ namespace NorroTra.Proxy
         {
             return EncryptedPassword == null
                 ? string.Empty
-                : Encoding.ASCII.GetString(ProtectedData.Unprotect(EncryptedPassword, PasswordEntropy,
+                : Encoding.UTF8.GetString(ProtectedData.Unprotect(EncryptedPassword, PasswordEntropy,
                     DataProtectionScope.CurrentUser));
         }
 
@@ -86,7 +86,7 @@ namespace NorroTra.Proxy
             using (var random = new RNGCryptoServiceProvider())
                 random.GetBytes(PasswordEntropy);
 
-            EncryptedPassword = ProtectedData.Protect(Encoding.ASCII.GetBytes(plaintext), PasswordEntropy,
+            EncryptedPassword = ProtectedData.Protect(Encoding.UTF8.GetBytes(plaintext), PasswordEntropy,
                 DataProtectionScope.CurrentUser);
         }
     }
