@@ -41,7 +41,13 @@ namespace ObvoMex.Utils
                     }
                 }
 
-                // An empty cost table survives the trim above, so indexing row 0 here throws.
+                // An empty cost table survives the trim above, so it is reported and skipped before indexing row 0.
+                if (generator.CostMatrix.Count == 0)
+                {
+                    context.Log.AppendLine($"Fixed capacity generator cost table has no rows: {generator.Name}");
+                    return;
+                }
+
                 if (generator.Autosize)
                 {
                     // Autosize generators need quantity 1 kW, not the fixed capacity.
@@ -72,9 +78,8 @@ namespace ObvoMex.Utils
 
                     if (context.PromptBeforeChanges)
                     {
-                        // This box shows only an OK button, so the answer is never Yes and, when
-                        // prompting, no change is made or logged.
-                        msgResult = MessageBox.Show($"Fixed capacity generator must have cost table quantity equal to the fixed capacity: {generator.Name}. Change it?");
+                        // This box offers Yes and No; the quantity is changed and logged only on Yes.
+                        msgResult = MessageBox.Show($"Fixed capacity generator must have cost table quantity equal to the fixed capacity: {generator.Name}. Change it?", $"Fixed capacity generator cost matrix mistake", MessageBoxButton.YesNo);
                     }
 
                     if (msgResult == MessageBoxResult.Yes)
