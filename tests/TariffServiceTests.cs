@@ -72,12 +72,13 @@ namespace Tests
             var service = new GenabilityService();
             var tariff = await service.RetrieveTariff(5001, July2023);
 
-            // The fuel adjustment is published up to the end of 2023.
+            // The fuel adjustment is published up to the end of 2023; its last value is carried
+            // through 2024 and to the end of 2025.
             var lookups = (await service.GetVariableRates(tariff, 2025)).Single().Lookups;
 
-            Assert.Equal(12, lookups.Count);
+            Assert.Equal(14, lookups.Count);
             Assert.Equal(new DateTime(2023, 1, 1), lookups.First().FromDateTime);
-            Assert.Equal(new DateTime(2024, 1, 1), lookups.Last().ToDateTime);
+            Assert.Equal(new DateTime(2026, 1, 1), lookups.Last().ToDateTime);
         }
 
         [Fact]

@@ -150,12 +150,26 @@ namespace BelviNia.Genability
             }
 
             var results = await Client.GetAsync<LookupRequest>(url);
-            // When the requested year has no lookups, the search falls back to earlier years. The
-            // subkey filter and paging are not applied on that path.
+            // When the requested year has no lookups, the search falls back to earlier years, with
+            // the same subkey filter and paging, and the last value is carried to the year end.
             if (results.Results.Count == 0)
             {
                 //if we can't find the year, try the last one we can find
-                return await GetLastVariableRate(variableRateKey, year);
+                if (year <= 2006)
+                {
+                    return results.Results;
+                }
+                var lastLookups = await RetrieveVariableRateKeyLookups(variableRateKey, variableRateSubKey, year - 1);
+                if (lastLookups.Count == 0)
+                {
+                    return lastLookups;
+                }
+                var lastResult = lastLookups.Last();
+                if (lastResult.ToDateTime != null && lastResult.ToDateTime < toDateTime)
+                {
+                    lastLookups.Add(new PropertyLookup { FromDateTime = lastResult.ToDateTime.Value, ToDateTime = toDateTime, BestValue = lastResult.BestValue });
+                }
+                return lastLookups;
             }
 
             var totalResults = results.Results;
