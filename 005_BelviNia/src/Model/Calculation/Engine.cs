@@ -223,6 +223,7 @@ namespace BelviNia.Model.Calculation
                 {
                     try
                     {
+                        process.Refresh();
                         engineResult.PeakWorkingSet = Math.Max(process.PeakWorkingSet64, engineResult.PeakWorkingSet);
                         // This uses the current paged size, not a peak counter; taking the running
                         // maximum across samples stands in for the peak.
