@@ -44,7 +44,7 @@ namespace BelviNia.Model.Components.ElectricVehicle
                     return true;
                 }
 
-                if (DurationMeanHours == 0 && DurationVariabilityPercent == 0)
+                if (DurationMeanHours == 0)
                 {
                     return true;
                 }
@@ -83,7 +83,7 @@ namespace BelviNia.Model.Components.ElectricVehicle
         {
             List<EvChargingSession> sessions = new List<EvChargingSession>();
 
-            if (ElectricVehiclePopulation.IsEmpty())
+            if (ElectricVehiclePopulation.IsEmpty() || DurationMeanHours == 0)
             {
                 return sessions;
             }
@@ -101,7 +101,7 @@ namespace BelviNia.Model.Components.ElectricVehicle
                 // DurationMeanHours; at -1 it is zero.
                 decimal durationHours = (1 + DrawNoiseFactor(random, DurationVariabilityPercent)) * DurationMeanHours;
                 // Energy scales with the drawn duration: mean 20 kWh over 4 h, drawn 5 h and no
-                // energy noise gives 20 / 4 * 5 = 25 kWh. DurationMeanHours of zero throws here.
+                // energy noise gives 20 / 4 * 5 = 25 kWh. DurationMeanHours is nonzero here.
                 decimal kwhRequired = ev.AverageEnergyRequired / DurationMeanHours
                                       * (1 + DrawNoiseFactor(random, ChargedKwhVariabilityPercent))
                                       * durationHours;
