@@ -634,7 +634,7 @@ namespace BelviNia.Model.Components {
                     continue;
                 if (g.FuelResource?.LimitQuantity ?? false) continue;
                 if (g.IsAc) othParasitic += g.CapacityOptimization.Min();
-                else oth -= g.CapacityOptimization.Min();
+                else oth += g.CapacityOptimization.Min();
                 
             }
 
