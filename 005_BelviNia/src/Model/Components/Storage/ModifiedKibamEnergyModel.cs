@@ -1118,6 +1118,8 @@ namespace BelviNia.Model.Components.Storage
             model.FitCapacityTemperatureModel();
             model.FitCyclelifetimeModel( model.CapacityDegradationLimit[0]);
             model.FitLifetimeTemperatureModel(model.CapacityDegradationLimit[0]);
+            model.CapacityDegradationLimitForFitCyclelifetimeModel = model.CapacityDegradationLimit[0];
+            model.EstimatedThroughputKwh = model.CalculateEstimatedThroughtputKwh();
 
             storage.Model = model;
 
@@ -1164,6 +1166,8 @@ namespace BelviNia.Model.Components.Storage
             model.FitCapacityTemperatureModel();
             model.FitCyclelifetimeModel(model.CapacityDegradationLimit[0]);
             model.FitLifetimeTemperatureModel(model.CapacityDegradationLimit[0]);
+            model.CapacityDegradationLimitForFitCyclelifetimeModel = model.CapacityDegradationLimit[0];
+            model.EstimatedThroughputKwh = model.CalculateEstimatedThroughtputKwh();
 
             return model;
         }
