@@ -241,7 +241,7 @@ namespace Wizards
             {
                 UseOptimizer = true,
                 LowerBound = 0,
-                UpperBound = Math.Ceiling(OptimizerUtils.TotalAverageLoad(problem)/windTurbine.Capacity) * 3
+                UpperBound = windTurbine.Capacity == 0 ? 0 : Math.Ceiling(OptimizerUtils.TotalAverageLoad(problem)/windTurbine.Capacity) * 3
             };
 
             problem.Add(windTurbine);

@@ -247,8 +247,8 @@ namespace BelviNia.Model.Components {
 				decimal minLowerBound = Math.Max(10, 0.3m / p.SimulationParameters.SystemControl.Optimizer.SystemDesignPrecision);
 				Optimizer.LowerBound = 0m;
 				// Enough turbines to cover the average load plus one, but never fewer than the
-				// floor. A zero Capacity makes the division throw.
-				Optimizer.UpperBound = Math.Max(Math.Floor(OptimizerUtils.TotalAverageLoad(p) / Capacity) + 1, minLowerBound);
+				// floor. With a zero Capacity only the floor applies.
+				Optimizer.UpperBound = Capacity == 0 ? minLowerBound : Math.Max(Math.Floor(OptimizerUtils.TotalAverageLoad(p) / Capacity) + 1, minLowerBound);
 			}
 		}
 
