@@ -122,6 +122,8 @@ namespace BelviNia.Model.LoadFancy
             set
             {
                 if (value == _year) return;
+                // Set first, so Update's averages date the values in the new year.
+                Set(ref _year, value);
                 // During Init DataTimeSeries is set before Year, so the shift runs against the
                 // data year; during deserialization it may still be null and is skipped.
                 if (DataTimeSeries != null)
@@ -129,7 +131,6 @@ namespace BelviNia.Model.LoadFancy
                     TimeSeries = DataTimeSeries.ShiftByDays(DataYear, value);
                     Update();
                 }
-                Set(ref _year, value);
             }
         }
 
@@ -169,9 +170,8 @@ namespace BelviNia.Model.LoadFancy
             var secondsPerTimestep = 1.0 / (TimeSeries.Length / 365.0 / 24.0 / 60.0);
             for (var i = 0; i < TimeSeries.Length; i++)
             {
-                // The DateTime(long) constructor takes ticks, so Year here is a tick count near
-                // year 1, not a calendar date.
-                var date = new DateTime(Year).AddMinutes(i * secondsPerTimestep);
+                // Dates start on 1 January of the model year so weekdays and months line up.
+                var date = new DateTime(Year, 1, 1).AddMinutes(i * secondsPerTimestep);
                 if (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday)
                 {
                     weekendCount[date.Hour + (date.Month - 1) * 24] += TimeSeries[i];
