@@ -87,7 +87,7 @@ namespace BelviNia.Model.Loads
                 {
                     // Relative deviation from the mean; e.g. value 12 with mean 10 gives 0.2,
                     // reported as 20 after the factor of 100.
-                    afDiff[i] = (afData[i] - fMean) / fMean;
+                    afDiff[i] = Math.Abs(fMean) > TOLERANCE ? (afData[i] - fMean) / fMean : 0;
                 }
 
                 return 100 * CalculateStandardDeviation(afDiff);
