@@ -238,7 +238,7 @@ namespace BelviNia.Model
             // combine single year results, same summary is repeated for each year
             var cs = new List<OptimizationCase> {optimizationCase};
             var s = new SensitivityCase(cs, true);
-            var combinedSummary = ResultSummaryUtils.Combine(clones, s, cs);
+            var combinedSummary = ResultSummaryUtils.Combine(clones, s, Enumerable.Repeat(optimizationCase, numberOfYears).ToList());
             // expect that these are the same, apart from small rounding errors
 
             if (!IsEqual(optimizationCase.ResultSummary.NetPresentCost, combinedSummary.NetPresentCost))
