@@ -564,10 +564,10 @@ namespace BelviNia.Model
         public int CompareTo(object obj)
         {
             var returnValue = 0;
-            var p1 = obj as OptimizationCase;
+            var p1 = obj as OptimizationCase ?? (obj as SensitivityCase)?.Winner;
             if (null != p1)
             {
-                returnValue = p1.CompareTo(Winner);
+                returnValue = Winner.CompareTo(p1);
             }
             return returnValue;
         }
