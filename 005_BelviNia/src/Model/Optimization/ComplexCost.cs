@@ -171,7 +171,7 @@ namespace BelviNia.Model.Optimization
                         output1.capital_cost += item.Value;
                         break;
                     case CostUnit.CostPerWattDc:
-                        output2.capital_cost += item.Value * 1000;
+                        output2.capital_cost += item.Value * ovc.KwPerUnit * 1000;
                         break;
                     case CostUnit.CostPerKw:
                         subtotal_indirect_capital2 += item.Value * ovc.KwPerUnit;
@@ -244,7 +244,7 @@ namespace BelviNia.Model.Optimization
                             output1.replacement_cost += item.Value;
                             break;
                         case CostUnit.CostPerWattDc:
-                            output2.replacement_cost += item.Value * 1000;
+                            output2.replacement_cost += item.Value * ovc.KwPerUnit * 1000;
                             break;
                         case CostUnit.CostPerKw:
                             output2.replacement_cost += item.Value * ovc.KwPerUnit;
