@@ -107,7 +107,7 @@ namespace BelviNia.Model.Outages {
 			// add in outages if they exist
 			int duration = (int)Math.Round(DurationDays[0] * 24 * yearMultiplier);
 
-			for(int i = 0; i < duration; i++) {
+			for(int i = 0; i < duration && i + startStep < timesteps; i++) {
 				// The result has one entry per step, with 1 marking a step inside the outage.
 				outage[i + startStep] = 1;
 			}
