@@ -54,7 +54,7 @@ namespace BelviNia.Model.Outages
         /// <summary>
         /// Indicates whether this object has imported outages defined.
         /// </summary>
-        public bool HasImportedOutages => _useImportedOutages && _importedOutages.Any(x => x != 0);
+        public bool HasImportedOutages => _useImportedOutages && _importedOutages.Any(x => x == 0);
 
         #region Serializable members
 
