@@ -64,6 +64,7 @@ namespace BelviNia.Model.Resources
       // File compatibility
       if (_fuelCost == null)
         _fuelCost = new Variable<decimal>();
+      _fuelCost.ValueChecker = x => ValidationUtils.CheckMin(x, decimal.Zero, "fuel price");
 
       // Must come after the null check above, since older files may not contain a fuel cost.
       FuelCostSensitivity.Disabled = !ExternalFuel;
