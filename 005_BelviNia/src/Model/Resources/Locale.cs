@@ -188,7 +188,7 @@ namespace BelviNia.Model.Resources
           hourOfYear--;
         }
       }
-      else if (hourOfYear < 0)
+      if (hourOfYear < 0)
       {
         hourOfYear += 8760;
       }
