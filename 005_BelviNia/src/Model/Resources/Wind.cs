@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.Globalization;
 using System.Runtime.Serialization;
 using BelviNia.Properties;
 using BelviNia.Model.Optimization;
@@ -129,29 +130,29 @@ namespace BelviNia.Model.Resources
 		}
 
 		/// <summary>
-		/// Called from SetData inside a try; decimal.Parse uses the current culture and throws on
+		/// Called from SetData inside a try; decimal.Parse uses the invariant culture and throws on
 		/// bad text, so values parsed before a failure are kept and later keys are skipped.
 		/// </summary>
 		protected override void SetMetadata(IDictionary<string, string> metadata)
 		{
 			if (metadata.ContainsKey("AnemometerHeight"))
-				AnemometerHeight = decimal.Parse(metadata["AnemometerHeight"]);
+				AnemometerHeight = decimal.Parse(metadata["AnemometerHeight"], CultureInfo.InvariantCulture);
 
 			if (metadata.ContainsKey("OneHourCorrelation"))
-				AutocorrelationFactor = decimal.Parse(metadata["OneHourCorrelation"]);
+				AutocorrelationFactor = decimal.Parse(metadata["OneHourCorrelation"], CultureInfo.InvariantCulture);
 
 			if (metadata.ContainsKey("Shape"))
-				WeibullK = decimal.Parse(metadata["Shape"]);
+				WeibullK = decimal.Parse(metadata["Shape"], CultureInfo.InvariantCulture);
 
 			if (metadata.ContainsKey("DiurnalStrength"))
-				DiurnalPatternStrength = decimal.Parse(metadata["DiurnalStrength"]);
+				DiurnalPatternStrength = decimal.Parse(metadata["DiurnalStrength"], CultureInfo.InvariantCulture);
 
 			// The metadata key is in GMT, and the value is stored without any time-zone change.
 			if (metadata.ContainsKey("PeakWindGmt"))
-				HourOfPeakWindspeed = decimal.Parse(metadata["PeakWindGmt"]);
+				HourOfPeakWindspeed = decimal.Parse(metadata["PeakWindGmt"], CultureInfo.InvariantCulture);
 
 			if (metadata.ContainsKey("RoughnessLengthAggregate"))
-				SurfaceRoughnessLengthSensitivity[0] = decimal.Parse(metadata["RoughnessLengthAggregate"]);
+				SurfaceRoughnessLengthSensitivity[0] = decimal.Parse(metadata["RoughnessLengthAggregate"], CultureInfo.InvariantCulture);
 		}
 
 		string TimeSeries.ITimeSeriesData.TimeSeriesFileName
