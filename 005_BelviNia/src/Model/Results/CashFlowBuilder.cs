@@ -102,10 +102,10 @@ namespace BelviNia.Model.Results
                 if (Result.HasStorage[i])
                 {
                     AddStorage(Problem.Storage[i], Result.Storage[i]);
-                    // Only front-of-the-meter mode scales the storage dedicated converter size by
-                    // nominal capacity. IncentivesData also scales it in peak-shaving mode, so the
-                    // two cost bases can differ.
-                    var capacity = StaticBrinotiaBase.ModuleManager.FrontOfTheMeter
+                    // Front-of-the-meter and peak-shaving modes scale the storage dedicated converter
+                    // size by nominal capacity, the same as IncentivesData.
+                    var capacity = StaticBrinotiaBase.ModuleManager.FrontOfTheMeter ||
+                                   StaticBrinotiaBase.ModuleManager.PeakShaving
                         ? (decimal?) Result.Storage[i].NominalCapacity
                         : null;
                     AddDedicatedConverter(Problem.Storage[i], Result.Storage[i], capacity);

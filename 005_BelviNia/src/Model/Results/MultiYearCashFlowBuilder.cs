@@ -143,9 +143,9 @@ namespace BelviNia.Model.Results
 				if (One(Results, r => r.HasStorage[i]))
 				{
 					AddStorage(All(Problems, p => p.Storage[i]), All(Results, r => r.Storage[i]));
-					// Front-of-the-meter mode sizes the storage converter by capacity, which later
-					// scales the converter size.
-					var storageCapacity = StaticBrinotiaBase.ModuleManager.FrontOfTheMeter
+					// Front-of-the-meter and peak-shaving modes size the storage converter by
+					// capacity, which later scales the converter size, the same as IncentivesData.
+					var storageCapacity = StaticBrinotiaBase.ModuleManager.FrontOfTheMeter || StaticBrinotiaBase.ModuleManager.PeakShaving
 							? One(Results, r => (decimal?)r.Storage[i].NominalCapacity)
 							: null;
 					AddDedicatedConverter(All(Problems, p => p.Storage[i]), All(Results, r => r.Storage[i]), storageCapacity);
