@@ -237,11 +237,11 @@ namespace BelviNia.Model.Results
 			// Controller
 
 			var controllerId = One(Results, r => r.ControllerId);
-			// Returns null only when Problems is empty, which the constructor forbids, so the
-			// check below always passes and the list may hold null entries when no name matches.
+			// The list may hold null entries when no name matches, so every entry is checked
+			// before the controller costs are added.
 			var controllers = All(Problems, p => p.Controllers.FirstOrDefault(x => x.Name == controllerId));
 
-			if (controllers != null)
+			if (controllers.All(c => c != null))
 			{
 				AddController(controllers);
 			}
