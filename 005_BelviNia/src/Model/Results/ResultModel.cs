@@ -154,10 +154,10 @@ namespace BelviNia.Model.Results
                     if (homer.Generators[index].FuelResource.Units == "gal")
                     {
                         // The rate is divided by LitersPerGallon, so the engine value is taken to
-                        // be in litres. The specific fuel consumption gets the same annual figure
-                        // with a per-kWh unit instead of its own value.
+                        // be in litres. The specific fuel consumption is converted the same way
+                        // from its own value.
                         Generators[index].FuelConsumption = new Quantity((generator.fuel_consumption.Value / (decimal) Resources.Fuel.LitersPerGallon), "gal/yr");
-                        Generators[index].SpecificFuelConsumption = new Quantity((generator.fuel_consumption.Value / (decimal) Resources.Fuel.LitersPerGallon), "gal/kWh");
+                        Generators[index].SpecificFuelConsumption = new Quantity((Generators[index].SpecificFuelConsumption.Value / (decimal) Resources.Fuel.LitersPerGallon), "gal/kWh");
                     }
                     // Fuel adds up the annual consumption of every included generator no matter
                     // what its unit is. FuelUnits takes the unit of the last generator handled, so
@@ -230,9 +230,8 @@ namespace BelviNia.Model.Results
             {
                 Reformer = new ResultReformer(results.reformer, homer.Reformer.Name, homer.Reformer.Abbreviation);
                 AnnualHydrogenProduction.TotalReformerProduction = Reformer.TotalProduction;
-                // The reformer's rated capacity comes from the first value in the problem's
-                // capacity search space, not from the optimisation variables.
-                Reformer.RatedCapacity = new Quantity(homer.Reformer.CapacityOptimization[0],"kg/hr");
+                // The reformer's rated capacity comes from the simulated design's architecture.
+                Reformer.RatedCapacity = SystemArchitecture.Reformer.Size;
             }
 
             if (results.hydrogen_tank != null && HasHydrogenTank)
