@@ -78,7 +78,7 @@ namespace BelviNia.Model.Results
 
             var result = new StorageResult
             {
-                Status = StorageResult.StatusEnum.Success,
+                Status = status,
                 NameplateCapacity = (double)((storage.Model.NominalCapacityKwh / 1000) *
                                              number),
                 NameplatePower = storage.Model.ApplyMaximumDischargeCurrent
