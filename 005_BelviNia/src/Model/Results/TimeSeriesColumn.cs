@@ -36,6 +36,7 @@ namespace BelviNia.Model.Results
         {
             _values = new List<decimal>(size);
             _timeSeries = new TimeSeriesData(size);
+            _units = string.Empty;
         }
 
         /// <summary>
