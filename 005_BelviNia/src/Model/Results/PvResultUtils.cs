@@ -52,7 +52,7 @@ namespace BelviNia.Model.Results
             var items = Enumerable.Range(0, numberOfYears).Select(year =>
             {
                 // Without multi-year simulation every year reuses result set 0, so all yearly
-                // items repeat the same figures with only Year differing.
+                // items repeat the same simulated figures.
                 var yearAux = problem.SimulationParameters.SystemControl.MultiYear.IsEnabled ? year : 0;
                 var pv = results.ResultProblems[yearAux].Pvs[i];
                 var rpv = results.ResultModels[yearAux].Pvs[i];
@@ -65,17 +65,16 @@ namespace BelviNia.Model.Results
                 // becomes 98.
                 var degradation = 100 * pv.DegradationMultiYear.GetMultiplierForYear(yearAux);
                 var capacityFactor = rpv.CapacityFactor.Value;
-                // Cash-flow years are one-based while the loop years are zero-based, hence yearAux
-                // + 1.
+                // Cash-flow years are one-based while the loop years are zero-based, hence year + 1.
                 var cf = results.CashFlow.Nominal
-                    .Where(x => x.Year == yearAux + 1 && x.Component == pv.Name && x.Category == CashFlow.Category.Operating).Sum(x =>
+                    .Where(x => x.Year == year + 1 && x.Component == pv.Name && x.Category == CashFlow.Category.Operating).Sum(x =>
                             x.Value);
                 // When the converter is not matched to the array, operating costs are booked under
                 // the converter's long name instead, so that sum replaces the array's own.
                 if (!pv.DcMatchToPv)
                 { 
                     cf = results.CashFlow.Nominal
-                        .Where(x => x.Year == yearAux + 1 && x.Component == pv.DcLongName && x.Category == CashFlow.Category.Operating).Sum(x =>
+                        .Where(x => x.Year == year + 1 && x.Component == pv.DcLongName && x.Category == CashFlow.Category.Operating).Sum(x =>
                             x.Value);
                 }
 

@@ -105,7 +105,7 @@ namespace BelviNia.Model.Results
                 var capacityFactor = windResultI.CapacityFactor.Value;
                 // Cash-flow years are 1-based, hence the +1. Operating flows are negated so the
                 // cost reads as positive.
-                var operationCost = -results.CashFlow.Nominal.Where(cf => cf.Year == yearAux + 1 && cf.Component == windProblemI.Name &&
+                var operationCost = -results.CashFlow.Nominal.Where(cf => cf.Year == year + 1 && cf.Component == windProblemI.Name &&
                     cf.Category == CashFlow.Category.Operating).Sum(cf => cf.Value);
 
                 return new WindResult.YearlyItem
