@@ -82,10 +82,10 @@ namespace BelviNia.Model.RevenueStreams.Contracted
                 ? new List<string> { "Duration must be greater than zero." }
                 : new List<string>(), nameof(DurationHours), ErrorClassification.Warning);
 
-            // A fixed year compares the dates by month and day only. Because 2018 is not a leap
-            // year, 29 February throws here.
-            var sDate = new DateTime(2018, StartDate.Month, StartDate.Day);
-            var eDate = new DateTime(2018, EndDate.Month, EndDate.Day);
+            // A fixed year compares the dates by month and day only. A leap year is used so
+            // that 29 February can be represented.
+            var sDate = new DateTime(2020, StartDate.Month, StartDate.Day);
+            var eDate = new DateTime(2020, EndDate.Month, EndDate.Day);
             if (eDate < sDate)
             {
                 // A range that wraps past year end is unrolled. For example, 20 Dec to 5 Jan
