@@ -79,6 +79,7 @@ namespace BelviNia.Model.RevenueStreams.Contracted
             Name = Name ?? "Solar + Storage PPA";
             Abbreviation = Abbreviation ?? "S+S PPA";
             SolarPpaPriceMultiYear = SolarPpaPriceMultiYear ?? new MultiYearVariable();
+            StoragePpaPriceMultiYear = StoragePpaPriceMultiYear ?? new MultiYearVariable();
 
             ContractedPvCapacity = ContractedPvCapacity ?? new ContractedComponentCapacity { ContractMode = ContractMode.SpecifiedPercent };
             ContractedStorageCapacity = ContractedStorageCapacity ?? new ContractedComponentCapacity { ContractMode = ContractMode.SpecifiedPercent };
