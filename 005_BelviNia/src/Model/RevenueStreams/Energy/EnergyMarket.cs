@@ -112,9 +112,11 @@ namespace BelviNia.Model.RevenueStreams.Energy
 			Price = Enumerable.Repeat(0f, 8760).ToList();
 			PriceMultiplierMultiYear = new MultiYearVariable();
 			MultiYearPrice = new ObservableCollection<MultiYearTimeSeries>();
-			// Created here so that deserialization always finds it non-null and splits it into the
-			// three new allocations.
-			AssignedSystemCapacity = new ContractedComponentCapacity();
+			// Created here so that a new market always has the three allocations non-null; the
+			// obsolete single allocation is only read from older saved data.
+			MaximumStorageCommitment = new ContractedComponentCapacity();
+			PvAllocation = new ContractedComponentCapacity();
+			WindAllocation = new ContractedComponentCapacity();
 			MarketKind = MarketKind.DayAhead;
 		}
 
