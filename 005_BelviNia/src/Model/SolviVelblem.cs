@@ -586,7 +586,7 @@ namespace BelviNia.Model
                     temp.AddRange(result.fuel);
                 foreach (var g in Generators)
                 {
-                    if (temp.All(x => x.fuel_properties.description != g.FuelResource.Name))
+                    if (g.FuelResource != null && temp.All(x => x.fuel_properties.description != g.FuelResource.Name))
                     {
                         temp.Add(Brinotia2XmlWriter.Sync(g.FuelResource));
                     }
