@@ -97,7 +97,7 @@ namespace BelviNia.Model.TimeSeries.Import
             // holds the timestamp.
             if (find_start_of_year && !found_start) {
                 try {
-                    EstimateStartOfYear(startDate, time_series.Count);
+                    start_index = EstimateStartOfYear(startDate, time_series.Count);
                 } catch (Exception) {
                     var errormessage = "Import of " + filename + " failed; could not find start of year. Try the 'Import and Edit' button.";
                     Trace.TraceError(errormessage);
