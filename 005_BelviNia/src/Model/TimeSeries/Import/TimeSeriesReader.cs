@@ -171,6 +171,7 @@ namespace BelviNia.Model.TimeSeries.Import
 			catch (Exception e)
 			{
 				Trace.TraceError("Export of " + filename + " failed. Exception:\n" + e);
+				throw;
 			}
 
 		}
