@@ -126,10 +126,14 @@ namespace BelviNia.Model
 
             CheckNoValues();
 
+            if (_errors != null)
+                foreach (var key in _errors.Keys.Where(k => k.StartsWith("[")).ToList())
+                    if (int.TryParse(key.Trim('[', ']'), out var i) && i >= Count) SetErrors(null, key);
+
             if (ValueChecker == null) return;
 
-            // Errors are keyed "[index]". Keys from a longer earlier list are never cleared here,
-            // so removing items can leave stale entries.
+            // Errors are keyed "[index]". Keys from a longer earlier list are cleared above,
+            // so removing items leaves no stale entries.
             foreach (var j in Enumerable.Range(0,Count))
             {
                 var parameterName = "[" + j + "]";
