@@ -160,13 +160,15 @@ namespace BelviNia.Model
                 lastGroup += list.Count;
             }
             // Auto-size entries are only added when no entry with that id exists yet.
-            foreach (var variable in GetAutoSizeVariables(problem, lastGroup).ToList())
+            var autoSizeList = GetAutoSizeVariables(problem, lastGroup).ToList();
+            foreach (var variable in autoSizeList)
             {
                 if (result.Any(x => x.Id == variable.Id) == false)
                 {
                     result.Add(variable);
                 }
             }
+            lastGroup += autoSizeList.Count;
             // Fixed-size entries run last and replace any existing entry with the same id,
             // including an auto-size one.
             var fixedSizeList = GetFixedSizeVariables(problem, lastGroup).ToList();
