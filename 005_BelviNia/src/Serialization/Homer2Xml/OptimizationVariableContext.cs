@@ -30,9 +30,8 @@ namespace BelviNia.Serialization.Homer2Xml {
             UseAugmentation = useAugmentation;
             // A missing augmentation cost is treated as zero.
             AugmentationCost = self.AugmentationCost ?? 0;
-            // FirstOrDefault yields 0 when the sensitivity list is empty, which zeroes the
-            // multiplier rather than leaving the default of 1.
-            AugmentationCostMultiplier = self.AugmentationCostMultiYear.GetMultiplierForYear(year) * self.AugmentationCostMultiplierSensitivity.FirstOrDefault();
+            // A disabled or empty sensitivity list leaves the sensitivity factor at 1.
+            AugmentationCostMultiplier = self.AugmentationCostMultiYear.GetMultiplierForYear(year) * (self.AugmentationCostMultiplierSensitivity.Disabled ? 1 : self.AugmentationCostMultiplierSensitivity.DefaultIfEmpty(1).First());
             if (!self.AugmentationDegradationLimitSensitivity.Disabled) {
                 // When the sensitivity is disabled the limit stays 0.
                 AugmentationDegradationLimit = self.AugmentationDegradationLimitSensitivity.FirstOrDefault();
