@@ -113,7 +113,7 @@ namespace BelviNia.Services
                         var controllers = new StringBuilder();
                         foreach (var controller in record.Problem.Controllers)
                             if (controller is ExternalController)
-                                controllers.AppendLine(controller.Name);
+                                controllers.Append(controllers.Length > 0 ? ":" : "").Append(controller.Name);
                         if (controllers.Length > 0)
                             blockBlob.Metadata["Extension"] = controllers.ToString();
 
