@@ -714,9 +714,9 @@ namespace BelviNia.Utils
                                 }
                             }
                         }
-                        // The tariff is dereferenced here without the null guard used for its
-                        // currency above, so a utility without a tariff throws.
-                        if (TimeZoneService.IanaToTimeZoneOffset(utilityModel.Tariff.TimeZone, 0) != problem.Locale.TimeZone)
+                        // The time zone is compared only when a tariff is selected, as for its
+                        // currency above.
+                        if (utilityModel.Tariff != null && TimeZoneService.IanaToTimeZoneOffset(utilityModel.Tariff.TimeZone, 0) != problem.Locale.TimeZone)
                         {
                             results.Add(CallToAction.TimezoneMatch);
                         }
