@@ -59,7 +59,7 @@ namespace BelviNia.Utils
                 return false;
             if (_size != other._size)
                 return false;
-            // Whole words are compared, so padding bits set by ~ take part in equality.
+            // Whole words are compared, so padding bits take part in equality.
             for (var i = 0; i < _data.Length; i++)
             {
                 if (_data[i] != other._data[i])
@@ -137,13 +137,15 @@ namespace BelviNia.Utils
         }
 
         /// <summary>
-        /// Every word is inverted, including the padding bits past _size.
+        /// Every word is inverted; the padding bits past _size are kept clear.
         /// </summary>
         public static BitVector operator ~(BitVector x)
         {
             var result = new BitVector(x._size);
             for (var i = 0; i < x._data.Length; i++)
                 result._data[i] = ~x._data[i];
+            if (x._size % Bits != 0)
+                result._data[result._data.Length - 1] &= (1u << (x._size % Bits)) - 1;
             return result;
         }
 
