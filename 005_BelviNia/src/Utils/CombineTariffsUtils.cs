@@ -651,7 +651,7 @@ namespace BelviNia.Utils
         {
             int endOfkey = 1;
             int tempKey = key + endOfkey;
-            while (seasonCalendarTouKeys.Any(tr => tr.Value.Equals(tempKey)) && seasonCalendarTouKeys.ContainsKey(tempKey))
+            while (seasonCalendarTouKeys.Any(tr => tr.Value.Equals(tempKey)) || seasonCalendarTouKeys.ContainsKey(tempKey))
             {
                 endOfkey++;
                 tempKey = key + endOfkey;
