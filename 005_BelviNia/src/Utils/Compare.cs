@@ -69,7 +69,7 @@ namespace BelviNia.Utils
             {
                 // The hash comes from the identity alone, matching Equals. Items with equal
                 // identities collapse in Distinct.
-                return _identitySelector(obj).GetHashCode();
+                return EqualityComparer<TIdentity>.Default.GetHashCode(_identitySelector(obj));
             }
         }
     }
