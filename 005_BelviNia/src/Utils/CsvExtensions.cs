@@ -268,7 +268,7 @@ namespace BelviNia.Utils
 		public static string ExportTableToCsv<T>(this IList<T> self, IList<CsvColumn<T>> columns, IList<int> indices = null)
 		{
 			var header = string.Join(",", columns.Select(x => "\"" + x.Header.Replace("\n", " ") + "\""));
-			var data = Enumerable.Range(0, self.Count).Select(i => string.Join(",", columns.Select(x => "\"" + x.Accessor(self[i]) + "\"")));
+			var data = Enumerable.Range(0, self.Count).Select(i => string.Join(",", columns.Select(x => "\"" + x.Accessor(self[i])?.Replace("\"", "\"\"") + "\"")));
 			// Indices are only prepended when there is exactly one per row; otherwise they are
 			// silently ignored.
 			if(indices != null && indices.Count == self.Count)
