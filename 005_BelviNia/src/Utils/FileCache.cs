@@ -129,6 +129,7 @@ namespace BelviNia.Utils
                 if (Cache.Entries.TryGetValue(key, out var entry))
                 {
                     Cache.Entries.Remove(key);
+                    Write();
                     Path.Combine(BasePath, entry.Key).SafeDeleteDirectoryRec();
                 }
             }
@@ -139,6 +140,7 @@ namespace BelviNia.Utils
             lock (CacheLock)
             {
                 BasePath.SafeDeleteDirectoryRec();
+                Directory.CreateDirectory(BasePath);
                 Cache = new CacheData();
                 Write();
             }
