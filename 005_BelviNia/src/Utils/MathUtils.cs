@@ -15,10 +15,10 @@ namespace BelviNia.Utils
                 return double.NaN;
             }
             var rms = Math.Sqrt(value.Select(x => Math.Pow(x, 2.0)).Average());
-            // Divides the largest sample, not the largest magnitude, by the RMS, so a series whose
-            // peak is negative reports the absolute value of its maximum. For {3, 4} the RMS is
+            // Divides the largest magnitude by the RMS, so a series whose peak is negative
+            // reports the magnitude of that peak. For {3, 4} the RMS is
             // sqrt(12.5) ≈ 3.54 and the result ≈ 1.13. An all-zero series gives 0/0 = NaN.
-            return Math.Abs(value.Max()) / rms;
+            return value.Max(x => Math.Abs(x)) / rms;
         }
 
         /// <summary>
@@ -225,9 +225,9 @@ namespace BelviNia.Utils
 
         public static bool Equals(decimal d1, decimal d2, decimal eps)
         {
-            // Relative tolerance: two zeros are never equal here, because the bound becomes 0 and
-            // the comparison is strict.
-            return Math.Abs(d1 - d2) < Math.Max(Math.Abs(d1), Math.Abs(d2)) * eps;
+            // Relative tolerance: two zeros are equal here, because the bound becomes 0 and
+            // the comparison is inclusive.
+            return Math.Abs(d1 - d2) <= Math.Max(Math.Abs(d1), Math.Abs(d2)) * eps;
         }
 
         public const decimal SafeMaxDecimal = 999000000000000000000m;
