@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
@@ -51,8 +52,23 @@ namespace BelviNia.Utils
 
         public static void ChildrenPropertyChanged<T>(this ObservableCollection<T> self, PropertyChangedEventHandler handler)
         {
+            List<INotifyPropertyChanged> hooked = new List<INotifyPropertyChanged>();
             self.CollectionChanged += (sender, args) =>
             {
+                if (args.Action == NotifyCollectionChangedAction.Reset)
+                {
+                    foreach (INotifyPropertyChanged itemHooked in hooked)
+                    {
+                        itemHooked.PropertyChanged -= handler;
+                    }
+                    hooked.Clear();
+                    foreach (INotifyPropertyChanged itemCurrent in self.Cast<INotifyPropertyChanged>())
+                    {
+                        itemCurrent.PropertyChanged -= handler;
+                        itemCurrent.PropertyChanged += handler;
+                        hooked.Add(itemCurrent);
+                    }
+                }
                 if (args.NewItems != null)
                 {
                     // Every item is cast to INotifyPropertyChanged, so an item that does not
@@ -63,6 +79,7 @@ namespace BelviNia.Utils
                         // an item is added again or was already hooked.
                         itemAdded.PropertyChanged -= handler;
                         itemAdded.PropertyChanged += handler;
+                        hooked.Add(itemAdded);
                     }
                 }
                 if (args.OldItems != null)
@@ -70,6 +87,7 @@ namespace BelviNia.Utils
                     foreach (INotifyPropertyChanged itemRemoved in args.OldItems.Cast<INotifyPropertyChanged>())
                     {
                         itemRemoved.PropertyChanged -= handler;
+                        hooked.Remove(itemRemoved);
                     }
                 }
             };
@@ -79,6 +97,7 @@ namespace BelviNia.Utils
             {
                 item.PropertyChanged -= handler;
                 item.PropertyChanged += handler;
+                hooked.Add(item);
             }
         }
 
