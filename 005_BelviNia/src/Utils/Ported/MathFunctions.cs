@@ -302,6 +302,10 @@ namespace BelviNia.Utils.Ported
             else
             {
                 logFactorMax = (int)Math.Log10((double)max);
+                if (max > 1.0m && !Equivalent((decimal)(System.Math.Pow(10, logFactorMax)), max, 0.0001m))
+                {
+                    logFactorMax++;
+                }
             }
             // This ensures cleverMax is at least one decade above cleverMin, so the axis is never
             // empty.
@@ -368,7 +372,7 @@ namespace BelviNia.Utils.Ported
                 numberOfBins = (int)MathFunctions.Round((max - min) / majorDivision, 0);
                 if (numberOfBins < minimumBins)
                 {
-                    while (numberOfBins < minimumBins)
+                    while (numberOfBins > 0 && numberOfBins < minimumBins)
                     {
                         numberOfBins = numberOfBins * 2;
                     }
