@@ -57,10 +57,12 @@ namespace BelviNia.Utils
 
                 // Sunshine duration
                 double tmp = -Math.Tan(ToRadians(latitude)) * Math.Tan(ToRadians(delta));
-                // Outside [-1, 1] the sun never sets or never rises that day; such days add
-                // nothing yet still count in the divisor.
-                if ((tmp > 1.0) || (tmp < -1.0))
+                // Above 1 the sun never rises that day; such days add nothing yet still count
+                // in the divisor. Below -1 the sun never sets, so the whole day counts.
+                if (tmp > 1.0)
                     continue;
+                if (tmp < -1.0)
+                    tmp = -1.0;
 
                 double ws = Math.Acos(tmp);
 
