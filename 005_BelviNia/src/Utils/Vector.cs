@@ -77,7 +77,7 @@ namespace BelviNia.Utils
         }
 
         public bool Equals(Vector other)
-            => CompareTo(other) == 0;
+            => other != null && Count == other.Count && CompareTo(other) == 0;
 
         public override bool Equals(object obj)
             => (obj is Vector v) && Equals(v);
