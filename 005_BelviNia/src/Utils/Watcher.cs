@@ -11,45 +11,63 @@ namespace BelviNia.Utils
 	{
         public event EventHandler Changed;
 
+        private readonly List<object> walking = new List<object>();
+
         public void Watch(object item)
         {
-            if (item == null) return;
+            if (item == null || walking.Any(o => ReferenceEquals(o, item))) return;
 
-            if (item is INotifyCollectionChanged)
+            walking.Add(item);
+            try
             {
-                (item as INotifyCollectionChanged).CollectionChanged -= OnCollectionChanged;
-                (item as INotifyCollectionChanged).CollectionChanged += OnCollectionChanged;
-                if (item is IEnumerable<INotifyPropertyChanged>)
-                    foreach (var child in item as IEnumerable<INotifyPropertyChanged>)
+                if (item is INotifyCollectionChanged)
+                {
+                    (item as INotifyCollectionChanged).CollectionChanged -= OnCollectionChanged;
+                    (item as INotifyCollectionChanged).CollectionChanged += OnCollectionChanged;
+                    if (item is IEnumerable<INotifyPropertyChanged>)
+                        foreach (var child in item as IEnumerable<INotifyPropertyChanged>)
+                            Watch(child);
+                }
+                else if (item is INotifyPropertyChanged)
+                {
+                    (item as INotifyPropertyChanged).PropertyChanged -= OnPropertyChanged;
+                    (item as INotifyPropertyChanged).PropertyChanged += OnPropertyChanged;
+                    // Reflection reads every public property, so getters run and indexed properties
+                    // throw, which stops the walk.
+                    foreach (var child in item.GetType().GetProperties().Select(pi => pi.GetValue(item)))
                         Watch(child);
+                }
             }
-            else if (item is INotifyPropertyChanged)
+            finally
             {
-                (item as INotifyPropertyChanged).PropertyChanged -= OnPropertyChanged;
-                (item as INotifyPropertyChanged).PropertyChanged += OnPropertyChanged;
-                // Reflection reads every public property, so getters run and indexed properties
-                // throw, which stops the walk.
-                foreach (var child in item.GetType().GetProperties().Select(pi => pi.GetValue(item)))
-                    Watch(child);
+                walking.RemoveAt(walking.Count - 1);
             }
         }
 
         public void Unwatch(object item)
         {
-            if (item == null) return;
+            if (item == null || walking.Any(o => ReferenceEquals(o, item))) return;
 
-            if (item is INotifyCollectionChanged)
+            walking.Add(item);
+            try
             {
-                (item as INotifyCollectionChanged).CollectionChanged -= OnCollectionChanged;
-                if (item is IEnumerable<INotifyPropertyChanged>)
-                    foreach (var child in item as IEnumerable<INotifyPropertyChanged>)
+                if (item is INotifyCollectionChanged)
+                {
+                    (item as INotifyCollectionChanged).CollectionChanged -= OnCollectionChanged;
+                    if (item is IEnumerable<INotifyPropertyChanged>)
+                        foreach (var child in item as IEnumerable<INotifyPropertyChanged>)
+                            Unwatch(child);
+                }
+                else if (item is INotifyPropertyChanged)
+                {
+                    (item as INotifyPropertyChanged).PropertyChanged -= OnPropertyChanged;
+                    foreach (var child in item.GetType().GetProperties().Select(pi => pi.GetValue(item)))
                         Unwatch(child);
+                }
             }
-            else if (item is INotifyPropertyChanged)
+            finally
             {
-                (item as INotifyPropertyChanged).PropertyChanged -= OnPropertyChanged;
-                foreach (var child in item.GetType().GetProperties().Select(pi => pi.GetValue(item)))
-                    Unwatch(child);
+                walking.RemoveAt(walking.Count - 1);
             }
         }
 
