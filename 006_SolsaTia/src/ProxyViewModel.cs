@@ -110,7 +110,7 @@ namespace SolsaTia
             // Decryption needs the same entropy bytes used at protect time and the same Windows
             // user. Otherwise Unprotect throws a CryptographicException.
             var plainBytes = ProtectedData.Unprotect(EncryptedPassword, PasswordEntropy, DataProtectionScope.CurrentUser);
-            var plainText = Encoding.ASCII.GetString(plainBytes);
+            var plainText = Encoding.UTF8.GetString(plainBytes);
             return plainText;
         }
 
@@ -124,7 +124,7 @@ namespace SolsaTia
                 rng.GetBytes(PasswordEntropy);
             }
             // A null plaintext makes GetBytes throw ArgumentNullException.
-            var plainBytes = Encoding.ASCII.GetBytes(plaintext);
+            var plainBytes = Encoding.UTF8.GetBytes(plaintext);
             var cypherBytes = ProtectedData.Protect(plainBytes, PasswordEntropy, DataProtectionScope.CurrentUser);
 
             EncryptedPassword = cypherBytes;
