@@ -48,7 +48,7 @@ namespace SelnoVel.Reporting {
             // Rows are anonymous types, so the dynamic binder is used to read their members
             // outside this assembly scope.
             foreach (dynamic row in GetCosts(result).SelectMany(GetRows)) {
-                csv.Write($"{row.Month},{row.Component},{row.Value}\n");
+                csv.Write(FormattableString.Invariant($"{row.Month},{row.Component},{row.Value}\n"));
             }
 
             return csv.ToString();
@@ -69,7 +69,7 @@ namespace SelnoVel.Reporting {
             var csv = new StringWriter();
             csv.Write($"{Resources.ReportingUtils_BuildCashFlowTable_}\n");
             foreach (dynamic row in GetCashFlowTable(problem, extensionResolver, optimizationCase)) {
-                csv.Write($"{row.Year},{row.Category},{row.Component},{row.Value}\n");
+                csv.Write(FormattableString.Invariant($"{row.Year},{row.Category},{row.Component},{row.Value}\n"));
             }
 
             return csv.ToString();
@@ -117,7 +117,7 @@ namespace SelnoVel.Reporting {
             var csv = new StringWriter();
             csv.Write($"{Resources.ReportingUtils_BuildCostSummaryTable_}\n");
             foreach (dynamic row in GetCostSummaryTable(optimizationCase)) {
-                csv.Write($"{row.Category},{row.Component},{row.Value}\n");
+                csv.Write(FormattableString.Invariant($"{row.Category},{row.Component},{row.Value}\n"));
             }
 
             return csv.ToString();
@@ -135,7 +135,7 @@ namespace SelnoVel.Reporting {
             var csv = new StringWriter();
             csv.Write($"{Resources.ReportingUtils_BuildLoadTable_}\n");
             foreach (var tuple in values) {
-                csv.Write($"{tuple.Item1},{tuple.Item2}\n");
+                csv.Write(FormattableString.Invariant($"{tuple.Item1},{tuple.Item2}\n"));
             }
 
             return csv.ToString();
@@ -148,7 +148,7 @@ namespace SelnoVel.Reporting {
             var csv = new StringWriter();
             csv.Write($"{Resources.ReportingUtils_BuildSolarTable_}\n");
             foreach (var tuple in values) {
-                csv.Write($"{tuple.Item1},{tuple.Item2}\n");
+                csv.Write(FormattableString.Invariant($"{tuple.Item1},{tuple.Item2}\n"));
             }
 
             return csv.ToString();
@@ -160,7 +160,7 @@ namespace SelnoVel.Reporting {
             var csv = new StringWriter();
             csv.Write($"{Resources.ReportingUtils_BuildSolarTable_}\n");
             foreach (var tuple in values) {
-                csv.Write($"{tuple.Item1},{tuple.Item2}\n");
+                csv.Write(FormattableString.Invariant($"{tuple.Item1},{tuple.Item2}\n"));
             }
 
             return csv.ToString();

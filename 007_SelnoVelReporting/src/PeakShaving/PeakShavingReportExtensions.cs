@@ -107,7 +107,7 @@ namespace SelnoVel.Reporting.PeakShaving
                         csvs[$"{sys.Architecture}_CashFlow"] = BuildCashFlow(problem, sys.Optimization);
                     }
                     context.GridCostSummaries.Add(sys.Architecture, systemGridBill);
-                    csvs[$"{sys.Architecture}_ElectricBill"] = BuildGridCostSummaryCsv(systemGridBill);
+                    csvs[$"{sys.Architecture}_ElectricBill"] = systemGridBill != null ? BuildGridCostSummaryCsv(systemGridBill) : null;
                 }
 
                 // Load plots.
@@ -178,7 +178,7 @@ namespace SelnoVel.Reporting.PeakShaving
             var sb = new StringBuilder();
             foreach (var tuple in tuples)
             {
-                sb.AppendLine($"{tuple.Item1},{tuple.Item2},{tuple.Item3}");
+                sb.AppendLine(FormattableString.Invariant($"{tuple.Item1},{tuple.Item2},{tuple.Item3}"));
             }
             
             return sb.ToString();
@@ -237,7 +237,7 @@ namespace SelnoVel.Reporting.PeakShaving
             sb.AppendLine("Hour,Category,Value");
             foreach (var tuple in tuples)
             {
-                sb.AppendLine($"{tuple.Item1},{tuple.Item2},{tuple.Item3}");
+                sb.AppendLine(FormattableString.Invariant($"{tuple.Item1},{tuple.Item2},{tuple.Item3}"));
             }
 
             // The baseline rows are added only for non-base systems; the base case's own "Grid"
@@ -368,7 +368,7 @@ namespace SelnoVel.Reporting.PeakShaving
             sb.AppendLine("Month,Category,Value");
             foreach (var item in items)
             {
-                sb.AppendLine($"{item.Month},{item.Category},{item.Value}");
+                sb.AppendLine(FormattableString.Invariant($"{item.Month},{item.Category},{item.Value}"));
             }
 
             return sb.ToString();
@@ -543,7 +543,7 @@ namespace SelnoVel.Reporting.PeakShaving
             sb.AppendLine("Hour,Value");
             foreach (var tuple in weekdays)
             {
-                sb.AppendLine($"{tuple.Item1},{tuple.Item2}");
+                sb.AppendLine(FormattableString.Invariant($"{tuple.Item1},{tuple.Item2}"));
             }
 
             return sb.ToString();
@@ -563,8 +563,8 @@ namespace SelnoVel.Reporting.PeakShaving
                 // The base case is skipped because its savings against itself would be zero.
                 if (s != baseCase)
                 {
-                    sb.AppendLine($"{s.Architecture.ToCsvCell()},Consumption,{baseConsumption - s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].PowerCost}");
-                    sb.AppendLine($"{s.Architecture.ToCsvCell()},Demand,{baseDemand - s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].DemandCost}");
+                    sb.AppendLine(FormattableString.Invariant($"{s.Architecture.ToCsvCell()},Consumption,{baseConsumption - s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].PowerCost}"));
+                    sb.AppendLine(FormattableString.Invariant($"{s.Architecture.ToCsvCell()},Demand,{baseDemand - s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].DemandCost}"));
                 }
             }
             
@@ -578,8 +578,8 @@ namespace SelnoVel.Reporting.PeakShaving
             
             foreach (var s in systems)
             {
-                sb.AppendLine($"{s.Architecture.ToCsvCell()},Consumption,{s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].PowerCost}");
-                sb.AppendLine($"{s.Architecture.ToCsvCell()},Demand,{s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].DemandCost}");
+                sb.AppendLine(FormattableString.Invariant($"{s.Architecture.ToCsvCell()},Consumption,{s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].PowerCost}"));
+                sb.AppendLine(FormattableString.Invariant($"{s.Architecture.ToCsvCell()},Demand,{s.ResultSummary.Utility[Array.FindIndex(s.ResultSummary.HasUtility, x => x)].DemandCost}"));
             }
                 
             return sb.ToString();
@@ -607,7 +607,7 @@ namespace SelnoVel.Reporting.PeakShaving
             sb.AppendLine("Hour,Value");
             foreach (var tuple in statProfile)
             {
-                sb.AppendLine($"{tuple.Item1},{tuple.Item2}");
+                sb.AppendLine(FormattableString.Invariant($"{tuple.Item1},{tuple.Item2}"));
             }
             
             return sb.ToString();
@@ -650,7 +650,7 @@ namespace SelnoVel.Reporting.PeakShaving
         
         public static string BuildCashFlow(BelviNia.Model.SolviVelblem problem, OptimizationCase optimizationCase)
         {
-            var sw = new StringWriter();
+            var sw = new StringWriter(CultureInfo.InvariantCulture);
             sw.Write("Year,Category,Component,Value\n");
                     
             // The rows are anonymous objects, so dynamic is used to read their properties.
