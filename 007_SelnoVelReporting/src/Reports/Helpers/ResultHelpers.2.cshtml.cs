@@ -982,10 +982,9 @@ WriteLiteralTo(__razor_helper_writer, "</th>\r\n            </tr>\r\n        </t
                 foreach (var pv in annualElectricProduction.Pvs)
                 {
                     // Each share is this row's value divided by the overall total, e.g. 1,200 /
-                    // 4,800 = 0.25, shown as 25. Decimal division throws DivideByZeroException
-                    // when Total.Value is zero, so a non-zero total is a precondition whenever any
-                    // row is present.
-                    var f = pv.Value / annualElectricProduction.Total.Value;
+                    // 4,800 = 0.25, shown as 25. A zero Total.Value gives a share of 0 instead of
+                    // dividing.
+                    var f = annualElectricProduction.Total.Value == 0m ? 0m : pv.Value / annualElectricProduction.Total.Value;
                     WriteTo(__razor_helper_writer, ElectricItem(Properties.Resources.ResultHelpers_cshtml_Architecture_PV, pv.Value, f));
                 }
                 ;
@@ -1000,9 +999,9 @@ WriteLiteralTo(__razor_helper_writer, "            ");
             
                 foreach (var generator in annualElectricProduction.Generators)
                 {
-                    // Same share rule as the PV rows: divided by the overall total, which must be
-                    // non-zero here.
-                    var f = generator.Value / annualElectricProduction.Total.Value;
+                    // Same share rule as the PV rows: divided by the overall total, or 0 when it is
+                    // zero.
+                    var f = annualElectricProduction.Total.Value == 0m ? 0m : generator.Value / annualElectricProduction.Total.Value;
                     WriteTo(__razor_helper_writer, ElectricItem(Properties.Resources.ResultHelpers_cshtml_Architecture_Generator, generator.Value, f));
                 }
                 ;
@@ -1017,9 +1016,8 @@ WriteLiteralTo(__razor_helper_writer, "            ");
             
                 foreach (var windTurbine in annualElectricProduction.WindTurbines)
                 {
-                    // Same share rule as above; a zero total throws before any wind row is
-                    // written.
-                    var f = windTurbine.Value / annualElectricProduction.Total.Value;
+                    // Same share rule as above.
+                    var f = annualElectricProduction.Total.Value == 0m ? 0m : windTurbine.Value / annualElectricProduction.Total.Value;
                     WriteTo(__razor_helper_writer, ElectricItem(Properties.Resources.ResultHelpers_cshtml_Architecture_Wind_Turbine, windTurbine.Value, f));
                 }
                 ;
@@ -1036,7 +1034,7 @@ WriteLiteralTo(__razor_helper_writer, "            ");
                 {
                     // Same share rule as above; hydrokinetic entries come from a list, so there
                     // can be several rows or none.
-                    var f = hydrokinetic.Value / annualElectricProduction.Total.Value;
+                    var f = annualElectricProduction.Total.Value == 0m ? 0m : hydrokinetic.Value / annualElectricProduction.Total.Value;
                     WriteTo(__razor_helper_writer, ElectricItem(Properties.Resources.ResultHelpers_cshtml_Architecture_Hydrokinetic, hydrokinetic.Value, f));
                 }
                 ;

@@ -29,16 +29,16 @@ namespace SelnoVel.Reporting.Reports.Helpers
                 WriteTo(writer, Properties.Resources.ResultHelpers_cshtml_Fraction____);
                 WriteLiteralTo(writer, "</th>\r\n            </tr>\r\n        </thead>\r\n        <tbody>\r\n");
 
-                // Decimal division throws DivideByZeroException when Total.Value is zero, so a
-                // zero total stops the whole table. The fraction stays on a 0–1 scale: 600 of a
+                // A zero Total.Value gives a fraction of 0 instead of dividing, so a zero total
+                // still writes the table. The fraction stays on a 0–1 scale: 600 of a
                 // total of 800 gives 0.75.
-                var acFraction = annualElectricConsumption.AcPrimaryLoadServed.Value / annualElectricConsumption.Total.Value;
+                var acFraction = annualElectricConsumption.Total.Value == 0m ? 0m : annualElectricConsumption.AcPrimaryLoadServed.Value / annualElectricConsumption.Total.Value;
                 WriteLiteralTo(writer, "\r\n\r\n            ");
                 WriteTo(writer, ElectricItem(Properties.Resources.ResultHelpers_cshtml_ElectricConsumption_AC_primary_load, annualElectricConsumption.AcPrimaryLoadServed.Value, acFraction));
                 WriteLiteralTo(writer, "\r\n");
 
                 // Same scale and same zero-total behaviour as the AC row.
-                var dcFraction = annualElectricConsumption.DcPrimaryLoadServed.Value / annualElectricConsumption.Total.Value;
+                var dcFraction = annualElectricConsumption.Total.Value == 0m ? 0m : annualElectricConsumption.DcPrimaryLoadServed.Value / annualElectricConsumption.Total.Value;
                 WriteLiteralTo(writer, "\r\n\r\n            ");
                 WriteTo(writer, ElectricItem(Properties.Resources.ResultHelpers_cshtml_ElectricConsumption_DC_primary_load, annualElectricConsumption.DcPrimaryLoadServed.Value, dcFraction));
                 WriteLiteralTo(writer, "\r\n");
