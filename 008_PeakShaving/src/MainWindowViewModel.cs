@@ -930,8 +930,11 @@ namespace PeakShaving
             IsCancellable = showProgress,
             IsIndeterminate = !showProgress
           };
-          pd.Execute((ct, p) => Homer.WriteHomer(fileName, ct, p,
+          var written = pd.Execute((ct, p) => Homer.WriteHomer(fileName, ct, p,
             context => { WriteState(context, State); }));
+          if (!written) {
+            return;
+          }
         } else {
           Homer.WriteHomer(fileName);
         }
@@ -966,7 +969,7 @@ namespace PeakShaving
           return false;
         case MessageBoxResult.Yes:
           Save();
-          return true;
+          return !ProblemModified;
         case MessageBoxResult.No:
           return true;
         default:

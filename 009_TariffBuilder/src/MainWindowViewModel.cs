@@ -386,14 +386,14 @@ namespace TariffBuilder
 
             switch (MessageBox.Show(Application.Current.MainWindow, "Your information has been modified, save your changes?", "Save Changes?", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning, MessageBoxResult.Yes))
             {
-                // Cancel, including closing the box with its close button, is the only answer that
-                // stops the caller.
+                // Cancel, including closing the box with its close button, stops the caller, and so
+                // does Yes when the save failed or was cancelled.
                 case MessageBoxResult.Cancel:
                     return false;
 
                 case MessageBoxResult.Yes:
                     Save();
-                    return true;
+                    return !Modified;
 
                 case MessageBoxResult.No:
                     return true;
