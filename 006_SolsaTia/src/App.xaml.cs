@@ -266,6 +266,8 @@ namespace SolsaTia
                 }
             }
 
+            // A cancelled close lets a later RequestClose close the window again.
+            if (!mvm.ReadyToExit) _requestClose = false;
             return !mvm.ReadyToExit;
         }
 

@@ -275,6 +275,11 @@ public class App : Application
 			{
 			}
 		}
+		// A cancelled close lets a later RequestClose close the window again.
+		if (!mainWindowViewModel.ReadyToExit)
+		{
+			_requestClose = false;
+		}
 		return !mainWindowViewModel.ReadyToExit;
 	}
 

@@ -101,7 +101,10 @@ namespace TariffBuilder
             if (viewModel.ReadyToExit == false) viewModel.ExitExecuted();
             // True means the view model is still not ready after being asked to exit, so the
             // caller cancels the close or the session end.
-            return viewModel.ReadyToExit == false;
+            var cancel = viewModel.ReadyToExit == false;
+            // A cancelled close lets a later RequestClose close the window again.
+            if (cancel) _requestClose = false;
+            return cancel;
         }
 
         #endregion //Events
