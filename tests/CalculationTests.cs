@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using BelviNia.Model;
 using BelviNia.Model.Calculation;
 using BelviNia.Model.Results;
+using BelviNia.Serialization.Homer2Xml;
 using Xunit;
 
 namespace Tests
@@ -81,6 +83,18 @@ namespace Tests
             {
                 Directory.Delete(directory, true);
             }
+        }
+
+        [Fact]
+        public void GeneratorWhoseFuelWasNotFoundIsStillWrittenForTheEngine()
+        {
+            var problem = Problems.DieselVillage(50m);
+            problem.Generators[0].FuelResource = null;
+            var writer = new StringWriter();
+
+            problem.Save(writer, new Homer2XmlWriterContext(problem) { TimeSeriesFileNames = new Dictionary<string, string>() });
+
+            Assert.Contains("Genset", writer.ToString());
         }
     }
 }

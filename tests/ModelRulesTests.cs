@@ -6,8 +6,10 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using BelviNia.Model;
 using BelviNia.Model.Components;
+using BelviNia.Model.Components.ElectricVehicle;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Optimization;
+using BelviNia.Model.Outages;
 using ObvoMex.Model;
 using Xunit;
 
@@ -43,6 +45,59 @@ namespace Tests
                 // One line per variable, sorted by id whichever order the summary added them in.
                 Assert.All(names, n => Assert.Equal(n.Split('\n').OrderBy(l => l, System.StringComparer.Ordinal), n.Split('\n')));
             }
+        }
+
+        [Fact]
+        public void ADeferrableChargerOfZeroMeanDurationDrawsNothing()
+        {
+            var charger = new DeferrableCharger
+            {
+                PlugQuantity = 2, MaxPowerPerPlug = 7, ScaledAverageDailyCharges = new Variable<decimal> { 24m },
+                DurationMeanHours = 0, DurationVariabilityPercent = 20,
+            };
+            charger.ElectricVehiclePopulation.Add(new EvDeferrableProperties { Name = "Car", Frequency = 1, MaxPower = 7, AverageEnergyRequired = 20 });
+            for (var i = 0; i < charger.Weekdays.Count; i++) charger.Weekdays[i] = 1;
+
+            // Every drawn duration is zero, so no session charges anything.
+            Assert.True(charger.IsZeroLoad);
+            Assert.Empty(charger.GetChargingSessions(24m, 2007, 1));
+        }
+
+        [Fact]
+        public void AWindTurbineOfZeroCapacityIsSearchedUpToTheFloor()
+        {
+            var problem = Problems.DieselVillage(50m);
+            var turbine = new WindTurbine { Name = "Turbine", Capacity = 0, Optimizer = new BelviNia.Model.Components.Optimizer { UseOptimizer = true } };
+
+            turbine.PrepareForCalculate(problem);
+
+            // The floor is 0.3 over the library's design precision of 0.01.
+            Assert.Equal(30m, turbine.Optimizer.UpperBound);
+        }
+
+        [Fact]
+        public void AnOutageRunningPastTheYearEndStopsAtTheLastStep()
+        {
+            var outages = new MultidayOutages { StartDate = new DateTime(2018, 12, 31), DurationDays = new Variable<decimal> { 3 } };
+
+            var series = outages.OutageTimeseries(8760, 1, null);
+
+            Assert.Equal(8760, series.Count);
+            Assert.Equal(24, series.Sum());
+            Assert.Equal(1, series.Last());
+        }
+
+        [Fact]
+        public void RemovingAnInvalidSensitivityValueUnblocksTheCalculation()
+        {
+            var storage = new Storage();
+            storage.AugmentationDegradationLimitSensitivity.Add(0m);
+            Assert.True(storage.AugmentationDegradationLimitSensitivity.CantBeCalculated);
+
+            storage.AugmentationDegradationLimitSensitivity.RemoveAt(1);
+
+            Assert.False(storage.AugmentationDegradationLimitSensitivity.HasErrors);
+            Assert.False(storage.AugmentationDegradationLimitSensitivity.CantBeCalculated);
         }
 
         [Fact]

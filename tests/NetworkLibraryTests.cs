@@ -121,6 +121,36 @@ namespace Tests
         }
 
         [Fact]
+        public async Task AReopenedNetworkLibraryKeepsEachItemsAttachmentAndSkipsUnknownTypes()
+        {
+            var library = await Client().CreateLibrary("Shared kits");
+            var cache = TempFolder();
+            var sheet = Path.GetTempFileName();
+            try
+            {
+                var service = new NetworkLibraryService(library.Id, attachmentDirectory: cache);
+                foreach (var name in new[] { "Small genset", "Large genset" })
+                {
+                    File.WriteAllText(sheet, name + " data sheet");
+                    ((LibraryItem)service.AddNewItem(name, new Generator { Name = name })).AddAttachment("datasheet.txt", sheet);
+                }
+                // An item of a kind this version does not know, as a newer version may add.
+                await Client().CreateItem(library.Id, "Flux capacitor", "FluxCapacitor");
+
+                var reopened = new NetworkLibraryService(library.Id, attachmentDirectory: cache);
+                var items = reopened.GetItems<Generator>().Cast<LibraryItem>().ToList();
+                Assert.Equal(new[] { "Small genset", "Large genset" }, items.Select(x => x.Name));
+                Assert.Equal("Small genset data sheet", File.ReadAllText(items[0].GetAttachmentPath("datasheet.txt")));
+                Assert.Equal("Large genset data sheet", File.ReadAllText(items[1].GetAttachmentPath("datasheet.txt")));
+            }
+            finally
+            {
+                File.Delete(sheet);
+                if (Directory.Exists(cache)) Directory.Delete(cache, true);
+            }
+        }
+
+        [Fact]
         public async Task ANetworkLibraryIsExportedToALocalFolder()
         {
             var folder = TempFolder();

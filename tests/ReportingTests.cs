@@ -3,9 +3,13 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using BelviNia.Model;
+using BelviNia.Model.BRINOTIA2XML;
+using BelviNia.Model.HOMER2XML;
 using BelviNia.Model.Resources;
+using BelviNia.Model.Results;
 using SelnoVel.Reporting;
 using SelnoVel.Reporting.Reports;
+using SelnoVel.Reporting.Reports.Helpers;
 using Xunit;
 
 namespace Tests
@@ -43,6 +47,18 @@ namespace Tests
             Assert.Equal(13, rows.Length);
             Assert.Equal("Jan,1", rows[1]);
             Assert.Equal("Dec,12", rows[12]);
+        }
+
+        [Fact]
+        public void ElectricTablesOfAYearWithoutLoadAreWritten()
+        {
+            // A generator that never ran, and nothing served: both totals are zero.
+            var production = new ResultAnnualElectricProduction(new simulation_resultsAnnual_electric_production { total = new homermlQuantity { ValueString = "0", units = "kWh/yr" } }, null);
+            production.Generators.Add(new Quantity(0m, "kWh/yr"));
+            var consumption = new ResultAnnualElectricConsumption(new simulation_resultsAnnual_electric_consumption { total = new homermlQuantity { ValueString = "0", units = "kWh/yr" } });
+
+            Assert.Contains("</table>", ResultHelpers.ElectricProduction(production).ToHtmlString());
+            Assert.Contains("</table>", ResultHelpers.ElectricConsumption(consumption).ToHtmlString());
         }
     }
 }

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model.Incentives;
 using RalbeTro.Controls.Library.Resources;
 using RalbeTro.Controls.Library.Resources.Incentives;
 using RalbeTro.Controls.Tariff;
+using RalbeTro.Controls.Tariff.TariffBuilder.RateEdit;
 using Xunit;
 
 namespace Tests
@@ -47,6 +49,14 @@ namespace Tests
         }
 
         [Fact]
+        public void HolidayOnTheLeapDayIsSaved()
+        {
+            var editor = new RalbeTro.Controls.Tariff.TariffBuilder.HolidayEditViewModel(
+                new CalendarResult { EventName = "Leap day", StartDateTime = "2020-02-29T00:00:00.000Z" });
+            Assert.Equal("2020-02-29T00:00:00.000Z", editor.GetHoliday().StartDateTime);
+        }
+
+        [Fact]
         public void UnitsFollowTheChargeType()
         {
             var tariff = new Tariff
@@ -76,6 +86,21 @@ namespace Tests
             Assert.Same(itc, ((ItcViewModel)editor.ViewModel).Itc);
             Assert.True(editor.ReadOnly);
             Assert.False(editor.AcOrDc);
+        }
+
+        [Fact]
+        public void RatchetFormulaReadsItsFactorWithAPointInAnyCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(("ratchetDemand3", 0.8m), DemandRateRatchetViewModel.SplitRatchetFormulaRef("0.8*#ratchetDemand3"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using BelviNia.Genability;
 using BelviNia.Genability.Model;
 using BelviNia.Genability.Model.Requests;
+using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model.Components.Utility;
 using BelviNia.Utils;
 using Stubs.Genability;
@@ -123,6 +124,21 @@ namespace Tests
             Assert.Equal(2, tiered.Seasons.Count);
             // The second model itself is left as it was.
             Assert.Equal("fuelAdjustmentSV", timeOfUse.VariableRates.Single().Name);
+        }
+
+        [Fact]
+        public void TwoTariffsWithTheSameSeasonIdsKeepTheirSeasonsApart()
+        {
+            GenabilityUtilityModel Model() => new GenabilityUtilityModel
+            {
+                Tariff = new Tariff(),
+                Seasons = new List<TariffSeason> { new TariffSeason { SeasonId = 1 }, new TariffSeason { SeasonId = 2 } },
+            };
+            var combined = Model();
+
+            CombineTariffsUtils.CombineTariffs(combined, Model());
+
+            Assert.Equal(new[] { 1, 2, 3, 4 }, combined.Seasons.Select(s => s.SeasonId));
         }
 
         [Fact]

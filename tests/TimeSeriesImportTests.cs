@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using BelviNia.Model.TimeSeries;
 using BelviNia.Model.TimeSeries.Import;
+using RalbeTro.Controls.PvWizards;
+using RalbeTro.Controls.PvWizards.Step;
 using Xunit;
 
 namespace Tests
@@ -47,6 +50,17 @@ namespace Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void PvImportTotalEnergyCountsTheStepLength()
+        {
+            // A year of 15-minute steps at 2 kW is 35040 x 2 kW x 0.25 h = 17,520 kWh.
+            var step = new PvDataStepViewModel(PvWizardViewModel.PvWizardType.PvSyst)
+            {
+                PvPower = new SimpleTimeSeries(Enumerable.Repeat(2m, 35040).ToList(), 15, "PV Power", "{0} Power Output/Pv", "kW")
+            };
+            Assert.Equal(17520m.ToString("N0"), step.PvTotalEnergy);
         }
     }
 }
