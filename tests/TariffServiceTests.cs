@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using BelviNia.Genability;
 using BelviNia.Genability.Model;
 using BelviNia.Genability.Model.Requests;
+using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model.Components.Utility;
 using BelviNia.Utils;
 using Stubs.Genability;
@@ -72,12 +73,13 @@ namespace Tests
             var service = new GenabilityService();
             var tariff = await service.RetrieveTariff(5001, July2023);
 
-            // The fuel adjustment is published up to the end of 2023.
+            // The fuel adjustment is published up to the end of 2023; its last value is carried
+            // through 2024 and to the end of 2025.
             var lookups = (await service.GetVariableRates(tariff, 2025)).Single().Lookups;
 
-            Assert.Equal(12, lookups.Count);
+            Assert.Equal(14, lookups.Count);
             Assert.Equal(new DateTime(2023, 1, 1), lookups.First().FromDateTime);
-            Assert.Equal(new DateTime(2024, 1, 1), lookups.Last().ToDateTime);
+            Assert.Equal(new DateTime(2026, 1, 1), lookups.Last().ToDateTime);
         }
 
         [Fact]
@@ -122,6 +124,21 @@ namespace Tests
             Assert.Equal(2, tiered.Seasons.Count);
             // The second model itself is left as it was.
             Assert.Equal("fuelAdjustmentSV", timeOfUse.VariableRates.Single().Name);
+        }
+
+        [Fact]
+        public void TwoTariffsWithTheSameSeasonIdsKeepTheirSeasonsApart()
+        {
+            GenabilityUtilityModel Model() => new GenabilityUtilityModel
+            {
+                Tariff = new Tariff(),
+                Seasons = new List<TariffSeason> { new TariffSeason { SeasonId = 1 }, new TariffSeason { SeasonId = 2 } },
+            };
+            var combined = Model();
+
+            CombineTariffsUtils.CombineTariffs(combined, Model());
+
+            Assert.Equal(new[] { 1, 2, 3, 4 }, combined.Seasons.Select(s => s.SeasonId));
         }
 
         [Fact]

@@ -431,7 +431,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
                 // A percent of 80 writes "0.8 * #ratchetDemand<Id>". Each ratchet's Id has to
                 // match the quantity key in the property its MakeProperty produces, or the
                 // reference will not resolve.
-                qks.Add($"{ratchetViewModel.RatchetPercent/100} * #ratchetDemand{ratchetViewModel.Id}");
+                qks.Add(FormattableString.Invariant($"{ratchetViewModel.RatchetPercent/100} * #ratchetDemand{ratchetViewModel.Id}"));
             }
 
             if (IncludeMonthlyDemand)
@@ -507,7 +507,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             InitializeRateTou(rv);
 
             // Calendar 900 is attached only when holidays are on. The TOU periods in
-            // SaveTimesOfUse get the opposite value.
+            // SaveTimesOfUse get the same value.
             rv.Rate.TimeOfUse.CalendarId = HasHoliday ? 900 : (int?)null;
         }
 
@@ -553,10 +553,10 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             foreach (var vm in TouViewModels)
             {
                 Rate.TimeOfUse.TouPeriods.Add(
-                    vm.ToTimeOfUse(HasHoliday ? (int?)null : 900));
+                    vm.ToTimeOfUse(HasHoliday ? 900 : (int?)null));
 
                 rv.QunatityTimeOfUse.TouPeriods.Add(
-                    vm.ToTimeOfUse(HasHoliday ? (int?)null : 900));
+                    vm.ToTimeOfUse(HasHoliday ? 900 : (int?)null));
             }
         }
 
