@@ -199,15 +199,21 @@ namespace RalbeTro.Controls.Library
 
                 // Raised even when the selection ended up null, so bindings that depend on the
                 // selection always get refreshed.
-                RaisePropertyChanged("SelectedItem");
-                RaisePropertyChanged("SelectedItemData");
-                RaisePropertyChanged("SelectedItemViewModel");
-                RaisePropertyChanged("CanRenameSelectedItem");
-                RaisePropertyChanged("CanDeleteSelectedItem");
-                RaisePropertyChanged("CanCopySelectedItem");
-                RaisePropertyChanged("IsSelectedItemReadOnly");
+                RaiseSelectionChanged();
             }
         }
+
+        private void RaiseSelectionChanged()
+        {
+            RaisePropertyChanged("SelectedItem");
+            RaisePropertyChanged("SelectedItemData");
+            RaisePropertyChanged("SelectedItemViewModel");
+            RaisePropertyChanged("CanRenameSelectedItem");
+            RaisePropertyChanged("CanDeleteSelectedItem");
+            RaisePropertyChanged("CanCopySelectedItem");
+            RaisePropertyChanged("IsSelectedItemReadOnly");
+        }
+
         /// <summary>
         /// Cleared when creating the editor fails or the selected item is deleted; otherwise not
         /// cleared when the selection becomes null.
@@ -282,13 +288,7 @@ namespace RalbeTro.Controls.Library
                 }
                 _selectedItem = null;
                 SelectedItemViewModel = null;
-                RaisePropertyChanged("SelectedItem");
-                RaisePropertyChanged("SelectedItemData");
-                RaisePropertyChanged("SelectedItemViewModel");
-                RaisePropertyChanged("CanRenameSelectedItem");
-                RaisePropertyChanged("CanDeleteSelectedItem");
-                RaisePropertyChanged("CanCopySelectedItem");
-                RaisePropertyChanged("IsSelectedItemReadOnly");
+                RaiseSelectionChanged();
             }
             catch (Exception ex)
             {
