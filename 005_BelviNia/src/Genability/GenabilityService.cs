@@ -93,37 +93,6 @@ namespace BelviNia.Genability
             return ret;
         }
 
-
-        public async Task<List<PropertyLookup>> GetLastVariableRate(string variableRateKey, int year)
-        {
-            var fromDateTime = new DateTime(year, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
-            //go back many years until we get results
-            while (true)
-            {
-                //If Genability stops allowing lookups, this could lead to an infinite loop.  Adding a safety stop at a far date (like 2006) to prevent that.
-                fromDateTime = fromDateTime.AddYears(-1);
-                var toDateTime = fromDateTime.AddYears(1);
-                var tariffBeginYearLessTime = fromDateTime.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'");
-                var tariffEndYearLessTime = toDateTime.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'");
-                var url = "/rest/public/properties/" + variableRateKey +
-                          "/lookups" +
-                          "?fromDateTime=" + tariffBeginYearLessTime +
-                          "&toDateTime=" + tariffEndYearLessTime +
-                          "&fields=ext";
-                var results = await Client.GetAsync<LookupRequest>(url);
-                if (results.Results.Count != 0)
-                {
-                    return results.Results;
-                }
-                // Stops once the window starts in 2006 or earlier, and returns the empty result
-                // list. This bounds the loop even when the service never returns lookups.
-                if (fromDateTime.Year <= 2006)
-                {
-                    return results.Results;
-                }
-            }
-        }
         /// <summary>
         /// Get Variable Rate Key Lookups
         /// </summary>
