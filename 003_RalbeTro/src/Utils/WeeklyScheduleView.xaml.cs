@@ -426,10 +426,9 @@ namespace RalbeTro.Utils
 
                 // The box colours are the working copy. Every box's Fill that is one of the current
                 // brushes is mapped back to a category and written into the existing arrays, which
-                // commits both the click and
-                // any drag painting. Items itself is not reassigned, so bindings on Items see no
-                // change and ItemsChangedEvent is the signal. This runs on every release over the
-                // control, even one whose press happened elsewhere.
+                // commits both the click and any drag painting. Items itself is not reassigned, so
+                // bindings on Items see no change and ItemsChangedEvent is the signal. This runs on
+                // every release over the control, even one whose press happened elsewhere.
                 foreach (object o in YearGrid.Children)
                 {
                     if (o is Rectangle r)
