@@ -253,10 +253,12 @@ namespace TariffBuilder
                 return;
             }
 
+            var previousModel = TariffEditViewModel.Model;
             try
             {
                 // Deserialisation, fix-ups and null defaults share one try block. On any failure
-                // the message is shown, and Filename and Modified keep their previous values.
+                // the message is shown, the previous model is put back, and Filename and Modified
+                // keep their previous values.
                 TariffEditViewModel.Model = JsonConvert.DeserializeObject<GenabilityUtilityModel>(File.ReadAllText(dlg.FileName));
 
                 // CorrectTariffBuilderBugs runs while the tariff still carries the version stored
@@ -287,6 +289,11 @@ namespace TariffBuilder
             }
             catch (Exception ex)
             {
+                if (TariffEditViewModel.Model != previousModel)
+                {
+                    TariffEditViewModel.Model = previousModel;
+                }
+
                 MessageBox.Show(ex.Message);
                 return;
             }
