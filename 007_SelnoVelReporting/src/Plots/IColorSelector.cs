@@ -5,7 +5,8 @@ using BelviNia.Model.Results;
 namespace SelnoVel.Reporting.Plots
 {
     /// <summary>
-    /// Assigns a plotting colour to each result category.
+    /// Assigns a plotting colour to each result category, so that every plot of the same results
+    /// uses a consistent palette.
     /// </summary>
     public interface IColorSelector
     {

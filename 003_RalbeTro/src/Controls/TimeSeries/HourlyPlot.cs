@@ -5,6 +5,7 @@ namespace RalbeTro.Controls.TimeSeries
 {
     /// <summary>
     /// Modes to use for the hourly plot (time series) display mode. 
+    /// Line is 0, the value a new field of this type starts with.
     /// </summary>
     public enum HourlyPlotDisplayMode
     {
