@@ -217,7 +217,7 @@ namespace RalbeTro.Utils
             // Steps per day assume a 365-day series; e.g. 8760 values give 24.
             var step = maxRange / (365);// number of days in year for now
             // The Y axis is measured from the bottom, matching the bottom-up rows of the bitmap.
-            var y = (int)((image.ActualHeight - pos.Y) * ((double)step / image.ActualHeight));
+            var y = (int)((image.ActualHeight - pos.Y) * (step / image.ActualHeight));
 
             // Pointer positions at the right or top edge can index one past the data; the
             // exception is swallowed and the tooltip shows an empty value.
@@ -297,7 +297,7 @@ namespace RalbeTro.Utils
 
             Dispatcher.CurrentDispatcher.BeginInvoke(
                 DispatcherPriority.Background,
-                (System.Action)CommitProperties);
+                CommitProperties);
         }
 
         private void CommitProperties()

@@ -40,7 +40,7 @@ namespace RalbeTro.Utils
             {
                 // The source collection can change off the UI thread. The chart-bound Points is
                 // rebuilt on the dispatcher from the collection as it is when the action runs.
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, () =>
                 {
                     Points.Clear();
                     for (var i = 0; i < collection.Count; i++)
@@ -50,7 +50,7 @@ namespace RalbeTro.Utils
                             Points.Add(new NpcPoint(capturedIndex, collection[capturedIndex]));
                             NpcMaximum = Math.Max(NpcMaximum, collection[i]);
                         }
-                }));
+                });
             };
         }
 

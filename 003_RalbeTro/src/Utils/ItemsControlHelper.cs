@@ -211,7 +211,7 @@ namespace RalbeTro.Utils
                 var wrappedType = value.GetType().GenericTypeArguments[0];
                 var wrapped = (IList)Activator.CreateInstance(typeof(WrappingCollection<>).MakeGenericType(wrappedType), value);
                 if (d is ItemsControl)
-                    (d as ItemsControl).ItemsSource = (IEnumerable)wrapped;
+                    (d as ItemsControl).ItemsSource = wrapped;
                 else if (d is DataControl)
                     (d as DataControl).ItemsSource = wrapped;
             }

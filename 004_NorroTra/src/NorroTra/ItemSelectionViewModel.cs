@@ -87,7 +87,7 @@ namespace NorroTra
                         if (!_selectedItem.IsReadOnly)
                         {
                             var result = MessageBox
-                                .Show($"Can't read library item '{((IObjectName)_selectedItem.Item).Name}'.\nRemove from library?",
+                                .Show($"Can't read library item '{_selectedItem.Item.Name}'.\nRemove from library?",
                                     "Library Error", MessageBoxButton.OKCancel);
                             if (result == MessageBoxResult.OK)
                             {
@@ -162,7 +162,7 @@ namespace NorroTra
                 return;
 
             // Rename the file.
-            if (((IObjectName)_selectedItem.Item).Name != _selectedItem.Item.Data.Name)
+            if (_selectedItem.Item.Name != _selectedItem.Item.Data.Name)
                 LibraryService.Instance.RenameItem(_selectedItem.Item, _selectedItem.Item.Data.Name);
 
             // Save the item.

@@ -289,7 +289,7 @@ namespace RalbeTro.Elegant.Control
         /// </summary>
         private Kind Load<T>(Func<T> get, Func<T, DesignViewModel> view, string energy) where T : LoadBase
         {
-            return One(get, view, energy == null ? null : (Action)(() => Shown("LoadSetup", new LoadSetupViewModel(energy))),
+            return One(get, view, energy == null ? null : () => Shown("LoadSetup", new LoadSetupViewModel(energy)),
                 l => P.Add(l), l => P.Remove(l));
         }
     }

@@ -158,7 +158,7 @@ namespace RalbeTro.Elegant.Control
             if (targetElement != null)
                 targetElement.ApplyTemplate();
 
-            Visual targetVisualParent = null;
+            Visual targetVisualParent;
 
             for (int i = 0, targetVisualChildCount = VisualTreeHelper.GetChildrenCount(targetVisual); i < targetVisualChildCount; i++)
             {

@@ -33,8 +33,8 @@ namespace RalbeTro.Elegant.ElectricVehicle
             // Only the three variability settings are copied back; any other edit made in the
             // dialog is dropped.
             FastCharger.ChargingDurationNoise = viewModel.FastCharger.ChargingDurationNoise;
-            ((MonthlyProfileEvCharger) FastCharger).DailyNoise    = ((MonthlyProfileEvCharger) viewModel.FastCharger).DailyNoise;
-            ((MonthlyProfileEvCharger) FastCharger).TimestepNoise = ((MonthlyProfileEvCharger) viewModel.FastCharger).TimestepNoise;
+            FastCharger.DailyNoise    = viewModel.FastCharger.DailyNoise;
+            FastCharger.TimestepNoise = viewModel.FastCharger.TimestepNoise;
         }
 
         public ICommand OpenVariabilityViewCommand { get; }

@@ -172,7 +172,7 @@ namespace RalbeTro.Elegant.ElectricVehicle
             try
             {
                 // The time series is built from the first scaled daily charge only.
-                _timeSeries = MonthlyProfileEvCharger.GetTimeSeries(((EvCharger) MonthlyProfileEvCharger).ScaledAverageDailyCharges[0], Brinotia?.Problem.SimulationParameters.SystemControl);
+                _timeSeries = MonthlyProfileEvCharger.GetTimeSeries(MonthlyProfileEvCharger.ScaledAverageDailyCharges[0], Brinotia?.Problem.SimulationParameters.SystemControl);
             }
             finally
             {

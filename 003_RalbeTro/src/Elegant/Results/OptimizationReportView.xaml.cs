@@ -40,7 +40,7 @@ namespace RalbeTro.Elegant.Results
             // The window icon depends on whether the peak-shaving module is active; otherwise the
             // general icon is used.
             var iconUri = new Uri(StaticHomerBase.ModuleManager.PeakShaving ? "pack://application:,,,/Images/PeakShave.ico" : "pack://application:,,,/Images/Pro.ico", UriKind.RelativeOrAbsolute);
-            this.Icon = (ImageSource)BitmapFrame.Create(iconUri);
+            this.Icon = BitmapFrame.Create(iconUri);
 
             // The icon is set before the XAML loads, so an Icon declared in the XAML would replace
             // it.
