@@ -304,7 +304,7 @@ namespace NorroTra
             };
 
             if (dlg.ShowDialog() != true || !gapFillerViewModel.HasData) return;
-            var data = gapFillerViewModel.GetFilledTimeSeries();
+            gapFillerViewModel.GetFilledTimeSeries();
         }
 
         // This command is triggered when the window closes.
