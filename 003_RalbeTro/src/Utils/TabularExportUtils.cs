@@ -562,7 +562,7 @@ namespace RalbeTro.Utils
                 // A fixed 365-day year. For example, 730 units per year gives 2 per day.
                 fuelSummary[3].AddCell(new SimpleCell(fuelRatesViewModel.FuelTotals[i] / 365, "N"));
                 // 8760 is 365 × 24 hours. For example, 8760 units per year gives 1 per hour.
-                fuelSummary[4].AddCell(new SimpleCell(fuelRatesViewModel.FuelTotals[i] / 8760, "N"));
+                fuelSummary[4].AddCell(new SimpleCell(fuelRatesViewModel.FuelTotals[i] / Constants.HoursPerYear, "N"));
             }
 
             return fuelSummary;

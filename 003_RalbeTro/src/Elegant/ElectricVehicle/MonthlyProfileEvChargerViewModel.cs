@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using BelviNia.Helpers.Units;
 using BelviNia.Model.Components.ElectricVehicle;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils;
@@ -21,7 +22,7 @@ namespace RalbeTro.Elegant.ElectricVehicle
             YearCommand    = new RelayCommand(o => Year(),         "Load Year");
             // Starts with 24 hourly slots at zero, so the model load below can index 0 to 23 in
             // place.
-            FirstDayProfile = new ObservableCollection<HourValuePair>(Enumerable.Range(0, 24).Select(i => new HourValuePair(i, 0)));
+            FirstDayProfile = new ObservableCollection<HourValuePair>(Enumerable.Range(0, Constants.HourInDay).Select(i => new HourValuePair(i, 0)));
             LoadFirstDayProfileFromModel();
             // Subscribed after the initial load, so filling the slots does not write back to the
             // model.
@@ -53,7 +54,7 @@ namespace RalbeTro.Elegant.ElectricVehicle
         /// <summary>
         /// Mean step value times 24 gives energy per day, e.g. a 2 kW average gives 48.
         /// </summary>
-        public decimal DailyLoad => TimeSeries.Values.Average() * 24;
+        public decimal DailyLoad => TimeSeries.Values.Average() * Constants.HourInDay;
 
         public ObservableCollection<HourValuePair> FirstDayProfile { get; }
 
@@ -64,7 +65,7 @@ namespace RalbeTro.Elegant.ElectricVehicle
         /// hour (step 5 maps to hour 1).
         /// </summary>
         public ObservableCollection<HourValuePair> FirstDayLoad => 
-            new ObservableCollection<HourValuePair>(Enumerable.Range(0, 24 * 60 / TimeSeries.TimeStepSizeInMinutes)
+            new ObservableCollection<HourValuePair>(Enumerable.Range(0, Constants.HourInDay * 60 / TimeSeries.TimeStepSizeInMinutes)
                 .Select(i => new HourValuePair(i * TimeSeries.TimeStepSizeInMinutes / 60, (float) TimeSeries.Values[i])));
 
         private void Plot()
@@ -127,10 +128,10 @@ namespace RalbeTro.Elegant.ElectricVehicle
             // Locked so model change events raised by these writes do not reload the profile
             // mid-loop.
             _lockPropertyChanged = true;
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < Constants.MonthsInYear; i++)
             {
-                MonthlyProfileEvCharger.Weekdays[24 * i + sender.Hour] = (decimal) sender.Value;
-                MonthlyProfileEvCharger.Weekends[24 * i + sender.Hour] = (decimal) sender.Value;
+                MonthlyProfileEvCharger.Weekdays[Constants.HourInDay * i + sender.Hour] = (decimal) sender.Value;
+                MonthlyProfileEvCharger.Weekends[Constants.HourInDay * i + sender.Hour] = (decimal) sender.Value;
             }
             _lockPropertyChanged = false;
         }
@@ -138,7 +139,7 @@ namespace RalbeTro.Elegant.ElectricVehicle
         private void LoadFirstDayProfileFromModel()
         {
             _lockPropertyChanged = true;
-            for (int i = 0; i < 24; i++)
+            for (int i = 0; i < Constants.HourInDay; i++)
             {
                 // Only the first month's weekday values are shown as the editable day.
                 FirstDayProfile[i].Value = (float) MonthlyProfileEvCharger.Weekdays[i];
