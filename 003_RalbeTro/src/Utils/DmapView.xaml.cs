@@ -275,8 +275,7 @@ namespace RalbeTro.Utils
 
         private void MenuItem_OnClick(object sender, RadRoutedEventArgs args)
         {
-            var menuItem = (DmapViewModel.Item)((RadMenuItem)args.Source).DataContext;
-            ViewModel.SelectItem(menuItem);
+            ViewModel.SelectItem((DmapViewModel.Item)((RadMenuItem)args.Source).DataContext);
         }
 
         static void OnDependencyPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)

@@ -24,8 +24,7 @@ namespace RalbeTro.Utils
             grid.RowDefinitions.Clear();
             foreach (var r in Parse(rows))
             {
-                var row = new RowDefinition { Height = r };
-                grid.RowDefinitions.Add(row);
+                grid.RowDefinitions.Add(new RowDefinition { Height = r });
             }
         }
 
@@ -41,8 +40,7 @@ namespace RalbeTro.Utils
             grid.ColumnDefinitions.Clear();
             foreach (var r in Parse(columns))
             {
-                var col = new System.Windows.Controls.ColumnDefinition { Width = r };
-                grid.ColumnDefinitions.Add(col);
+                grid.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition { Width = r });
             }
         }
 

@@ -39,8 +39,7 @@ namespace RalbeTro.Utils
 
         private void DataCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
-            var legend = (LegendItemCollection)sender;
-            Reverse(legend);
+            Reverse((LegendItemCollection)sender);
         }
 
         /// <summary>

@@ -351,8 +351,7 @@ namespace NorroTra
             // Reads Name by reflection because the sender may be either the library item or its
             // Data. It throws if the sender has no Name property or its value is null.
             if (args.PropertyName != "Name") return;
-            var name = sender.GetType().GetProperty("Name").GetValue(sender).ToString();
-            RenameSelectedItem(name);
+            RenameSelectedItem(sender.GetType().GetProperty("Name").GetValue(sender).ToString());
         }
 
         #endregion

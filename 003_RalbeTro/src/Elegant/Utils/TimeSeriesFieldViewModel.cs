@@ -179,8 +179,7 @@ namespace RalbeTro.Elegant.Utils
             if (wnd.ShowDialog() != true || !viewModel.HasData) return;
             DataYear = viewModel.StartDate.Year;
             FileName = viewModel.Filename;
-            var data = viewModel.GetFilledTimeSeries().Select(Convert.ToSingle).ToList();
-            Setter(data);
+            Setter(viewModel.GetFilledTimeSeries().Select(Convert.ToSingle).ToList());
             UpdateFromModel();
             ImportValid = true;
         }

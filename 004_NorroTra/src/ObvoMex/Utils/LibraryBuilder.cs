@@ -158,8 +158,7 @@ namespace ObvoMex.Utils
                         {
                             context.Log.AppendLine($"Adding item: {file}");
                             // A null import result would be added as is.
-                            var item = _simpleLibraryService.ImportItem(file) as LibraryItem;
-                            context.CurrentItems.Add(item);
+                            context.CurrentItems.Add(_simpleLibraryService.ImportItem(file) as LibraryItem);
                         }
                         else
                         {
