@@ -224,11 +224,11 @@ namespace RalbeTro.Utils
         drawingContext.Pop();
 
         // Label
-        var tick1 = new FormattedText(tick.Label, CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, new Typeface("Verdana"), LabelSize, LineBrush, pixelsPerDip);
+        var labelText = new FormattedText(tick.Label, CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, new Typeface("Verdana"), LabelSize, LineBrush, pixelsPerDip);
         // Centres the label vertically on the snapped tick line.
-        var labelY = begin.Y - tick1.Height / 2.0;
+        var labelY = begin.Y - labelText.Height / 2.0;
         var labelX = BarSize + TickSize + TickLabelGap;
-        drawingContext.DrawText(tick1, new Point(labelX, labelY));
+        drawingContext.DrawText(labelText, new Point(labelX, labelY));
       }
     }
 

@@ -56,7 +56,7 @@ namespace RalbeTro.Utils
             {
                 // The setting holds a JSON object mapping plot id to scheme name; a plot with no
                 // entry gets "Rainbow".
-                return JsonConvert.DeserializeObject<Dictionary<string, string>>(Properties.Settings.Default.DmapColorScheme).TryGetValue(PlotId, out var x) ? x : "Rainbow";
+                return JsonConvert.DeserializeObject<Dictionary<string, string>>(Properties.Settings.Default.DmapColorScheme).TryGetValue(PlotId, out var schemeName) ? schemeName : "Rainbow";
             }
 
             set

@@ -27,10 +27,10 @@ namespace RalbeTro.Utils
             parent.KeyboardCommandProvider = new SpreadSheetKeyboardCommandProvider(parent);
             if (!parent.CanUserDeleteRows || parent.IsReadOnly) return;
 
-            var item1 = new System.Windows.Controls.MenuItem { Header = "Delete" };
-            item1.Click += (sender, args) => ((SpreadSheetKeyboardCommandProvider)parent!.KeyboardCommandProvider).DeleteCommand.Execute(null);
+            var deleteItem = new System.Windows.Controls.MenuItem { Header = "Delete" };
+            deleteItem.Click += (sender, args) => ((SpreadSheetKeyboardCommandProvider)parent!.KeyboardCommandProvider).DeleteCommand.Execute(null);
             var cm = new System.Windows.Controls.ContextMenu();
-            cm.Items.Add(item1);
+            cm.Items.Add(deleteItem);
             parent!.ContextMenu = cm;
 
         }

@@ -1073,9 +1073,9 @@ namespace RalbeTro.Utils
         /// </summary>
         private List<SimpleRow> HydroSummary()
         {
-            var b = _case.Result.Hydro;
+            var hydro = _case.Result.Hydro;
 
-            if (b == null)
+            if (hydro == null)
             {
                 return new List<SimpleRow> { new SimpleRow("No hydro") };
             }
@@ -1083,16 +1083,16 @@ namespace RalbeTro.Utils
             var hydroSummary = new List<SimpleRow>
             {
                 new SimpleRow(new List<string> { "Hydro", "Value", "Unit" }),
-                new SimpleRow("Nominal capacity", b.NominalCapacity),
-                new SimpleRow("Mean output", b.MeanOutput),
-                new SimpleRow("Capacity factor", b.CapacityFactor),
-                new SimpleRow("Total production", b.TotalProduction),
-                new SimpleRow("Minimum output", b.MinimumOutput),
-                new SimpleRow("Maximum output", b.MaximumOutput),
-                new SimpleRow("Hydro penetration", b.Penetration),
-                new SimpleRow("Hours of operation", b.HoursOfOperation),
-                new SimpleRow("Levelized cost", b.LevelizedCost),
-            }.Concat(b.ExtensionResults?.Select(e => new SimpleRow(e?.Name, e)) ?? new List<SimpleRow>()).ToList();
+                new SimpleRow("Nominal capacity", hydro.NominalCapacity),
+                new SimpleRow("Mean output", hydro.MeanOutput),
+                new SimpleRow("Capacity factor", hydro.CapacityFactor),
+                new SimpleRow("Total production", hydro.TotalProduction),
+                new SimpleRow("Minimum output", hydro.MinimumOutput),
+                new SimpleRow("Maximum output", hydro.MaximumOutput),
+                new SimpleRow("Hydro penetration", hydro.Penetration),
+                new SimpleRow("Hours of operation", hydro.HoursOfOperation),
+                new SimpleRow("Levelized cost", hydro.LevelizedCost),
+            }.Concat(hydro.ExtensionResults?.Select(e => new SimpleRow(e?.Name, e)) ?? new List<SimpleRow>()).ToList();
 
             return hydroSummary;
         }
