@@ -30,10 +30,6 @@ namespace RalbeTro.Controls.Library
                     template = "EntryWithFuelTemplate";
                 }
             }
-            else if (obj is ResourceViewModel viewModel)
-            {
-                ResourceKind kind = viewModel.Kind;
-            }
 
             return element.FindResource(template) as DataTemplate;
         }

@@ -98,7 +98,7 @@ namespace RalbeTro.Controls.Location
                 // The name becomes null when geocoding returns no result.
                 BrinotiaLocale.Name = BrinotiaLocale.Geocode?.FullAddress;
             }
-            catch (Exception ex) {}
+            catch (Exception) {}
         }
 
         public Locale BrinotiaLocale => _locale;

@@ -50,7 +50,7 @@ namespace RalbeTro.Controls.Location
             {
                 _locale.TimeZoneId = await new TimeZoneService().GetTimeZoneIdForLocation(_locale);
             }
-            catch (Exception ex) {}
+            catch (Exception) {}
         }
 
         public ICommand UpdateTimezoneCommand { get; set; }

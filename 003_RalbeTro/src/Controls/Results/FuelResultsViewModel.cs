@@ -202,8 +202,6 @@ namespace RalbeTro.Controls.Results
                 if (_result == null) return null;
                 var fuelConsumption = _availableFuelTotals[_selectedFuelIndex];
                 var fuelUnits = _availableFuelUnits[_selectedFuelIndex];
-                // This value is assigned but not used below.
-                var hoursPerTimestep = _problem.SimulationParameters.SystemControl.NumTimesteps;
                 var isBiomass = _availableFuelIsBiomass[_selectedFuelIndex];
 
                 // Biomass fuels are labelled as feedstock in tons rather than in the fuel's own

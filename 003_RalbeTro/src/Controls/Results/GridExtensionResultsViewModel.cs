@@ -24,13 +24,12 @@ namespace RalbeTro.Controls.Results
             Breakeven = _grid.Breakeven.Value;
             NetPresentCost = results.CostSummary.TotalNetPresentCost.Value;
 
-            decimal trash;
             // The axis maxima come from 115% of the NPC and of the breakeven distance; the lower
             // extremum is discarded.
-            MathFunctions.DetermineCleverExtrema(0, NetPresentCost*1.15M, out trash, out var result);
+            MathFunctions.DetermineCleverExtrema(0, NetPresentCost*1.15M, out _, out var result);
             MaximumCost = result;
 
-            MathFunctions.DetermineCleverExtrema(0, Breakeven*1.15M, out trash, out result);
+            MathFunctions.DetermineCleverExtrema(0, Breakeven*1.15M, out _, out result);
             MaximumDistance = result;
 
             // A straight line from Intercept at distance 0 to its cost at MaximumDistance.

@@ -72,7 +72,6 @@ namespace RalbeTro.Controls.Results
                 {
                     var pvArch = _result.SystemArchitecture.Pvs[i];
                     if (pvArch == null) continue;
-                    var pv = Brinotia.CalculatedProblem.Pvs[pvArch.Index];
                     var pvSize = _result.SystemArchitecture.Pvs[i].Size.Value;
                     // A zero size is replaced by 1 before dividing, so a zero-size array shows
                     // quantity 0 instead of throwing.
@@ -129,7 +128,6 @@ namespace RalbeTro.Controls.Results
                 if (_result.SystemArchitecture.Converter.Size != null && _result.SystemArchitecture.Converter.Size.Value != 0)
                 {
                     var conv = _result.SystemArchitecture.Converter;
-                    var cp = Brinotia.CalculatedProblem.Converter;
                     items.Add(new InventoryItem()
                     {
                         Description = conv.Name,

@@ -51,8 +51,8 @@ namespace RalbeTro.Controls.Tour
 
         public static Rect GetAbsolutePlacement(FrameworkElement element)
         {
-            var relativeLocation= default(Point);
-            var elementSize = default(Size);
+            Point relativeLocation;
+            Size elementSize;
             try
             {
                 relativeLocation= element.TransformToAncestor(Application.Current.MainWindow)

@@ -147,7 +147,7 @@ namespace RalbeTro.Controls.Results.DeltaPlot
             {
                 yield return timeSteps;
 
-                var increment = 0;
+                int increment;
                 if (timeSteps * timeStepInMinutes < 10)
                     increment = 1;
                 else if (timeSteps * timeStepInMinutes < 30)

@@ -582,8 +582,6 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
         private IEnumerable<Block> GetHydrogenTankSubsection(ResultHydrogenTank result, int index)
         {
-            var component = Problem.HydrogenTank;
-
             IEnumerable<(string Label, string Value)> GetValues()
             {
                 yield return ("Hydrogen Storage Capacity", result.HydrogenStorageCapacity.ToText());

@@ -29,7 +29,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit {
 		private void RateTiers_OnAddingNewDataItem(object sender, Telerik.Windows.Controls.GridView.GridViewAddingNewEventArgs e) {
 			if (!(sender is RadGridView gridView)) { return; }
 
-			if (!(gridView.DataContext is RateEditViewModel viewModel)) { return; }
+			if (!(gridView.DataContext is RateEditViewModel)) { return; }
 
 			e.NewObject = new TariffRateBand();
 		}
