@@ -16,7 +16,7 @@ namespace RalbeTro.Controls.Design
 
 		private void MaintenanceView_OnUnloaded(object sender, RoutedEventArgs e)
 		{
-			((GridViewDataControl)RadGridView).CommitEdit();
+			RadGridView.CommitEdit();
 		}
 
 		private void Delete_OnClick(object sender, RoutedEventArgs e)
@@ -25,7 +25,7 @@ namespace RalbeTro.Controls.Design
 			if (button == null)
 				return;
 			var maintenanceItem = button.Tag as MaintenanceItem;
-			((GridViewDataControl)RadGridView).CommitEdit();
+			RadGridView.CommitEdit();
 			(RadGridView.ItemsSource as IList<MaintenanceItem>)?.Remove(maintenanceItem);
 		}
 	}

@@ -276,7 +276,7 @@ namespace RalbeTro.Controls.Results
         /// <summary>The rows as CSV, one column per definition, headed "Group/Header".</summary>
         public static string ToCsv(IList<OptimizationCase> rows, IList<ColumnDefinition> columns)
         {
-            var csvColumns = columns.Select(c => new CsvExtensions.CsvColumn<OptimizationCase>($"{c.Group}/{c.HeaderName}", (Func<OptimizationCase, string>)c.Accessor)).ToList();
+            var csvColumns = columns.Select(c => new CsvExtensions.CsvColumn<OptimizationCase>($"{c.Group}/{c.HeaderName}", c.Accessor)).ToList();
             return rows.ExportTableToCsv(csvColumns);
         }
 

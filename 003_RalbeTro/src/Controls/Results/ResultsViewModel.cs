@@ -63,7 +63,7 @@ namespace RalbeTro.Controls.Results
             var dimensions = HyperCube.GetDimensions(Homer.CalculatedProblem ?? Homer.Problem);
 
             // The design cases are cloned, so the selector does not share the result's list.
-            SelectorViewModel = new SensitivitySelectorViewModel(dimensions, 0, (List<DesignCase>)currentCase?.DesignCases.Clone());
+            SelectorViewModel = new SensitivitySelectorViewModel(dimensions, 0, currentCase?.DesignCases.Clone());
             SelectorViewModel.SelectionChanged += OnSensitivitySelectionChanged;
 
             ResultsTabularViewModel.OnCalculationComplete();

@@ -76,7 +76,7 @@ namespace RalbeTro.Controls.Results
                     Component = item.Abbreviation,
                     Month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(i + 1),
                     Value = (decimal)item.MonthlyAverageThermalProduction[i] *
-                            (decimal)DateTime.DaysInMonth(Homer.CalculatedProblem.SimulationParameters.SystemControl.Year, i + 1) * 24 / 1000
+                            DateTime.DaysInMonth(Homer.CalculatedProblem.SimulationParameters.SystemControl.Year, i + 1) * 24 / 1000
                 });
             }
 

@@ -32,7 +32,7 @@ namespace RalbeTro.Controls.Design.GapFiller
                 info.DisplayContent = "";
             }
 
-            var timeStep = ((DataPointInfo)e.Context.DataPointInfos[0]).DataPoint.DataItem as GapFillerViewModel.TimeStep;
+            var timeStep = e.Context.DataPointInfos[0].DataPoint.DataItem as GapFillerViewModel.TimeStep;
             // A null value is a gap in the series and is shown as "gap".
             var originalValue = (timeStep.OriginalValue == null) ? "gap" : timeStep.OriginalValue.ToString();
             var currentValue = (timeStep.CurrentValue == null) ? "gap" : timeStep.CurrentValue.ToString();

@@ -589,7 +589,7 @@ namespace RalbeTro.Controls.Design.GapFiller
         private static decimal? ParseValue(string s) 
         {
             decimal value;
-            return decimal.TryParse(s, out value) ? value : (decimal?)null;
+            return decimal.TryParse(s, out value) ? value : null;
         }
 
         /// <summary>

@@ -41,14 +41,14 @@ namespace RalbeTro.Controls.Design.Load
 
             // Load.Data must implement IMonthlyProfile and ScaledAnnualAverageSensitivity must be
             // an ObservableCollection, or these casts throw.
-            FirstDayWrapper = LoadFirstDay(((IMonthlyProfile)Load.Data).Weekdays);
+            FirstDayWrapper = LoadFirstDay(Load.Data.Weekdays);
 
-            ((ObservableCollection<decimal>)Load.ScaledAnnualAverageSensitivity).CollectionChanged += delegate (object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
+            Load.ScaledAnnualAverageSensitivity.CollectionChanged += delegate (object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
             {
                 RaisePropertyChanged(nameof(LoadSummary));
             };
 
-            ((INotifyPropertyChanged)Load.Data).PropertyChanged += delegate (object sender, PropertyChangedEventArgs args)
+            Load.Data.PropertyChanged += delegate (object sender, PropertyChangedEventArgs args)
             {
                 // Only a change to TimeSeries makes the cached series and monthly figures stale.
                 if (args.PropertyName != nameof(Load.Data.TimeSeries))

@@ -223,7 +223,7 @@ namespace RalbeTro.Controls.Design.Load
                 var name = PickLoadName(_energy, result.Name);
                 // Downloaded profiles are tagged as year 2007 and then mapped to the simulation
                 // year.
-                AddLoad(new Model.LoadFancy.Imported((IEnumerable<float>) result.Values,
+                AddLoad(new Model.LoadFancy.Imported(result.Values,
                     2007, ControlsViewModel.Brinotia.Problem.SimulationParameters.SystemControl.Year), name);
             }
             catch (Exception e)

@@ -146,7 +146,7 @@ namespace RalbeTro.Controls.Design.StorageDesign
 
                 // Limit is a percent: a limit of 20 with CycleLifeA 0.00005 gives 0.2 / 0.00005 =
                 // 4000 cycles. A zero CycleLifeA gives infinity or NaN in double.
-                return (double)(decimal)AsmModel.CapacityDegradationLimit[0] / 100.0 / (double)AsmModel.CycleLifeA;
+                return (double)AsmModel.CapacityDegradationLimit[0] / 100.0 / (double)AsmModel.CycleLifeA;
             }
         }
 

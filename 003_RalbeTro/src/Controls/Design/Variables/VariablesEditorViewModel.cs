@@ -45,7 +45,7 @@ namespace RalbeTro.Controls.Design.Variables {
                 .Where(
                     x =>
                         x.Values.Count >= MinimumNumberOfValues
-                        || linkedVariables.Contains((object)x.Variable)
+                        || linkedVariables.Contains(x.Variable)
                 )
                 .ToList();
 

@@ -75,7 +75,7 @@ namespace RalbeTro.Controls.GridWizard.Step
                 Locale = _mapStepViewModel.Locale
             };
             problem.Add(LibraryService.Instance.CreateByName<Controller>("BRINOTIA Peak Shaving"));
-            problem.Add((LoadBase)LoadStepViewModel.Load);
+            problem.Add(LoadStepViewModel.Load);
             problem.Add(_utilityStepViewModel?.Utility);
 
          

@@ -166,7 +166,7 @@ namespace RalbeTro.Controls.Reporting.Docx
                     new Order() { Val = (uint)i },
                     new SeriesText(new NumericValue(s)),
                     new ChartShapeProperties(
-                        !string.IsNullOrEmpty(s) ? (DocumentFormat.OpenXml.OpenXmlElement)(new SolidFill(new RgbColorModelHex() { Val = color })) :
+                        !string.IsNullOrEmpty(s) ? new SolidFill(new RgbColorModelHex() { Val = color }) :
                         new NoFill()),
                     new CategoryAxisData(categoryLiteral),
                     new Values(valueLiteral));

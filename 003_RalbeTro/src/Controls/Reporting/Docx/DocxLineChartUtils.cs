@@ -66,8 +66,8 @@ namespace RalbeTro.Controls.Reporting.Docx
 			// carries categoryAxisId. This stays consistent as long as the two AxisId entries of
 			// the line chart match the two axes and each CrossingAxis names the other axis's Id.
 			// Change them together.
-			var valueAxisId = (uint)510055408U;
-            var categoryAxisId = (uint)510408384U;
+			var valueAxisId = 510055408U;
+            var categoryAxisId = 510408384U;
 
 			//plot lines
 			var lineChart = new LineChart(

@@ -277,7 +277,7 @@ namespace RalbeTro.Controls.Reporting.Docx
 			DocumentFormat.OpenXml.Packaging.ChartColorStylePart chartColorStylePart1 = chartPart.AddNewPart<DocumentFormat.OpenXml.Packaging.ChartColorStylePart>();
 			// The cycle method steps through Accent1 to Accent6 in order for successive series;
 			// with a single series only Accent1 would apply.
-			ColorStyle colorStyle1 = new ColorStyle() { Id = (uint)10U, Method = (StringValue)"cycle" };
+			ColorStyle colorStyle1 = new ColorStyle() { Id = 10U, Method = (StringValue)"cycle" };
 			colorStyle1.AddNamespaceDeclaration("a", "http://schemas.openxmlformats.org/drawingml/2006/main");
 			colorStyle1.Append(
 				new D.SchemeColor { Val = D.SchemeColorValues.Accent1 },

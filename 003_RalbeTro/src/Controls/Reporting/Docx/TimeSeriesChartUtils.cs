@@ -127,7 +127,7 @@ namespace RalbeTro.Controls.Reporting.Docx {
                             new StringReference(
                                 new Formula(""),
                                 new StringCache(
-                                    new PointCount { Val = (UInt32)1 },
+                                    new PointCount { Val = 1 },
                                     DocxUtils.ToStringPoint(s, 0)
                                 )
                             )
@@ -136,7 +136,7 @@ namespace RalbeTro.Controls.Reporting.Docx {
                             new Outline(
                                 string.IsNullOrEmpty(s)
                                 ? new NoFill()
-                                : (OpenXmlElement)new SolidFill(
+                                : new SolidFill(
                                     new RgbColorModelHex { Val = color }
                                 )
                             )
@@ -212,7 +212,7 @@ namespace RalbeTro.Controls.Reporting.Docx {
                         ),
                         new CrossingAxis() { Val = y_axisId },  // Cross Value 
                         new CrossesAt() { Val = minimum },
-                        new MajorUnit() { Val = (Double)AxisTickDays }
+                        new MajorUnit() { Val = AxisTickDays }
                     ),
                     new ValueAxis(
                         new AxisId() { Val = y_axisId }, // Y Axis Value
@@ -306,7 +306,7 @@ namespace RalbeTro.Controls.Reporting.Docx {
             r.Append(
                 new W.Drawing(
                     new Inline(
-                        new Extent() { Cx = (Int64)width, Cy = (Int64)height },
+                        new Extent() { Cx = width, Cy = height },
                         new DocProperties() { Id = internalId++, Name = "" },
                             new Graphic(
                                 new GraphicData(

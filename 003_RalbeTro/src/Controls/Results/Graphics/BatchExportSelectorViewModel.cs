@@ -157,7 +157,7 @@ namespace RalbeTro.Controls.Results.Graphics
                     var visible = ResultColumns.Where(x => x.Show && x.Accessor != null && !x.SensitivityOnly).ToList();
                     var summaryColumns = visible.Select(
                             x => new CsvExtensions.CsvColumn<OptimizationCase>(
-                                $"{x.Group}/{x.HeaderName}", (Func<OptimizationCase, string>) x.Accessor))
+                                $"{x.Group}/{x.HeaderName}", x.Accessor))
                         .ToList();
                     // 1-based positions of the selected cases in the visible list, matching the
                     // index in the detailed file names.

@@ -108,7 +108,7 @@ namespace RalbeTro.Controls.Results.Graphics
                     var o = SelectedOption as FixedDimensionOption;
                     // Discrete dimensions have no Points, so their fixed value is reported as null
                     // and not looked up.
-                    return o is null || Model.IsDiscrete ? (decimal?) null : Model.Points[o.Index];
+                    return o is null || Model.IsDiscrete ? null : Model.Points[o.Index];
                 }
             }
 

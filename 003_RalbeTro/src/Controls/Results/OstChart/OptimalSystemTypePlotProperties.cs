@@ -63,7 +63,7 @@ namespace RalbeTro.Controls.Results.OstChart
         /// </summary>
         public object Clone()
         {
-            return this.MemberwiseClone() as object;
+            return this.MemberwiseClone();
         }
     }
 }

@@ -65,7 +65,7 @@ namespace RalbeTro.Controls.Results.SurfacePlot
         /// </summary>
         public object Clone()
         {
-            return this.MemberwiseClone() as object;
+            return this.MemberwiseClone();
         }
     }
 }

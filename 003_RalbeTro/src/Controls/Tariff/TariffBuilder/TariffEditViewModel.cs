@@ -213,7 +213,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder
             var vm = LoadWizardViewModel.StartWizard(s => { }, b => { });
             if (vm.LoadStep.Load != null)
             {
-                LoadViewModel = new LoadViewModel((TimeSeriesLoad)vm.LoadStep.Load);
+                LoadViewModel = new LoadViewModel(vm.LoadStep.Load);
                 RaisePropertyChanged(nameof(HasTestLoad));
             }
         }

@@ -323,7 +323,7 @@ namespace RalbeTro.Controls.Design.Extension.CapabilityEditor
                 model.Bus = capability.Bus;
                 // Kinds that offer no dedicated converter store null rather than false, so the
                 // model can tell "not applicable" from "off". Boiler is the only such kind here.
-                model.DedicatedConverter = !details.IsDedicatedConverterAvailable ? (bool?)null : capability.DedicatedConverter;
+                model.DedicatedConverter = !details.IsDedicatedConverterAvailable ? null : capability.DedicatedConverter;
 
 
                 return model;

@@ -165,7 +165,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client {
         .Incentives
         .Any(x => x != null);
       row2.Cells.Add(MakeTextCell("Capital Investment" + (hasAnyIncentives ? " (including incentives)" : "") + ":",
-        backgroundColor, hasAnyIncentives ? 12 : (int?) null));
+        backgroundColor, hasAnyIncentives ? 12 : null));
       // The capital investment shown is the proposed capital minus the base capital, so it is the
       // added investment only.
       row2.Cells.Add(MakeValueCell((float) (GetCapitalCost(Context.ProposedSystemResults.DetailedResults) -
@@ -414,8 +414,8 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client {
       }
 
       var wind =
-        (results.WindTurbines?.Select((w, i) => (decimal) (w?.Quantity ?? 0) * Context.Homer.Problem.WindTurbines[i].Capacity).Sum()) -
-        (baseResults?.WindTurbines?.Select((w, i) => (decimal) (w?.Quantity ?? 0) * Context.Homer.Problem.WindTurbines[i].Capacity).Sum() ?? 0);
+        (results.WindTurbines?.Select((w, i) => (w?.Quantity ?? 0) * Context.Homer.Problem.WindTurbines[i].Capacity).Sum()) -
+        (baseResults?.WindTurbines?.Select((w, i) => (w?.Quantity ?? 0) * Context.Homer.Problem.WindTurbines[i].Capacity).Sum() ?? 0);
       if (wind > 0)
         components.Add(string.Format(new HomerNumberFormatter(), "{0:N2} kW of wind generation capacity", wind));
 
@@ -428,7 +428,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client {
       // proposed units against 1 base unit at 25 kW rated gives 50 kW.
       if (results.Hydrokinetic?.Quantity > 0) {
         var hydrokinetic =
-          ((decimal) ((results.Hydrokinetic?.Quantity ?? 0) - (baseResults?.Hydrokinetic?.Quantity ?? 0)) * 
+          (((results.Hydrokinetic?.Quantity ?? 0) - (baseResults?.Hydrokinetic?.Quantity ?? 0)) * 
            Context.Homer.CalculatedProblem.Hydrokinetics[0].RatedPower);
         if (hydrokinetic > 0)
           components.Add(string.Format(new HomerNumberFormatter(), "{0:N2} kW of hydrokinetic generation capacity", hydrokinetic));

@@ -177,7 +177,7 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Client
 
             // The longer label with incentives gets a 12 pt font so it fits the same 30% column as
             // the other labels.
-            rateOfReturnRow.Cells.Add(this.MakeTextCell($"Capital Investment{(hasIncentive ? " (including incentives)" : "")}:", col, hasIncentive ? 12 : (int?)null));
+            rateOfReturnRow.Cells.Add(this.MakeTextCell($"Capital Investment{(hasIncentive ? " (including incentives)" : "")}:", col, hasIncentive ? 12 : null));
             // The capital shown is only the extra spend over the current system: proposed capital
             // minus base capital. Both values are nominal, taken from NominalByCategory.
             rateOfReturnRow.Cells.Add(this.MakeValueCell((float)(optimizedTotalEconomicCapitalCost - GetCapitalCost(Context.BaseCaseResults.DetailedResults)), "", true, col));

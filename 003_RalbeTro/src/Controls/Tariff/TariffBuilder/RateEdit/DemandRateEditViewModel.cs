@@ -508,7 +508,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
 
             // Calendar 900 is attached only when holidays are on. The TOU periods in
             // SaveTimesOfUse get the same value.
-            rv.Rate.TimeOfUse.CalendarId = HasHoliday ? 900 : (int?)null;
+            rv.Rate.TimeOfUse.CalendarId = HasHoliday ? 900 : null;
         }
 
         private void SaveTimesOfUse(RateEditResult rv)
@@ -553,10 +553,10 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             foreach (var vm in TouViewModels)
             {
                 Rate.TimeOfUse.TouPeriods.Add(
-                    vm.ToTimeOfUse(HasHoliday ? 900 : (int?)null));
+                    vm.ToTimeOfUse(HasHoliday ? 900 : null));
 
                 rv.QunatityTimeOfUse.TouPeriods.Add(
-                    vm.ToTimeOfUse(HasHoliday ? 900 : (int?)null));
+                    vm.ToTimeOfUse(HasHoliday ? 900 : null));
             }
         }
 

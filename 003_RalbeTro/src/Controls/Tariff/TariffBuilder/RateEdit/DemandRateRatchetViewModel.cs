@@ -237,7 +237,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
 				LookbackQuantity = 12,
 				LookbackPeriod = "BILLING_PERIOD",
 				LookbackSeasonId = Id,
-				LookbackTimeOfUseId = (!TimeOfUsesIsEmpty ? Id : (int?) null),
+				LookbackTimeOfUseId = (!TimeOfUsesIsEmpty ? Id : null),
 				LookbackIntervalQuantity = lookbackIntervalQuantity
 			};
 			return ratchetProperty;

@@ -591,7 +591,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             SaveTimesOfUse(rv);
             CleanupRateBands(rv);
             // Set after SaveTimesOfUse, which creates TimeOfUse if it was null.
-            rv.Rate.TimeOfUse.CalendarId = HasHoliday ? HolidayCalendarId : (int?)null;
+            rv.Rate.TimeOfUse.CalendarId = HasHoliday ? HolidayCalendarId : null;
             rv.ImportedRate = ImportedRate;
         }
 
@@ -629,7 +629,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             foreach (TimeOfUseViewModel tou in TouViewModels)
             {
                 rv.Rate.TimeOfUse.TouPeriods.Add(
-                    tou.ToTimeOfUse(HasHoliday ? HolidayCalendarId : (int?)null));
+                    tou.ToTimeOfUse(HasHoliday ? HolidayCalendarId : null));
             }
         }
 
