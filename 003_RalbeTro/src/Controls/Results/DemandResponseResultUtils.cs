@@ -9,6 +9,7 @@ using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
+using HomerConstants;
 using TimeSeriesColumn = BelviNia.Model.Results.TimeSeriesColumn;
 
 namespace RalbeTro.Controls.Results
@@ -141,7 +142,7 @@ namespace RalbeTro.Controls.Results
         /// Dec 30. The extra -1 puts 00:00 on Jan 1 at hour -1; e.g. Jan 2 01:30 gives 24 + 1 - 1 +
         /// 0.5 = 24.5.
         /// </summary>
-        public static decimal HourOfYear(this DateTime dt, ResultModel result) => (Math.Min((dt.DayOfYear - 1), 364) * 24) + dt.Hour - 1 + ((decimal)dt.Minute / 60);
+        public static decimal HourOfYear(this DateTime dt, ResultModel result) => (Math.Min((dt.DayOfYear - 1), 364) * Constant.HoursInDay) + dt.Hour - 1 + ((decimal)dt.Minute / 60);
 
         public static List<TimeStepData> CorrectForDst(this IEnumerable<TimeStepData> data, ResultModel result)
         {

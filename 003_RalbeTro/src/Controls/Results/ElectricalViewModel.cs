@@ -4,6 +4,7 @@ using BelviNia.Model.Results;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results
 {
@@ -167,7 +168,7 @@ namespace RalbeTro.Controls.Results
                     Month = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedMonthName(i + 1),
                     Value = (decimal)item.MonthlyAverageElectricalProduction[i] *
                             DateTime.DaysInMonth(Brinotia.CalculatedProblem.SimulationParameters.SystemControl.Year, i + 1) *
-                            24 / 1000
+                            Constant.HoursInDay / 1000
                 });
             }
             return chartItems;

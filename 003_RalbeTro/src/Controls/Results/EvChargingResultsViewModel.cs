@@ -8,6 +8,7 @@ using ObvoMex.Model;
 using BelviNia.Model;
 using BelviNia.Model.Components.ElectricVehicle;
 using BelviNia.Model.Results;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results
 {
@@ -179,7 +180,7 @@ namespace RalbeTro.Controls.Results
                 AnnualResultsList = metrics;
 
                 var stepMinutes = control.TimestepInMinutes;
-                var stepsPerDay = Math.Max(1, 24 * 60 / stepMinutes);
+                var stepsPerDay = Math.Max(1, Constant.HoursInDay * 60 / stepMinutes);
                 WeekdayProfile = new List<List<decimal>>();
                 WeekendProfile = new List<List<decimal>>();
                 MonthlyProfile = new List<List<decimal>>();

@@ -5,6 +5,7 @@ using BelviNia.Model.TimeSeries;
 using RalbeTro.Properties;
 using System.Collections.Generic;
 using System.Linq;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results
 {
@@ -210,7 +211,7 @@ namespace RalbeTro.Controls.Results
                 {
                     new SimpleInfo(isBiomass ? "Total feedstock consumed" : Resources.FuelResultsViewModel_FuelData_Total_Fuel_Consumed, new Quantity(fuelConsumption, isBiomass ? "tons" : fuelUnits)),
                     new SimpleInfo(isBiomass ? "Avg feedstock per day" : Resources.FuelResultsViewModel_FuelData_Avg_Fuel_per_Day, new Quantity(fuelConsumption / 365, (isBiomass ? "tons" : fuelUnits) + "/" + Resources.FuelResultsViewModel_FuelData_day)),
-                    new SimpleInfo(isBiomass ? "Avg feedstock per hour" : Resources.FuelResultsViewModel_FuelData_Avg_Fuel_per_Hour, new Quantity(fuelConsumption / (365 * 24), (isBiomass ? "tons" : fuelUnits) + "/" + Resources.FuelResultsViewModel_FuelData_hour))
+                    new SimpleInfo(isBiomass ? "Avg feedstock per hour" : Resources.FuelResultsViewModel_FuelData_Avg_Fuel_per_Hour, new Quantity(fuelConsumption / (365 * Constant.HoursInDay), (isBiomass ? "tons" : fuelUnits) + "/" + Resources.FuelResultsViewModel_FuelData_hour))
                 };
             }
         }
@@ -239,7 +240,7 @@ namespace RalbeTro.Controls.Results
                 // 8760 steps gives 60.
                 return new SimpleTimeSeries(
                     _fuelTimeSeriesTotals[_selectedFuelIndex],
-                    1 * (60 * 24 * 365) / _timeSeries.NumberOfTimesteps,
+                    1 * (60 * Constant.HoursInDay * 365) / _timeSeries.NumberOfTimesteps,
                     _availableFuelNames[_selectedFuelIndex],
                     _availableFuelNames[_selectedFuelIndex],
                     _availableFuelUnits[_selectedFuelIndex],

@@ -4,6 +4,7 @@ using BelviNia.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results
 {
@@ -111,8 +112,8 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = "Battery throughput (kWh/day)",
-                Value = outageBess.DefaultIfEmpty(0.0M).Select(Math.Abs).Average() * 24 / 2, //this is to compensate for double-counting each kWh in the timeseries data
-                Value2 = otherBess.DefaultIfEmpty(0.0M).Select(Math.Abs).Average() * 24 / 2,
+                Value = outageBess.DefaultIfEmpty(0.0M).Select(Math.Abs).Average() * Constant.HoursInDay / 2, //this is to compensate for double-counting each kWh in the timeseries data
+                Value2 = otherBess.DefaultIfEmpty(0.0M).Select(Math.Abs).Average() * Constant.HoursInDay / 2,
             };
         }
 
@@ -128,8 +129,8 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = gName + " runtime (hours/day)",
-                Value = GetOutageTimesteps(runMinutesTs).DefaultIfEmpty(0).Average() * 24,
-                Value2 = GetNonOutageTimesteps(runMinutesTs).DefaultIfEmpty(0).Average() * 24,
+                Value = GetOutageTimesteps(runMinutesTs).DefaultIfEmpty(0).Average() * Constant.HoursInDay,
+                Value2 = GetNonOutageTimesteps(runMinutesTs).DefaultIfEmpty(0).Average() * Constant.HoursInDay,
             };
         }
 
@@ -159,8 +160,8 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = gName + " fuel consumption (" + fuelUnit + "/day)",
-                Value = outageFuel.DefaultIfEmpty(0).Average() * 24,
-                Value2 = otherFuel.DefaultIfEmpty(0).Average() * 24,
+                Value = outageFuel.DefaultIfEmpty(0).Average() * Constant.HoursInDay,
+                Value2 = otherFuel.DefaultIfEmpty(0).Average() * Constant.HoursInDay,
             };
         }
 

@@ -9,6 +9,7 @@ using static BelviNia.Model.Homer;
 using BelviNia.Model.Outages;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results
 {
@@ -44,7 +45,7 @@ namespace RalbeTro.Controls.Results
             var timestepsPerHour = _problem.SimulationParameters.SystemControl.NumTimesteps/8760;
             _outageStartStep = _outage.OutageStartStep(_problem.SimulationParameters.SystemControl.NumTimesteps, (int)_problem.SimulationParameters.SystemControl.RandomSeed[0], _year);
             // Example: 2.5 days at 4 steps per hour is 2.5*24*4 = 240 steps.
-            _outageDurationStep = (int)Math.Round(_outage.DurationDays[0]*24*timestepsPerHour);
+            _outageDurationStep = (int)Math.Round(_outage.DurationDays[0]*Constant.HoursInDay*timestepsPerHour);
 
             RenewablePower = ResultViewModelUtils.GetRenewablePower(CreateContext());
 
@@ -108,7 +109,7 @@ namespace RalbeTro.Controls.Results
         private int HourOfYear(DateTime dt)
         {
             // Day 366 of a leap year is folded onto day 365 so the hour stays below 8760.
-            return Math.Min(dt.DayOfYear - 1, 364)*24 + dt.Hour;
+            return Math.Min(dt.DayOfYear - 1, 364)*Constant.HoursInDay + dt.Hour;
         }
 
         public string Name { get; }
@@ -128,11 +129,11 @@ namespace RalbeTro.Controls.Results
             {
                 if (_outage.DurationDays[0] > 1)
                 {
-                    return (int)Math.Ceiling(_outage.DurationDays[0] / 5) * 24;
+                    return (int)Math.Ceiling(_outage.DurationDays[0] / 5) * Constant.HoursInDay;
                 }
                 else
                 {
-                    return (int)Math.Ceiling(_outage.DurationDays[0] / 5 * 24);
+                    return (int)Math.Ceiling(_outage.DurationDays[0] / 5 * Constant.HoursInDay);
                 }
             }
         }
@@ -302,8 +303,8 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = "Battery throughput (kWh/day)",
-                Value = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(storageName, column).Values.GetRange(_outageStartStep, _outageDurationStep).Select(v => Math.Abs(v)).Average()*24/2,
-                Value2 = _result.TimeSeries[_year].GetTimeSeriesColumn(storageName, column).Values.GetRange(_outageStartStep, _outageDurationStep).Select(v => Math.Abs(v)).Average()*24/2
+                Value = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(storageName, column).Values.GetRange(_outageStartStep, _outageDurationStep).Select(v => Math.Abs(v)).Average()*Constant.HoursInDay/2,
+                Value2 = _result.TimeSeries[_year].GetTimeSeriesColumn(storageName, column).Values.GetRange(_outageStartStep, _outageDurationStep).Select(v => Math.Abs(v)).Average()*Constant.HoursInDay/2
             };
         }
 
@@ -339,7 +340,7 @@ namespace RalbeTro.Controls.Results
         private decimal DailyGeneratorHours(string name, DetailedResults result)
         {
             return result.TimeSeries[_year].GetTimeSeriesColumn(name, TimeSeriesData.ColumnName.GeneratorPowerOutput).Values.GetRange(_outageStartStep, _outageDurationStep)
-                       .Select(p => p > 0 ? 1m : 0m).Average()*24;
+                       .Select(p => p > 0 ? 1m : 0m).Average()*Constant.HoursInDay;
         }
 
         private SimpleInfo GetDailyGeneratorOm(string gName)
@@ -364,8 +365,8 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = $"{gName} fuel consumption ({units}/day)",
-                Value = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*24,
-                Value2 = _result.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*24
+                Value = _outageResult.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*Constant.HoursInDay,
+                Value2 = _result.TimeSeries[_year].GetTimeSeriesColumn(gName, TimeSeriesData.ColumnName.GeneratorFuelConsumption).Values.GetRange(_outageStartStep, _outageDurationStep).Average()*Constant.HoursInDay
             };
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results
 {
@@ -94,8 +95,8 @@ namespace RalbeTro.Controls.Results
             return new SimpleInfo
             {
                 Name = $"{context.GeneratorName} fuel consumption ({units}/day)",
-                Value = DailyAverage(context, context.TimeSeries1?.GetTimeSeriesColumn(context.GeneratorName, TimeSeriesData.ColumnName.GeneratorFuelConsumption)) * 24,
-                Value2 = DailyAverage(context, context.TimeSeries2?.GetTimeSeriesColumn(context.GeneratorName, TimeSeriesData.ColumnName.GeneratorFuelConsumption)) * 24
+                Value = DailyAverage(context, context.TimeSeries1?.GetTimeSeriesColumn(context.GeneratorName, TimeSeriesData.ColumnName.GeneratorFuelConsumption)) * Constant.HoursInDay,
+                Value2 = DailyAverage(context, context.TimeSeries2?.GetTimeSeriesColumn(context.GeneratorName, TimeSeriesData.ColumnName.GeneratorFuelConsumption)) * Constant.HoursInDay
             };
         }
 
@@ -125,7 +126,7 @@ namespace RalbeTro.Controls.Results
             {
                 var column = ts?.GetTimeSeriesColumn(storage.Name, TimeSeriesData.ColumnName.StorageInputPower);
                 var values = column == null ? new List<decimal>() : Window(column.Values, context);
-                return values.Count == 0 ? 0 : values.Select(Math.Abs).Average() * 24 / 2;
+                return values.Count == 0 ? 0 : values.Select(Math.Abs).Average() * Constant.HoursInDay / 2;
             }
             return new SimpleInfo { Name = name, Value = Throughput(context.TimeSeries1), Value2 = Throughput(context.TimeSeries2) };
         }
@@ -155,7 +156,7 @@ namespace RalbeTro.Controls.Results
         {
             var column = ts?.GetTimeSeriesColumn(context.GeneratorName, TimeSeriesData.ColumnName.GeneratorPowerOutput);
             var values = column == null ? new List<decimal>() : Window(column.Values, context);
-            return values.Count == 0 ? 0 : values.Select(p => p > 0 ? 1m : 0m).Average() * 24;
+            return values.Count == 0 ? 0 : values.Select(p => p > 0 ? 1m : 0m).Average() * Constant.HoursInDay;
         }
 
         private static decimal DailyAverage(ResultEventContext context, TimeSeriesColumn column)

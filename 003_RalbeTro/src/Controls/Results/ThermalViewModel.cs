@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using RalbeTro.Utils;
 using BelviNia.Model.Results;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results
 {
@@ -76,7 +77,7 @@ namespace RalbeTro.Controls.Results
                     Component = item.Abbreviation,
                     Month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(i + 1),
                     Value = (decimal)item.MonthlyAverageThermalProduction[i] *
-                            DateTime.DaysInMonth(Homer.CalculatedProblem.SimulationParameters.SystemControl.Year, i + 1) * 24 / 1000
+                            DateTime.DaysInMonth(Homer.CalculatedProblem.SimulationParameters.SystemControl.Year, i + 1) * Constant.HoursInDay / 1000
                 });
             }
 

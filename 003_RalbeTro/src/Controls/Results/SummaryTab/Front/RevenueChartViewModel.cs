@@ -7,6 +7,7 @@ using RalbeTro.Controls.TimeSeries;
 using BelviNia.Model.TimeSeries;
 using BelviNia.Utils.Ported;
 using JalleTro;
+using HomerConstants;
 
 namespace RalbeTro.Controls.Results.SummaryTab.Front
 {
@@ -158,7 +159,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Front
             {
                 Kind = kind,
                 Name = ts.Name,
-                Data = ts.Values.Skip(day * 24).Take(24)
+                Data = ts.Values.Skip(day * Constant.HoursInDay).Take(Constant.HoursInDay)
                     .Select((v, hour) => new Entry { Hour = hour, Value = v })
                     .ToList()
             };
@@ -168,7 +169,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Front
         {
             // Sums hour-of-day across all days: hour 0 of every day, then hour 1, and so on. Zip
             // cuts to the shorter batch, so a short final batch would shorten the result.
-            var resultSum = ts.Values.Batch(24)
+            var resultSum = ts.Values.Batch(Constant.HoursInDay)
                 .Aggregate(Add)
                 .ToList();
 
@@ -230,7 +231,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Front
             // On ties MaxBy returns all the tied days and FirstOrDefault picks the earliest. If
             // every day sums equally, such as when there are no components, day 0 is chosen.
             return Enumerable.Range(0, 365)
-                .Select(day => (day, ts.Values.Skip(day * 24).Take(24).Sum()))
+                .Select(day => (day, ts.Values.Skip(day * Constant.HoursInDay).Take(Constant.HoursInDay).Sum()))
                 .MaxBy(kv => kv.Item2)
                 .FirstOrDefault()
                 .Item1;
@@ -242,7 +243,7 @@ namespace RalbeTro.Controls.Results.SummaryTab.Front
         private static int FindLowestRevenueDay(ITimeSeries ts)
         {
             return Enumerable.Range(0, 365)
-                .Select(day => (day, ts.Values.Skip(day * 24).Take(24).Sum()))
+                .Select(day => (day, ts.Values.Skip(day * Constant.HoursInDay).Take(Constant.HoursInDay).Sum()))
                 .MinBy(kv => kv.Item2)
                 .FirstOrDefault()
                 .Item1;
