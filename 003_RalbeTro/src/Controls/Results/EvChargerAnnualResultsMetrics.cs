@@ -1,4 +1,5 @@
 using BelviNia.Model.Components.ElectricVehicle;
+using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Results;
 using System;
 using System.Collections.Generic;
@@ -34,7 +35,7 @@ namespace RalbeTro.Controls.Results
 
             //   The sum of the lengths of all sessions in hours divided by the 
             //   number of hours in the year (8760).
-            UtilizationFactor = (decimal)sessions.Sum(s => s.Duration.TotalHours) / NumberOfPorts /8760;
+            UtilizationFactor = (decimal)sessions.Sum(s => s.Duration.TotalHours) / NumberOfPorts /Constants.HoursPerYear;
             EvCharger = dc;
         }
 
@@ -65,7 +66,7 @@ namespace RalbeTro.Controls.Results
 
             //   The sum of the lengths of all sessions in hours divided by the 
             //   number of hours in the year (8760).
-            UtilizationFactor = (decimal)sessions.Sum(s => s.Duration.TotalHours) / NumberOfPorts/8760;
+            UtilizationFactor = (decimal)sessions.Sum(s => s.Duration.TotalHours) / NumberOfPorts/Constants.HoursPerYear;
             EvCharger = ev;
         }
 

@@ -20,7 +20,7 @@ namespace RalbeTro.Controls.Tariff.Charts
             int minuteDivisions = 1;
 
             int width = dayDivisions * 365;
-            int height = minuteDivisions * 24 * 60;
+            int height = minuteDivisions * RatePeriod.TotalMinutes;
 
             // Bgr32 takes four bytes per pixel, which matches the int-per-pixel buffer and the
             // stride of width * 4.

@@ -90,7 +90,7 @@ namespace RalbeTro.Controls.Tariff.Charts
             if (day > 364)
                 day = 364;
 
-            var sixMinutes = 1440;
+            var sixMinutes = RatePeriod.TotalMinutes;
             // Y measures minutes from the top. For example, with a height of 720, Y = 360 gives
             // 1440 - 720 = 720 minutes, which is noon.
             var minutes = sixMinutes - (int)((image.ActualHeight - p.Y) * (sixMinutes / image.ActualHeight));
