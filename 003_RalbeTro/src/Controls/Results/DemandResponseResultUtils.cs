@@ -211,10 +211,10 @@ namespace RalbeTro.Controls.Results
             // has no columns.
             var pseudo = timeSeries.Columns.FirstOrDefault().Value;
 
-            var temp = new List<TimeStepData>();
+            var indexedSteps = new List<TimeStepData>();
             for (var i = 0; i < pseudo.TimeSteps.Count; i++)
-                temp.Add(new TimeStepData {Time = pseudo.TimeSteps[i].Time, Value = i});
-            var range = temp.SelectPointsRange(startTime, endTime, result);
+                indexedSteps.Add(new TimeStepData {Time = pseudo.TimeSteps[i].Time, Value = i});
+            var range = indexedSteps.SelectPointsRange(startTime, endTime, result);
 
             // When tsd has a different length from the reference column, it is resampled to that
             // length so every selected index is valid in tsd.

@@ -42,17 +42,17 @@ namespace RalbeTro.Controls.ViewStates
 
         private void DistinctInPlace<T>(IList<T> list)
         {
-            var temp = new List<T>();
+            var seen = new List<T>();
             var i = 0;
             while (i < list.Count)
             {
-                if (temp.Contains(list[i]))
+                if (seen.Contains(list[i]))
                 {
                     list.RemoveAt(i);
                 }
                 else
                 {
-                    temp.Add(list[i++]);
+                    seen.Add(list[i++]);
                 }
             }
         }

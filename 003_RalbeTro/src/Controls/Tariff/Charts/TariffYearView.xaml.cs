@@ -90,15 +90,15 @@ namespace RalbeTro.Controls.Tariff.Charts
             if (day > 364)
                 day = 364;
 
-            var sixMinutes = RatePeriod.TotalMinutes;
+            var minutesPerDay = RatePeriod.TotalMinutes;
             // Y measures minutes from the top. For example, with a height of 720, Y = 360 gives
             // 1440 - 720 = 720 minutes, which is noon.
-            var minutes = sixMinutes - (int)((image.ActualHeight - p.Y) * (sixMinutes / image.ActualHeight));
+            var minutes = minutesPerDay - (int)((image.ActualHeight - p.Y) * (minutesPerDay / image.ActualHeight));
             var date = new DateTime(Year, 01, 01);
             date = date.AddDays(day);
             // minutes * 24 / 1440 turns minutes into hours. For example, 720 minutes gives 12
             // hours.
-            var newDate = date.AddHours(minutes * 24.0 / sixMinutes);
+            var newDate = date.AddHours(minutes * 24.0 / minutesPerDay);
             Date =  string.Format("{0:dddd, dd MMMM yyyy h:mm tt}", newDate);
         }
 

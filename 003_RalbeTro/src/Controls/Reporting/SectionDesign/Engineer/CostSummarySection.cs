@@ -64,15 +64,15 @@ namespace RalbeTro.Controls.Reporting.SectionDesign.Engineer
             {
                 // Null items and the "System" row are left out of the chart.
                 if (item == null || item.Name == "System") continue;
-                foreach (var tmp in typeof(CostSummaryViewModel.Item).GetProperties())
+                foreach (var property in typeof(CostSummaryViewModel.Item).GetProperties())
                 {
                     // Total and Name are skipped so that only the individual cost categories are
                     // plotted.
-                    if (tmp.Name == "Total" || tmp.Name == "Name") continue;
-                    object t = tmp.GetValue(item);
-                    if (t is decimal)
+                    if (property.Name == "Total" || property.Name == "Name") continue;
+                    object value = property.GetValue(item);
+                    if (value is decimal)
                     {
-                        retVal.Add(new CostData() { XCategory = tmp.Name, LegendCategory = item.Name, Value = (decimal)t });
+                        retVal.Add(new CostData() { XCategory = property.Name, LegendCategory = item.Name, Value = (decimal)value });
                     }
                 }
             }

@@ -610,11 +610,11 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
         private void CleanupRateBands(RateEditResult rv)
         {
             // Genability fails to import ratebands that are not in ascending consumption order
-            List<TariffRateBand> temp = Rate.RateBands.ToList();
+            List<TariffRateBand> rateBands = Rate.RateBands.ToList();
             // Bands with a limit come first in ascending order, and bands with no limit go last.
-            temp.Sort(new RateBandComparer(rb => rb.ConsumptionUpperLimit));
+            rateBands.Sort(new RateBandComparer(rb => rb.ConsumptionUpperLimit));
 
-            rv.Rate.RateBands = new ObservableCollection<TariffRateBand>(temp);
+            rv.Rate.RateBands = new ObservableCollection<TariffRateBand>(rateBands);
             // Explicitly clear the consumption limit on the last band
             rv.Rate.RateBands.Last().ConsumptionUpperLimit = null;
         }
