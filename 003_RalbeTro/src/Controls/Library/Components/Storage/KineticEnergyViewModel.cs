@@ -62,35 +62,35 @@ namespace RalbeTro.Controls.Library.Components.Storage
                 return;
             if (_kineticEnergyModel.CapacityCurve.Count > 0)
             {
-                decimal dummy, maximum;
+                decimal maximum;
                 // Axis maxima get 30% headroom over the largest point before rounding, e.g. a peak
                 // current of 50 gives an upper bound of at least 65.
                 MathFunctions.DetermineCleverExtrema(0,
-                    _kineticEnergyModel.CapacityCurve.Max(x => x.Current)* 1.3m, out dummy, out maximum);
+                    _kineticEnergyModel.CapacityCurve.Max(x => x.Current)* 1.3m, out _, out maximum);
                 MaximumGraphCurrent = maximum;
 
                 MathFunctions.DetermineCleverExtrema(0,
-                    _kineticEnergyModel.CapacityCurve.Max(x => x.Capacity)*1.3m, out dummy, out maximum);
+                    _kineticEnergyModel.CapacityCurve.Max(x => x.Capacity)*1.3m, out _, out maximum);
                 MaximumGraphCapacity = maximum;
             }
 
             if (_kineticEnergyModel.LifetimeCurve != null && _kineticEnergyModel.LifetimeCurve.Count > 0)
             {
-                decimal dummy, maximum;
+                decimal maximum;
                 MathFunctions.DetermineCleverExtrema(0,
-                    _kineticEnergyModel.LifetimeCurve.Max(x => x.DepthOfDischarge) * 1.3m, out dummy, out maximum);
+                    _kineticEnergyModel.LifetimeCurve.Max(x => x.DepthOfDischarge) * 1.3m, out _, out maximum);
                 // Depth of discharge is a percentage, so the axis is capped at 100 even when the
                 // headroom pushes past it.
                 MaximumGraphDischarge = maximum < 100 ? maximum : 100;
 
                 MathFunctions.DetermineCleverExtrema(0,
-                    _kineticEnergyModel.LifetimeCurve.Max(x => x.CyclesToFailure) * 1.3m, out dummy, out maximum);
+                    _kineticEnergyModel.LifetimeCurve.Max(x => x.CyclesToFailure) * 1.3m, out _, out maximum);
                 MaximumGraphCycles = maximum;
 
                 // ThroughputCurve is non-null here because LifetimeCurve was just checked to be
                 // non-empty.
                 MathFunctions.DetermineCleverExtrema(0,
-                    ThroughputCurve.Max(x => x.CyclesToFailure) * 1.3m, out dummy, out maximum);
+                    ThroughputCurve.Max(x => x.CyclesToFailure) * 1.3m, out _, out maximum);
                 MaximumGraphThroughput = maximum;
             }
             // This runs even when both curves are empty, so the Enable flags still follow the
