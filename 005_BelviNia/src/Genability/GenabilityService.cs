@@ -508,7 +508,7 @@ namespace BelviNia.Genability
                     var count = response.Results[0].readingDataSummaries[0].numberOfReadings;
                     for (var start = 0; start < count; start+=100)
                     {
-                        var numResults = (int)Math.Min(100, count - start);
+                        var numResults = Math.Min(100, count - start);
                         url = $"/rest/v1/profiles/pid/" + providerProfileId + $"/?populateReadings=true&pageCount={numResults}&pageStart={start}";
                         var partResults = await Client.GetAsync<UsageProfileResponse>(url);
                         response.Results[0].readings.list.AddRange(partResults.Results[0].readings.list);

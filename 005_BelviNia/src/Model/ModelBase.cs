@@ -113,7 +113,7 @@ namespace BelviNia.Model
             {
                 return null;
             }
-            return _classifications.TryGetValue(propertyName ?? string.Empty, out var classification) ? classification : (ErrorClassification?)null;
+            return _classifications.TryGetValue(propertyName ?? string.Empty, out var classification) ? classification : null;
         }
 
         /// <summary>

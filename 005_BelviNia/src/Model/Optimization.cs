@@ -450,7 +450,7 @@ namespace BelviNia.Model
         private int? DetermineOverallPosition(OptimizationCase optimizationCase)
         {
             var res = BinarySearch(_overallCases, optimizationCase);
-            return res < OverallListSize ? (int?)res : null;
+            return res < OverallListSize ? res : null;
         }
 
         /// <summary>

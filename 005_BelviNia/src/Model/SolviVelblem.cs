@@ -723,7 +723,7 @@ namespace BelviNia.Model
 
                 // Custom resources are filtered by a trial sync with no file name, and only those
                 // that return a result are kept.
-                var customResources = CustomResources.Where(c => Brinotia2XmlWriter.Sync(c, (string)null) != null).ToList();
+                var customResources = CustomResources.Where(c => Brinotia2XmlWriter.Sync(c, null) != null).ToList();
                 if (customResources.Count > 0)
                 {
                     result.custom_resource = new homer2custom_resource[customResources.Count];

@@ -185,7 +185,7 @@ namespace BelviNia.Model
                 var imin = (int) Math.Ceiling(min);
                 // Picks the largest division count that divides the span evenly; 1 always does, so
                 // First cannot fail. Example: span 12 gives 6 divisions, step 2, and 7 values.
-                var divisions = (int) options.First(x => ((decimal) (imax - imin) / x).IsInteger());
+                var divisions = (int) options.First(x => ((imax - imin) / x).IsInteger());
                 var step = (imax - imin) / divisions;
                 return Enumerable.Range(0, divisions + 1).Select(x => imin + x * step).Select(Convert.ToDecimal)
                     .ToList();

@@ -291,7 +291,7 @@ namespace BelviNia.Model
             var searchSpace = (ISearchSpace)variable.SearchSpace;
             var optimizer = (IOptimizer)variable.Optimizer;
             // With the optimizer on, a bounded optimizer range replaces the search-space values.
-            var iVariable = !variable.UseOptimizer ? (IVariable)searchSpace.Values : new SpecialOptimizationVariables.JonOptimizer(optimizer.LowerBound, optimizer.UpperBound, variable.IsInteger, n);
+            var iVariable = !variable.UseOptimizer ? searchSpace.Values : new SpecialOptimizationVariables.JonOptimizer(optimizer.LowerBound, optimizer.UpperBound, variable.IsInteger, n);
             // Takes one group number of its own; linked groups are not consulted for this entry.
             var data = new VariableData(id, "", owner, iVariable, lastGroup++, DecisionKind.Optimization, variable.Name, variable.Units, isContinuous: variable.UseOptimizer, setOptimizer: SetNewOptimizer(variable));
             result.Add(data);

@@ -107,7 +107,7 @@ namespace BelviNia.Utils
 				return value;
 
 			var value2 = ReadUInt16();
-			if(value2 == (ushort)0xfffe)
+			if(value2 == 0xfffe)
 			{
 				characterSize = CStringCharacterType.WChar;
 				value = ReadByte();

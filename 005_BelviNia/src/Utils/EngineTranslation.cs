@@ -297,7 +297,7 @@ namespace BelviNia.Utils
 
                     // The cast passes each name as a separate format argument; a resource with
                     // more placeholders than names throws FormatException.
-                    ret = string.Format(ret, (object[])interiorComma);
+                    ret = string.Format(ret, interiorComma);
                 }
                 else
                 {

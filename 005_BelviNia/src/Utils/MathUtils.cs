@@ -183,7 +183,7 @@ namespace BelviNia.Utils
             // With an even count, n has no fraction, so the two middle items are averaged. Count 4
             // gives start 1 and averages items 1 and 2. An odd count, such as 5, takes item 2
             // alone. An empty list ends up averaging an empty range.
-            decimal n = (decimal)items.Count * 0.50m;
+            decimal n = items.Count * 0.50m;
             int start = (int)Math.Floor(n);
             int loopLimit = 1;
             if (n - Math.Floor(n) < 0.1m && n >= 1)

@@ -404,7 +404,7 @@ namespace BelviNia.Model.Components {
             // curve uses absolute power, with the intercept scaled per unit of capacity. A zero
             // reference capacity returns 0 rather than dividing by zero.
             return UseNonlinearFuelCurve
-                ? (decimal)NonlinearX2 * (decimal)Math.Pow((double)(power / curveCapacity), 2) + (decimal)NonlinearX1 * (power / curveCapacity) + (decimal)NonlinearX0
+                ? NonlinearX2 * (decimal)Math.Pow((double)(power / curveCapacity), 2) + NonlinearX1 * (power / curveCapacity) + NonlinearX0
                 : FuelCurveSlopeSensitivity[0] * power + FuelCurveInterceptSensitivity[0] * curveCapacity;
         }
 

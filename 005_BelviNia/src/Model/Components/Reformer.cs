@@ -131,7 +131,7 @@ namespace BelviNia.Model.Components {
 				if (FuelResource == null)
 					return 0.0m;
 				// Percent to fraction, e.g. 85 becomes 0.85.
-				var efficiency = (decimal) EfficiencySensitivity[0] / 100.0m;  
+				var efficiency = EfficiencySensitivity[0] / 100.0m;  
 				var fuelCost = FuelResource.FuelCostSensitivity[0];
 				decimal fuelVolumetricEnergyValue = FuelResource.EnergyContent;
 				// Energy per kg of hydrogen used to turn fuel energy into hydrogen mass.

@@ -993,7 +993,7 @@ namespace BelviNia.Model.Loads
 
             // The imported series is already aligned to the model year.
             ITimeSeriesLoadData data = Source == LoadSource.Imported
-                ? (ITimeSeriesLoadData)new Imported(_imported.TimeSeries, _imported.Year, _imported.Year)
+                ? new Imported(_imported.TimeSeries, _imported.Year, _imported.Year)
                 : new Synthetic(_synthetic.TypicalLoadForWeekdays, _synthetic.TypicalLoadForWeekends,
                     _synthetic.DailyNoise, _synthetic.TimestepNoise, MinutesPerTimestep, _synthetic.Year);
 

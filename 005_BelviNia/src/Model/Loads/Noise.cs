@@ -393,7 +393,7 @@ namespace BelviNia.Model.Loads
             }
 
             // Sample variance, divided by n-1. Fewer than two values yield zero.
-            fVar /= (float)(afData.Count - 1);
+            fVar /= afData.Count - 1;
 
             return fVar;
         }

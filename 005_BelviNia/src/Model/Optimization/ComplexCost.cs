@@ -265,7 +265,7 @@ namespace BelviNia.Model.Optimization
                 }
 
                 // A null Year is passed through as null to the multiplier lookup.
-                var replacementCostMultiplier = ReplacementCostMultiYear.GetInterpolatedMultiplierForYear(ovc.Year == null ? (decimal?)null : ovc.Year.Value);
+                var replacementCostMultiplier = ReplacementCostMultiYear.GetInterpolatedMultiplierForYear(ovc.Year == null ? null : ovc.Year.Value);
                 output1.replacement_cost *= replacementCostMultiplier;
                 output2.replacement_cost *= replacementCostMultiplier;
 

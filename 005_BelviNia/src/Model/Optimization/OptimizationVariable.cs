@@ -46,9 +46,9 @@ namespace BelviNia.Model.Optimization
         {
             // Capacity gets decimal bounds and any other model gets integer bounds; the search
             // space below follows the same split, so the two must stay in step.
-            Optimizer = Optimizer ?? ((Model == Models.Capacity) ? (Optimizer) new Optimizer<decimal>() : new Optimizer<int>());
+            Optimizer = Optimizer ?? ((Model == Models.Capacity) ? new Optimizer<decimal>() : new Optimizer<int>());
             SearchSpace = SearchSpace ?? ((Model != Models.Capacity)
-                ? (SearchSpace)new SearchSpace<int>()
+                ? new SearchSpace<int>()
                 : new SearchSpace<decimal>());
             CostTable = CostTable ?? new CostTable();
             ComplexCost = ComplexCost ?? new ComplexCost();

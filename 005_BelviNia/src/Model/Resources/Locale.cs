@@ -84,7 +84,7 @@ namespace BelviNia.Model.Resources
           TimeZone = TimeZoneService.IanaToTimeZoneOffset(_timeZoneId, offsetHours);
           // TimeZoneInfo is ignored during serialization and is rebuilt only when this setter
           // changes the value.
-          TimeZoneInfo = TimeZoneService.FindSystemTimeZoneByIdSafe(TimeZoneService.IanaToWindows(TimeZoneId, (decimal?)offsetHours));
+          TimeZoneInfo = TimeZoneService.FindSystemTimeZoneByIdSafe(TimeZoneService.IanaToWindows(TimeZoneId, offsetHours));
         }
       }
     }

@@ -77,11 +77,11 @@ namespace BelviNia.Model.Results
                     {
                         // Bilinear weight: a grid point a quarter of the way from x0 to x1 gives
                         // xFraction 0.25. Equal neighbouring steps would divide by zero.
-                        decimal xFraction = ((decimal)x * increment - x0) / (x1 - x0);
+                        decimal xFraction = (x * increment - x0) / (x1 - x0);
                         decimal oneMinusxFraction = 1.0M - xFraction;
                         for (int y = yStart; y < yEnd; y++)
                         {
-                            decimal yFraction = ((decimal)y * increment - y0) / (y1 - y0);
+                            decimal yFraction = (y * increment - y0) / (y1 - y0);
                             decimal oneMinusyFraction = 1.0M - yFraction;
                             data[x, y] =
                                 (double)(oneMinusxFraction * oneMinusyFraction * f0 +
@@ -128,7 +128,7 @@ namespace BelviNia.Model.Results
                 //interpolate other side of this bounding plane
                 for (int y = yStart; y < yEnd; y++)
                 {
-                    decimal yFraction = ((decimal)y * increment - y0) / (y1 - y0);
+                    decimal yFraction = (y * increment - y0) / (y1 - y0);
                     decimal oneMinusyFraction = 1.0M - yFraction;
                     data[x, y] = (double)(oneMinusyFraction * f0 + yFraction * f1);
                 }
@@ -166,7 +166,7 @@ namespace BelviNia.Model.Results
                 //interpolating other side of this bounding plane
                 for (int x = xStart; x < xEnd; x++)
                 {
-                    decimal xFraction = ((decimal)x * increment - x0) / (x1 - x0);
+                    decimal xFraction = (x * increment - x0) / (x1 - x0);
                     decimal oneMinusxFraction = 1.0M - xFraction;
                     data[x, y] = (double)(oneMinusxFraction * f0 + xFraction * f1);
                 }

@@ -867,7 +867,7 @@ namespace BelviNia.Model.Results
 				}
 			}
 			
-			AddMaintenanceSchedule(cs, (decimal)rs[0].Quantity, All(rs, r => (decimal)r.OperatingHours));
+			AddMaintenanceSchedule(cs, rs[0].Quantity, All(rs, r => (decimal)r.OperatingHours));
 		}
 
 		// Gen/Converter

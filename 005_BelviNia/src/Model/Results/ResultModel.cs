@@ -177,7 +177,7 @@ namespace BelviNia.Model.Results
                 // non-null entry. power_capacity picks the result type: a power-and-capacity store
                 // or a quantity-counted store.
                 Storage[homer.StorageIndex] = results.storage[0].power_capacity
-                    ? (ResultStorage) new ResultStoragePowerAndCapacity(results.storage[0], homer.Storage[homer.StorageIndex])
+                    ? new ResultStoragePowerAndCapacity(results.storage[0], homer.Storage[homer.StorageIndex])
                     : new ResultStorageQuantity(results.storage[0], homer.Storage[homer.StorageIndex]);
             }
 

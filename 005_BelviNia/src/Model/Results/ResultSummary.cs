@@ -781,7 +781,7 @@ namespace BelviNia.Model.Results
             {
                 var hydrokineticQuantityId = string.Format("{0}[{1}].{2}", "Hydrokinetics", 0, "QuantityOptimization");
                 // The quantity is cast to int, which drops any fractional part.
-                int hydrokineticQuantity = HasHydrokinetic ? (int)Hydrokinetic.Quantity : 0;
+                int hydrokineticQuantity = HasHydrokinetic ? Hydrokinetic.Quantity : 0;
                 designCases.Add(new DesignCase(hydrokineticQuantityId, hydrokineticQuantity));
             }
 

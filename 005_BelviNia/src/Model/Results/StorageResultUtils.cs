@@ -217,10 +217,10 @@ namespace BelviNia.Model.Results
             // Null marks "no converter". A converter with no inverter energy also yields null,
             // through the ?. operator.
             var converterEnergyInput = !hasConverter
-                ? (double?)null
+                ? null
                 : (double?)(storageModel.DedicatedConverter.InverterEnergyIn?.Value / kiloto1);
             var converterEnergyOutput = !hasConverter
-                ? (double?)null
+                ? null
                 : (double?)(storageModel.DedicatedConverter.InverterEnergyOut?.Value / kiloto1);
 
             var energySold = GetSoldEnergy(resultModel);
@@ -354,10 +354,10 @@ namespace BelviNia.Model.Results
             }
 
             var converterEnergyInput = !hasConverter
-                ? (double?)null
+                ? null
                 : (double?)(storageModel.DedicatedConverter.InverterEnergyIn?.Value / kiloto1);
             var converterEnergyOutput = !hasConverter
-                ? (double?)null
+                ? null
                 : (double?)(storageModel.DedicatedConverter.InverterEnergyOut?.Value / kiloto1);
 
             var energySold = GetSoldEnergy(resultModel);

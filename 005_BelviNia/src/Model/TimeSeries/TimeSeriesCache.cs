@@ -86,7 +86,7 @@ namespace BelviNia.Model.TimeSeries
             switch (mode)
             {
                 // Auto resolves to shared memory on Windows; elsewhere (Mono) named shared memory does not reach the engine process, so a file.
-                case SharingMode.Auto: return Environment.OSVersion.Platform == PlatformID.Win32NT ? (ISharing)new SharingMemory() : new SharingFile();
+                case SharingMode.Auto: return Environment.OSVersion.Platform == PlatformID.Win32NT ? new SharingMemory() : new SharingFile();
                 case SharingMode.None: return new SharingNone();
                 case SharingMode.File: return new SharingFile();
                 case SharingMode.Memory: return new SharingMemory();

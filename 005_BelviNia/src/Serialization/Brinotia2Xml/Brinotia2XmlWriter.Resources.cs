@@ -49,7 +49,7 @@ namespace BelviNia.Serialization.Brinotia2Xml
                 fuel_properties = new fuel_properties_type(fuel),
                 price = V(fuel.FuelCostSensitivity),
                 use_consumption_limit = fuel.LimitQuantity,
-                consumption_limit = fuel.LimitQuantity ? V(fuel.QuantityAvailableSensitivity) : (decimal?)null,
+                consumption_limit = fuel.LimitQuantity ? V(fuel.QuantityAvailableSensitivity) : null,
             };
         }
 

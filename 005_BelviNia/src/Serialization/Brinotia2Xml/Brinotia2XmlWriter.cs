@@ -570,7 +570,7 @@ namespace BelviNia.Serialization.Brinotia2Xml
                 capital_cost_multiplier = V(table.CapitalMultiplier),
                 replacement_cost_multiplier = V(table.ReplacementMultiplier),
                 om_cost_multiplier = V(table.OmMultiplier),
-                variable_om_cost = table.VariableOmCost == null || table.VariableOmCost.Disabled ? (decimal?)null : V(table.VariableOmCost),
+                variable_om_cost = table.VariableOmCost == null || table.VariableOmCost.Disabled ? null : V(table.VariableOmCost),
                 lifetimes = lifetimes,
             };
         }

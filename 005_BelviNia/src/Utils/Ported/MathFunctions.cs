@@ -553,7 +553,7 @@ namespace BelviNia.Utils.Ported
                 int order = (int)Math.Truncate(logFactor);
                 // Truncation goes toward zero, so a negative non-integer log needs one less. For
                 // 0.000128 the log is -3.89, which truncates to -3 and is then corrected to -4.
-                if (logFactor < 0 && logFactor < (decimal)order)
+                if (logFactor < 0 && logFactor < order)
                 {
                     order--;
                 }
@@ -646,7 +646,7 @@ namespace BelviNia.Utils.Ported
             if (n > 1)
             {
                 int jj = 0, j2 = 0;
-                ArrayFunctions.Search(xs, (decimal)x, out jj, out j2);
+                ArrayFunctions.Search(xs, x, out jj, out j2);
                 // Integer x values closer than epsi are equal, so this branch applies only when
                 // the two bracket x values coincide.
                 if (xs[j2] - xs[jj] < epsi)

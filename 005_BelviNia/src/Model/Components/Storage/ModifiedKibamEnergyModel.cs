@@ -130,7 +130,7 @@ namespace BelviNia.Model.Components.Storage
         /// <summary>
         /// Gets the Voltage.
         /// </summary>
-        public override decimal? Voltage => UseStringSize ? StringSize * V0 : (decimal?) null;
+        public override decimal? Voltage => UseStringSize ? StringSize * V0 : null;
 
 		/// <summary>
 		/// Gets or sets the Q Kibam Constant. (/kWh)
@@ -183,7 +183,7 @@ namespace BelviNia.Model.Components.Storage
 // ReSharper disable once InconsistentNaming
 
         
-        private decimal CircuitModelMaximumCurrent => _r0 != 0 ? ((decimal) _v0 / (2 * _r0))  // Max Power Point
+        private decimal CircuitModelMaximumCurrent => _r0 != 0 ? (_v0 / (2 * _r0))  // Max Power Point
             : 999e18M;
 
         /// <summary>

@@ -461,7 +461,7 @@ namespace BelviNia.Model.Components.Storage
                     {
                         Name = "time",
                         Units = "years",
-                        Value = VariableHelper.Initialize((Variable<decimal>)null, battery.FloatLife)
+                        Value = VariableHelper.Initialize(null, battery.FloatLife)
                     });
                 }
 
@@ -506,7 +506,7 @@ namespace BelviNia.Model.Components.Storage
                     {
                         Name = "time",
                         Units = "years",
-                        Value = VariableHelper.Initialize((Variable<decimal>)null, battery.CellStackLifetime),
+                        Value = VariableHelper.Initialize(null, battery.CellStackLifetime),
                     }
                 },
                 Optimizer = new Optimizer<decimal>()
@@ -537,7 +537,7 @@ namespace BelviNia.Model.Components.Storage
                     {
                         Name = "time",
                         Units = "years",
-                        Value = VariableHelper.Initialize((Variable<decimal>)null, battery.ElectrolyteLifetime)
+                        Value = VariableHelper.Initialize(null, battery.ElectrolyteLifetime)
                     }
                 },
                 Optimizer = new Optimizer<decimal>()
@@ -602,8 +602,8 @@ namespace BelviNia.Model.Components.Storage
             // operating reserve comes from the charge and discharge capacity.
             return new FlywheelEnergyModel
             {
-                ParasiticLoad = VariableHelper.Initialize((Variable<decimal>)null, f.ParasiticLoad),
-                OperatingReserve = VariableHelper.Initialize((Variable<decimal>)null, f.ChargeDischargeCapacity),
+                ParasiticLoad = VariableHelper.Initialize(null, f.ParasiticLoad),
+                OperatingReserve = VariableHelper.Initialize(null, f.ChargeDischargeCapacity),
                 InitialStateOfCharge = VariableHelper.Initialize((Variable<decimal>)null, 100),
                 MinimumStateOfCharge = VariableHelper.Initialize((Variable<decimal>)null, 0),
                 ApplyMaximumChargeCurrent = false,

@@ -781,7 +781,7 @@ namespace BelviNia.Model.RevenueStreams.Capacity
 
                 // The end time is measured in hours after midnight. An end past 24 means the event
                 // runs into the next day.
-                var endTime = (decimal)ra.DateTime.Hour + (decimal)ra.DateTime.Minute / 60 + ra.DurationHours;
+                var endTime = ra.DateTime.Hour + (decimal)ra.DateTime.Minute / 60 + ra.DurationHours;
                 if (endTime > 24)
                 {
                     yield return $"Event: {ra.DateTime:MMM dd yyyy hh:mm} spans midnight";
