@@ -350,7 +350,7 @@ namespace BelviNia.Genability
                 var response = await Client.GetAsync<Response<Tariff>>(url);
                 return response?.Results == null || response.Results.Count == 0 ? null : response.Results[0];
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return null;
             }
@@ -708,7 +708,7 @@ namespace BelviNia.Genability
                 var results = await Client.GetAsync<Response<Tariff>>(url);
                 return results;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<Tariff>{Count = 0, Results = new List<Tariff>()};
             }
@@ -763,7 +763,7 @@ namespace BelviNia.Genability
                 var results = await Client.GetAsync<Response<Tariff>>(url);
                 return results;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<Tariff>{Count = 0, Results = new List<Tariff>()};
             }
@@ -834,7 +834,7 @@ namespace BelviNia.Genability
             {
                 var request = await Client.GetAsync<Response<TariffHistory>>(url);
                 return request;
-            }catch(Exception e)
+            }catch(Exception)
             {
                 return null;
             }

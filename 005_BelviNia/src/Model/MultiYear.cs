@@ -233,7 +233,6 @@ namespace BelviNia.Model
             var numberOfYears = cloned.SimulationParameters.Economics.CompleteYears;
             // The same cloned problem instance is repeated, so all years share identical inputs.
             var clones = Enumerable.Repeat(cloned, numberOfYears).ToList();
-            var summaries = Enumerable.Repeat(optimizationCase.ResultSummary, numberOfYears).ToList();
             
             // combine single year results, same summary is repeated for each year
             var cs = new List<OptimizationCase> {optimizationCase};

@@ -318,7 +318,7 @@ namespace BelviNia.Model.Loads
                 return;
             }
 
-            List<float> afScale = null;
+            List<float> afScale;
 
             if (peak == Load.PeakMonth.January)
             {

@@ -101,7 +101,7 @@ namespace BelviNia.Utils.Ported
             // check whether the data is increasing
             bool increasing = data.Last() > data.First();
 
-            int mid = 0;
+            int mid;
             low = 0;
             high = data.Count - 1;
 

@@ -203,9 +203,9 @@ namespace BelviNia.Utils.Ported
                     max = max / 2.0m;
                 }
             }
-            decimal majorDivision = 0.0m, minorDivision = 0.0m;
-            MathFunctions.DetermineDivisions(min, max, out majorDivision, out minorDivision, divisions);
-            decimal extremaMin = 0.0m, extremaMax = 0.0m;
+            decimal majorDivision;
+            MathFunctions.DetermineDivisions(min, max, out majorDivision, out _, divisions);
+            decimal extremaMin, extremaMax;
             if (min >= 0.0m)
             {
                 // For min ≥ 0 the cast floors min to a multiple of the division: 13 with a
@@ -230,7 +230,7 @@ namespace BelviNia.Utils.Ported
             }
             // The widened range can yield a different major division, so both ends are snapped
             // again to the new grid.
-            MathFunctions.DetermineDivisions(extremaMin, extremaMax, out majorDivision, out minorDivision, divisions);
+            MathFunctions.DetermineDivisions(extremaMin, extremaMax, out majorDivision, out _, divisions);
             if (MathFunctions.IsMultiple(extremaMin, majorDivision))
             {
                 cleverMin = extremaMin;
@@ -272,8 +272,8 @@ namespace BelviNia.Utils.Ported
         /// <remarks>This function is used for the DetermineCleverExtrema function.</remarks>
         public static void DetermineCleverExtremaLogarithmic(decimal min, decimal max, out decimal cleverMin, out decimal cleverMax)
         {
-            int logFactorMin = 0;
-            int logFactorMax = 0;
+            int logFactorMin;
+            int logFactorMax;
             // The logarithm is undefined for min ≤ 0, so that case uses decade 0 (cleverMin 1).
             // For min between 0 and 10 one decade below is taken: 5 gives log 0.69, then 0 - 1 =
             // -1, so cleverMin is 0.1.
@@ -332,7 +332,7 @@ namespace BelviNia.Utils.Ported
         public static int DetermineBins(decimal min, decimal max, int minimumBins, int maximumBins)
         {
             // Determine major division (equal to gridline divisions). 
-            decimal majorDivision = 0.0m, minorDivision = 0.0m;
+            decimal majorDivision, minorDivision;
             // The bin count comes from the minor division. Example: 0..100 gives a major division
             // of 20 and a minor division of 10, so 10 bins.
             MathFunctions.DetermineDivisions(min, max, out majorDivision, out minorDivision);
@@ -444,8 +444,8 @@ namespace BelviNia.Utils.Ported
             decimal adjMinorDiv = 100M * totalDist / divisionDist;
             decimal majorDiv1 = adjMinorDiv / 50.0M;
             decimal majorDiv2 = adjMinorDiv / 40.0M;
-            decimal majorDiv3 = 10.0M;
-            decimal minorDiv3 = 10.0M;
+            decimal majorDiv3;
+            decimal minorDiv3;
             // When both ends are multiples of 40, a majorDiv2 of exactly 30, 40, 60 or 80 percent
             // is used as is.
             if ((IsMultiple(min, 40.0M)) && (IsMultiple(max, 40.0M)))
@@ -593,7 +593,7 @@ namespace BelviNia.Utils.Ported
             decimal epsi = 0.00001m;
             if (n > 1)
             {
-                int jj = 0, j2 = 0;
+                int jj, j2;
                 ArrayFunctions.Search(xs, x, out jj, out j2);
                 // Nearly equal x values would divide by a tiny gap, so their y values are averaged
                 // instead.
@@ -645,7 +645,7 @@ namespace BelviNia.Utils.Ported
             decimal epsi = 0.00001m;
             if (n > 1)
             {
-                int jj = 0, j2 = 0;
+                int jj, j2;
                 ArrayFunctions.Search(xs, x, out jj, out j2);
                 // Integer x values closer than epsi are equal, so this branch applies only when
                 // the two bracket x values coincide.

@@ -104,7 +104,7 @@ namespace BelviNia.Utils.Ported
                              List<Decimal> binFrequency, List<int> binOccurrences,
                              decimal requestedBinSize = -1.0M)
         {
-            decimal cleverMin = 0.0m, cleverEpsilon = 0.0m; int cleverBins = 0;
+            decimal cleverMin, cleverEpsilon; int cleverBins;
 
             //First determine the number of bins.
             TimeSeriesFunctions.DetermineCleverBinArrangement(data, minBins, maxBins,
@@ -249,7 +249,7 @@ namespace BelviNia.Utils.Ported
                                                                  decimal requestedBinSize,
                                                                  List<Decimal> binEndpoints)
         {
-            decimal cleverMin = 0.0m, cleverEpsilon = 0.0m; int cleverBins = 0;
+            decimal cleverMin, cleverEpsilon; int cleverBins;
             TimeSeriesFunctions.DetermineCleverBinArrangement(minValue, maxValue, minBins, maxBins,
                                                                       requestedBinSize,
                                                                       out cleverMin, out cleverEpsilon, out cleverBins);

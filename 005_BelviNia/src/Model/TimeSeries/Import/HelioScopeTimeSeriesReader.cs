@@ -21,8 +21,7 @@ namespace BelviNia.Model.TimeSeries.Import
                 if (reader.Read()) reader.ReadHeader();
                 while (reader.Read())
                 {
-                    var value = default(Decimal);
-                    Decimal.TryParse(reader.GetField<String>("grid_power"), out value);
+                    Decimal.TryParse(reader.GetField<String>("grid_power"), out var value);
                     // Divides by 1000 to turn watts into kilowatts, for example 2500 W becomes 2.5
                     // kW.
                     result.Add(value / 1000); // convert from W to kW
