@@ -23,8 +23,7 @@ namespace BelviNia.Genability
         public async Task<HelloRequest> HelloWorld()
         {
             var url = $"rest/echo/hello";
-            var hello = await Client.GetAsync<HelloRequest>(url);
-            return hello;
+            return await Client.GetAsync<HelloRequest>(url);
         }
 
         /// <summary>
@@ -63,8 +62,7 @@ namespace BelviNia.Genability
         public async Task<TimeOfUseSingleRequest> RetrieveTimeOfUse(int timeOfUseId)
         {
             var url = $"/rest/public/timeofuses/{timeOfUseId}";
-            var results = await Client.GetAsync<TimeOfUseSingleRequest>(url);
-            return results;
+            return await Client.GetAsync<TimeOfUseSingleRequest>(url);
         }
 
         /// <summary>
@@ -448,29 +446,25 @@ namespace BelviNia.Genability
         {
             var url = $"/rest/v1/accounts" +
                             "?fields=ext";
-            var response = await Client.GetAsync<AccountRequest>(url);
-            return response;
+            return await Client.GetAsync<AccountRequest>(url);
         }
 
         public async Task<AccountRequest> CreateAccount(GenabilityAccount account)
         {
             var url = $"/rest/v1/accounts";
-            var response = await Client.PostAsync<AccountRequest>(url, account);
-            return response;
+            return await Client.PostAsync<AccountRequest>(url, account);
         }
 
         public async Task<GenabilityAccount> UpdateAccount(GenabilityAccount genabilityAccount)
         {
             var url = $"/rest/v1/accounts?fields=ext";
-            var response = await Client.PutAsync<GenabilityAccount>(url, genabilityAccount);
-            return response;
+            return await Client.PutAsync<GenabilityAccount>(url, genabilityAccount);
         }
 
         public async Task<GenabilityAccount> GetAccountByProviderId(string providerAccountId)
         {
             var url = $"/rest/v1/accounts/pid/" + providerAccountId + "?fields=ext";
-            var response = await Client.GetAsync<GenabilityAccount>(url);
-            return response;
+            return await Client.GetAsync<GenabilityAccount>(url);
         }
 
         public async Task<UsageProfileResponse> GetUsageProfiles(string accountId)
@@ -479,8 +473,7 @@ namespace BelviNia.Genability
 
             try
             {
-                var response = await Client.GetAsync<UsageProfileResponse>(url);
-                return response;
+                return await Client.GetAsync<UsageProfileResponse>(url);
             }
             catch (Exception e)
             {
@@ -530,8 +523,7 @@ namespace BelviNia.Genability
             var url = $"/rest/v1/profiles";
             try
             {
-                var response = await Client.PostAsync<UsageProfileRequest>(url, sp);
-                return response;
+                return await Client.PostAsync<UsageProfileRequest>(url, sp);
             }
             catch (Exception e)
             {
@@ -545,8 +537,7 @@ namespace BelviNia.Genability
             var url = $"/rest/v1/profiles";
             try
             {
-                var response = await Client.PutAsync<UsageProfileRequest>(url, sp);
-                return response;
+                return await Client.PutAsync<UsageProfileRequest>(url, sp);
             }
             catch (Exception e)
             {
@@ -580,8 +571,7 @@ namespace BelviNia.Genability
             var url = "/rest/public/calendars" +
                       $"?lseId={lseId}" +
                       "&calendarType=HOLIDAY";
-            var results = await Client.GetAsync<CalendarIdRequest>(url);
-            return results;
+            return await Client.GetAsync<CalendarIdRequest>(url);
         }
 
         public async Task<CalendarRequest> GetCalendarFromCalendarId(int calendarId, int year)
@@ -597,8 +587,7 @@ namespace BelviNia.Genability
                        $"&fromDateTime=" + url +
                        $"&toDateTime=" + url1;
 
-            var results = await Client.GetAsync<CalendarRequest>(url2);
-            return results;
+            return await Client.GetAsync<CalendarRequest>(url2);
         }
 
         /// <summary>
@@ -612,8 +601,7 @@ namespace BelviNia.Genability
                       $"?lseId={lseId}" +
                     "&fields=ext";
 
-            var results = await Client.GetAsync<SeasonRequest>(url);
-            return results;
+            return await Client.GetAsync<SeasonRequest>(url);
         }
 
         /// <summary>
@@ -626,8 +614,7 @@ namespace BelviNia.Genability
             // Solar calculations are always posted under this fixed account id.
             var accountId = "00000000-0000-0000-0000-000000000000";
             var url = "rest/v1/accounts/" + accountId + "/calculate/";
-            var response = await Client.PostAsync<CalculationRequest>(url, parameters);
-            return response;
+            return await Client.PostAsync<CalculationRequest>(url, parameters);
 
         }
 
@@ -642,8 +629,7 @@ namespace BelviNia.Genability
 
             try
             {
-                var results = await Client.PostAsync<CalculationRequest>(url, parameters);
-                return results;
+                return await Client.PostAsync<CalculationRequest>(url, parameters);
             }
             catch (Exception e)
             {
@@ -684,8 +670,7 @@ namespace BelviNia.Genability
             if (demand.HasValue) url += $"&demand={demand}";
 
 
-            var results = await Client.GetAsync<Response<Tariff>>(url);
-            return results;
+            return await Client.GetAsync<Response<Tariff>>(url);
         }
 
         public async Task<Response<Tariff>> GetTariffsByLseFromDate(long lseId, DateTime fromDateTime, int pageStart = 0, int pageCount = 25, bool includeProperties = false)
@@ -705,8 +690,7 @@ namespace BelviNia.Genability
 
             try
             {
-                var results = await Client.GetAsync<Response<Tariff>>(url);
-                return results;
+                return await Client.GetAsync<Response<Tariff>>(url);
             }
             catch (Exception)
             {
@@ -760,8 +744,7 @@ namespace BelviNia.Genability
 
             try
             {
-                var results = await Client.GetAsync<Response<Tariff>>(url);
-                return results;
+                return await Client.GetAsync<Response<Tariff>>(url);
             }
             catch (Exception)
             {
@@ -791,8 +774,7 @@ namespace BelviNia.Genability
         public async Task<LseRequest> GetLse(int lseId)
         {
             var url = $"/rest/public/lses/{lseId}";
-            var response = await Client.GetAsync<LseRequest>(url);
-            return response;
+            return await Client.GetAsync<LseRequest>(url);
         }
 
         /// <summary>
@@ -806,8 +788,7 @@ namespace BelviNia.Genability
                       $"&pageStart={pageStart}" +
                       $"&pageCount={pageCount}";
 
-            var response = await Client.GetAsync<Response<Lse>>(url);
-            return response;
+            return await Client.GetAsync<Response<Lse>>(url);
         }
 
         public async Task<Response<Tariff>> GetShortTariffs (int masterTariffId, int pageStart = 0, int pageCount = 200)
@@ -816,8 +797,7 @@ namespace BelviNia.Genability
                       $"&pageStart={pageStart}" +
                       $"&pageCount={pageCount}";
 
-            var response = await Client.GetAsync<Response<Tariff>>(url);
-            return response;
+            return await Client.GetAsync<Response<Tariff>>(url);
 
         }
 
@@ -832,8 +812,7 @@ namespace BelviNia.Genability
 
             try
             {
-                var request = await Client.GetAsync<Response<TariffHistory>>(url);
-                return request;
+                return await Client.GetAsync<Response<TariffHistory>>(url);
             }catch(Exception)
             {
                 return null;

@@ -195,8 +195,7 @@ namespace BelviNia.Model
 			}
 			// A read counts as successful whenever a problem came back, even if results or the
 			// calculated problem are null.
-			var openSuccess = problem != null;
-			return openSuccess;
+			return problem != null;
 		}
 
 

@@ -170,8 +170,7 @@ namespace BelviNia.Model
             if (Disabled) return Enumerable.Empty<string>();
             if (_errors == null || propertyName == null || !_errors.ContainsKey(propertyName))
                 return Enumerable.Empty<string>();
-            var result = _errors[propertyName];
-            return result;
+            return _errors[propertyName];
         }
 
         /// <summary>

@@ -62,8 +62,7 @@ namespace BelviNia.Model.Results
             // The block index maps to a timestamp from January 1 of the given year, e.g. 60 minute
             // steps and index 25 give 1/2 01:00.
             var ts = (new DateTime(_year, 1, 1, 0, 0, 0)).AddMinutes(_timestepSizeMinutes * i);
-            var output = $"------- {ts:M/d HH:mm} -------\n{_log[i]}\n";
-            return output;
+            return $"------- {ts:M/d HH:mm} -------\n{_log[i]}\n";
         }
 
         public void ExportLog(DispatchLogExportContext context, CancellationToken ct, IProgress<int> p)

@@ -537,8 +537,7 @@ namespace BelviNia.Model.RevenueStreams.Capacity
         private static int GetScheduleIndex(DateTime day)
         {
             var isWeekend = day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday;
-            var index = 2 * (day.Month - 1) + (isWeekend ? 1 : 0);
-            return index;
+            return 2 * (day.Month - 1) + (isWeekend ? 1 : 0);
         }
 
 
