@@ -76,7 +76,7 @@ namespace BelviNia.Model.Loads
 
                 // 288 zeros matching the month*24+hour layout. Recalculate is not called here, so
                 // TimeSeries stays null until a setter triggers it.
-                for(int i = 0; i < 12 * 24; i++)
+                for(int i = 0; i < MonthsPerYear * HoursPerDay; i++)
                 {
                     _typicalLoadsForWeekdays.Add(0);
                     _typicalLoadsForWeekends.Add(0);
@@ -122,12 +122,12 @@ namespace BelviNia.Model.Loads
             _dailyNoise = 10;
             _timestepNoise = 20;
 
-            for (int i = 0; i < 24 * 12; i++)
+            for (int i = 0; i < HoursPerDay * MonthsPerYear; i++)
             {
                 // dailyProfile needs at least 24 entries. The same day is repeated for every month
                 // and for both day types.
-                TypicalLoadForWeekdays.Add((float)dailyProfile[i % 24]);
-                TypicalLoadForWeekends.Add((float)dailyProfile[i % 24]);
+                TypicalLoadForWeekdays.Add((float)dailyProfile[i % HoursPerDay]);
+                TypicalLoadForWeekends.Add((float)dailyProfile[i % HoursPerDay]);
             }
             _timestepsPerHour = 60 / minutesPerTimestep;
             _timestepsPerDay = HoursPerDay * _timestepsPerHour;
@@ -295,8 +295,8 @@ namespace BelviNia.Model.Loads
                     fWeekendAvg += TypicalLoadForWeekends[i * HoursPerDay + j];
                 }
 
-                fWeekdayAvg /= 24;
-                fWeekendAvg /= 24;
+                fWeekdayAvg /= HoursPerDay;
+                fWeekendAvg /= HoursPerDay;
 
                 // Average daily energy weighting 5 weekdays and 2 weekend days per week, taken
                 // from the typical profiles rather than the noisy series. Example: weekday mean 10
@@ -330,12 +330,12 @@ namespace BelviNia.Model.Loads
             }
             
             // Only the typical profiles are scaled. TimeSeries is not rebuilt here.
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < MonthsPerYear; i++)
             {
-                for (int j = 0; j < 24; j++)
+                for (int j = 0; j < HoursPerDay; j++)
                 {
-                    TypicalLoadForWeekdays[i * 24 + j] *= afScale[i];
-                    TypicalLoadForWeekends[i * 24 + j] *= afScale[i];
+                    TypicalLoadForWeekdays[i * HoursPerDay + j] *= afScale[i];
+                    TypicalLoadForWeekends[i * HoursPerDay + j] *= afScale[i];
                 }
             }
         }
@@ -366,7 +366,7 @@ namespace BelviNia.Model.Loads
                         {
                             // Integer division maps a sub-hourly step to its hour; e.g. with 4
                             // steps per hour, step 37 reads hour 9.
-                            temp_list[time_step_count++] = TypicalLoadForWeekends[month * 24 + day_time_steps / _timestepsPerHour];
+                            temp_list[time_step_count++] = TypicalLoadForWeekends[month * HoursPerDay + day_time_steps / _timestepsPerHour];
                         }
                     }
                     else
@@ -374,7 +374,7 @@ namespace BelviNia.Model.Loads
                         //weekday
                         for (int day_time_steps = 0; day_time_steps < _timestepsPerDay; day_time_steps++)
                         {
-                            temp_list[time_step_count++] = TypicalLoadForWeekdays[month * 24 + day_time_steps / _timestepsPerHour];
+                            temp_list[time_step_count++] = TypicalLoadForWeekdays[month * HoursPerDay + day_time_steps / _timestepsPerHour];
                         }
                     }
                 }

@@ -1174,7 +1174,7 @@ namespace BelviNia.Model.Results
 					case MaintenanceItem.IntervalType.Time:
 						// Frequency is in hours, so dividing by 8760 turns it into years per
 						// interval.
-						lifetimes = Enumerable.Repeat(item.Frequency / 8760, N).ToList();
+						lifetimes = Enumerable.Repeat(item.Frequency / Constants.HoursPerYear, N).ToList();
 						break;
 					case MaintenanceItem.IntervalType.Operating:
 						// A year with no operating hours gets a huge interval, so no maintenance

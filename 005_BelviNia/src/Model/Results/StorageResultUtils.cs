@@ -79,10 +79,10 @@ namespace BelviNia.Model.Results
             var result = new StorageResult
             {
                 Status = status,
-                NameplateCapacity = (double)((storage.Model.NominalCapacityKwh / 1000) *
+                NameplateCapacity = (double)((storage.Model.NominalCapacityKwh / kiloto1) *
                                              number),
                 NameplatePower = storage.Model.ApplyMaximumDischargeCurrent
-                    ? (double?)(storage.Model.MaximumDischargePower / 1000 * number)
+                    ? (double?)(storage.Model.MaximumDischargePower / kiloto1 * number)
                     : null,
                 CapitalCost = (double)results.ResultModels[0].CostBreakdown.Storage[0].CapitalCost.Value,
                 AugmentationLimit = (double)storage.AugmentationDegradationLimitSensitivity[0],
@@ -229,9 +229,9 @@ namespace BelviNia.Model.Results
             var storageResultItem = new StorageResult.Item
             {
                 Year = year,
-                Maximum = (double)maximumNominalCapacityOfYear / 1000,
-                Minimum = (double)minimumNominalCapacityOfYear / 1000,
-                Augmentation = (double)augmentation / 1000,
+                Maximum = (double)maximumNominalCapacityOfYear / kiloto1,
+                Minimum = (double)minimumNominalCapacityOfYear / kiloto1,
+                Augmentation = (double)augmentation / kiloto1,
                 AugmentationFraction = (double)augmentationFraction,
                 AugmentationCost = (double)augmentationCost,
                 AugmentationTotalCost = (double)augmentationTotalCost,
@@ -366,9 +366,9 @@ namespace BelviNia.Model.Results
             var storageResultItem = new StorageResult.Item
             {
                 Year = year,
-                Maximum = (double)maximumNominalCapacityOfYear / 1000,
-                Minimum = (double)minimumNominalCapacityOfYear / 1000,
-                Augmentation = (double)augmentation / 1000,
+                Maximum = (double)maximumNominalCapacityOfYear / kiloto1,
+                Minimum = (double)minimumNominalCapacityOfYear / kiloto1,
+                Augmentation = (double)augmentation / kiloto1,
                 AugmentationFraction = (double)augmentationFraction,
                 AugmentationCost = (double)augmentationCost,
                 AugmentationTotalCost = (double)augmentationTotalCost,

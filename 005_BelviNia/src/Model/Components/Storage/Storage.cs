@@ -373,7 +373,7 @@ namespace BelviNia.Model.Components.Storage
                 storage.Maintenance.MaintenanceItems.Add(new MaintenanceItem
                 {
                     Procedure = "Cell stack replacement",
-                    Frequency = battery.CellStackLifetime * 8760,
+                    Frequency = battery.CellStackLifetime * Constants.HoursPerYear,
                     IntervalKind = MaintenanceItem.IntervalType.WallClock,
                     Cost = c,
                     MarginalCost = b,
