@@ -581,28 +581,28 @@ namespace BelviNia.Model
                 // Every fuel used by a generator, boiler or reformer must end up in the output.
                 // Fuels missing from the list are appended, matched by description against the
                 // fuel name. This also brings back a biofuel that one of these components uses.
-                var temp = new List<homermlFuel>();
+                var allFuels = new List<homermlFuel>();
                 if (result.fuel != null)
-                    temp.AddRange(result.fuel);
+                    allFuels.AddRange(result.fuel);
                 foreach (var g in Generators)
                 {
-                    if (g.FuelResource != null && temp.All(x => x.fuel_properties.description != g.FuelResource.Name))
+                    if (g.FuelResource != null && allFuels.All(x => x.fuel_properties.description != g.FuelResource.Name))
                     {
-                        temp.Add(Brinotia2XmlWriter.Sync(g.FuelResource));
+                        allFuels.Add(Brinotia2XmlWriter.Sync(g.FuelResource));
                     }
                 }
                 // Do same for Boiler if it exists
-                if ((Boiler != null) && temp.All(x => x.fuel_properties.description != Boiler.FuelResource.Name))
+                if ((Boiler != null) && allFuels.All(x => x.fuel_properties.description != Boiler.FuelResource.Name))
                 {
-                    temp.Add(Brinotia2XmlWriter.Sync(Boiler.FuelResource));
+                    allFuels.Add(Brinotia2XmlWriter.Sync(Boiler.FuelResource));
                 }
                 // ... and for Reformer
-                if ((Reformer != null) && temp.All(x => x.fuel_properties.description != Reformer.FuelResource.Name))
+                if ((Reformer != null) && allFuels.All(x => x.fuel_properties.description != Reformer.FuelResource.Name))
                 {
-                    temp.Add(Brinotia2XmlWriter.Sync(Reformer.FuelResource));
+                    allFuels.Add(Brinotia2XmlWriter.Sync(Reformer.FuelResource));
                 }
                 // The fuel array is always assigned here, and it is empty when no fuels apply.
-                result.fuel = temp.ToArray();
+                result.fuel = allFuels.ToArray();
 
 
                 var loads = new List<homerml_load>();
@@ -749,12 +749,12 @@ namespace BelviNia.Model
                 {
                     // Only resource adequacy markets are written. Other capacity market types are
                     // left out, and the array can end up empty.
-                    var temp1 = CapacityMarkets.Where(cm => cm is ResourceAdequacy).Cast<ResourceAdequacy>().ToList();
-                    result.resource_adequacy = new homermlResourceAdequacy[temp1.Count];
-                    for (var i = 0; i < temp1.Count; ++i)
+                    var resourceAdequacyMarkets = CapacityMarkets.Where(cm => cm is ResourceAdequacy).Cast<ResourceAdequacy>().ToList();
+                    result.resource_adequacy = new homermlResourceAdequacy[resourceAdequacyMarkets.Count];
+                    for (var i = 0; i < resourceAdequacyMarkets.Count; ++i)
                     {
-                        var fn = temp1[i].TimeSeriesFileName + $"_{i}";
-                        result.resource_adequacy[i] = Brinotia2XmlWriter.Sync(temp1[i], context.TimeSeriesFileNames.GetOrDefault(fn), context);
+                        var fn = resourceAdequacyMarkets[i].TimeSeriesFileName + $"_{i}";
+                        result.resource_adequacy[i] = Brinotia2XmlWriter.Sync(resourceAdequacyMarkets[i], context.TimeSeriesFileNames.GetOrDefault(fn), context);
                     }
                 }
 

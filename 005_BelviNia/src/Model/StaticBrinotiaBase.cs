@@ -38,18 +38,18 @@ namespace BelviNia.Model
                     {
                         // Example: "C:\X\brinotia.exe" becomes "C:\X\brinotia_avx2.exe" in the same
                         // folder.
-                        var temp = Path.GetDirectoryName(_engine) + @"\" + Path.GetFileNameWithoutExtension(_engine) + "_avx2.exe";
+                        var avx2Engine = Path.GetDirectoryName(_engine) + @"\" + Path.GetFileNameWithoutExtension(_engine) + "_avx2.exe";
                         System.Diagnostics.Trace.WriteLine("Engine: AVX2");
-                        if (File.Exists(temp))
-                            return temp;
+                        if (File.Exists(avx2Engine))
+                            return avx2Engine;
                         return _engine;
                     }
                     if (InstructionSet.AVX)
                     {
-                        var temp = Path.GetDirectoryName(_engine) + @"\" + Path.GetFileNameWithoutExtension(_engine) + "_avx.exe";
+                        var avxEngine = Path.GetDirectoryName(_engine) + @"\" + Path.GetFileNameWithoutExtension(_engine) + "_avx.exe";
                         System.Diagnostics.Trace.WriteLine("Engine: AVX");
-                        if (File.Exists(temp))
-                            return temp;
+                        if (File.Exists(avxEngine))
+                            return avxEngine;
                         return _engine;
                     }
                    

@@ -86,9 +86,9 @@ namespace BelviNia.Model
             if (Items is List<T>)
             {
                 var list = (List<T>) Items;
-                var tmp = list.Distinct().ToList();
+                var distinct = list.Distinct().ToList();
                 list.Clear();
-                list.AddRange(tmp);
+                list.AddRange(distinct);
             }
             else
             {

@@ -56,15 +56,15 @@ namespace BelviNia.Utils
                 double delta = 23.45 * Math.Sin(2 * Math.PI * (284 + N) / 365);
 
                 // Sunshine duration
-                double tmp = -Math.Tan(ToRadians(latitude)) * Math.Tan(ToRadians(delta));
+                double cosWs = -Math.Tan(ToRadians(latitude)) * Math.Tan(ToRadians(delta));
                 // Above 1 the sun never rises that day; such days add nothing yet still count
                 // in the divisor. Below -1 the sun never sets, so the whole day counts.
-                if (tmp > 1.0)
+                if (cosWs > 1.0)
                     continue;
-                if (tmp < -1.0)
-                    tmp = -1.0;
+                if (cosWs < -1.0)
+                    cosWs = -1.0;
 
-                double ws = Math.Acos(tmp);
+                double ws = Math.Acos(cosWs);
 
                 // Average of daily extraterrestrial horizontal radiation (on the surface 
                 // perpendicular to the refraction vector)

@@ -344,7 +344,7 @@ namespace BelviNia.Model.Loads
         {
             // Sized for 365 days. It is always filled exactly because the leap day is skipped
             // below.
-            IList<float> temp_list = new float[_timestepsPerYear];
+            IList<float> time_series = new float[_timestepsPerYear];
             int time_step_count = 0;
 
             for (int month = 0; month < MonthsPerYear; month++)
@@ -366,7 +366,7 @@ namespace BelviNia.Model.Loads
                         {
                             // Integer division maps a sub-hourly step to its hour; e.g. with 4
                             // steps per hour, step 37 reads hour 9.
-                            temp_list[time_step_count++] = TypicalLoadForWeekends[month * HoursPerDay + day_time_steps / _timestepsPerHour];
+                            time_series[time_step_count++] = TypicalLoadForWeekends[month * HoursPerDay + day_time_steps / _timestepsPerHour];
                         }
                     }
                     else
@@ -374,7 +374,7 @@ namespace BelviNia.Model.Loads
                         //weekday
                         for (int day_time_steps = 0; day_time_steps < _timestepsPerDay; day_time_steps++)
                         {
-                            temp_list[time_step_count++] = TypicalLoadForWeekdays[month * HoursPerDay + day_time_steps / _timestepsPerHour];
+                            time_series[time_step_count++] = TypicalLoadForWeekdays[month * HoursPerDay + day_time_steps / _timestepsPerHour];
                         }
                     }
                 }
@@ -382,7 +382,7 @@ namespace BelviNia.Model.Loads
 
             // The noise restarts from the same seed each time, so identical inputs produce an
             // identical series.
-            Noise.AddNoiseToTimeSeries(temp_list, _timestepsPerDay, (float)DailyNoise, (float)TimestepNoise);
+            Noise.AddNoiseToTimeSeries(time_series, _timestepsPerDay, (float)DailyNoise, (float)TimestepNoise);
 
             bool changed = false;
 
@@ -390,18 +390,18 @@ namespace BelviNia.Model.Loads
             {
                 changed = true;
             }
-            else if (_timeSeries.Count != temp_list.Count)
+            else if (_timeSeries.Count != time_series.Count)
             {
                 changed = true;
             }
             else
             {
                 // Element-wise comparison, so an unchanged result raises no change event.
-                changed = temp_list.Where((t, i) => _timeSeries[i] != t).Any();
+                changed = time_series.Where((t, i) => _timeSeries[i] != t).Any();
             }
 
             // Replaced with a new collection even when the values are unchanged.
-            _timeSeries = new ObservableCollection<float>(temp_list);
+            _timeSeries = new ObservableCollection<float>(time_series);
 
             if (changed)
             {

@@ -71,10 +71,10 @@ namespace BelviNia.Model.Results
                 return interestRate;
             }
 
-            var temp = (decimal)Math.Pow(1 + (double)interestRate, (double)t);
+            var compoundFactor = (decimal)Math.Pow(1 + (double)interestRate, (double)t);
 
-            // Example: i = 0.05, t = 10 gives temp about 1.629 and a factor of about 0.1295.
-            return interestRate * temp / (temp - 1);
+            // Example: i = 0.05, t = 10 gives compoundFactor about 1.629 and a factor of about 0.1295.
+            return interestRate * compoundFactor / (compoundFactor - 1);
         }
 
         public static decimal CalculateCapitalRecoveryFactor(SolviVelblem problem)

@@ -56,17 +56,17 @@ namespace BelviNia.Model.Results
 
                         // Column 1 is a count of demand limits, not a limit itself; it decides how
                         // many of the following columns are read as limits.
-                        var limit2 = csv.GetField<decimal>(1);
+                        var limitCount = csv.GetField<decimal>(1);
                         var fieldIndex = 2;
                         peakshavingLogEntry.DemandLimit1 = csv.GetField<decimal>(fieldIndex++);
                         // A second limit column exists only when the count exceeds one; -1 marks
                         // its absence so the next line stores null.
-                        var limit2Val = limit2 > decimal.One ? csv.GetField<double>(fieldIndex++) : -1;
+                        var limit2Val = limitCount > decimal.One ? csv.GetField<double>(fieldIndex++) : -1;
                         peakshavingLogEntry.DemandLimit2 = limit2Val > 0 ? (decimal?) limit2Val : null;
                         peakshavingLogEntry.DemandResponseLimits = new List<decimal>();
                         // Limits beyond the first two are demand-response limits, so a count of 4
                         // reads two of them; counts of 2 or less read none.
-                        for (int i = 0; i < limit2 - 2; i++)
+                        for (int i = 0; i < limitCount - 2; i++)
                         {
                             peakshavingLogEntry.DemandResponseLimits.Add(csv.GetField<decimal>(fieldIndex++));
                         }

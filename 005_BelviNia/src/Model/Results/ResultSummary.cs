@@ -820,16 +820,16 @@ namespace BelviNia.Model.Results
 
             #region Efficiency
 
-            int i2 = 0;
+            int loadIndex = 0;
             foreach (LoadBase loadBase in problem.LoadFancy)
             {
                 // The counter is incremented before use and advances for every load, so the first
                 // load is index 1 and non-electric loads still use up an index.
-                i2++;
+                loadIndex++;
                 if (loadBase is Electric)
                 {
                     Electric electricLoad = (Electric)loadBase;
-                    var efficiencyId = string.Format("{0}[{1}].Efficiency", "LoadFancy", i2);
+                    var efficiencyId = string.Format("{0}[{1}].Efficiency", "LoadFancy", loadIndex);
                     // A non-critical electric load takes Efficiency2, and any other electric load
                     // takes Efficiency1.
                     bool efficiency = electricLoad.NonCritical ? this.Efficiency2 : this.Efficiency1;
