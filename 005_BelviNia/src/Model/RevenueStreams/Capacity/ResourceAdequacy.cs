@@ -537,8 +537,7 @@ namespace BelviNia.Model.RevenueStreams.Capacity
         private static int GetScheduleIndex(DateTime day)
         {
             var isWeekend = day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday;
-            var index = 2 * (day.Month - 1) + (isWeekend ? 1 : 0);
-            return index;
+            return 2 * (day.Month - 1) + (isWeekend ? 1 : 0);
         }
 
 
@@ -781,7 +780,7 @@ namespace BelviNia.Model.RevenueStreams.Capacity
 
                 // The end time is measured in hours after midnight. An end past 24 means the event
                 // runs into the next day.
-                var endTime = (decimal)ra.DateTime.Hour + (decimal)ra.DateTime.Minute / 60 + ra.DurationHours;
+                var endTime = ra.DateTime.Hour + (decimal)ra.DateTime.Minute / 60 + ra.DurationHours;
                 if (endTime > 24)
                 {
                     yield return $"Event: {ra.DateTime:MMM dd yyyy hh:mm} spans midnight";
