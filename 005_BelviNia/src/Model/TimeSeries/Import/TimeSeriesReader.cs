@@ -219,7 +219,7 @@ namespace BelviNia.Model.TimeSeries.Import
 		{
 			bool result = true;
 
-			new StreamReader(filename);
+			StreamReader sr = new StreamReader(filename);
 			var sr2 = new StreamReader(filename);
 			var reader = new CsvParser(sr2, new Configuration { HasHeaderRecord = false });
 			var row1 = reader.Read();
@@ -260,7 +260,7 @@ namespace BelviNia.Model.TimeSeries.Import
 
 		protected static bool IsPVSyst(string filename)
 		{
-			new StreamReader(filename);
+			StreamReader sr = new StreamReader(filename);
 			var sr2 = new StreamReader(filename);
 			var csr = new CsvParser(sr2, new Configuration { HasHeaderRecord = false });
 			var row1 = csr.Read();
