@@ -349,7 +349,6 @@ namespace ObvoMex.Model
 
         public async Task AddExtensionLibraryAsync(Guid id, string path)
         {
-            var libraryName = Path.GetFileName(path);
             var libraryContents = File.ReadAllBytes(path);
             var attachmentId = id.ToString();
             // The extension file is stored under the Guid alone; the file name is not sent.

@@ -58,11 +58,11 @@ namespace SelnoVel.Reporting.Plots
             var isPlusSaturation = true;
 
             // lightness
-            var deltaLightness = 0f;
-            var isPlusLightness = true;
+            float deltaLightness;
+            bool isPlusLightness;
 
             // hue
-            var deltaHue = 0f;
+            float deltaHue;
             var randomHueFactor = 0;
 
             // Thresholds are given in 0..255 units and divided to match the 0..1 scale of
