@@ -130,7 +130,7 @@ namespace Wizards
             var observableCollection = problem.LoadFancy;
 
 
-            var load = new Electric((ITimeSeriesLoadData)new Synthetic(DefaultProfile.ToString(), PeakMonth, 60, problem.SimulationParameters.SystemControl.Year, true))
+            var load = new Electric(new Synthetic(DefaultProfile.ToString(), PeakMonth, 60, problem.SimulationParameters.SystemControl.Year, true))
             {
                 Name = "Electric Load"
             };

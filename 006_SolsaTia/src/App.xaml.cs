@@ -109,10 +109,10 @@ namespace SolsaTia
                 {
                     var message = "Error opening library: " + ex.Message + "\nPlease contact support@vendor.example.";
 
-                    await Dispatcher.CurrentDispatcher.BeginInvoke((Action)(() =>
+                    await Dispatcher.CurrentDispatcher.BeginInvoke(() =>
                     {
                         MessageBox.Show(message);
-                    }));
+                    });
                     throw;
                 }
 

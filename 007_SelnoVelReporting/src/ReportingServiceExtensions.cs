@@ -20,7 +20,7 @@ namespace SelnoVel.Reporting {
             var c = result.CostBreakdown;
             // Order sets the row order of the production table: PV, generators, wind, then the
             // single grid, hydrokinetic, other and utility entries.
-            return ((IEnumerable<ResultCost>)c.Pvs).Concat(c.Generators)
+            return c.Pvs.Concat(c.Generators)
                 .Concat(c.WindTurbines).Concat(c.Grid.Yield())
                 .Concat(c.Hydrokinetic.Yield()).Concat(c.Other.Yield())
                 .Concat(c.Utility.Yield());

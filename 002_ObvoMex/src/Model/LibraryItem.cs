@@ -188,7 +188,7 @@ namespace ObvoMex.Model
     public override IObjectName CloneData()
     {
       // Throws if Data is null.
-      return (IObjectName)Data.Clone();
+      return Data.Clone();
     }
 
     public override void Cache()

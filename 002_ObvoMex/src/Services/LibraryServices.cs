@@ -60,12 +60,12 @@ namespace ObvoMex.Services
         /// <summary>
         /// Form the screens call: reading tariff groups is the stitched flag.
         /// </summary>
-        public Task<IEnumerable<FindTariffsResult>> FindTariffs(string libraryId, string zipcode, bool readTariffGroups) => FindTariffs(libraryId, zipcode, stitched: (bool?)readTariffGroups);
+        public Task<IEnumerable<FindTariffsResult>> FindTariffs(string libraryId, string zipcode, bool readTariffGroups) => FindTariffs(libraryId, zipcode, stitched: readTariffGroups);
 
         /// <summary>
         /// Form the screens call: reading tariff groups is the stitched flag.
         /// </summary>
-        public Task<GenabilityUtilityModel> ReadTariff(string libraryId, int masterTariffId, bool readTariffGroups) => ReadTariff(libraryId, masterTariffId, stitched: (bool?)readTariffGroups);
+        public Task<GenabilityUtilityModel> ReadTariff(string libraryId, int masterTariffId, bool readTariffGroups) => ReadTariff(libraryId, masterTariffId, stitched: readTariffGroups);
 
         public async Task<GenabilityUtilityModel> ReadTariff(string libraryId, int masterTariffId, bool? stitched = null, DateTime? effectiveOn = null)
         {

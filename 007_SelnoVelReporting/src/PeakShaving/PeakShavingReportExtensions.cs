@@ -172,7 +172,7 @@ namespace SelnoVel.Reporting.PeakShaving
             {
                 // This writes no header line, because the text is appended to the end of a
                 // system's peak-day CSV that already has one.
-                tuples.Add(new Tuple<decimal, string, decimal>((decimal) i * 24m / hrsInTimestep, "Baseline", gridPurchases.Values[day * hrsInTimestep + i]));
+                tuples.Add(new Tuple<decimal, string, decimal>(i * 24m / hrsInTimestep, "Baseline", gridPurchases.Values[day * hrsInTimestep + i]));
             }
             
             var sb = new StringBuilder();
@@ -212,24 +212,24 @@ namespace SelnoVel.Reporting.PeakShaving
             for (var i = 0; i < hrsInTimestep; i++)
             {
                 var idx = day * hrsInTimestep + i;
-                tuples.Add(new Tuple<decimal, string, decimal>((decimal) i * 24m / hrsInTimestep, "Grid", gridMax.Values[idx]));
+                tuples.Add(new Tuple<decimal, string, decimal>(i * 24m / hrsInTimestep, "Grid", gridMax.Values[idx]));
                 // PV is length-checked because SumColumns returns an empty list when every PV
                 // column is missing.
                 if (pvTotal != null && pvTotal.Count > idx)
                 {
-                    tuples.Add(new Tuple<decimal, string, decimal>((decimal)i * 24m / hrsInTimestep, "PV", pvTotal[idx]));
+                    tuples.Add(new Tuple<decimal, string, decimal>(i * 24m / hrsInTimestep, "PV", pvTotal[idx]));
                 }
                 if (windTotal != null)
                 {
-                    tuples.Add(new Tuple<decimal, string, decimal>((decimal)i * 24m / hrsInTimestep, "Wind", windTotal[idx]));
+                    tuples.Add(new Tuple<decimal, string, decimal>(i * 24m / hrsInTimestep, "Wind", windTotal[idx]));
                 }
                 if (storageCharge != null)
                 {
-                    tuples.Add(new Tuple<decimal, string, decimal>((decimal) i * 24m / hrsInTimestep, "Soc", storageCharge.Values[idx]));
+                    tuples.Add(new Tuple<decimal, string, decimal>(i * 24m / hrsInTimestep, "Soc", storageCharge.Values[idx]));
                 }
                 if (gnTotal != null)
                 {
-                    tuples.Add(new Tuple<decimal, string, decimal>((decimal) i * 24m / hrsInTimestep, "Gen", gnTotal[idx]));
+                    tuples.Add(new Tuple<decimal, string, decimal>(i * 24m / hrsInTimestep, "Gen", gnTotal[idx]));
                 }
             }
 
@@ -531,12 +531,12 @@ namespace SelnoVel.Reporting.PeakShaving
 
         private static string BuildLoadTable(TimeSeriesLoad load)
         {
-            if (((IMonthlyProfile)load.Data).Weekdays == null)
+            if (load.Data.Weekdays == null)
             {
                 return string.Empty;
             }
             // Zip with 0..23 keeps at most 24 weekday values and pairs each with its hour.
-            var weekdays = (from p in ((IMonthlyProfile)load.Data).Weekdays.Zip(Enumerable.Range(0, 24), (value, hour) => new Tuple<int, float>(hour, value))
+            var weekdays = (from p in load.Data.Weekdays.Zip(Enumerable.Range(0, 24), (value, hour) => new Tuple<int, float>(hour, value))
                             select p).ToList();
 
             var sb = new StringBuilder();

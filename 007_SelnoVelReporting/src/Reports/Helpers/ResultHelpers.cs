@@ -145,11 +145,11 @@ namespace SelnoVel.Reporting.Reports.Helpers
                 WriteLiteralTo(writer, "            ");
                 // The counts are converted to decimal for ValueItem, while BusVoltage is passed as
                 // it stands.
-                WriteTo(writer, ValueItem((decimal)battery.StringSize,                         Properties.Resources.ResultHelpers_cshtml_Battery_String_size));
+                WriteTo(writer, ValueItem(battery.StringSize,                                  Properties.Resources.ResultHelpers_cshtml_Battery_String_size));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, ValueItem((decimal)battery.StringsInParallel,                  Properties.Resources.ResultHelpers_cshtml_Battery_Strings_in_parallel));
+                WriteTo(writer, ValueItem(battery.StringsInParallel,                           Properties.Resources.ResultHelpers_cshtml_Battery_Strings_in_parallel));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, ValueItem((decimal)battery.Batteries,                          Properties.Resources.ResultHelpers_cshtml_Battery_Batteries));
+                WriteTo(writer, ValueItem(battery.Batteries,                                   Properties.Resources.ResultHelpers_cshtml_Battery_Batteries));
                 WriteLiteralTo(writer, "\r\n            ");
                 WriteTo(writer, ValueItem(battery.BusVoltage,                                  Properties.Resources.ResultHelpers_cshtml_Battery_Bus_voltage));
                 WriteLiteralTo(writer, "\r\n        </tbody>\r\n    </table>\r\n");
@@ -162,25 +162,24 @@ namespace SelnoVel.Reporting.Reports.Helpers
                 WriteLiteralTo(writer, "\r\n            ");
                 WriteTo(writer, QuantityItem(battery.UsableNominalCapacity,                        Properties.Resources.ResultHelpers_cshtml_Battery_Usable_nominal_capacity));
                 WriteLiteralTo(writer, "\r\n            ");
-                // The shared storage rows are read through ResultStorage. Both Storage overloads
-                // write this block with the same rows in the same order, so a change here belongs
-                // in both.
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).Autonomy,                    Properties.Resources.ResultHelpers_cshtml_Battery_Autonomy));
+                // Both Storage overloads write this block with the same rows in the same order, so
+                // a change here belongs in both.
+                WriteTo(writer, QuantityItem(battery.Autonomy,                                     Properties.Resources.ResultHelpers_cshtml_Battery_Autonomy));
                 WriteLiteralTo(writer, "\r\n            ");
                 // Cost rows go through the precision variant, unlike the energy rows around them.
-                WriteTo(writer, QuantityItemPrecision(((ResultStorage)battery).BatteryWearCost,    Properties.Resources.ResultHelpers_cshtml_Battery_Battery_wear_cost));
+                WriteTo(writer, QuantityItemPrecision(battery.BatteryWearCost,                     Properties.Resources.ResultHelpers_cshtml_Battery_Battery_wear_cost));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItemPrecision(((ResultStorage)battery).AverageEnergyCost,  Properties.Resources.ResultHelpers_cshtml_Battery_Average_energy_cost));
+                WriteTo(writer, QuantityItemPrecision(battery.AverageEnergyCost,                   Properties.Resources.ResultHelpers_cshtml_Battery_Average_energy_cost));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).EnergyIn,                    Properties.Resources.ResultHelpers_cshtml_Energy_in));
+                WriteTo(writer, QuantityItem(battery.EnergyIn,                                     Properties.Resources.ResultHelpers_cshtml_Energy_in));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).EnergyOut,                   Properties.Resources.ResultHelpers_cshtml_Battery_Energy_out));
+                WriteTo(writer, QuantityItem(battery.EnergyOut,                                    Properties.Resources.ResultHelpers_cshtml_Battery_Energy_out));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).StorageDepletion,            Properties.Resources.ResultHelpers_cshtml_Battery_Storage_depletion));
+                WriteTo(writer, QuantityItem(battery.StorageDepletion,                             Properties.Resources.ResultHelpers_cshtml_Battery_Storage_depletion));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).Losses,                      Properties.Resources.ResultHelpers_cshtml_Battery_Losses));
+                WriteTo(writer, QuantityItem(battery.Losses,                                       Properties.Resources.ResultHelpers_cshtml_Battery_Losses));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).AnnualThroughput,            Properties.Resources.ResultHelpers_cshtml_Battery_Annual_throughput));
+                WriteTo(writer, QuantityItem(battery.AnnualThroughput,                             Properties.Resources.ResultHelpers_cshtml_Battery_Annual_throughput));
                 WriteLiteralTo(writer, "\r\n        </tbody>\r\n    </table>\r\n");
             });
         }
@@ -216,21 +215,21 @@ namespace SelnoVel.Reporting.Reports.Helpers
                 WriteLiteralTo(writer, "            ");
                 // This block mirrors the one in the other Storage overload, minus its two capacity
                 // rows.
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).Autonomy,                    Properties.Resources.ResultHelpers_cshtml_Battery_Autonomy));
+                WriteTo(writer, QuantityItem(battery.Autonomy,                                     Properties.Resources.ResultHelpers_cshtml_Battery_Autonomy));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItemPrecision(((ResultStorage)battery).BatteryWearCost,    Properties.Resources.ResultHelpers_cshtml_Battery_Battery_wear_cost));
+                WriteTo(writer, QuantityItemPrecision(battery.BatteryWearCost,                     Properties.Resources.ResultHelpers_cshtml_Battery_Battery_wear_cost));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItemPrecision(((ResultStorage)battery).AverageEnergyCost,  Properties.Resources.ResultHelpers_cshtml_Battery_Average_energy_cost));
+                WriteTo(writer, QuantityItemPrecision(battery.AverageEnergyCost,                   Properties.Resources.ResultHelpers_cshtml_Battery_Average_energy_cost));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).EnergyIn,                    Properties.Resources.ResultHelpers_cshtml_Energy_in));
+                WriteTo(writer, QuantityItem(battery.EnergyIn,                                     Properties.Resources.ResultHelpers_cshtml_Energy_in));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).EnergyOut,                   Properties.Resources.ResultHelpers_cshtml_Battery_Energy_out));
+                WriteTo(writer, QuantityItem(battery.EnergyOut,                                    Properties.Resources.ResultHelpers_cshtml_Battery_Energy_out));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).StorageDepletion,            Properties.Resources.ResultHelpers_cshtml_Battery_Storage_depletion));
+                WriteTo(writer, QuantityItem(battery.StorageDepletion,                             Properties.Resources.ResultHelpers_cshtml_Battery_Storage_depletion));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).Losses,                      Properties.Resources.ResultHelpers_cshtml_Battery_Losses));
+                WriteTo(writer, QuantityItem(battery.Losses,                                       Properties.Resources.ResultHelpers_cshtml_Battery_Losses));
                 WriteLiteralTo(writer, "\r\n            ");
-                WriteTo(writer, QuantityItem(((ResultStorage)battery).AnnualThroughput,            Properties.Resources.ResultHelpers_cshtml_Battery_Annual_throughput));
+                WriteTo(writer, QuantityItem(battery.AnnualThroughput,                             Properties.Resources.ResultHelpers_cshtml_Battery_Annual_throughput));
                 WriteLiteralTo(writer, "\r\n        </tbody>\r\n    </table>\r\n");
             });
         }
@@ -244,7 +243,7 @@ namespace SelnoVel.Reporting.Reports.Helpers
             {
                 // The battery's Name is passed with the title and axis text. Parameters is
                 // dynamic, so its members are resolved only when the chart is built.
-                WriteTo(writer, DmapChart(Properties.Resources.ResultHelpers_cshtml_BatteryCharts_Battery_State_of_Charge, ((ResultNamedObject)battery).Name, Properties.Resources.ResultHelpers_cshtml_BatteryCharts_State_of_Charge, parameters));
+                WriteTo(writer, DmapChart(Properties.Resources.ResultHelpers_cshtml_BatteryCharts_Battery_State_of_Charge, battery.Name, Properties.Resources.ResultHelpers_cshtml_BatteryCharts_State_of_Charge, parameters));
             });
         }
 

@@ -258,7 +258,7 @@ namespace Telerik.Windows.Controls
         {
             _plotted.Clear();
             var hasCategorical = Series.Any(s => s is CategoricalSeries || s is OhlcSeriesBase);
-            _primaryHorizontal = HorizontalAxis ?? (hasCategorical ? (CartesianAxis)_implicitCategoricalAxis : _implicitHorizontalAxis);
+            _primaryHorizontal = HorizontalAxis ?? (hasCategorical ? _implicitCategoricalAxis : _implicitHorizontalAxis);
             _primaryVertical = VerticalAxis ?? _implicitVerticalAxis;
             foreach (var series in Series)
                 _plotted.Add(new PlottedSeries
@@ -365,11 +365,11 @@ namespace Telerik.Windows.Controls
                 foreach (var other in _plotted.Where(p => p.Series is BarSeries && p.Horizontal == plotted.Horizontal && p.Points.Any(q => Equals(q.X ?? "", category))))
                 {
                     var bar = (BarSeries)other.Series;
-                    object key = bar.CombineMode == ChartSeriesCombineMode.Stack ? Tuple.Create("stack", bar.StackGroupKey) : (object)bar;
+                    object key = bar.CombineMode == ChartSeriesCombineMode.Stack ? Tuple.Create("stack", bar.StackGroupKey) : bar;
                     if (!keys.Contains(key)) keys.Add(key);
                 }
                 var own = (BarSeries)plotted.Series;
-                object ownKey = own.CombineMode == ChartSeriesCombineMode.Stack ? Tuple.Create("stack", own.StackGroupKey) : (object)own;
+                object ownKey = own.CombineMode == ChartSeriesCombineMode.Stack ? Tuple.Create("stack", own.StackGroupKey) : own;
                 result[category] = Tuple.Create(Math.Max(0, keys.IndexOf(ownKey)), Math.Max(1, keys.Count));
             }
             return result;
