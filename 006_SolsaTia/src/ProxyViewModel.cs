@@ -110,8 +110,7 @@ namespace SolsaTia
             // Decryption needs the same entropy bytes used at protect time and the same Windows
             // user. Otherwise Unprotect throws a CryptographicException.
             var plainBytes = ProtectedData.Unprotect(EncryptedPassword, PasswordEntropy, DataProtectionScope.CurrentUser);
-            var plainText = Encoding.UTF8.GetString(plainBytes);
-            return plainText;
+            return Encoding.UTF8.GetString(plainBytes);
         }
 
         public void SetEncryptedPassword(string plaintext)

@@ -105,8 +105,7 @@ namespace ObvoMex.Model
         Trace.TraceInformation("Library: user defaults are not set");
         return null;
       }
-      var ret = JsonConvert.DeserializeObject<Dictionary<string, LibraryDefault>>(serialized);
-      return ret;
+      return JsonConvert.DeserializeObject<Dictionary<string, LibraryDefault>>(serialized);
     }
 
     /// <summary>

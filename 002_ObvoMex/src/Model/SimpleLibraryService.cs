@@ -778,8 +778,7 @@ namespace ObvoMex.Model
 			using (var reader = XmlReader.Create(filename))
 			{
 				var serializer = new DataContractSerializer(importtype);
-				var item = serializer.ReadObject(reader);
-				return item;
+				return serializer.ReadObject(reader);
 			}
 		}
 
@@ -792,8 +791,7 @@ namespace ObvoMex.Model
 					CheckAdditionalContent = true,
 					MissingMemberHandling = MissingMemberHandling.Error
 				});
-				var item = serializer.Deserialize(file, importType);
-				return item;
+				return serializer.Deserialize(file, importType);
 			}
 		}
 		#endregion

@@ -137,7 +137,7 @@ namespace SelnoVel.Reporting.PeakShaving
                         dmap["Load Thermal1_max"] = loadTh.Max().ToString("N2");
                     }
                 }
-                catch (ArithmeticException exception)
+                catch (ArithmeticException)
                 {
                     // Ignore dmap generation for bogus problems
                 }
