@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using BelviNia.Model;
 using BelviNia.Model.Components;
+using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Grids;
 using BelviNia.Model.LoadFancy;
 using BelviNia.Model.Optimization;
@@ -231,7 +232,7 @@ namespace Wizards
 			gen.CostMatrix[0].Replacement = GeneratorCost;
 			// Annual O&M is 2% of capital spread over 8760 hours, giving an hourly rate; e.g. 500
 			// gives 10 per year, about 0.00114 per hour.
-			gen.CostMatrix[0].Operating = GeneratorCost * _omAsFractionOfCapitalCost / 8760;
+			gen.CostMatrix[0].Operating = GeneratorCost * _omAsFractionOfCapitalCost / Constants.HoursPerYear;
 
 			switch (UseGeneratorChoice)
 			{
