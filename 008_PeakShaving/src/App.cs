@@ -50,13 +50,13 @@ public class App : Application
 		StaticHomerBase.ModuleManager.EnableModule(ModuleManager.Module.MicrogridDispatchStrategies);
 		StaticHomerBase.ModuleManager.EnableModule(ModuleManager.Module.HomerGridMeetingOptions);
 		StaticHomerBase.ModuleManager.EnableModule(ModuleManager.Module.OptimizerMaxIterations);
-		string text = AppDomain.CurrentDomain.BaseDirectory;
-		if (!Directory.Exists(Path.Combine(text, "Library")))
+		string installFolder = AppDomain.CurrentDomain.BaseDirectory;
+		if (!Directory.Exists(Path.Combine(installFolder, "Library")))
 		{
-			text = "C:\\Program Files\\Gridworks Software\\HOMER Grid TEST";
+			installFolder = "C:\\Program Files\\Gridworks Software\\HOMER Grid TEST";
 		}
-		StaticHomerBase.Library = Path.Combine(text, "Library");
-		StaticHomerBase.Engine = Path.Combine(text, "homer.exe");
+		StaticHomerBase.Library = Path.Combine(installFolder, "Library");
+		StaticHomerBase.Engine = Path.Combine(installFolder, "homer.exe");
 		List<string> clas = new List<string>(Environment.GetCommandLineArgs());
 		bool noShow = clas.Contains("/RUN") || clas.Contains("/SIMULATION");
 		using (new ProcessLock(StartupLock))
@@ -336,13 +336,13 @@ public class App : Application
 			_crashing = true;
 			if (_win?.DataContext is MainWindowViewModel mainWindowViewModel)
 			{
-				string text = mainWindowViewModel.AutoSaveManager?.FileName;
-				string text2 = "HOMER Grid encountered a problem and has stopped working. Would you like to automatically upload problem diagnosis information to Gridworks Software?";
-				if (text != null)
+				string autoSaveFile = mainWindowViewModel.AutoSaveManager?.FileName;
+				string message = "HOMER Grid encountered a problem and has stopped working. Would you like to automatically upload problem diagnosis information to Gridworks Software?";
+				if (autoSaveFile != null)
 				{
-					text2 = text2 + "\n\nLatest auto - save file:" + text;
+					message = message + "\n\nLatest auto - save file:" + autoSaveFile;
 				}
-				if (MessageBox.Show(text2, "HOMER Stopped Working", MessageBoxButton.YesNo, MessageBoxImage.Hand, MessageBoxResult.None, MessageBoxOptions.DefaultDesktopOnly) == MessageBoxResult.Yes)
+				if (MessageBox.Show(message, "HOMER Stopped Working", MessageBoxButton.YesNo, MessageBoxImage.Hand, MessageBoxResult.None, MessageBoxOptions.DefaultDesktopOnly) == MessageBoxResult.Yes)
 				{
 					mainWindowViewModel.TraceBuffer.Position = 0L;
 					StaticHomerBase.TelemetryClient.TrackException(e.Exception, new Dictionary<string, string>

@@ -736,12 +736,12 @@ namespace ObvoMex.Model
 			{
 				try
 				{
-					var temp = filename.EndsWith("json") ? ReadJson(filename, importtype) : ReadXml(filename, importtype);
+					var parsed = filename.EndsWith("json") ? ReadJson(filename, importtype) : ReadXml(filename, importtype);
 
 					if (importtype == typeof(GenabilityUtilityModel))
 					{
 						var util = LibraryService.Instance.CreateByName<Utility>("Genability");
-						var model = temp as GenabilityUtilityModel;
+						var model = parsed as GenabilityUtilityModel;
 						util.Model = model;
 						util.Name = model.Tariff.TariffName;
 						util.Abbreviation = model.Tariff.TariffCode;
@@ -750,7 +750,7 @@ namespace ObvoMex.Model
 						break;
 					}
 
-					data = (IObjectName)temp;
+					data = (IObjectName)parsed;
 					type = importtype;
 					break;
 				}
