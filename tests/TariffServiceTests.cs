@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The tariff jobs through GenabilityService, against the local stand-in of the tariff API
+    /// The tariff calls of GenabilityService, against the local stand-in of the tariff API
     /// (stubs/Genability) and its made-up tariffs: Sunvale Electric serves ZIP 94086 with the tiered
     /// tariff 5001 and the time-of-use tariff 5002.
     /// </summary>
