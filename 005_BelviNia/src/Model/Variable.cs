@@ -86,9 +86,9 @@ namespace BelviNia.Model
             if (Items is List<T>)
             {
                 var list = (List<T>) Items;
-                var tmp = list.Distinct().ToList();
+                var distinct = list.Distinct().ToList();
                 list.Clear();
-                list.AddRange(tmp);
+                list.AddRange(distinct);
             }
             else
             {
@@ -170,8 +170,7 @@ namespace BelviNia.Model
             if (Disabled) return Enumerable.Empty<string>();
             if (_errors == null || propertyName == null || !_errors.ContainsKey(propertyName))
                 return Enumerable.Empty<string>();
-            var result = _errors[propertyName];
-            return result;
+            return _errors[propertyName];
         }
 
         /// <summary>

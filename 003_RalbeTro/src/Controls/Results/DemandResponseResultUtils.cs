@@ -9,6 +9,7 @@ using BelviNia.Genability.Model.Tariff;
 using BelviNia.Model;
 using BelviNia.Model.Results;
 using BelviNia.Utils;
+using HomerConstants;
 using TimeSeriesColumn = BelviNia.Model.Results.TimeSeriesColumn;
 
 namespace RalbeTro.Controls.Results
@@ -141,7 +142,7 @@ namespace RalbeTro.Controls.Results
         /// Dec 30. The extra -1 puts 00:00 on Jan 1 at hour -1; e.g. Jan 2 01:30 gives 24 + 1 - 1 +
         /// 0.5 = 24.5.
         /// </summary>
-        public static decimal HourOfYear(this DateTime dt, ResultModel result) => (Math.Min((dt.DayOfYear - 1), 364) * 24) + dt.Hour - 1 + ((decimal)dt.Minute / (decimal)60);
+        public static decimal HourOfYear(this DateTime dt, ResultModel result) => (Math.Min((dt.DayOfYear - 1), 364) * Constant.HoursInDay) + dt.Hour - 1 + ((decimal)dt.Minute / 60);
 
         public static List<TimeStepData> CorrectForDst(this IEnumerable<TimeStepData> data, ResultModel result)
         {
@@ -210,10 +211,10 @@ namespace RalbeTro.Controls.Results
             // has no columns.
             var pseudo = timeSeries.Columns.FirstOrDefault().Value;
 
-            var temp = new List<TimeStepData>();
+            var indexedSteps = new List<TimeStepData>();
             for (var i = 0; i < pseudo.TimeSteps.Count; i++)
-                temp.Add(new TimeStepData {Time = pseudo.TimeSteps[i].Time, Value = i});
-            var range = temp.SelectPointsRange(startTime, endTime, result);
+                indexedSteps.Add(new TimeStepData {Time = pseudo.TimeSteps[i].Time, Value = i});
+            var range = indexedSteps.SelectPointsRange(startTime, endTime, result);
 
             // When tsd has a different length from the reference column, it is resampled to that
             // length so every selected index is valid in tsd.

@@ -591,7 +591,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             SaveTimesOfUse(rv);
             CleanupRateBands(rv);
             // Set after SaveTimesOfUse, which creates TimeOfUse if it was null.
-            rv.Rate.TimeOfUse.CalendarId = HasHoliday ? HolidayCalendarId : (int?)null;
+            rv.Rate.TimeOfUse.CalendarId = HasHoliday ? HolidayCalendarId : null;
             rv.ImportedRate = ImportedRate;
         }
 
@@ -610,11 +610,11 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
         private void CleanupRateBands(RateEditResult rv)
         {
             // Genability fails to import ratebands that are not in ascending consumption order
-            List<TariffRateBand> temp = Rate.RateBands.ToList();
+            List<TariffRateBand> rateBands = Rate.RateBands.ToList();
             // Bands with a limit come first in ascending order, and bands with no limit go last.
-            temp.Sort(new RateBandComparer(rb => rb.ConsumptionUpperLimit));
+            rateBands.Sort(new RateBandComparer(rb => rb.ConsumptionUpperLimit));
 
-            rv.Rate.RateBands = new ObservableCollection<TariffRateBand>(temp);
+            rv.Rate.RateBands = new ObservableCollection<TariffRateBand>(rateBands);
             // Explicitly clear the consumption limit on the last band
             rv.Rate.RateBands.Last().ConsumptionUpperLimit = null;
         }
@@ -629,7 +629,7 @@ namespace RalbeTro.Controls.Tariff.TariffBuilder.RateEdit
             foreach (TimeOfUseViewModel tou in TouViewModels)
             {
                 rv.Rate.TimeOfUse.TouPeriods.Add(
-                    tou.ToTimeOfUse(HasHoliday ? HolidayCalendarId : (int?)null));
+                    tou.ToTimeOfUse(HasHoliday ? HolidayCalendarId : null));
             }
         }
 
