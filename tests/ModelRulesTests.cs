@@ -101,6 +101,12 @@ namespace Tests
         }
 
         [Fact]
+        public void AFlywheelWithoutAnOperatingReserveDischargesNothing()
+        {
+            Assert.Equal(0m, new FlywheelEnergyModel().MaximumDischargePower);
+        }
+
+        [Fact]
         public void ImportedLegacyBatteryBecomesAStorage()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

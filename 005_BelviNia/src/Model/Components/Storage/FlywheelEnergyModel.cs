@@ -65,9 +65,9 @@ namespace BelviNia.Model.Components.Storage
             set => Set(ref _operatingReserve, value);
         }
         /// <summary>
-        /// Only the first operating reserve value is used; an empty variable may fail here.
+        /// Only the first operating reserve value is used; an empty variable gives 0.
         /// </summary>
-        public override decimal MaximumDischargePower => OperatingReserve[0];
+        public override decimal MaximumDischargePower => OperatingReserve.FirstOrDefault();
         #endregion
     }
 }
