@@ -10,6 +10,7 @@ using BelviNia.Model.Components.ElectricVehicle;
 using BelviNia.Model.Components.Storage;
 using BelviNia.Model.Optimization;
 using BelviNia.Model.Outages;
+using BelviNia.Model.RevenueStreams;
 using ObvoMex.Model;
 using Xunit;
 
@@ -104,6 +105,20 @@ namespace Tests
         public void AFlywheelWithoutAnOperatingReserveDischargesNothing()
         {
             Assert.Equal(0m, new FlywheelEnergyModel().MaximumDischargePower);
+        }
+
+        [Fact]
+        public void AContractModeReadBackStaysAsSaved()
+        {
+            var serializer = new DataContractSerializer(typeof(ContractedComponentCapacity));
+            using var stream = new MemoryStream();
+            serializer.WriteObject(stream, new ContractedComponentCapacity { ContractMode = ContractMode.Optimize });
+            stream.Position = 0;
+
+            var read = (ContractedComponentCapacity)serializer.ReadObject(stream);
+
+            Assert.Equal(ContractMode.Optimize, read.ContractMode);
+            Assert.True(read.HasErrors);
         }
 
         [Fact]

@@ -61,7 +61,7 @@ namespace BelviNia.Model.RevenueStreams
 			// The old flat percent seeds the sensitivity variable before it is reset to 0, so this
 			// order must not change.
 			ContractedPercentSensitivity = VariableHelper.Initialize(ContractedPercentSensitivity, ContractedPercent);
-			ContractMode = ContractMode.SpecifiedPercent;
+			ContractMode = _contractMode;
 			ContractedPercent = 0;
 		}
 	}
