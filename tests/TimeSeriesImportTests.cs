@@ -37,6 +37,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ABlankValueBeforeTheNewYearCountsTowardsItsStart()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            try
+            {
+                File.WriteAllText(file, "date,load\n2006-12-31 23:00,\n2007-01-01 00:00,5\n2007-01-01 01:00,6\n");
+                var (values, start) = new ColumnTimeSeriesReader(1, 0).Parse(file);
+                Assert.Equal(new decimal?[] { null, 5m, 6m }, values);
+                Assert.Equal(1, start);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void ImportRefusesLessThanAYear()
         {
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");

@@ -70,8 +70,7 @@ namespace BelviNia.Model.TimeSeries.Import
                     } catch(Exception) { }
                 }
                 var field = csv_reader.Context.Record[_column_idx];
-                // A blank field adds a null without advancing row, so start_index counts only
-                // non-blank rows and can differ from the position in time_series.
+                // A blank field adds a null, so start_index stays the position in time_series.
                 if (string.IsNullOrWhiteSpace(field)) {
                     time_series.Add(null);
                 } else {
@@ -81,8 +80,8 @@ namespace BelviNia.Model.TimeSeries.Import
                     } catch(Exception) {
                         time_series.Add(null);
                     }
-                    row++;
                 }
+                row++;
             }
             // Without a 1 January midnight row the start is estimated from the first date; if that
             // throws, the import fails with a user-facing message.
