@@ -8,6 +8,7 @@ using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Model.Components.ElectricVehicle;
 using BelviNia.Model.Components.Storage;
+using BelviNia.Model.LoadFancy;
 using BelviNia.Model.Optimization;
 using BelviNia.Model.Outages;
 using BelviNia.Model.RevenueStreams;
@@ -74,6 +75,15 @@ namespace Tests
 
             // The floor is 0.3 over the library's design precision of 0.01.
             Assert.Equal(30m, turbine.Optimizer.UpperBound);
+        }
+
+        [Fact]
+        public void ThePeakLoadAddsTheLoadsTogether()
+        {
+            var problem = Problems.DieselVillage(50m);
+            problem.LoadFancy.Add(new Electric(new Imported(Enumerable.Repeat(10f, 8760), 2007, 2007)));
+
+            Assert.Equal(50m, BelviNia.Utils.OptimizerUtils.TotalPeakLoad(problem));
         }
 
         [Fact]

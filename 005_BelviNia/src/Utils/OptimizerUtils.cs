@@ -54,12 +54,12 @@ namespace BelviNia.Utils
 		/// input loads to optimize</param>
 		public static decimal TotalPeakLoad(SolviVelblem problem)
 		{
-			// Unlike the average, only the single largest Electric peak and largest
-			// DeferrableClassic peak are added, plus the sum of all charger peak powers.
+			// Sums each Electric load's peak and each DeferrableClassic load's highest peak
+			// sensitivity value, plus the sum of all charger peak powers.
 			return
-				problem.LoadFancy.OfType<Electric>().Select(l => l.ScaledPeak).DefaultIfEmpty(0).Max() +
-				problem.LoadFancy.OfType<DeferrableClassic>().Select(l => l.PeakLoadSensitivity.Max()).DefaultIfEmpty(0)
-					.Max() +
+				problem.LoadFancy.OfType<Electric>().Select(l => l.ScaledPeak).Sum() +
+				problem.LoadFancy.OfType<DeferrableClassic>().Select(l => l.PeakLoadSensitivity.Max())
+					.Sum() +
 				problem.EvChargers.Sum(ev => ev.PeakPower);
 		}
 	}
