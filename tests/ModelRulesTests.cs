@@ -132,6 +132,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ACategoryKeyReadBackFromItsTextIsTheSame()
+        {
+            var bits = new BelviNia.Utils.BitVector(80) { [3] = true, [40] = true, [75] = true };
+
+            Assert.Equal(bits, BelviNia.Utils.BitVector.ParseHexString(80, bits.ToString()));
+        }
+
+        [Fact]
         public void ImportedLegacyBatteryBecomesAStorage()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

@@ -176,8 +176,8 @@ namespace BelviNia.Utils
         }
 
         /// <summary>
-        /// The rightmost 8 hex digits go to word 0. For example, "1F" is padded to "0000001F",
-        /// giving word 0 = 0x1F.
+        /// The leftmost 8 hex digits go to word 0, as ToString writes them. For example, "1F" is
+        /// padded to "0000001F", giving word 0 = 0x1F.
         /// </summary>
         public static BitVector ParseHexString(int size, string s)
         {
@@ -189,9 +189,9 @@ namespace BelviNia.Utils
 
             for (var i = 0; i < result._data.Length; i++)
             {
-                var ind = s.Length - 8 * (i + 1);
+                var ind = 8 * i;
                 // A string shorter than the vector leaves the higher words at zero.
-                if (ind < 0)
+                if (ind >= s.Length)
                     break;
                 var sPart = s.Substring(ind, 8);
 
