@@ -1,11 +1,14 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using BelviNia.Extensions;
 using BelviNia.Model;
 using BelviNia.Model.Components.Storage;
 using RalbeTro.Controls;
 using RalbeTro.Controls.Design;
+using RalbeTro.Controls.Design.Extension.ParameterEditor;
 using RalbeTro.Elegant.Components;
 using RalbeTro.Elegant.Control;
 using RalbeTro.Utils;
@@ -94,6 +97,16 @@ namespace Tests
 
             Assert.Equal(10m, rows[1].Value);
             Assert.Equal(10m, values[1]);
+        }
+
+        [Fact]
+        public void ConfirmedParameterEditorKeepsTheGeneratorSchedule()
+        {
+            var parameters = new List<BelviNia.Extensions.Parameter> { new GeneratorSchedule { Name = "schedule", Configurations = "100,110" } };
+
+            new ParameterEditorViewModel(parameters).Save();
+
+            Assert.Equal("100,110", ((GeneratorSchedule)parameters.Single()).Configurations);
         }
     }
 }

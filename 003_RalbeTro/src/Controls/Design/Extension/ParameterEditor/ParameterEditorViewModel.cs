@@ -440,6 +440,8 @@ namespace RalbeTro.Controls.Design.Extension.ParameterEditor
             public class GeneratorScheduleParameterDetails : ParameterDetails
             {
                 public override string Type => "Generator Schedule";
+
+                public string Configurations { get; set; } = "";
             }
 
             public IReadOnlyList<ParameterDetails> AllDetails { get; }
@@ -478,11 +480,11 @@ namespace RalbeTro.Controls.Design.Extension.ParameterEditor
                 {
                     details = new FileNameParameterDetails {DefaultValue = filenameValue.Value,};
                 }
-                else if (model is GeneratorSchedule)
+                else if (model is GeneratorSchedule generatorSchedule)
                 {
-                    // A generator schedule has no editable fields here, and its stored data is not
-                    // carried over.
-                    details = new GeneratorScheduleParameterDetails();
+                    // A generator schedule has no editable fields here; its stored configurations are
+                    // carried over unchanged.
+                    details = new GeneratorScheduleParameterDetails {Configurations = generatorSchedule.Configurations,};
                 }
                 else
                     throw new ArgumentException("unknown parameter type");
@@ -535,10 +537,9 @@ namespace RalbeTro.Controls.Design.Extension.ParameterEditor
                 {
                     parameter = new FilenameValue {Value = fileNameDetails.DefaultValue};
                 }
-                else if (model.Details is GeneratorScheduleParameterDetails)
+                else if (model.Details is GeneratorScheduleParameterDetails generatorScheduleDetails)
                 {
-                    // Configurations is always saved as empty, whatever the loaded schedule held.
-                    parameter = new GeneratorSchedule {Configurations = "",};
+                    parameter = new GeneratorSchedule {Configurations = generatorScheduleDetails.Configurations,};
                 }
                 else
                 {
