@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Security;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using RalbeTro.Controls.Account;
@@ -106,9 +105,6 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.CompanyInfoStep
             // Check that we can actually access the file
             try
             {
-                // The path is stored before the file is read, so the error message can name it; it
-                // stays set when access fails.
-                Context.Account.CompanyLogoPath = dlg.FileName;
                 using (var selectedImgFile =
                     System.IO.File.Open(dlg.FileName, FileMode.Open, FileAccess.Read))
                 {
@@ -120,8 +116,8 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.CompanyInfoStep
                     var convertor = new ImageConverter();
                     var confirmation = convertor.ConvertBack(
                         bmpBitmapSource, typeof(byte[]), null, CultureInfo.InvariantCulture);
-                    // A failed conversion throws InvalidOperationException, which is not caught
-                    // here.
+                    // A failed conversion throws InvalidOperationException, which the catch below
+                    // reports.
                     if (!(confirmation is byte[]))
                     {
                         throw new InvalidOperationException();
@@ -130,20 +126,22 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.CompanyInfoStep
                 // The original file bytes are saved, not the converter's output.
                 var logoAsString = Convert.ToBase64String(File.ReadAllBytes(dlg.FileName));
                 Context.Account.CompanyLogo = logoAsString;
+                // The path is stored only once the file has been read, so a failed pick keeps the
+                // previous logo and its path.
+                Context.Account.CompanyLogoPath = dlg.FileName;
 
                 Context.CustomHeaderSourceImagePath =
                     Context.Account.CompanyLogoPath;
                 RaisePropertyChanged("HasCustomLogo");
             }
-            catch (SecurityException)
+            catch (Exception)
             {
-                MessageBox.Show("Could not access " + Context.Account.CompanyLogoPath,
+                MessageBox.Show("Could not access " + dlg.FileName,
                     "Error",
                     MessageBoxButton.OK,
                     MessageBoxImage.Error);
             }
-            // Reached after success or a caught SecurityException so the bound logo path is
-            // re-read.
+            // Reached after success or a reported failure so the bound logo path is re-read.
             RaisePropertyChanged("CompanyLogo");
         }
     }
