@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Security;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using RalbeTro.Controls.Account;
@@ -66,9 +65,6 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.ProjectInfoStep
             // Check that we can actually access the file
             try
             {
-                // The path is stored before the file is read, so the message in the catch block
-                // can name it.
-                ReportContext.Account.CompanyLogoPath = dlg.FileName;
                 using (var selectedImgFile =
                     System.IO.File.Open(dlg.FileName, FileMode.Open, FileAccess.Read))
                 {
@@ -81,7 +77,7 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.ProjectInfoStep
                     var confirmation = convertor.ConvertBack(
                         bmpBitmapSource, typeof(byte[]), null, CultureInfo.InvariantCulture);
                     // A non-image or failed conversion throws InvalidOperationException, which the
-                    // catch below does not handle.
+                    // catch below reports.
                     if (!(confirmation is byte[]))
                     {
                         throw new InvalidOperationException();
@@ -91,14 +87,17 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.ProjectInfoStep
                 // converter's re-encoded output.
                 var logoAsString = Convert.ToBase64String(System.IO.File.ReadAllBytes(dlg.FileName));
                 ReportContext.Account.CompanyLogo = logoAsString;
+                // The path is stored only once the file has been read, so a failed pick keeps the
+                // previous logo and its path.
+                ReportContext.Account.CompanyLogoPath = dlg.FileName;
 
                 ReportContext.CustomHeaderSourceImagePath =
                     ReportContext.Account.CompanyLogoPath;
                 RaisePropertyChanged("HasCustomLogo");
             }
-            catch (SecurityException)
+            catch (Exception)
             {
-                MessageBox.Show("Could not access " + ReportContext.Account.CompanyLogoPath,
+                MessageBox.Show("Could not access " + dlg.FileName,
                     "Error",
                     MessageBoxButton.OK,
                     MessageBoxImage.Error);
