@@ -129,7 +129,9 @@ namespace RalbeTro.Controls.Reporting
 			catch (IOException e)
 			{
 				StaticBrinotiaBase.TelemetryClient.TrackException(e);
-				System.Windows.MessageBox.Show(e.Message);
+				// Thrown on to the caller, which shows the message, so that a file that was not
+				// written is neither post-processed nor opened as the report.
+				throw;
 			}
 		}
 
