@@ -80,6 +80,32 @@ namespace RalbeTro.Controls.ViewStates
         {
             Formatting = Newtonsoft.Json.Formatting.Indented,
             TypeNameHandling = Newtonsoft.Json.TypeNameHandling.All,
+            SerializationBinder = new ViewStateBinder(),
         });
+
+        /// <summary>
+        /// Lets a view state file create only the types a view state holds: the classes of this
+        /// namespace and the collections, colours and categories they are made of.
+        /// </summary>
+        private class ViewStateBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
+        {
+            private static readonly Type[] AllowedGenerics =
+            {
+                typeof(Dictionary<,>), typeof(List<>), typeof(System.Collections.ObjectModel.ObservableCollection<>), typeof(ObservableDictionary<,>)
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (!IsAllowed(type))
+                    throw new JsonSerializationException($"Type {type.FullName} is not allowed in a view state.");
+                return type;
+            }
+
+            private static bool IsAllowed(Type type) => type.IsGenericType
+                ? AllowedGenerics.Contains(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsAllowed)
+                : type.IsPrimitive || type == typeof(string) || type == typeof(Color) || type == typeof(ResultCategory)
+                  || (type.Assembly == typeof(ViewState).Assembly && type.Namespace == typeof(ViewState).Namespace);
+        }
     }
 }
