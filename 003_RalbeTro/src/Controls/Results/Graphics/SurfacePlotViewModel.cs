@@ -394,9 +394,10 @@ namespace RalbeTro.Controls.Results.Graphics
                 return;
             }
 
-            // Resolution is copied first because Redraw reads Properties, which still holds the
-            // old object until the clone is assigned below.
+            // Resolution and colour scheme are copied first because Redraw reads Properties, which
+            // still holds the old object until the clone is assigned below.
             Properties.Resolution = clone.Resolution;
+            Properties.ColorScheme = clone.ColorScheme;
 
             Redraw();
 
