@@ -19,7 +19,8 @@ namespace SelnoVel.Reporting.Plots {
         /// <summary>
         /// Resamples data (indexed [x, y], sampled at the axis positions xSteps and ySteps, each
         /// running from 0 to 1) to a resolution by resolution plane by bilinear interpolation.
-        /// An axis with a single step is constant along that axis.
+        /// An axis with a single step is constant along that axis. A point whose samples hold
+        /// decimal.MaxValue (no value) is marked double.MaxValue as unusable.
         /// </summary>
         public static double[,] InterpolatePlaneData(decimal[,] data, int resolution, decimal[] xSteps, decimal[] ySteps) {
             var result = new double[resolution, resolution];
@@ -34,6 +35,10 @@ namespace SelnoVel.Reporting.Plots {
                 for (var j = 0; j < resolution; j++) {
                     var v = resolution > 1 ? (double)j / (resolution - 1) : 0.0;
                     Locate(ySteps, ny, v, out var y0, out var y1, out var ty);
+                    if (data[x0, y0] == decimal.MaxValue || data[x1, y0] == decimal.MaxValue || data[x0, y1] == decimal.MaxValue || data[x1, y1] == decimal.MaxValue) {
+                        result[i, j] = double.MaxValue;
+                        continue;
+                    }
                     var a = (double)data[x0, y0] * (1 - tx) + (double)data[x1, y0] * tx;
                     var b = (double)data[x0, y1] * (1 - tx) + (double)data[x1, y1] * tx;
                     result[i, j] = a * (1 - ty) + b * ty;

@@ -157,8 +157,8 @@ namespace RalbeTro.Controls.Results.Graphics
             var xSize = xAxisDimension.Points.Count;
             var ySize = yAxisDimension.Points.Count;
 
-            // Cells with no cases stay at decimal zero, and are interpolated as a real value of
-            // zero.
+            // Cells with no cases are marked decimal.MaxValue, which the interpolation turns into
+            // double.MaxValue, so they are left out of the range and drawn black.
             var totalsArray = new decimal[xSize, ySize];
             foreach (var xIndex in Enumerable.Range(0, xSize))
             {
@@ -171,6 +171,10 @@ namespace RalbeTro.Controls.Results.Graphics
                     if (values.Any())
                     {
                         totalsArray[xIndex, yIndex] = values.Select(x => MathUtils.SafeToDecimal(x)).First();
+                    }
+                    else
+                    {
+                        totalsArray[xIndex, yIndex] = decimal.MaxValue;
                     }
                 }
             }
@@ -258,7 +262,7 @@ namespace RalbeTro.Controls.Results.Graphics
             {
                 foreach (var readY in Enumerable.Range(0, size))
                 {
-                    var color = ColorFunctions.MapValueToColorLinear(data[readX, readY], minimum, maximum, scheme);
+                    var color = data[readX, readY] == double.MaxValue ? Colors.Black : ColorFunctions.MapValueToColorLinear(data[readX, readY], minimum, maximum, scheme);
 
                     // Write to bitmap
                     var writeX = readX;
