@@ -100,14 +100,35 @@ namespace RalbeTro.Elegant.FrontOfTheMeter
         }
 
         /// <summary>
-        /// Unlike the time-of-delivery editor, this only removes the rate and does not renumber
-        /// schedule entries or refresh the brushes.
+        /// As in the time-of-delivery editor, schedule entries hold positions into ScheduleRates,
+        /// so they are renumbered before the rate is removed.
         /// </summary>
         private void DeleteRate(object o)
         {
             var rate = (TodScheduleRateViewModel)o;
+
+            var match = SolarStoragePpa.ScheduleRates.IndexOf(rate.Rate);
+            // Entries of the deleted rate fall back to position 0, later ones shift down.
+            var numbersToKeep = new int[SolarStoragePpa.ScheduleRates.Count];
+            for (var i = 0; i < numbersToKeep.Length; i++)
+            {
+                if (i == match) numbersToKeep[i] = 0;
+                if (i < match) numbersToKeep[i] = i;
+                if (i > match) numbersToKeep[i] = i - 1;
+            }
+
+            foreach (var array in SolarStoragePpa.PriceSchedule)
+            {
+                for (var i = 0; i < array.Length; i++)
+                {
+                    array[i] = numbersToKeep[array[i]];
+                }
+            }
+
             SolarStoragePpa.ScheduleRates.Remove(rate.Rate);
             ObservableRates.Remove(rate);
+
+            RaisePropertyChanged(nameof(ScheduleBrushes));
         }
 
         private static readonly IList<Color> _colors = ColorScheme.Lines.Colors;
