@@ -103,6 +103,8 @@ namespace RalbeTro.Utils
                     return "ResultColumnCellWarning";
                 case ColumnKind.Color:
                     return "ResultColumnCellColor";
+                case ColumnKind.Controller:
+                    return "ResultColumnCellController";
                 case ColumnKind.Pv:
                     return "ResultColumnCellPv";
                 case ColumnKind.WindTurbine:
