@@ -703,7 +703,7 @@ namespace RalbeTro.Utils
             storageRows[21].AddQuantityPair(storage.DedicatedConverter?.RectifierHoursOfOperation);
             storageRows[22].AddQuantityPair(storage.DedicatedConverter?.RectifierMaxOutput);
 
-            AddExtensionResultValues(storage.ExtensionResults, storageRows);
+            AddExtensionResultValues(storage.ExtensionResults, storageRows, 23);
         }
 
         /// <summary>
@@ -793,16 +793,16 @@ namespace RalbeTro.Utils
             generatorRows[17].AddQuantityPair(generator.FuelEnergyInput);
             generatorRows[18].AddQuantityPair(generator.MeanElectricalEfficiency);
 
-            AddExtensionResultValues(generator.ExtensionResults, generatorRows);
+            AddExtensionResultValues(generator.ExtensionResults, generatorRows, 19);
         }
 
         /// <summary>
         /// Each extension result fills its own row by name and adds two blank cells to every other
-        /// row from index 19 on. A row can therefore get one pair per result, so a row gains one
+        /// row from firstRow (the count of the block's fixed rows) on. A row can therefore get one pair per result, so a row gains one
         /// pair of cells for each result in the list, not one pair per component. A null list or
         /// entry adds nothing.
         /// </summary>
-        private void AddExtensionResultValues(List<Quantity> extensionResults, List<SimpleRow> rows)
+        private void AddExtensionResultValues(List<Quantity> extensionResults, List<SimpleRow> rows, int firstRow)
         {
             if (extensionResults == null)
             {
@@ -815,9 +815,8 @@ namespace RalbeTro.Utils
                 {
                     continue;
                 }
-                // Index 19 is the count of fixed generator rows. Only rows from this index on are
-                // matched against result names in column 0.
-                for (var i = 19; i < rows.Count; i++)
+                // Only rows from firstRow on are matched against result names in column 0.
+                for (var i = firstRow; i < rows.Count; i++)
                 {
                     // Name matching is exact and ordinal. A name with no row of its own gets only
                     // blank cells.
@@ -906,7 +905,7 @@ namespace RalbeTro.Utils
             pvRows[9].AddQuantityPair(pv.HoursOfOperation);
             pvRows[10].AddQuantityPair(pv.LevelizedCost);
 
-            AddExtensionResultValues(pv.ExtensionResults, pvRows);
+            AddExtensionResultValues(pv.ExtensionResults, pvRows, 11);
         }
 
         /// <summary>
@@ -977,7 +976,7 @@ namespace RalbeTro.Utils
             wtRows[8].AddQuantityPair(windTurbine.HoursOfOperation);
             wtRows[9].AddQuantityPair(windTurbine.LevelizedCost);
 
-            AddExtensionResultValues(windTurbine.ExtensionResults, wtRows);
+            AddExtensionResultValues(windTurbine.ExtensionResults, wtRows, 10);
         }
 
         /// <summary>
@@ -1452,7 +1451,7 @@ namespace RalbeTro.Utils
             ccRows[7].AddQuantityPair(custom.HoursOfOperation);
             ccRows[8].AddQuantityPair(custom.LevelizedCost);
 
-            AddExtensionResultValues(custom.ExtensionResults, ccRows);
+            AddExtensionResultValues(custom.ExtensionResults, ccRows, 9);
         }
 
         /// <summary>
