@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BelviNia.Model;
+using BelviNia.Model.Components;
 using BelviNia.Model.Results;
 using RalbeTro.Controls.Results;
 using RalbeTro.Controls.TimeSeries;
+using RalbeTro.Utils;
 using Xunit;
 
 namespace Tests
@@ -11,7 +16,8 @@ namespace Tests
     /// <summary>
     /// The rules of the results and time-series view models that run without WPF: the statistics
     /// of the time-series window, the saved profile settings, the event-window sums, the daily
-    /// EV profiles and the binding paths of the result table columns.
+    /// EV profiles, the binding paths of the result table columns and the tabular export of a
+    /// case's results.
     /// </summary>
     public class ResultsTimeSeriesTests
     {
@@ -96,6 +102,26 @@ namespace Tests
             Assert.Equal(2m, ResultsTabularViewModel.Evaluate(row, "Items[1].Size"));
             Assert.Null(ResultsTabularViewModel.Evaluate(row, "Items[5].Size"));
             Assert.Null(ResultsTabularViewModel.Evaluate(row, "Missing.Size"));
+        }
+
+        [Fact]
+        public async Task ExportedExtensionRowsHoldOnePairPerComponentUnderItsHeader()
+        {
+            var problem = Problems.DieselVillage(50m);
+            var pv = new ObvoMex.Model.SimpleLibraryService(StaticBrinotiaBase.Library, true).CreateByName<PV>("");
+            ((BelviNia.Model.Optimization.SearchSpace<decimal>)pv.OptimizationVariable.SearchSpace).Values.Add(10m);
+            problem.Add(pv);
+            var homer = new Homer { Problem = problem };
+            await homer.CalculateAsync();
+            var optimizationCase = homer.Results.SensitivityCases.Single().Cases.First(c => c.ResultSummary.HasPV[0]);
+            optimizationCase.GetDetailedResults(homer.CalculatedProblem, CancellationToken.None, null);
+            optimizationCase.Result.Pvs[0].ExtensionResults = new List<Quantity> { new Quantity(1m, "kW") { Name = "A" }, new Quantity(2m, "kW") { Name = "B" } };
+
+            var rows = new TabularExportUtils(homer.CalculatedProblem, optimizationCase, "").Table.Rows.Select(r => r.ToString()).ToList();
+            // After the 11 fixed PV rows, one row per result name with one value and unit pair.
+            var pvHeader = rows.FindIndex(r => r.StartsWith("PVs\t"));
+            Assert.Equal(new[] { "A", "kW" }, rows[pvHeader + 11].Split('\t').Where((c, i) => i != 1));
+            Assert.Equal(new[] { "B", "kW" }, rows[pvHeader + 12].Split('\t').Where((c, i) => i != 1));
         }
     }
 }

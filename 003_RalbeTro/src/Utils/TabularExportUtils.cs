@@ -797,39 +797,26 @@ namespace RalbeTro.Utils
         }
 
         /// <summary>
-        /// Each extension result fills its own row by name and adds two blank cells to every other
-        /// row from firstRow (the count of the block's fixed rows) on. A row can therefore get one pair per result, so a row gains one
-        /// pair of cells for each result in the list, not one pair per component. A null list or
-        /// entry adds nothing.
+        /// Each row from firstRow on (the count of the block's fixed rows) gets one pair of cells:
+        /// the extension result whose name is in column 0, or two blank cells when the component
+        /// has no such result. A null list or entry fills nothing but blanks.
         /// </summary>
         private void AddExtensionResultValues(List<Quantity> extensionResults, List<SimpleRow> rows, int firstRow)
         {
-            if (extensionResults == null)
+            // Only rows from firstRow on are matched against result names in column 0.
+            for (var i = firstRow; i < rows.Count; i++)
             {
-                return;
-            }
-
-            foreach (var result in extensionResults)
-            {
-                if (result == null)
+                // Name matching is exact and ordinal; the first result with the row's name is used.
+                var result = extensionResults?.FirstOrDefault(r => r != null && rows[i].Cell(0).Contents == r.Name);
+                if (result != null)
                 {
-                    continue;
+                    rows[i].AddQuantityPair(result);
                 }
-                // Only rows from firstRow on are matched against result names in column 0.
-                for (var i = firstRow; i < rows.Count; i++)
+                else
                 {
-                    // Name matching is exact and ordinal. A name with no row of its own gets only
-                    // blank cells.
-                    if (rows[i].Cell(0).Contents == result.Name)
-                    {
-                        rows[i].AddQuantityPair(result);
-                    }
-                    else
-                    {
-                        // add blank column
-                        rows[i].AddCell();
-                        rows[i].AddCell();
-                    }
+                    // add blank column
+                    rows[i].AddCell();
+                    rows[i].AddCell();
                 }
             }
         }
