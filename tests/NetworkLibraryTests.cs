@@ -74,6 +74,16 @@ namespace Tests
         }
 
         [Fact]
+        public async Task AUserLibraryIsCreatedUnderTheGivenKey()
+        {
+            Client(); // the shared client, signed in as the program's user
+            var created = await NetworkLibraryService.CreateNewUserLibrary("Front kits", "front-key", "front-secret");
+
+            var listed = Newtonsoft.Json.Linq.JArray.Parse(await LibraryHttpClient.GetInstance(StaticBrinotiaBase.Username, StaticBrinotiaBase.Email).GetStringAsync("api/library"));
+            Assert.Equal("front-key", (string)listed.Single(l => (string)l["id"] == created.Id)["owner"]);
+        }
+
+        [Fact]
         public async Task AnItemAddedToANetworkLibraryIsReadBack()
         {
             var library = await Client().CreateLibrary("Island kits");

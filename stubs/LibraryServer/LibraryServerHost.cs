@@ -25,6 +25,7 @@ namespace LibraryServer
         private readonly List<(string Method, Regex Path, bool Open, Action<Request> Handle)> _routes =
             new List<(string, Regex, bool, Action<Request>)>();
         private readonly ConcurrentDictionary<string, DateTime> _tokens = new ConcurrentDictionary<string, DateTime>();
+        private readonly ConcurrentDictionary<string, string> _tokenKeys = new ConcurrentDictionary<string, string>(); // token -> the key it was issued for
 
         /// <summary>
         /// Starts on 127.0.0.1 (a free port when port is 0). The store folder keeps what the clients write; when it holds no
@@ -54,7 +55,7 @@ namespace LibraryServer
             Map("POST", "/api/auth/token", true, r =>
             {
                 if (string.IsNullOrEmpty(r.Query["key"]) || string.IsNullOrEmpty(r.Query["secret"])) r.Reply(400, "key and secret are needed");
-                else IssueToken(r);
+                else IssueToken(r, r.Query["key"]);
             });
 
             new LibraryStore(Path.Combine(storeFolder, "libraries"), Path.Combine(storeFolder, "extensions"), dataFolder).Register(this);
@@ -84,18 +85,24 @@ namespace LibraryServer
 
         internal void Map(string method, string pathPattern, Action<Request> handle) => Map(method, pathPattern, false, handle);
 
-        private void IssueToken(Request r)
+        private void IssueToken(Request r, string key = null)
         {
             var token = Guid.NewGuid().ToString("N");
             _tokens[token] = DateTime.UtcNow.AddSeconds(TokenSeconds);
+            if (key != null) _tokenKeys[token] = key;
             r.ReplyJson(new JObject { ["access_token"] = token, ["expires_in"] = TokenSeconds });
+        }
+
+        private static string Token(HttpListenerRequest request)
+        {
+            var header = request.Headers["Authorization"] ?? "";
+            return header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? header.Substring(7).Trim() : "";
         }
 
         /// <summary>Null when the request carries a live token, else why it is refused.</summary>
         private string Refusal(HttpListenerRequest request)
         {
-            var header = request.Headers["Authorization"] ?? "";
-            var token = header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? header.Substring(7).Trim() : "";
+            var token = Token(request);
             if (!_tokens.TryGetValue(token, out var expires)) return "Bearer error=\"invalid_token\"";
             if (expires < DateTime.UtcNow)
             {
@@ -144,6 +151,7 @@ namespace LibraryServer
                     }
 
                     request.Match = match;
+                    request.Key = _tokenKeys.TryGetValue(Token(context.Request), out var key) ? key : null;
                     route.Handle(request);
                     return;
                 }
@@ -192,6 +200,9 @@ namespace LibraryServer
         public Request(HttpListenerContext context) => _context = context;
 
         public Match Match { get; set; }
+
+        /// <summary>The key whose token signed the request; null for a weak token.</summary>
+        public string Key { get; set; }
 
         public string this[string group] => Uri.UnescapeDataString(Match.Groups[group].Value);
 

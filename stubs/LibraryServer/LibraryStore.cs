@@ -61,7 +61,7 @@ namespace LibraryServer
 
             host.Map("GET", "/api/library/databaseName", r => r.Reply(200, File.ReadAllText(Path.Combine(_dataFolder, "database.txt")).Trim()));
             host.Map("GET", "/api/library", r => r.ReplyJson(Locked(Index)));
-            host.Map("POST", "/api/library", r => r.ReplyJson(new JObject { ["id"] = Locked(() => CreateLibrary(Name(r.Json()))) }));
+            host.Map("POST", "/api/library", r => r.ReplyJson(new JObject { ["id"] = Locked(() => CreateLibrary(Name(r.Json()), r.Key)) }));
             host.Map("PUT", lib, r => Locked(() =>
             {
                 var index = Index();
@@ -228,11 +228,13 @@ namespace LibraryServer
             return Load(AttachmentsFile(lib, item));
         }
 
-        private string CreateLibrary(string name)
+        /// <summary>A library created under a key and secret keeps that key as its owner.</summary>
+        private string CreateLibrary(string name, string owner = null)
         {
             var index = Index();
             var id = Guid.NewGuid().ToString("N");
             index.Add(new JObject { ["id"] = id, ["name"] = name });
+            if (owner != null) ((JObject) index.Last)["owner"] = owner;
             Directory.CreateDirectory(LibraryFolder(id));
             Save(ItemsFile(id), new JArray());
             Save(IndexFile, index);

@@ -78,7 +78,8 @@ namespace ObvoMex.Utils
                 RequestUri = new Uri($"{Client.BaseAddress}{route}")
             };
 
-            var responseString = await Client.SendAsync(request)
+            // Sent through a client that signs in with the key and secret, so the library is the user's, not the shared client's.
+            var responseString = await LibraryHttpClient.GetClient(Client.BaseAddress.OriginalString, key, secret, false).SendAsync(request)
                 .ConfigureAwait(false);
             var contentString = await responseString.Content.ReadAsStringAsync()
                 .ConfigureAwait(false);
