@@ -60,5 +60,18 @@ namespace Tests
             Assert.Contains("</table>", ResultHelpers.ElectricProduction(production).ToHtmlString());
             Assert.Contains("</table>", ResultHelpers.ElectricConsumption(consumption).ToHtmlString());
         }
+
+        [Fact]
+        public void ACostBreakdownRowShowsItsCapitalAndAddsUpToItsAnnualizedCost()
+        {
+            homermlQuantity Q(string value) => new homermlQuantity { ValueString = value, units = "$/yr" };
+            var pv = new ResultCost(new simulation_resultsCost_breakdownInfo
+            {
+                annualized_capital_cost = Q("100"), annualized_replacement_cost = Q("20"), om_cost = Q("30"), fuel_cost = Q("50"), annualized_cost = Q("200"),
+            });
+
+            var cells = ResultHelpers.CostItem(pv, "PV", false).ToHtmlString().Split(new[] { "<p>", "</p>" }, StringSplitOptions.RemoveEmptyEntries).Where(x => !x.Contains("<")).ToArray();
+            Assert.Equal(new[] { "PV", "100", "20", "30", "50", "0", "200" }, cells);
+        }
     }
 }

@@ -182,7 +182,7 @@ WriteLiteralTo(__razor_helper_writer, "</p></td>\r\n            </tr>\r\n       
                 
             #line 59 "..\..\Reports\Helpers\ResultHelpers.cshtml"
  
-    var c = cost.AnnualizedCost.Value;
+    var c = cost.AnnualizedCapitalCost.Value;
     var r = cost.AnnualizedReplacementCost.Value;
     var o = cost.OmCost.Value;
     var f = cost.FuelCost.Value;
