@@ -115,6 +115,15 @@ namespace Tests
         public void AFlywheelWithoutAnOperatingReserveDischargesNothing()
         {
             Assert.Equal(0m, new FlywheelEnergyModel().MaximumDischargePower);
+
+            // Nor does a reserve without a positive value stop the search space from being sized.
+#pragma warning disable CS0618 // the legacy flywheel, as older library items hold it
+            var flywheel = Storage.Create(new Flywheel { ChargeDischargeCapacity = 0 });
+#pragma warning restore CS0618
+            flywheel.OptimizationVariables[0].Optimizer = new Optimizer<int>();
+            flywheel.OptimizationVariables[0].UseOptimizer = true;
+            flywheel.PrepareForCalculate(Problems.DieselVillage(50m));
+            Assert.Equal(30, ((Optimizer<int>)flywheel.OptimizationVariables[0].Optimizer).UpperBound);
         }
 
         [Fact]

@@ -651,9 +651,8 @@ namespace BelviNia.Model.Components.Storage
                 if (this.Model is FlywheelEnergyModel f)
                 {
                     // Only positive reserves count, so a reserve of zero cannot become the
-                    // divisor. If no value is positive, Min throws on the empty sequence instead
-                    // of reaching the zero check below.
-                    var minOperatingCapacity = f.OperatingReserve.Where(x => x > 0).Min();
+                    // divisor. If no value is positive, the zero check below takes the floor.
+                    var minOperatingCapacity = f.OperatingReserve.Where(x => x > 0).DefaultIfEmpty(0).Min();
                     ((Optimizer<int>)optimizationVariable.Optimizer).UpperBound =
                         minOperatingCapacity == 0
                         || Math.Floor(OptimizerUtils.TotalPeakLoad(p) / minOperatingCapacity * 1.1M) + 1 >= Int32.MaxValue
