@@ -84,8 +84,8 @@ namespace RalbeTro.Controls.Reporting.ReportingWizard.Step.CompanyInfoStep
         }
 
         /// <summary>
-        /// Same logo flow as the engineer step, but it also refreshes CompanyLogo, even after a
-        /// cancelled dialog returns early or access fails.
+        /// Same logo flow as the engineer step, but it also refreshes CompanyLogo, even when
+        /// reading the file fails.
         /// </summary>
         private void SelectCustomLogo()
         {
