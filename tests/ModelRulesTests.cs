@@ -8,8 +8,10 @@ using BelviNia.Model;
 using BelviNia.Model.Components;
 using BelviNia.Model.Components.ElectricVehicle;
 using BelviNia.Model.Components.Storage;
+using BelviNia.Model.LoadFancy;
 using BelviNia.Model.Optimization;
 using BelviNia.Model.Outages;
+using BelviNia.Model.RevenueStreams;
 using ObvoMex.Model;
 using Xunit;
 
@@ -76,6 +78,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePeakLoadAddsTheLoadsTogether()
+        {
+            var problem = Problems.DieselVillage(50m);
+            problem.LoadFancy.Add(new Electric(new Imported(Enumerable.Repeat(10f, 8760), 2007, 2007)));
+
+            Assert.Equal(50m, BelviNia.Utils.OptimizerUtils.TotalPeakLoad(problem));
+        }
+
+        [Fact]
         public void AnOutageRunningPastTheYearEndStopsAtTheLastStep()
         {
             var outages = new MultidayOutages { StartDate = new DateTime(2018, 12, 31), DurationDays = new Variable<decimal> { 3 } };
@@ -98,6 +109,43 @@ namespace Tests
 
             Assert.False(storage.AugmentationDegradationLimitSensitivity.HasErrors);
             Assert.False(storage.AugmentationDegradationLimitSensitivity.CantBeCalculated);
+        }
+
+        [Fact]
+        public void AFlywheelWithoutAnOperatingReserveDischargesNothing()
+        {
+            Assert.Equal(0m, new FlywheelEnergyModel().MaximumDischargePower);
+
+            // Nor does a reserve without a positive value stop the search space from being sized.
+#pragma warning disable CS0618 // the legacy flywheel, as older library items hold it
+            var flywheel = Storage.Create(new Flywheel { ChargeDischargeCapacity = 0 });
+#pragma warning restore CS0618
+            flywheel.OptimizationVariables[0].Optimizer = new Optimizer<int>();
+            flywheel.OptimizationVariables[0].UseOptimizer = true;
+            flywheel.PrepareForCalculate(Problems.DieselVillage(50m));
+            Assert.Equal(30, ((Optimizer<int>)flywheel.OptimizationVariables[0].Optimizer).UpperBound);
+        }
+
+        [Fact]
+        public void AContractModeReadBackStaysAsSaved()
+        {
+            var serializer = new DataContractSerializer(typeof(ContractedComponentCapacity));
+            using var stream = new MemoryStream();
+            serializer.WriteObject(stream, new ContractedComponentCapacity { ContractMode = ContractMode.Optimize });
+            stream.Position = 0;
+
+            var read = (ContractedComponentCapacity)serializer.ReadObject(stream);
+
+            Assert.Equal(ContractMode.Optimize, read.ContractMode);
+            Assert.True(read.HasErrors);
+        }
+
+        [Fact]
+        public void ACategoryKeyReadBackFromItsTextIsTheSame()
+        {
+            var bits = new BelviNia.Utils.BitVector(80) { [3] = true, [40] = true, [75] = true };
+
+            Assert.Equal(bits, BelviNia.Utils.BitVector.ParseHexString(80, bits.ToString()));
         }
 
         [Fact]
