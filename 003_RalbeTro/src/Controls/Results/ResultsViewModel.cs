@@ -31,6 +31,8 @@ namespace RalbeTro.Controls.Results
         private bool _calculatingEconomics;
         private SensitivitySelectorViewModel _selectorViewModel;
         private ResultsSummaryViewModel _resultsSummaryViewModel;
+        // Economics updates change the shared model, so each one starts when the one before has ended.
+        private Task _economicsUpdate = Task.CompletedTask;
         public ResultsTabularViewModel ResultsTabularViewModel { get; } = new ResultsTabularViewModel();
         public ResultsGraphicViewModel ResultsGraphicViewModel { get; } = new ResultsGraphicViewModel();
         public OptimizationReportViewModel OptimizationReportViewModel { get; } = new OptimizationReportViewModel();
@@ -78,9 +80,10 @@ namespace RalbeTro.Controls.Results
 
             ResultsGraphicViewModel.Update();
 
-            // Economics run on a worker thread so the UI stays responsive; CalculatingEconomics
-            // reports progress.
-            Task.Run(UpdateCompareEconomics);
+            // Economics run on a worker thread, after any earlier update, so the UI stays responsive;
+            // CalculatingEconomics reports progress.
+            var summary = ResultsSummaryViewModel;
+            _economicsUpdate = _economicsUpdate.ContinueWith(t => UpdateCompareEconomics(summary), TaskScheduler.Default);
 
             // An empty property name tells bindings that every property may have changed.
             RaisePropertyChanged(String.Empty);
@@ -96,7 +99,8 @@ namespace RalbeTro.Controls.Results
             // Keeps the current base case id across sensitivity changes.
             ResultsSummaryViewModel = ResultsSummaryViewModel.Create(SelectorViewModel, sensitivityCase.ToString(), ResultsSummaryViewModel.BaseCaseId);
             
-            Task.Run(UpdateCompareEconomics);
+            var summary = ResultsSummaryViewModel;
+            _economicsUpdate = _economicsUpdate.ContinueWith(t => UpdateCompareEconomics(summary), TaskScheduler.Default);
         }
 
         /// <summary>
@@ -259,7 +263,8 @@ namespace RalbeTro.Controls.Results
             ResultsTabularViewModel.UpdateBaseCase(selectedBaseCaseId);
             ResultsSummaryViewModel = ResultsSummaryViewModel.Create(SelectorViewModel, ResultsSummaryViewModel.SensitivityCaseId, selectedBaseCaseId);
 
-            Task.Run(UpdateCompareEconomics);
+            var summary = ResultsSummaryViewModel;
+            _economicsUpdate = _economicsUpdate.ContinueWith(t => UpdateCompareEconomics(summary), TaskScheduler.Default);
         }
         #endregion Commands
 
@@ -270,13 +275,13 @@ namespace RalbeTro.Controls.Results
         }
 
         /// <summary>
-        /// Runs off the UI thread. The views are told economics are in progress before the work
-        /// starts and after it ends.
+        /// Runs off the UI thread, for the summary shown when it was started. The views are told
+        /// economics are in progress before the work starts and after it ends.
         /// </summary>
-        private void UpdateCompareEconomics()
+        private void UpdateCompareEconomics(ResultsSummaryViewModel summary)
         {
             // Nothing to compare without a calculated problem and a selected sensitivity case.
-            if (Homer.CalculatedProblem == null || ResultsSummaryViewModel.SensitivityCase == null)
+            if (Homer.CalculatedProblem == null || summary.SensitivityCase == null)
                 return;
 
             CalculatingEconomics = true;
@@ -284,7 +289,7 @@ namespace RalbeTro.Controls.Results
             try
             {
                 ResultsTabularViewModel.OnCalculatingEconomics(CalculatingEconomics);
-                ResultsSummaryViewModel.OnCalculatingEconomics(CalculatingEconomics);
+                summary.OnCalculatingEconomics(CalculatingEconomics);
 
                 // Front-of-the-meter mode compares without a base case id; multi-year skips it.
                 if (BelviNia.Model.StaticBrinotiaBase.ModuleManager.FrontOfTheMeter)
@@ -304,13 +309,13 @@ namespace RalbeTro.Controls.Results
                     {
                         // Without a tabular base case id, or in multi-year mode, only the
                         // summary's winner is compared against its base case.
-                        ResultsSummaryViewModel.SensitivityCase.Winner.UpdateCompareEconomics(Homer.CalculatedProblem, ResultsSummaryViewModel.SensitivityCase, ResultsSummaryViewModel.BaseCase, LibraryServiceExtensions.ExtensionLibraryPathResolver, false);
+                        summary.SensitivityCase.Winner.UpdateCompareEconomics(Homer.CalculatedProblem, summary.SensitivityCase, summary.BaseCase, LibraryServiceExtensions.ExtensionLibraryPathResolver, false);
                     }
                 }
 
                 CalculatingEconomics = false;
                 ResultsTabularViewModel.OnCalculatingEconomics(CalculatingEconomics);
-                ResultsSummaryViewModel.OnCalculatingEconomics(CalculatingEconomics);
+                summary.OnCalculatingEconomics(CalculatingEconomics);
             }
             catch (Exception e)
             {
