@@ -149,6 +149,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AugmentedStorageOperatingCostsFollowTheirMultiYearRate()
+        {
+            var cost = new ComplexCost();
+            cost.OperatingCosts.Add(new ComplexCostItem { CostUnit = CostUnit.CostPerYear, Value = 100m });
+            cost.OperatingCostMultiYear.Value = 100m;
+
+            var rows = cost.EquivalentCosts(new BelviNia.Serialization.Homer2Xml.OptimizationVariableContext { Year = 1, UseAugmentation = true });
+
+            Assert.Equal(200m, rows[0].om_cost);
+        }
+
+        [Fact]
         public void ImportedLegacyBatteryBecomesAStorage()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

@@ -230,8 +230,8 @@ namespace BelviNia.Model.Optimization
             // Handle augmentation input here
             if (ovc.UseAugmentation)
             {
-                // With augmentation on, the replacement items are ignored. Both multi-year
-                // multipliers are also skipped, so om_cost keeps its base value.
+                // With augmentation on, the replacement items and their multi-year multiplier are
+                // ignored.
                 output2.replacement_cost = ovc.AugmentationCost * ovc.AugmentationCostMultiplier * ovc.AugmentationDegradationLimit / 100 * ovc.KwhPerUnit;
             }
             else
@@ -268,12 +268,12 @@ namespace BelviNia.Model.Optimization
                 var replacementCostMultiplier = ReplacementCostMultiYear.GetInterpolatedMultiplierForYear(ovc.Year == null ? null : ovc.Year.Value);
                 output1.replacement_cost *= replacementCostMultiplier;
                 output2.replacement_cost *= replacementCostMultiplier;
-
-
-                var operatingCostMultiplier = OperatingCostMultiYear.GetMultiplierForYear(ovc.Year);
-                output1.om_cost *= operatingCostMultiplier;
-                output2.om_cost *= operatingCostMultiplier;
             }
+
+
+            var operatingCostMultiplier = OperatingCostMultiYear.GetMultiplierForYear(ovc.Year);
+            output1.om_cost *= operatingCostMultiplier;
+            output2.om_cost *= operatingCostMultiplier;
 
             // The two rows define a straight-line cost over size. Size 1 is fixed + per-unit, and
             // size 2 is fixed + 2 × per-unit. For example, fixed 100 and per-unit 50 give 150 and
