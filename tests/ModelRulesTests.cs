@@ -161,6 +161,13 @@ namespace Tests
         }
 
         [Fact]
+        public void TwoZerosAreRelativelyEqual()
+        {
+            Assert.True(BelviNia.Utils.ObjectExtensions.RelativeEquals(0d, 0d));
+            Assert.True(BelviNia.Utils.ObjectExtensions.RelativeEquals(0f, 0f));
+        }
+
+        [Fact]
         public void ImportedLegacyBatteryBecomesAStorage()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

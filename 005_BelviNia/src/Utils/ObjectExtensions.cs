@@ -426,16 +426,15 @@ namespace BelviNia.Utils
         {
             float absA = Math.Abs(a);
             float absB = Math.Abs(b);
-            // Relative tolerance with a strict comparison: two zeros compare unequal. The decimal
-            // overload uses <= and treats zeros as equal.
-            return Math.Abs(a - b) < epsilon * Math.Max(absA, absB);
+            // Relative tolerance, compared with <= so that two zeros are equal.
+            return Math.Abs(a - b) <= epsilon * Math.Max(absA, absB);
         }
 
         public static bool RelativeEquals(this double a, double b, double epsilon = 0.000001)
         {
             double absA = Math.Abs(a);
             double absB = Math.Abs(b);
-            return Math.Abs(a - b) < epsilon * Math.Max(absA, absB);
+            return Math.Abs(a - b) <= epsilon * Math.Max(absA, absB);
         }
 
         public static bool RelativeEquals(this decimal a, decimal b, decimal epsilon = 0.000001m)
