@@ -168,6 +168,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ASpanOf900GetsAFewGridlines()
+        {
+            BelviNia.Utils.Ported.MathFunctions.DetermineDivisions(0m, 900m, out var major, out var minor);
+
+            Assert.Equal((200m, 50m), (major, minor));
+        }
+
+        [Fact]
         public void ImportedLegacyBatteryBecomesAStorage()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

@@ -440,10 +440,10 @@ namespace BelviNia.Utils.Ported
                 return;
             }
             // This is the span as a percentage of its decade: a span of 100 in decade 100 gives
-            // 100, so majorDiv1 is 2.
+            // 100, so majorDiv1 (five divisions) is 20 and majorDiv2 (four divisions) is 25.
             decimal adjMinorDiv = 100M * totalDist / divisionDist;
-            decimal majorDiv1 = adjMinorDiv / 50.0M;
-            decimal majorDiv2 = adjMinorDiv / 40.0M;
+            decimal majorDiv1 = adjMinorDiv / 5.0M;
+            decimal majorDiv2 = adjMinorDiv / 4.0M;
             decimal majorDiv3;
             decimal minorDiv3;
             // When both ends are multiples of 40, a majorDiv2 of exactly 30, 40, 60 or 80 percent
