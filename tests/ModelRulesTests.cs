@@ -149,6 +149,33 @@ namespace Tests
         }
 
         [Fact]
+        public void AugmentedStorageOperatingCostsFollowTheirMultiYearRate()
+        {
+            var cost = new ComplexCost();
+            cost.OperatingCosts.Add(new ComplexCostItem { CostUnit = CostUnit.CostPerYear, Value = 100m });
+            cost.OperatingCostMultiYear.Value = 100m;
+
+            var rows = cost.EquivalentCosts(new BelviNia.Serialization.Homer2Xml.OptimizationVariableContext { Year = 1, UseAugmentation = true });
+
+            Assert.Equal(200m, rows[0].om_cost);
+        }
+
+        [Fact]
+        public void TwoZerosAreRelativelyEqual()
+        {
+            Assert.True(BelviNia.Utils.ObjectExtensions.RelativeEquals(0d, 0d));
+            Assert.True(BelviNia.Utils.ObjectExtensions.RelativeEquals(0f, 0f));
+        }
+
+        [Fact]
+        public void ASpanOf900GetsAFewGridlines()
+        {
+            BelviNia.Utils.Ported.MathFunctions.DetermineDivisions(0m, 900m, out var major, out var minor);
+
+            Assert.Equal((200m, 50m), (major, minor));
+        }
+
+        [Fact]
         public void ImportedLegacyBatteryBecomesAStorage()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
