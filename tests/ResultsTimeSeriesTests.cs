@@ -123,5 +123,29 @@ namespace Tests
             Assert.Equal(new[] { "A", "kW" }, rows[pvHeader + 11].Split('\t').Where((c, i) => i != 1));
             Assert.Equal(new[] { "B", "kW" }, rows[pvHeader + 12].Split('\t').Where((c, i) => i != 1));
         }
+
+        [Fact]
+        public async Task UsableWindCapacityCountsEveryTurbineOfTheArchitecture()
+        {
+            var homer = new Homer { Problem = Problems.DieselVillage(50m) };
+            await homer.CalculateAsync();
+            var optimizationCase = homer.Results.SensitivityCases.Single().Cases.Single();
+            var detailed = Homer.GenerateTimeSeries(homer.CalculatedProblem, optimizationCase.Cases, optimizationCase.ResultSummary);
+            try
+            {
+                // Three turbines of one type, each peaking at 10 kW without losses, beside the 50 kW generator.
+                var turbine = new WindTurbine();
+                turbine.PowerCurve.Add(new PowerCurveEntry { WindSpeed = 12, PowerOutput = 10 });
+                homer.CalculatedProblem.WindTurbines.Add(turbine);
+                var result = detailed.ResultModels.Single();
+                result.SystemArchitecture.WindTurbines = new[] { new ArchitectureItem { Size = new Quantity(3m), Index = 0 } };
+                var penetration = new RenewablePenetrationResultsViewModel(result, detailed.TimeSeries.Single(), optimizationCase.Cases, homer.CalculatedProblem);
+                Assert.Equal(37.5m, penetration.CapacityBasedRenewablePenetrationMetrics[1].Value);
+            }
+            finally
+            {
+                detailed.Cleanup();
+            }
+        }
     }
 }

@@ -43,13 +43,13 @@ namespace RalbeTro.Controls.Results
                 renewableCapacity += result.SystemArchitecture.Pvs.Sum(pv => pv == null ? 0 : pv.Size.Value * problem.Pvs[pv.Index].DeratingFactorSensitivity[0] / 100);
 
             if (result.HasWindTurbine.Any(c => c))
-                renewableCapacity += result.SystemArchitecture.WindTurbines.Sum(wt => wt != null ? problem.WindTurbines[wt.Index].PowerCurve.Max(p => p.PowerOutput) * (1 - problem.WindTurbines[wt.Index].TotalLosses) : 0);
+                renewableCapacity += result.SystemArchitecture.WindTurbines.Sum(wt => wt != null ? problem.WindTurbines[wt.Index].PowerCurve.Max(p => p.PowerOutput) * wt.Size.Value * (1 - problem.WindTurbines[wt.Index].TotalLosses) : 0);
 
             if (result.HasHydro)
                 renewableCapacity += problem.Hydro.MaximumCapacity * (1 - problem.Hydro.PipeHeadLossSensitivity[0] / 100);
 
             if (result.HasHydrokinetic)
-                renewableCapacity += problem.Hydrokinetics[0].PowerCurve.Max(p => p.PowerOutput);
+                renewableCapacity += problem.Hydrokinetics[0].PowerCurve.Max(p => p.PowerOutput) * result.SystemArchitecture.Hydrokinetic.Size.Value;
 
             // One running total per time step; every renewable column found below is added into
             // it.
