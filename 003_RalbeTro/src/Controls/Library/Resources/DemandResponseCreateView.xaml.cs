@@ -1,4 +1,5 @@
-using BelviNia.Model.Resources;
+using BelviNia.Model;
+using RalbeTro.Elegant.DemandResponse;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -36,29 +37,30 @@ namespace RalbeTro.Controls.Library.Resources
         /// Any change to Item, including one made through a binding, runs OnResourceChanged.
         /// </summary>
         public static readonly DependencyProperty ItemProperty = DependencyProperty.Register(
-            "Item", typeof (Resource), typeof (DemandResponseCreateView),
-            new PropertyMetadata(default(Resource), OnResourceChanged));
+            "Item", typeof (DemandResponseProgram), typeof (DemandResponseCreateView),
+            new PropertyMetadata(default(DemandResponseProgram), OnResourceChanged));
 
         /// <summary>
-        /// Passes the new Item to the view model as a Fuel, and anything that is not a Fuel arrives
-        /// as null. The sender and its DataContext are cast without checks, so both must be the
-        /// fuel view types or the assignment throws.
+        /// Gives the view model an editor of the new Item (a null Item gives an empty editor) and
+        /// tells the bindings. The DataContext is cast without checks, so it must already be a
+        /// DemandResponseCreateViewModel or the assignment throws.
         /// </summary>
         private static void OnResourceChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            FuelResourceCreateView view = sender as FuelResourceCreateView;
+            DemandResponseCreateView view = sender as DemandResponseCreateView;
 
-            FuelResourceCreateViewModel viewModel = view.DataContext as FuelResourceCreateViewModel;
+            DemandResponseCreateViewModel viewModel = view.DataContext as DemandResponseCreateViewModel;
 
-            viewModel.Fuel = view.Item as Fuel;
+            viewModel.DemandResponseViewModel = new DemandResponseViewModel(view.Item);
+            viewModel.RaisePropertyChanged(nameof(viewModel.DemandResponseViewModel));
         }
 
         /// <summary>
         /// Gets or sets the Item property.
         /// </summary>
-        public Resource Item
+        public DemandResponseProgram Item
         {
-            get { return (Resource) GetValue(ItemProperty); }
+            get { return (DemandResponseProgram) GetValue(ItemProperty); }
             set { SetValue(ItemProperty, value); }
         }
 
