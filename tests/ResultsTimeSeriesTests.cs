@@ -123,5 +123,23 @@ namespace Tests
             Assert.Equal(new[] { "A", "kW" }, rows[pvHeader + 11].Split('\t').Where((c, i) => i != 1));
             Assert.Equal(new[] { "B", "kW" }, rows[pvHeader + 12].Split('\t').Where((c, i) => i != 1));
         }
+
+        [Fact]
+        public async Task ExportLeavesTheCostListAlone()
+        {
+            var problem = Problems.DieselVillage(50m);
+            var pv = new ObvoMex.Model.SimpleLibraryService(StaticBrinotiaBase.Library, true).CreateByName<PV>("");
+            ((BelviNia.Model.Optimization.SearchSpace<decimal>)pv.OptimizationVariable.SearchSpace).Values.Add(10m);
+            problem.Add(pv);
+            var homer = new Homer { Problem = problem };
+            await homer.CalculateAsync();
+            var optimizationCase = homer.Results.SensitivityCases.Single().Cases.First(c => c.ResultSummary.HasPV[0]);
+            optimizationCase.GetDetailedResults(homer.CalculatedProblem, CancellationToken.None, null);
+            var costs = optimizationCase.Result.ComponentCosts.ToList();
+
+            var rows = new TabularExportUtils(homer.CalculatedProblem, optimizationCase, "").Table.Rows.Select(r => r.ToString()).ToList();
+            // The cost list has no System or Other entry; the export leaves it as it was.
+            Assert.Equal(costs, optimizationCase.Result.ComponentCosts);
+        }
     }
 }

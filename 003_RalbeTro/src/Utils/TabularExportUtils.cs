@@ -345,9 +345,8 @@ namespace RalbeTro.Utils
                 new SimpleRow()
             };
 
-            // This is the result's own list, not a copy, so the reordering below changes the case
-            // result itself. Running it again yields the same order.
-            var resultComponents = _case.Result.ComponentCosts;
+            // A copy of the result's list, so the reordering below leaves the case result as it is.
+            var resultComponents = _case.Result.ComponentCosts.ToList();
 
             // 'System' goes first, 'Other' second.
             var system = resultComponents.FirstOrDefault(c => c?.Name == "System");
