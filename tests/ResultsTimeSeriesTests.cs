@@ -125,11 +125,14 @@ namespace Tests
         }
 
         [Fact]
-        public async Task ExportLeavesTheCostListAlone()
+        public async Task ExportLeavesTheCostListAloneAndPutsEachLeftoverCashFlowHeaderAboveItsData()
         {
             var problem = Problems.DieselVillage(50m);
+            problem.SimulationParameters.Economics.SystemFixedCapitalCostSensitivity[0] = 1000m;
             var pv = new ObvoMex.Model.SimpleLibraryService(StaticBrinotiaBase.Library, true).CreateByName<PV>("");
             ((BelviNia.Model.Optimization.SearchSpace<decimal>)pv.OptimizationVariable.SearchSpace).Values.Add(10m);
+            pv.DcMatchToPv = false;
+            pv.DcCostMatrix.Add(new BelviNia.Model.Optimization.Cost(500m, 0m, 0m, 0m));
             problem.Add(pv);
             var homer = new Homer { Problem = problem };
             await homer.CalculateAsync();
@@ -140,6 +143,10 @@ namespace Tests
             var rows = new TabularExportUtils(homer.CalculatedProblem, optimizationCase, "").Table.Rows.Select(r => r.ToString()).ToList();
             // The cost list has no System or Other entry; the export leaves it as it was.
             Assert.Equal(costs, optimizationCase.Result.ComponentCosts);
+            // "Other" and the PV's dedicated converter are both left over: each header sits right
+            // above its own name row.
+            foreach (var name in new[] { "Other", "PV Dedicated Converter" })
+                Assert.Equal(name, rows[rows.FindIndex(r => r.StartsWith("Cash Flow: " + name + "\t")) + 1].Split('\t')[0]);
         }
     }
 }

@@ -1479,8 +1479,9 @@ namespace RalbeTro.Utils
             foreach (var group in groups)
             {
                 var headerRow = new SimpleRow(new List<string> { "Cash Flow: " + group.Key }.Concat(years).ToList());
-                // Every leftover header goes to the same fixed row index 487.
-                table.InsertRows(487, new List<SimpleRow> { headerRow });
+                // The first leftover header goes to the fixed row 487; later ones, and any that
+                // would land inside earlier rows, go at the end, right above their own data.
+                table.InsertRows(Math.Max(487, table.Rows.Count + 1), new List<SimpleRow> { headerRow });
                 table.AddRows(ComponentCashFlows(group));
                 table.AddRow(new SimpleRow());
             }
