@@ -147,5 +147,30 @@ namespace Tests
                 detailed.Cleanup();
             }
         }
+
+        [Fact]
+        public async Task ExportLeavesTheCostListAloneAndPutsEachLeftoverCashFlowHeaderAboveItsData()
+        {
+            var problem = Problems.DieselVillage(50m);
+            problem.SimulationParameters.Economics.SystemFixedCapitalCostSensitivity[0] = 1000m;
+            var pv = new ObvoMex.Model.SimpleLibraryService(StaticBrinotiaBase.Library, true).CreateByName<PV>("");
+            ((BelviNia.Model.Optimization.SearchSpace<decimal>)pv.OptimizationVariable.SearchSpace).Values.Add(10m);
+            pv.DcMatchToPv = false;
+            pv.DcCostMatrix.Add(new BelviNia.Model.Optimization.Cost(500m, 0m, 0m, 0m));
+            problem.Add(pv);
+            var homer = new Homer { Problem = problem };
+            await homer.CalculateAsync();
+            var optimizationCase = homer.Results.SensitivityCases.Single().Cases.First(c => c.ResultSummary.HasPV[0]);
+            optimizationCase.GetDetailedResults(homer.CalculatedProblem, CancellationToken.None, null);
+            var costs = optimizationCase.Result.ComponentCosts.ToList();
+
+            var rows = new TabularExportUtils(homer.CalculatedProblem, optimizationCase, "").Table.Rows.Select(r => r.ToString()).ToList();
+            // The cost list has no System or Other entry; the export leaves it as it was.
+            Assert.Equal(costs, optimizationCase.Result.ComponentCosts);
+            // "Other" and the PV's dedicated converter are both left over: each header sits right
+            // above its own name row.
+            foreach (var name in new[] { "Other", "PV Dedicated Converter" })
+                Assert.Equal(name, rows[rows.FindIndex(r => r.StartsWith("Cash Flow: " + name + "\t")) + 1].Split('\t')[0]);
+        }
     }
 }

@@ -345,9 +345,8 @@ namespace RalbeTro.Utils
                 new SimpleRow()
             };
 
-            // This is the result's own list, not a copy, so the reordering below changes the case
-            // result itself. Running it again yields the same order.
-            var resultComponents = _case.Result.ComponentCosts;
+            // A copy of the result's list, so the reordering below leaves the case result as it is.
+            var resultComponents = _case.Result.ComponentCosts.ToList();
 
             // 'System' goes first, 'Other' second.
             var system = resultComponents.FirstOrDefault(c => c?.Name == "System");
@@ -1480,8 +1479,9 @@ namespace RalbeTro.Utils
             foreach (var group in groups)
             {
                 var headerRow = new SimpleRow(new List<string> { "Cash Flow: " + group.Key }.Concat(years).ToList());
-                // Every leftover header goes to the same fixed row index 487.
-                table.InsertRows(487, new List<SimpleRow> { headerRow });
+                // The first leftover header goes to the fixed row 487; later ones, and any that
+                // would land inside earlier rows, go at the end, right above their own data.
+                table.InsertRows(Math.Max(487, table.Rows.Count + 1), new List<SimpleRow> { headerRow });
                 table.AddRows(ComponentCashFlows(group));
                 table.AddRow(new SimpleRow());
             }
